@@ -1,0 +1,12 @@
+using Common;
+using Tools;
+
+namespace ClientPlat
+{
+    public class MnyExLogic : HNSingleton<BankLogic>
+    {
+        public MnyExLogic()
+        {
+        }
+    }
+}
