@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The host's scene list: each scene the client loads, with the root objects and start components
+/// it holds (Unity's scene files are not here). Later issues add their scenes.
+/// </summary>
+public static class Scenes
+{
+	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
+	{
+	};
+
+	/// <summary>Registers the scene list with the player loop.</summary>
+	public static void Register()
+	{
+		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
+	}
+}

@@ -1,0 +1,96 @@
+// Stands in for Unity's assets: Resources (a real file under the shipped Resources folder, else a blank
+// placeholder of the asked type), TextAsset, and the plain data holders Sprite, Texture, Shader,
+// Material and the renderers. Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
+
+        /// <summary>The folder of shipped resources (src/Resources, copied beside the program).</summary>
+        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static Object Load(string path, Type type)
+        {
+            if (loaded.TryGetValue((path, type), out Object cached) && cached) return cached;
+            Object asset = null;
+            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            string file = Directory.Exists(dir) ? Array.Find(Directory.GetFiles(dir), f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)) : null;
+            if (file is not null && (type == typeof(Object) || type == typeof(TextAsset)))
+                asset = new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+            asset ??= Placeholders.Make(type == typeof(Object) ? typeof(GameObject) : type, Path.GetFileName(path), null);
+            loaded[(path, type)] = asset;
+            return asset;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset() : this(new byte[0]) { }
+        internal TextAsset(byte[] data) { this.data = data; }
+        public byte[] bytes => data;
+        public string text => Encoding.UTF8.GetString(data);
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Rect rect { get; internal set; }
+        public Vector4 border => new Vector4();
+    }
+
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source?.shader; name = source?.name; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Renderer : Component
+    {
+        Material shared;
+        bool instanced;
+
+        public bool enabled { get; set; } = true;
+        public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
+
+        /// <summary>Reading it gives this renderer its own copy, as Unity does.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!instanced) { shared = shared is null ? new Material { name = name } : new Material(shared); instanced = true; }
+                return shared;
+            }
+            set { shared = value; instanced = true; }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer { }
+}

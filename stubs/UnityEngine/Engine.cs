@@ -1,0 +1,127 @@
+// Stands in for Unity's Time, Debug, Application, Input, KeyCode, QualitySettings and Screen. Time is
+// advanced by the player loop; Input is fed by its typed commands (key, tap); Debug prints to the
+// player's output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        static readonly DateTime started = DateTime.UtcNow;
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float timeSinceLevelLoad => time - levelLoadTime;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        public static float realtimeSinceStartup => (float)(DateTime.UtcNow - started).TotalSeconds;
+        static float levelLoadTime;
+
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            deltaTime = dt * timeScale;
+            time += deltaTime;
+            frameCount++;
+        }
+
+        internal static void LevelLoaded() { levelLoadTime = time; }
+
+        internal static void Reset() { timeScale = 1f; }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Write(message); }
+        public static void Log(object message, Object context) { Write(message); }
+        public static void LogWarning(object message) { Write("Warning: " + message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: " + message); }
+        public static void LogError(object message) { Write("Error: " + message); }
+        public static void LogError(object message, Object context) { Write("Error: " + message); }
+        public static void LogException(Exception exception) { Write("Exception: " + exception); }
+
+        static void Write(object message)
+        {
+            lock (Player.Out) Player.Out.WriteLine(message);
+        }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public static class Application
+    {
+        static string persistent = Path.Combine(Path.GetTempPath(), "game-client-data");
+
+        /// <summary>A folder of this machine; the host's settings point it (stand-in only setter).</summary>
+        public static string persistentDataPath
+        {
+            get { Directory.CreateDirectory(persistent); return persistent; }
+            set { persistent = value; }
+        }
+
+        public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isPlaying => true;
+
+        public static void Quit() { Player.QuitRequested = true; }
+
+        /// <summary>Records the URL: there is no browser.</summary>
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); OpenedUrls.Add(url); }
+
+        /// <summary>Stand-in only: the URLs the code asked to open.</summary>
+        public static readonly List<string> OpenedUrls = new List<string>();
+
+        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+
+        public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
+    }
+
+    public enum KeyCode { None = 0, Escape = 27, Space = 32, F1 = 282 }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        static int mouseDownFrames;
+        static bool mouseUp;
+
+        public static Vector3 mousePosition { get; private set; }
+
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        public static bool GetMouseButton(int button) { return button == 0 && mouseDownFrames > 0; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDownFrames == 2; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
+
+        /// <summary>A key pressed this frame and released the next.</summary>
+        internal static void PressKey(KeyCode key) { down.Add(key); }
+
+        /// <summary>The mouse goes down at the point this frame and up the next.</summary>
+        internal static void Tap(Vector3 position) { mousePosition = position; mouseDownFrames = 2; }
+
+        internal static void EndFrame()
+        {
+            up.Clear();
+            foreach (KeyCode k in down) up.Add(k);
+            down.Clear();
+            mouseUp = mouseDownFrames == 1;
+            if (mouseDownFrames > 0) mouseDownFrames--;
+        }
+
+        internal static void Reset() { down.Clear(); up.Clear(); mouseDownFrames = 0; mouseUp = false; }
+    }
+
+    public static class QualitySettings
+    {
+        static int level;
+        public static string[] names { get; set; } = { "Fastest", "Simple", "Good", "Fantastic" };
+        public static int antiAliasing { get; set; }
+        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+    }
+}

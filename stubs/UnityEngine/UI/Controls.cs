@@ -1,0 +1,78 @@
+// Stands in for UnityEngine.UI's controls: Button, Toggle and InputField hold their state and fire
+// their events as Unity fires them when clicked or typed into (Player's click and type commands).
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public bool IsInteractable() { return interactable && isActiveAndEnabled; }
+    }
+
+    public class Button : Selectable, IPointerClickHandler, IDumpable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsInteractable()) onClick.Invoke();
+        }
+
+        string IDumpable.Describe() { return interactable ? "[button]" : "[button disabled]"; }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, IDumpable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+        bool isOnField;
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public bool isOn
+        {
+            get { return isOnField; }
+            set
+            {
+                if (isOnField == value) return;
+                isOnField = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsInteractable()) isOn = !isOn;
+        }
+
+        string IDumpable.Describe() { return isOnField ? "[on]" : "[off]"; }
+    }
+
+    public class InputField : Selectable, IDumpable
+    {
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+
+        string textField = "";
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+
+        public string text
+        {
+            get { return textField; }
+            set
+            {
+                value ??= "";
+                if (textField == value) return;
+                textField = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        string IDumpable.Describe() { return "[input \"" + textField + "\"]"; }
+    }
+}

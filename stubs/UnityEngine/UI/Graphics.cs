@@ -1,0 +1,32 @@
+// Stands in for UnityEngine.UI's graphics: Graphic, Image and Text are state holders (nothing is
+// drawn); Text shows its text in the screen dump.
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UnityEngine.EventSystems.UIBehaviour
+    {
+        Material materialField;
+        public Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => transform as RectTransform;
+        public virtual Material material { get { return materialField ??= new Material { name = "Default UI Material" }; } set { materialField = value; } }
+        public virtual void SetNativeSize() { }
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite { get; set; }
+
+        public override void SetNativeSize()
+        {
+            if (sprite is not null && rectTransform is not null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+        }
+    }
+
+    public class Text : MaskableGraphic, IDumpable
+    {
+        public virtual string text { get; set; } = "";
+        string IDumpable.Describe() { return "\"" + text.Replace("\n", "\\n") + "\""; }
+    }
+}
