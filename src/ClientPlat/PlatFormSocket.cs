@@ -165,11 +165,12 @@ namespace ClientPlat
             result.Tip = "登录中心服务器结果回调";
             EventCenter.Instance.TriggerEvent(result);
 
-            // Only a successful lookup sets the hall address and destroys the login center; on
-            // failure the center is kept, so StartConnectCenterSever can try again.
+            // Only a successful lookup sets the hall address, connects to it and destroys the
+            // login center; on failure the center is kept, so StartConnectCenterSever can try again.
             if (state)
             {
                 this.SetSeverAddress(address,port);
+                this.ConnectSever();
                 DestroyLoginCenter();  
             }
         }

@@ -67,6 +67,7 @@ namespace UnityEngine
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
+        public static string productName => "game-client";
 
         public static void Quit() { Player.QuitRequested = true; }
 
