@@ -94,7 +94,7 @@ namespace ClientPlat
 			uint dwUserID = (uint)HNSingleton<ShareData.PersonalData>.Instance.UserInfo.UserID;
 			mSG_GP_S_SET_LOGO.dwUserID = dwUserID;
 			mSG_GP_S_SET_LOGO.iLogoID = (uint)logoID;
-			PlatFormSocket.Instance.SendData(113u, 1u);
+			PlatFormSocket.Instance.SendData(113u, 1u, mSG_GP_S_SET_LOGO);
 			HNLogger.Log("PersonalCenter-->MondifyUserLogo-->logoID:" + logoID, null, null);
 		}
 

@@ -920,7 +920,7 @@ namespace ClientPlat
             }
 
 			//游戏跳转微信的情况,为通用接口添加的属性
-			if(registerType == RegisterType.WEIXIN || registerType == RegisterType.WEIXIN)
+			if(registerType == RegisterType.WEIXIN || registerType == RegisterType.QQ)
 			{
                 Debug.LogError("...此部分内容用于微信登录......registerType...........registerType..................registerType" + registerType);
 				if(!string.IsNullOrEmpty(szWeiXinName))

@@ -14,7 +14,7 @@ using Tools;
 
 namespace Server
 {
-    public class Account
+    public partial class Account
     {
         public int UserID;
         public string Name;
@@ -32,7 +32,7 @@ namespace Server
         public string Name;
     }
 
-    public class HallServer : TcpStandIn
+    public partial class HallServer : TcpStandIn
     {
         public const uint KindID = 1;
         public readonly List<Account> Accounts = new List<Account>();
@@ -100,6 +100,7 @@ namespace Server
                     if (p.AssID == PLATFORM_TYPES.ASS_GP_LIST_KIND) GameList(c);
                     else if (p.AssID == PLATFORM_TYPES.ASS_GP_LIST_SERVER) RoomList(c, Read<MSG_GP_SR_GetRoomStruct>(p));
                     break;
+                default: Services(c, p); break;
             }
         }
 
@@ -151,6 +152,7 @@ namespace Server
             if (a == null) { c.Send(PLATFORM_TYPES.MAIN_GP_LOGON, PLATFORM_TYPES.ASS_GP_LOGON_ERROR, ProtocalID.ERR_GP_USER_NOT_EXIST); return; }
             if (a.MD5Pass != Text(r.szMD5Pass)) { c.Send(PLATFORM_TYPES.MAIN_GP_LOGON, PLATFORM_TYPES.ASS_GP_LOGON_ERROR, 3); return; }
             c.User = a;
+            a.LoginTime = Now();
             MSG_GP_R_LogonResult res = New<MSG_GP_R_LogonResult>();
             res.dwUserID = a.UserID;
             CenterServer.Copy(a.Name, res.szName);

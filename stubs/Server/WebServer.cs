@@ -1,0 +1,88 @@
+// Stand-in only: the web server under WebConfig.WebRootAddress, for the web API paths:
+// public/auditconfig.ashx (POST action=GetConfigByKey | GetServiceInfo | GetShareInfo), answered
+// as JSON from the feature switches and service parameters below.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+
+namespace Server
+{
+    public class WebServer : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        /// <summary>Feature switches by FeatureType name (AttrKey -> AdrOpen).</summary>
+        public readonly Dictionary<string, bool> Features = new Dictionary<string, bool>();
+        /// <summary>Service and share parameters (ParaName -> ParaValue).</summary>
+        public readonly Dictionary<string, string> ServiceInfo = new Dictionary<string, string>();
+        public readonly Dictionary<string, string> ShareInfo = new Dictionary<string, string>();
+
+        public int Port { get; }
+
+        /// <summary>Port 0 takes a free port.</summary>
+        public WebServer(int port)
+        {
+            if (port == 0)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
+            Port = port;
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true) Answer(listener.GetContext());
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) { }
+        }
+
+        void Answer(HttpListenerContext context)
+        {
+            string path = context.Request.Url.AbsolutePath.TrimStart('/').ToLowerInvariant();
+            string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+            Dictionary<string, string> form = body.Split('&', StringSplitOptions.RemoveEmptyEntries)
+                .Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "");
+            string reply = null;
+            if (path == "public/auditconfig.ashx")
+            {
+                lock (Features)
+                {
+                    switch (form.GetValueOrDefault("action"))
+                    {
+                        case "GetConfigByKey": reply = Json(Features.Select(f => (object)new { AttrKey = f.Key, AdrOpen = f.Value })); break;
+                        case "GetServiceInfo": reply = Json(ServiceInfo.Select(p => (object)new { ParaName = p.Key, ParaValue = p.Value })); break;
+                        case "GetShareInfo": reply = Json(ShareInfo.Select(p => (object)new { ParaName = p.Key, ParaValue = p.Value })); break;
+                    }
+                }
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "");
+            context.Response.StatusCode = reply == null ? 404 : 200;
+            context.Response.ContentType = "application/json";
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        static string Json(IEnumerable<object> content)
+        {
+            return JsonSerializer.Serialize(new { result = 1, content = content.ToList() });
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+    }
+}
