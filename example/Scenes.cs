@@ -10,6 +10,9 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
 	{
+		// The first scene: version check, bundle download and loading, then NextLevelName.
+		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
+		{ "login", () => Player.Root("Canvas") },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Tools;
 /// <summary>
 /// One pooled sound instance: it plays a clip, waits until the clip ends and any pause is lifted,
 /// then returns itself to the pool or destroys itself when there is no pool.

@@ -165,7 +165,7 @@ namespace AssetsManager
                 AutoDownThread = new Thread(AutoDown);
                 // Lowest priority and background, so it never holds up the main thread or keeps
                 // the process alive.
-                AutoDownThread.Priority = ThreadPriority.Lowest;
+                AutoDownThread.Priority = System.Threading.ThreadPriority.Lowest;
                 AutoDownThread.IsBackground = true;
                 AutoDownFlag = true;
                 AutoDownThread.Start();

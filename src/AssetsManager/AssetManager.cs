@@ -603,7 +603,7 @@ namespace AssetsManager
             direction.Delete(true);
         }
 
-        public void UpdateLocalVersion(string AssetBundleName,bool isWritingFinished)
+        public void UpdateLocalVersion(string AssetBundleName,bool isWritingFinished = false)
         {
             // The bundle is marked with the server's version, not a version read from the file.
             // Call this only after the downloaded file matches the server list, and only once

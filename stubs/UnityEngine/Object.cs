@@ -50,6 +50,8 @@ namespace UnityEngine
             Player.QueueDestroy(obj, t);
         }
 
+        [Obsolete] public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+
         public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)

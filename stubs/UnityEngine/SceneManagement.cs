@@ -27,6 +27,9 @@ namespace UnityEngine.SceneManagement
             return pendingOperation;
         }
 
+        /// <summary>Only one scene is open at a time here: unloading the active one is left to the next load.</summary>
+        [System.Obsolete] public static bool UnloadScene(string sceneName) { return sceneName == active; }
+
         internal static void SetActive(string name) { active = name; }
 
         internal static void EndFrame()

@@ -1,0 +1,57 @@
+// Stands in for Unity's audio as plain data holders: AudioClip keeps its samples and length,
+// AudioSource "plays" its clip for the clip's length in game time (looping sources until stopped),
+// AudioListener marks the listener. Nothing is heard.
+using System;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        float[] data = new float[0];
+        public int samples { get; private set; }
+        public int channels { get; private set; } = 1;
+        public int frequency { get; private set; } = 44100;
+        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
+        }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        float startedAt;
+        float pausedAt;
+        bool playing;
+        bool paused;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+
+        /// <summary>Playing, not paused, and (unless looping) not yet past the clip's length in game time.</summary>
+        public bool isPlaying => playing && !paused && (loop || clip is not null && Time.time - startedAt < clip.length / Math.Max(Math.Abs(pitch), 0.01f));
+
+        /// <summary>Starts the clip, or resumes it where it was paused.</summary>
+        public void Play()
+        {
+            if (paused) { startedAt += Time.time - pausedAt; paused = false; return; }
+            startedAt = Time.time;
+            playing = true;
+        }
+
+        public void Pause()
+        {
+            if (!playing || paused) return;
+            pausedAt = Time.time;
+            paused = true;
+        }
+
+        public void Stop() { playing = false; paused = false; }
+    }
+
+    public sealed class AudioListener : Behaviour { }
+}
