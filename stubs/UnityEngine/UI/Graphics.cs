@@ -27,6 +27,21 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic, IDumpable
     {
         public virtual string text { get; set; } = "";
+        public Font font { get; set; } = new Font();
+        public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
+
+        /// <summary>The one-line width of the text at fontSize (see Font).</summary>
+        public float preferredWidth
+        {
+            get
+            {
+                float width = 0;
+                foreach (char ch in text) { CharacterInfo info; font.GetCharacterInfo(ch, out info, fontSize); width += info.advance; }
+                return width;
+            }
+        }
+
         string IDumpable.Describe() { return "\"" + text.Replace("\n", "\\n") + "\""; }
     }
 }
