@@ -252,6 +252,8 @@ namespace ClientPlat
             MSG_GR_S_UserSit _sit = new MSG_GR_S_UserSit();
             _sit.bDeskIndex = (byte)bDeskIndex;
             _sit.bDeskStation = (byte)bDeskStation;
+            sbyte[] pass = HNNetToolKit.Instance.StringToSbyteArray(vipPassWord);
+            Array.Copy(pass, _sit.szPassword, pass.Length);
             SendData(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_SIT, _sit);
         }
 
