@@ -203,20 +203,26 @@ namespace Server
             foreach (RoomEntry room in Rooms)
             {
                 if (room.NameID != r.uNameID || room.KindID != r.uKindID) continue;
-                ComRoomInfo info = New<ComRoomInfo>();
-                info.uKindID = room.KindID;
-                info.uNameID = room.NameID;
-                info.uRoomID = room.RoomID;
-                info.uPeopleCount = room.People;
-                info.uDeskPeople = 4;
-                info.uDeskCount = 10;
-                info.uMaxPeople = 40;
-                info.uServicePort = (uint)roomPort;
-                CenterServer.Copy("127.0.0.1", info.szServiceIP);
-                CenterServer.Copy(room.Name, info.szGameRoomName);
-                data.AddRange(HNNetToolKit.Instance.StructToBytes(info));
+                data.AddRange(HNNetToolKit.Instance.StructToBytes(RoomInfo(room)));
             }
             c.Send(PLATFORM_TYPES.MAIN_GP_LIST, PLATFORM_TYPES.ASS_GP_LIST_SERVER, PLATFORM_TYPES.ASS_GP_LIST_SERVER_FINISH, data.ToArray());
+        }
+
+        /// <summary>A room as the room list gives it; each room's server listens at roomPort + RoomID - 1.</summary>
+        public ComRoomInfo RoomInfo(RoomEntry room)
+        {
+            ComRoomInfo info = New<ComRoomInfo>();
+            info.uKindID = room.KindID;
+            info.uNameID = room.NameID;
+            info.uRoomID = room.RoomID;
+            info.uPeopleCount = room.People;
+            info.uDeskPeople = 4;
+            info.uDeskCount = 10;
+            info.uMaxPeople = 40;
+            info.uServicePort = (uint)(roomPort + room.RoomID - 1);
+            CenterServer.Copy("127.0.0.1", info.szServiceIP);
+            CenterServer.Copy(room.Name, info.szGameRoomName);
+            return info;
         }
 
         /// <summary>A room's population changes: pushed to every client.</summary>

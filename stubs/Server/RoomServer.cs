@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using ClientPlat;
 using ShareData;
@@ -53,12 +51,12 @@ namespace Server
         }
     }
 
-    public class RoomServer : IDisposable
+    public class RoomServer : TcpStandIn
     {
         public class Session
         {
-            public TcpClient Tcp;
-            public NetworkStream Stream;
+            public Connection Connection;
+            public Account Account;
             public UserInfoStruct User;
             public bool Logged;
             public int UserID { get { return User.dwUserID; } }
@@ -66,7 +64,6 @@ namespace Server
             public int Seat = 255;
             public bool Agree;
             public bool ContestApplied;
-            public readonly object SendLock = new object();
         }
 
         public class Desk
@@ -83,9 +80,6 @@ namespace Server
             public IEnumerable<Session> Users { get { return Seats.Where(s => s != null); } }
         }
 
-        public const uint MDM_CONNECT = 1;
-        public const uint ASS_HEART = 1;
-        public const uint ASS_CONNECT_SUCCESS = 3;
         public const uint HC_LOGON_PASS_ERROR = 3;
         public const uint HC_LOGON_MONEY_LESS = 21;
         public const byte USER_LOOK_STATE = (byte)UserState.USER_LOOK_STATE;
@@ -99,43 +93,20 @@ namespace Server
         public readonly ComRoomInfo Room;
         public readonly Desk[] Desks;
         public IRoomGame Game = new PlainRoomGame();
-        /// <summary>Finds an account by user id and MD5 password; null when there is none.</summary>
-        public readonly Func<int, string, UserInfoStruct?> FindAccount;
-        public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
-
-        readonly TcpListener listener;
+        readonly HallServer hall;
         readonly List<Session> sessions = new List<Session>();
         readonly List<Session> queue = new List<Session>();
-        readonly object gate = new object();
-        readonly long secretKey;
-        bool stopped;
+        readonly Random random = new Random();
 
-        public RoomServer(ComRoomInfo room, Func<int, string, UserInfoStruct?> findAccount, int port = 0)
+        /// <summary>A room of the hall's room list; users log in with the hall's accounts.</summary>
+        public RoomServer(ComRoomInfo room, HallServer hall, int port) : base(port)
         {
             Room = room;
-            FindAccount = findAccount;
-            secretKey = PlatFormConfig.Instance.SecretKey;
+            this.hall = hall;
             Desks = new Desk[room.uDeskCount];
             for (int i = 0; i < Desks.Length; i++)
             {
                 Desks[i] = new Desk { Index = i, Seats = new Session[room.uDeskPeople] };
-            }
-            listener = new TcpListener(IPAddress.Loopback, port);
-        }
-
-        public void Start()
-        {
-            listener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
-        }
-
-        public void Dispose()
-        {
-            stopped = true;
-            listener.Stop();
-            lock (gate)
-            {
-                foreach (Session s in sessions.ToArray()) s.Tcp.Close();
             }
         }
 
@@ -143,65 +114,35 @@ namespace Server
         public void After(float seconds, Action action)
         {
             Timer timer = null;
-            timer = new Timer(_ => { lock (gate) { if (!stopped) action(); } timer.Dispose(); }, null, (int)(seconds * 1000), Timeout.Infinite);
+            timer = new Timer(_ => { lock (state) action(); timer.Dispose(); }, null, (int)(seconds * 1000), Timeout.Infinite);
         }
 
         #region transport
-        void Accept()
+        /// <summary>Handshake: the check code is sent as code * 23 + SecretKey.</summary>
+        protected override void OnConnected(Connection c)
         {
-            while (!stopped)
-            {
-                TcpClient tcp;
-                try { tcp = listener.AcceptTcpClient(); }
-                catch { return; }
-                Session s = new Session { Tcp = tcp, Stream = tcp.GetStream() };
-                new Thread(() => Read(s)) { IsBackground = true }.Start();
-            }
+            c.CheckCode = random.Next(1, 100000);
+            MSG_S_ConnectSuccess msg = new MSG_S_ConnectSuccess { i64CheckCode = c.CheckCode * 23 + PlatFormConfig.Instance.SecretKey };
+            c.Send(1, 3, 0, msg);
         }
 
-        void Read(Session s)
+        protected override void OnPackage(Connection c, HNPackage p)
         {
-            lock (gate) sessions.Add(s);
-            MSG_S_ConnectSuccess hello = new MSG_S_ConnectSuccess();
-            hello.i64CheckCode = new Random().Next(1, 100000) * 23L + secretKey;
-            Send(s, MDM_CONNECT, ASS_CONNECT_SUCCESS, 0, hello);
-            try
-            {
-                byte[] head = new byte[HNPackage.HeadSize];
-                while (true)
-                {
-                    ReadAll(s.Stream, head);
-                    byte[] body = new byte[HNPackage.ReadSize(head) - HNPackage.HeadSize];
-                    ReadAll(s.Stream, body);
-                    HNPackage p = HNPackage.Parse(head, body);
-                    lock (gate) Handle(s, p);
-                }
-            }
-            catch (Exception) { }
-            s.Tcp.Close();
-            lock (gate) Leave(s);
+            // A package without the connection's check code is not from this client: dropped.
+            if (p.Reserve != (uint)c.CheckCode) return;
+            if (p.MainID == 1 && p.AssID == 1) return;
+            Handle(c, p);
         }
 
-        static void ReadAll(NetworkStream net, byte[] buffer)
+        protected override void OnClosed(Connection c)
         {
-            int offset = 0;
-            while (offset < buffer.Length)
-            {
-                int read = net.Read(buffer, offset, buffer.Length - offset);
-                if (read <= 0) throw new System.IO.EndOfStreamException();
-                offset += read;
-            }
+            Session s = c.User as Session;
+            if (s != null && s.Connection == c) Leave(s);
         }
 
         public void Send(Session s, uint main, uint ass, uint handle, object body)
         {
-            byte[] data = body == null ? null : body as byte[] ?? HNNetToolKit.Instance.StructToBytes(body);
-            byte[] bytes = new HNPackage(main, ass, handle, 0, data).Getpackage();
-            try
-            {
-                lock (s.SendLock) s.Stream.Write(bytes, 0, bytes.Length);
-            }
-            catch (Exception) { }
+            s.Connection.Send(main, ass, handle, body);
         }
 
         /// <summary>Sends to every logged user of the room.</summary>
@@ -216,27 +157,23 @@ namespace Server
             foreach (Session s in desk.Users.ToArray()) Send(s, main, ass, handle, body);
         }
 
-        T Read<T>(byte[] data)
+        static T Read<T>(byte[] data)
         {
             return (T)HNNetToolKit.Instance.BytesToStruct(data, typeof(T));
         }
         #endregion
 
-        void Handle(Session s, HNPackage p)
+        void Handle(Connection c, HNPackage p)
         {
             uint main = p.MainID, ass = p.AssID;
             byte[] data = p.GetData();
-            if (main == MDM_CONNECT && ass == ASS_HEART)
-            {
-                Send(s, MDM_CONNECT, ASS_HEART, 0, null);
-                return;
-            }
             if (main == RoomSocket.MDM_GR_LOGON && ass == RoomSocket.ASS_GR_LOGON_BY_ID)
             {
-                Logon(s, Read<MSG_GR_S_RoomLogon>(data));
+                Logon(c, Read<MSG_GR_S_RoomLogon>(data));
                 return;
             }
-            if (!s.Logged) return;
+            Session s = c.User as Session;
+            if (s == null || !s.Logged) return;
             Desk desk = s.DeskNo < Desks.Length ? Desks[s.DeskNo] : null;
             if (main == MainId.ASS_GR_USER_ACTION)
             {
@@ -269,39 +206,41 @@ namespace Server
         }
 
         #region logon, users
-        void Logon(Session s, MSG_GR_S_RoomLogon logon)
+        void Logon(Connection c, MSG_GR_S_RoomLogon logon)
         {
             string md5 = HNNetToolKit.Instance.SbyteArrayToString(logon.szMD5Pass);
-            UserInfoStruct? account = logon.uNameID == Room.uNameID ? FindAccount(logon.dwUserID, md5) : null;
-            if (account == null)
+            Account account = hall.Accounts.Find(a => a.UserID == logon.dwUserID && a.MD5Pass == md5);
+            if (account == null || logon.uNameID != Room.uNameID)
             {
-                Send(s, RoomSocket.MDM_GR_LOGON, RoomSocket.ASS_GR_LOGON_ERROR, HC_LOGON_PASS_ERROR, null);
+                c.Send(RoomSocket.MDM_GR_LOGON, RoomSocket.ASS_GR_LOGON_ERROR, HC_LOGON_PASS_ERROR);
                 return;
             }
-            if (account.Value.i64Money < Room.uLessPoint)
+            if (account.Money < Room.uLessPoint)
             {
-                Send(s, RoomSocket.MDM_GR_LOGON, RoomSocket.ASS_GR_LOGON_ERROR, HC_LOGON_MONEY_LESS, null);
+                c.Send(RoomSocket.MDM_GR_LOGON, RoomSocket.ASS_GR_LOGON_ERROR, HC_LOGON_MONEY_LESS);
                 return;
             }
-            // A user who comes back takes over the old connection and its seat.
-            Session old = sessions.FirstOrDefault(x => x != s && x.UserID == logon.dwUserID);
-            s.User = account.Value;
-            if (old != null)
+            // A user who comes back (cut in a round, or logged in twice) takes over the old record and seat.
+            Session s = sessions.FirstOrDefault(x => x.UserID == account.UserID);
+            if (s != null)
             {
-                s.User = old.User;
-                s.DeskNo = old.DeskNo;
-                s.Seat = old.Seat;
-                if (old.DeskNo < Desks.Length) Desks[old.DeskNo].Seats[old.Seat] = s;
-                old.Logged = false;
-                sessions.Remove(old);
-                old.Tcp.Close();
+                if (s.Connection != c) s.Connection.Close();
             }
             else
             {
+                s = new Session { Account = account, User = HallServer.New<UserInfoStruct>() };
+                s.User.dwUserID = account.UserID;
+                CenterServer.Copy(account.Name, s.User.szName);
+                CenterServer.Copy(account.NickName, s.User.nickName);
+                s.User.i64Money = account.Money;
+                s.User.i64Bank = account.Bank;
                 s.User.bDeskNO = 255;
                 s.User.bDeskStation = 255;
                 s.User.bUserState = USER_LOOK_STATE;
+                sessions.Add(s);
             }
+            s.Connection = c;
+            c.User = s;
             s.Logged = true;
 
             MSG_GR_R_LogonResult result = new MSG_GR_R_LogonResult();
@@ -332,21 +271,21 @@ namespace Server
         /// <summary>A connection ends: a player in a round is cut, others stand up and leave.</summary>
         void Leave(Session s)
         {
-            if (!sessions.Remove(s) || !s.Logged) return;
+            if (!s.Logged) return;
+            s.Logged = false;
             queue.Remove(s);
             if (s.DeskNo < Desks.Length && Desks[s.DeskNo].Playing)
             {
+                // The seat and record stay with the user until the round ends.
                 MSG_GR_R_UserCut cut = new MSG_GR_R_UserCut();
                 cut.dwUserID = s.UserID;
                 cut.bDeskNO = (byte)s.DeskNo;
                 cut.bDeskStation = (byte)s.Seat;
                 SendAll(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_CUT, 0, cut);
-                // The seat stays with the user until the round ends; the record is kept.
-                s.Logged = false;
-                sessions.Add(s);
                 return;
             }
             StandUp(s, true);
+            sessions.Remove(s);
             MSG_GR_R_UserLeft left = new MSG_GR_R_UserLeft();
             left.dwUserID = s.UserID;
             SendAll(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_LEFT, 0, left);
@@ -355,14 +294,14 @@ namespace Server
         /// <summary>Kicks a user out of the room (the server's own decision).</summary>
         public void Kick(int userID)
         {
-            lock (gate)
+            lock (state)
             {
                 Session s = sessions.FirstOrDefault(x => x.Logged && x.UserID == userID);
                 if (s == null) return;
                 MSG_GR_S_CutUser cut = new MSG_GR_S_CutUser();
                 cut.dwTargetID = userID;
                 SendAll(MainId.MDM_GR_ROOM, Cmd.ASS_GR_CUT_USER, 0, cut);
-                s.Tcp.Close();
+                s.Connection.Close();
             }
         }
         #endregion
@@ -539,6 +478,7 @@ namespace Server
                 SendAll(MainId.MDM_GR_ROOM, Cmd.ASS_GR_USER_POINT, 0, point);
                 u.Agree = false;
                 u.User.bUserState = USER_SITTING;
+                u.Account.Money = u.User.i64Money;
                 if (!u.Logged)
                 {
                     // A user cut during the round leaves now.
@@ -572,6 +512,7 @@ namespace Server
         public void AddMoney(Session s, long money)
         {
             s.User.i64Money += money;
+            s.Account.Money = s.User.i64Money;
             MSG_GR_R_InstantUpdate update = new MSG_GR_R_InstantUpdate();
             update.dwUserID = s.UserID;
             update.dwMoney = money;
@@ -660,6 +601,7 @@ namespace Server
                 award.iAward = i < ContestAwards.Length ? ContestAwards[i] : 0;
                 award.iAwardType = 0;
                 u.User.i64Money += award.iAward;
+                u.Account.Money = u.User.i64Money;
                 u.ContestApplied = false;
                 SendDesk(desk, MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_OVER, 0, award);
             }
@@ -671,7 +613,7 @@ namespace Server
         /// <summary>Makes a free desk a VIP desk for the master (the hall's buy-desk request); returns the desk, or null.</summary>
         public Desk CreateVipDesk(int masterID, string password, int playCount)
         {
-            lock (gate)
+            lock (state)
             {
                 Desk desk = Desks.FirstOrDefault(d => d.PassWord == null && !d.Users.Any());
                 if (desk == null) return null;

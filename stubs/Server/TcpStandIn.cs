@@ -52,11 +52,13 @@ namespace Server
                 }
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is SocketException) { }
-            lock (state) connections.Remove(c);
+            lock (state) { connections.Remove(c); OnClosed(c); }
             c.Close();
         }
 
         protected virtual void OnConnected(Connection c) { }
+
+        protected virtual void OnClosed(Connection c) { }
 
         protected abstract void OnPackage(Connection c, HNPackage package);
 

@@ -22,12 +22,16 @@ namespace Game.Tests
 		const int Me = 1001, Other = 1002, Third = 1003;
 		static readonly string Pass = HNEnctryptTools.MD5Encrypt("123456");
 
+		readonly HallServer hall = new HallServer(0, 0, 60f);
 		RoomServer server;
 		readonly List<IEvent> events = new List<IEvent>();
 		readonly List<RawUser> raws = new List<RawUser>();
 
 		public RoomTests()
 		{
+			// The hall's player1 is 1001; two more accounts with the same password.
+			hall.AddAccount("player2", Pass);
+			hall.AddAccount("player3", Pass);
 			UseRoom(0u, 4u);
 			PersonalData.Instance.UserInfo.UserID = Me;
 			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
@@ -40,7 +44,7 @@ namespace Game.Tests
 		void UseRoom(uint rule, uint deskPeople)
 		{
 			if (server != null) server.Dispose();
-			server = new RoomServer(Room(rule, deskPeople), FindAccount);
+			server = new RoomServer(Room(rule, deskPeople), hall, 0);
 			server.Game = new PlainRoomGame { RoundSeconds = 0.05f };
 			server.Start();
 		}
@@ -51,6 +55,7 @@ namespace Game.Tests
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
 			foreach (RawUser r in raws) r.Tcp.Close();
 			server.Dispose();
+			hall.Dispose();
 		}
 
 		static ComRoomInfo Room(uint rule, uint deskPeople)
@@ -67,19 +72,6 @@ namespace Game.Tests
 			room.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			room.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("新手场").Concat(new sbyte[64]).Take(64).ToArray();
 			return room;
-		}
-
-		static UserInfoStruct? FindAccount(int id, string md5)
-		{
-			if (md5 != Pass || (id != Me && id != Other && id != Third)) return null;
-			UserInfoStruct u = new UserInfoStruct();
-			u.dwUserID = id;
-			u.nickName = HNNetToolKit.Instance.StringToSbyteArray("玩家" + id).Concat(new sbyte[32]).Take(22).ToArray();
-			u.szName = new sbyte[22];
-			u.szRanksName = new sbyte[22];
-			u.timeLeft = new sbyte[8];
-			u.i64Money = 5000;
-			return u;
 		}
 
 		T Wait<T>(Func<T, bool> match = null) where T : class, IEvent
@@ -206,7 +198,7 @@ namespace Game.Tests
 			Wait<HNRoomUserAgreeEvent>(e => e.LogicSeat == 1 && e.IsAgree);
 			Wait<HNGameStartEvent>();
 			Wait<HNGameEndEvent>();
-			RunUntil(() => PersonalData.Instance.UserInfo.Money == 5000 + 30);
+			RunUntil(() => PersonalData.Instance.UserInfo.Money == 10000 + 30);
 
 			table.DestroySelf();
 			Assert.Null(RoomSocket.Instance.GetConsumercs());
@@ -341,10 +333,17 @@ namespace Game.Tests
 		{
 			public readonly TcpClient Tcp;
 			readonly List<HNPackage> received = new List<HNPackage>();
+			readonly uint checkCode;
 
 			public RawUser(int port, int id)
 			{
 				Tcp = new TcpClient("127.0.0.1", port);
+				// The handshake's check code goes back in every package, as the client's socket does.
+				byte[] head = new byte[HNPackage.HeadSize];
+				Tcp.GetStream().ReadExactly(head);
+				byte[] body = new byte[HNPackage.ReadSize(head) - HNPackage.HeadSize];
+				Tcp.GetStream().ReadExactly(body);
+				checkCode = (uint)((((MSG_S_ConnectSuccess)HNNetToolKit.Instance.BytesToStruct(body, typeof(MSG_S_ConnectSuccess))).i64CheckCode - PlatFormConfig.Instance.SecretKey) / 23);
 				new System.Threading.Thread(Read) { IsBackground = true }.Start();
 				MSG_GR_S_RoomLogon logon = new MSG_GR_S_RoomLogon();
 				logon.uNameID = 11100200;
@@ -357,7 +356,7 @@ namespace Game.Tests
 			public void Send(uint main, uint ass, object body)
 			{
 				byte[] data = body == null ? null : body as byte[] ?? HNNetToolKit.Instance.StructToBytes(body);
-				byte[] bytes = new HNPackage(main, ass, 0, 0, data).Getpackage();
+				byte[] bytes = new HNPackage(main, ass, 0, checkCode, data).Getpackage();
 				Tcp.GetStream().Write(bytes, 0, bytes.Length);
 			}
 
