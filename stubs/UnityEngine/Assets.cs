@@ -54,6 +54,13 @@ namespace UnityEngine
     {
         public Rect rect { get; internal set; }
         public Vector4 border => new Vector4();
+        public Texture2D texture { get; private set; }
+        public Vector2 pivot { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+        }
     }
 
     public sealed class Shader : Object
