@@ -88,7 +88,7 @@ namespace ClientPlat
 
             var d = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
             d = d.AddSeconds(vipTime);
-            if (d < DateTime.Now)
+            if (d > DateTime.Now)
             {
                 price = HNSingleton<PropManager>.Instance.GetPropVipPrice(prop);
             }
