@@ -1265,7 +1265,7 @@ namespace ClientPlat
                 user.Money = usermoney.i64Money;
                 if (usermoney.dwUserID == PersonalData.Instance.UserInfo.UserID)
                 {
-                    PersonalData.Instance.UserInfo.Money += usermoney.i64Money;
+                    PersonalData.Instance.UserInfo.Money = usermoney.i64Money;
                 }
             }
             else if (handleCode == 11u)
