@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ClientPlat;
+using DataModel;
 using ShareData;
 using Sockets;
 using Tools;

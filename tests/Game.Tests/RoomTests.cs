@@ -41,12 +41,13 @@ namespace Game.Tests
 			}
 		}
 
-		void UseRoom(uint rule, uint deskPeople)
+		void UseRoom(uint rule, uint deskPeople, bool buyRoom = false)
 		{
 			if (server != null) server.Dispose();
-			server = new RoomServer(Room(rule, deskPeople), hall, 0);
+			ComRoomInfo room = Room(rule, deskPeople);
+			room.bIsBuyRoom = (byte)(buyRoom ? 1 : 0);
+			server = new RoomServer(room, hall, 0);
 			server.Game = new PlainRoomGame { RoundSeconds = 0.05f };
-			server.Start();
 		}
 
 		public void Dispose()
@@ -72,6 +73,12 @@ namespace Game.Tests
 			room.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			room.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("新手场").Concat(new sbyte[64]).Take(64).ToArray();
 			return room;
+		}
+
+		/// <summary>Runs frames, a few real milliseconds each, until the condition holds.</summary>
+		static new void RunUntil(Func<bool> condition)
+		{
+			GameTest.RunUntil(() => { System.Threading.Thread.Sleep(2); return condition(); });
 		}
 
 		T Wait<T>(Func<T, bool> match = null) where T : class, IEvent
@@ -217,12 +224,12 @@ namespace Game.Tests
 			RoomSocket.Instance.SendChatMessage("大家好", -1, 0, false);
 			HNRoomChatEvent chat = Wait<HNRoomChatEvent>();
 			Assert.Equal(("大家好", Me, false), (chat.msg, chat.SendUid, chat.InGame));
-			Assert.Contains(other.Received(), p => p.MainID == MainId.MDM_GR_ROOM && p.AssID == Cmd.ASS_GR_ROOM_CHAT);
+			RunUntil(() => other.Received().Any(p => p.MainID == MainId.MDM_GR_ROOM && p.AssID == Cmd.ASS_GR_ROOM_CHAT));
 
 			RoomSocket.Instance.SendChatMessage("快点", Me, 3);
 			chat = Wait<HNRoomChatEvent>();
 			Assert.Equal(("快点", 3, true), (chat.msg, chat.defaultIndex, chat.InGame));
-			Assert.Contains(other.Received(), p => p.MainID == MainId.MDM_GM_GAME_FRAME && p.AssID == Cmd.ASS_GM_NORMAL_TALK);
+			RunUntil(() => other.Received().Any(p => p.MainID == MainId.MDM_GM_GAME_FRAME && p.AssID == Cmd.ASS_GM_NORMAL_TALK));
 
 			RoomSocket.Instance.SendVoiceChatMessage(Me, 77);
 			HNRoomVoiceChatEvent voice = Wait<HNRoomVoiceChatEvent>();
@@ -232,6 +239,7 @@ namespace Game.Tests
 		[Fact]
 		public void VipDeskInfoDissolveRequestVoteAndDissolved()
 		{
+			UseRoom(0u, 4u, true);
 			RoomServer.Desk desk = server.CreateVipDesk(Me, "135790", 8);
 			OpenAndLogin();
 			RoomSocket.Instance.RequestSit(desk.Index, 0, "000000");
@@ -270,10 +278,11 @@ namespace Game.Tests
 			OpenAndLogin();
 			RoomSocket.Instance.RequestSit(desk.Index, 0, "2468");
 			Wait<HNRoomUserSitEvent>();
-			RoomSocket.Instance.RequestDissolve(desk.Index, Me);
-			Wait<HNRoomRequestDissolveEvent>();
 			RawUser other = Join(Other);
 			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_SIT, SitAt(desk.Index, 1, "2468"));
+			Wait<HNRoomUserSitEvent>(e => e.UserID == Other);
+			RoomSocket.Instance.RequestDissolve(desk.Index, Me);
+			Wait<HNRoomRequestDissolveEvent>();
 			other.Send(MainId.MDM_GM_GAME_VIDEO, Cmd.ASS_REQ_FINISH_AGIEE, new byte[] { 0 });
 			Assert.False(Wait<HNRoomVipDeskDissolveEvent>().IsSuccess);
 			Assert.False(RoomSocket.Instance.IsDissolved);
