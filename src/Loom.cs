@@ -59,7 +59,7 @@ public class Loom : MonoBehaviour
 		done.WaitOne();
 	}
 
-	public static Thread StartSingleThread(ThreadStart targetMethod, System.Threading.ThreadPriority priority = System.Threading.ThreadPriority.Normal)
+	public static Thread StartSingleThread(ThreadStart targetMethod, System.Threading.ThreadPriority priority = System.Threading.ThreadPriority.Normal, bool autoStartThread = true)
 	{
 		Thread thread = new Thread(() =>
 		{
@@ -74,7 +74,10 @@ public class Loom : MonoBehaviour
 		{
 			threads.Add(thread);
 		}
-		thread.Start();
+		if (autoStartThread)
+		{
+			thread.Start();
+		}
 		return thread;
 	}
 

@@ -29,4 +29,47 @@ public class MobileUtil
             HNPlugin.AndroidPlatformUtil.instance.Init();
         }
     }
+
+    /// <summary>
+    /// 拍照或从相册选图（写到 persistentDataPath/image.png），完成后回调
+    /// </summary>
+    public void ShowPictureSheetWindow(EVENT_ELEMENT callback, bool isCrop, int width, int height)
+    {
+        ChoosePicture(callback, isCrop, width, height);
+    }
+
+    public void ChoosePicture(EVENT_ELEMENT callback, bool isCrop, int width, int height)
+    {
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            HNPlugin.AndroidPlatformUtil.instance.OpenPhotoCallAndroid(callback, isCrop, width, height);
+        }
+    }
+
+    /// <summary>
+    /// 启动时带来的邀请（"游戏NameID,房间密码"）；没有邀请时 nameId 为 -1
+    /// </summary>
+    public void GetInviteInfo(out int nameId, out string password)
+    {
+        nameId = -1;
+        password = null;
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            return;
+        }
+        string info = HNPlugin.AndroidPlatformUtil.instance.GetInviteInfo();
+        if (string.IsNullOrEmpty(info))
+        {
+            return;
+        }
+        string[] parts = info.Split(',');
+        if (parts.Length == 2 && int.TryParse(parts[0], out nameId))
+        {
+            password = parts[1];
+        }
+        else
+        {
+            nameId = -1;
+        }
+    }
 }

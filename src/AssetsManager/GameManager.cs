@@ -53,6 +53,19 @@ namespace AssetsManager
         }
 
         /// <summary>
+        /// 客户端的所有游戏（GameList）
+        /// </summary>
+        public List<int> GetAllGames()
+        {
+            List<int> nameIds = new List<int>();
+            foreach (GameList game in Enum.GetValues(typeof(GameList)))
+            {
+                nameIds.Add((int)game);
+            }
+            return nameIds;
+        }
+
+        /// <summary>
         /// True for a game of the client's GameList.
         /// </summary>
         public bool IsFinishedGame(int nameID)

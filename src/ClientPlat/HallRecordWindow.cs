@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using HallUI;
 using ClientPlat;
 using HNPlugin;
+using EventHandleModel;
 
 namespace ClientPlat
 {

@@ -4,31 +4,23 @@ using ClientPlat;
 namespace HallEvent
 {
 	#region 银行
-	public class HNBankOpenEvent : HNHallEvent
+	public class HNBankOpenEvent : HNTipEvent
 	{
-		public bool Result;
-		public string Tip;
 		public override Enum EventType { get { return HNHallEventID.Bank_Open_Event; } }
 	}
 
-	public class HNBankTransferResultEvent : HNHallEvent
+	public class HNBankTransferResultEvent : HNTipEvent
 	{
-		public bool Result;
-		public string Tip;
 		public override Enum EventType { get { return HNHallEventID.Brank_TransferResult_Event; } }
 	}
 
-	public class HNBankModifyPsdEvent : HNHallEvent
+	public class HNBankModifyPsdEvent : HNTipEvent
 	{
-		public bool Result;
-		public string Tip;
 		public override Enum EventType { get { return HNHallEventID.Bank_MondifyPSD_Event; } }
 	}
 
-	public class HNBankSoreAndDrawResultEvent : HNHallEvent
+	public class HNBankSoreAndDrawResultEvent : HNTipEvent
 	{
-		public bool Result;
-		public string Tip;
 		public override Enum EventType { get { return HNHallEventID.Bank_StoreAndDrawResult_Event; } }
 	}
 	#endregion

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Tools;
+using ClientPlat;
 using MiniJSON;
 using UnityEngine.UI;
 using UnityEngine;

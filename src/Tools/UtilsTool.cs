@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Tools
 {
-	public class UtilsTool
+	public static class UtilsTool
 	{
 		public static bool isEditor
 		{
@@ -22,11 +22,38 @@ namespace Tools
 		/// <summary>
 		/// Puts a new child back at its parent's origin, unrotated, at scale one.
 		/// </summary>
-		public static void ResetTransform(Transform trans)
+		public static void ResetTransform(this Transform trans)
 		{
 			trans.localPosition = Vector3.zero;
 			trans.localRotation = Quaternion.identity;
 			trans.localScale = Vector3.one;
+		}
+
+		/// <summary>
+		/// Sizes the rect to its content: a text to its one-line width, an image to its sprite.
+		/// </summary>
+		public static void SetNativeSize(this RectTransform rect)
+		{
+			UnityEngine.UI.Text text = rect.GetComponent<UnityEngine.UI.Text>();
+			if (text != null)
+			{
+				rect.sizeDelta = new Vector2(text.preferredWidth, rect.sizeDelta.y);
+				return;
+			}
+			UnityEngine.UI.Graphic graphic = rect.GetComponent<UnityEngine.UI.Graphic>();
+			if (graphic != null)
+			{
+				graphic.SetNativeSize();
+			}
+		}
+
+		/// <summary>
+		/// Shrinks the rect, keeping its aspect, when it is larger than the screen.
+		/// </summary>
+		public static void checkGB(RectTransform rect)
+		{
+			float scale = Mathf.Min(1f, Mathf.Min(Screen.width / rect.sizeDelta.x, Screen.height / rect.sizeDelta.y));
+			rect.sizeDelta = rect.sizeDelta * scale;
 		}
 
 		/// <summary>

@@ -70,6 +70,11 @@ namespace PathologicalGames
             return instance;
         }
 
+        public ParticleSystem Spawn(ParticleSystem prefab, Vector3 pos, Quaternion rot, Transform parent)
+        {
+            return Spawn(prefab.transform, pos, rot, parent).GetComponent<ParticleSystem>();
+        }
+
         public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot, Transform parent)
         {
             return Spawn(prefab.transform, pos, rot, parent);

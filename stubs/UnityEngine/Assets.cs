@@ -75,6 +75,10 @@ namespace UnityEngine
         public Material(Material source) { shader = source?.shader; name = source?.name; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
+
+        readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
     }
 
     public class Renderer : Component

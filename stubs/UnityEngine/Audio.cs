@@ -13,6 +13,21 @@ namespace UnityEngine
         public int frequency { get; private set; } = 44100;
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
+        /// <summary>Copies samples from offsetSamples on into data (wrapping around, as Unity does).</summary>
+        public bool GetData(float[] data, int offsetSamples)
+        {
+            if (this.data.Length == 0) return false;
+            for (int i = 0; i < data.Length; i++) data[i] = this.data[((offsetSamples * channels + i) % this.data.Length + this.data.Length) % this.data.Length];
+            return true;
+        }
+
+        public bool SetData(float[] data, int offsetSamples)
+        {
+            if (this.data.Length == 0) return false;
+            for (int i = 0; i < data.Length; i++) this.data[(offsetSamples * channels + i) % this.data.Length] = data[i];
+            return true;
+        }
+
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
@@ -31,6 +46,9 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
+
+        /// <summary>The play position in seconds, in game time.</summary>
+        public float time => !playing || clip is null ? 0f : ((paused ? pausedAt : Time.time) - startedAt) * pitch % Math.Max(clip.length, 0.0001f);
 
         /// <summary>Playing, not paused, and (unless looping) not yet past the clip's length in game time.</summary>
         public bool isPlaying => playing && !paused && (loop || clip is not null && Time.time - startedAt < clip.length / Math.Max(Math.Abs(pitch), 0.01f));

@@ -75,6 +75,13 @@ namespace UnityEngine
 
         public static void Quit() { Player.QuitRequested = true; }
 
+        /// <summary>Called while quitting, it keeps the program running.</summary>
+        public static void CancelQuit() { Player.QuitRequested = false; }
+
+        /// <summary>The user grants every asked authorization here.</summary>
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation { isDone = true, progress = 1f }; }
+        public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
+
         /// <summary>Records the URL: there is no browser.</summary>
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); OpenedUrls.Add(url); }
 
@@ -85,6 +92,8 @@ namespace UnityEngine
 
         public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
     }
+
+    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
 
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
@@ -100,6 +109,10 @@ namespace UnityEngine
         static bool mouseUp;
 
         public static Vector3 mousePosition { get; private set; }
+
+        /// <summary>There is no touch screen: taps come as the mouse.</summary>
+        public static int touchCount => 0;
+        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
@@ -123,6 +136,16 @@ namespace UnityEngine
         }
 
         internal static void Reset() { down.Clear(); up.Clear(); mouseDownFrames = 0; mouseUp = false; }
+    }
+
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
     }
 
     public static class QualitySettings

@@ -224,6 +224,28 @@ namespace UnityEngine
             sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
         }
 
+        /// <summary>Anchors the rect to one edge of its parent, inset from it, with the given size along that axis.</summary>
+        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+        {
+            bool horizontal = edge == Edge.Left || edge == Edge.Right;
+            bool end = edge == Edge.Right || edge == Edge.Top;
+            float anchor = end ? 1f : 0f;
+            if (horizontal)
+            {
+                anchorMin = new Vector2(anchor, anchorMin.y); anchorMax = new Vector2(anchor, anchorMax.y);
+                sizeDelta = new Vector2(size, sizeDelta.y);
+                float x = end ? -inset - size * (1f - pivot.x) : inset + size * pivot.x;
+                anchoredPosition = new Vector2(x, anchoredPosition.y);
+            }
+            else
+            {
+                anchorMin = new Vector2(anchorMin.x, anchor); anchorMax = new Vector2(anchorMax.x, anchor);
+                sizeDelta = new Vector2(sizeDelta.x, size);
+                float y = end ? -inset - size * (1f - pivot.y) : inset + size * pivot.y;
+                anchoredPosition = new Vector2(anchoredPosition.x, y);
+            }
+        }
+
         internal override void CopyFrom(Transform other)
         {
             base.CopyFrom(other);
@@ -235,5 +257,6 @@ namespace UnityEngine
         }
 
         public enum Axis { Horizontal, Vertical }
+        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
     }
 }

@@ -16,6 +16,7 @@ namespace UnityEngine
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone => done;
+        public float progress => done ? 1f : 0f;
         public override bool keepWaiting => !done;
         public byte[] bytes => data;
 

@@ -60,6 +60,8 @@ namespace UnityEngine.UI
         string textField = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        /// <summary>The old name of onValueChanged.</summary>
+        public OnChangeEvent onValueChange { get { return onValueChanged; } set { onValueChanged = value; } }
 
         public string text
         {

@@ -10,6 +10,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
         public virtual Material material { get { return materialField ??= new Material { name = "Default UI Material" }; } set { materialField = value; } }
         public virtual void SetNativeSize() { }
+        public virtual Texture mainTexture => null;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -17,6 +18,7 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
+        public override Texture mainTexture => sprite?.texture;
 
         public override void SetNativeSize()
         {

@@ -1,0 +1,73 @@
+using ShareData;
+using Tools;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace HallUI
+{
+    /// <summary>
+    /// 大厅右下角的玩家信息：头像、昵称、金币；点击头像打开个人中心
+    /// </summary>
+    public class PersonInfoWindow : MonoBehaviour
+    {
+        public static PersonInfoWindow Instance;
+
+        public Text GoldNumText;
+        private Text NickNameText;
+        private Image IconImage;
+
+        void Awake()
+        {
+            Instance = this;
+            IconImage = transform.FindChild("Icon").GetComponent<Image>();
+            NickNameText = transform.FindChild("NickName").GetComponent<Text>();
+            GoldNumText = transform.FindChild("Gold/GoldNum").GetComponent<Text>();
+            IconImage.gameObject.GetComponent<Button>().onClick.AddListener(OpenPersonalCenter);
+        }
+
+        void Start()
+        {
+            IUserInfo user = HNSingleton<PersonalData>.Instance.UserInfo;
+            NickNameText.text = user.NickName;
+            UpdateMoneyShow();
+            HNSingleton<UserInfoModule>.Instance.LoadUserHeadIcon(user.UserID, OnHeadLoaded);
+        }
+
+        void OnDestroy()
+        {
+            if (Instance == this)
+            {
+                Instance = null;
+            }
+        }
+
+        private void OnHeadLoaded(UserHeadBaseInfo head)
+        {
+            if (head != null && this != null)
+            {
+                IconImage.sprite = head.sprite;
+            }
+        }
+
+        private void OpenPersonalCenter()
+        {
+            HNAudioResource.Instance.PlayUISelect();
+            HallUIControl.Instance.PropWindow.ShowPersonalCenterWindow();
+        }
+
+        public void UpdateMoneyShow()
+        {
+            GoldNumText.text = HNSingleton<PersonalData>.Instance.UserInfo.Money.ToString();
+        }
+
+        public Sprite GetIconSprite()
+        {
+            return IconImage.sprite;
+        }
+
+        public void SetUserIcon(Sprite sprite)
+        {
+            IconImage.sprite = sprite;
+        }
+    }
+}
