@@ -67,5 +67,48 @@ namespace Tools
 				SetLayer(child, layer);
 			}
 		}
+
+		/// <summary>
+		/// Sets the layer of the object, and of all its children when recursive.
+		/// </summary>
+		public static void SetLayer(this GameObject go, int layer, bool recursive)
+		{
+			if (recursive)
+			{
+				SetLayer(go.transform, layer);
+			}
+			else
+			{
+				go.layer = layer;
+			}
+		}
+
+		/// <summary>
+		/// A whole number as text; from limit * 10000 up it is counted in 万 (whole 万, rounded down).
+		/// </summary>
+		public static string IntegerNumString(long num, int limit)
+		{
+			if (num >= (long)limit * 10000)
+			{
+				return (num / 10000) + "万";
+			}
+			return num.ToString();
+		}
+
+		/// <summary>
+		/// A short money text: below 10000 as it is, then in 万 and from 1e8 in 亿, two decimals at most.
+		/// </summary>
+		public static string ShortNumString(long num)
+		{
+			if (System.Math.Abs(num) >= 100000000)
+			{
+				return (num / 100000000.0).ToString("0.##") + "亿";
+			}
+			if (System.Math.Abs(num) >= 10000)
+			{
+				return (num / 10000.0).ToString("0.##") + "万";
+			}
+			return num.ToString();
+		}
 	}
 }

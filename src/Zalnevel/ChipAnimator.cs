@@ -144,7 +144,7 @@ namespace Zalnevel
                 stack.CacheInvisibleChip = false;
                 stack.ScaleSmall = false;
                 stack.MaxCount = MAX_CHIPS_IN_STACK_NUM;
-                Chip chip = stack.AddChipWithType(place.Type, MAX_CHIPS_IN_STACK_NUM);
+                stack.AddChipWithType(place.Type, MAX_CHIPS_IN_STACK_NUM);
             }
         }
 
@@ -154,6 +154,7 @@ namespace Zalnevel
             if (chip.Type == ChipType.Unknown)
             {
                 chip.Remove();
+                return;
             }
 
             ChipStack chipStack = GetLoseChipStack(chip.Type);
@@ -538,7 +539,7 @@ namespace Zalnevel
             }
         }
 
-        public void AddChipsWithoutAnimation(PlayerRoulette _Player, Cell _Cell, long _Money, bool _PlaySound, long _Change)
+        public void AddChipsWithoutAnimation(PlayerRoulette _Player, Cell _Cell, long _Money, bool _PlaySound = false, long _Change = 0)
         {
             // Source is the cell itself with zero delay and zero duration, so the queued bet
             // appears in place.
@@ -548,7 +549,7 @@ namespace Zalnevel
         /// <summary>
         /// 监测筹码动画信息
         /// </summary>
-        public void PlayBetAnimation(PlayerRoulette _Owner, long _Amount, Cell _Cell, Vector3 _Source, ChipType _BetChip, float _Delay, bool _PayFromPlayerPlace, float _Duration, bool _PlaySound, long _Change)
+        public void PlayBetAnimation(PlayerRoulette _Owner, long _Amount, Cell _Cell, Vector3 _Source, ChipType _BetChip, float _Delay, bool _PayFromPlayerPlace, float _Duration, bool _PlaySound, long _Change = 0)
         {
             AnimateBetDesc animateBetDesc = new AnimateBetDesc();
             animateBetDesc.BetAmount = _Amount;
@@ -570,7 +571,7 @@ namespace Zalnevel
         /// <summary>
         /// 播放筹码兑换 动画
         /// </summary>
-        public void PlayChangeAnimation(PlayerRoulette _Owner, long _Amount, Cell _Cell, bool _FromTheStackTop, Vector3 _ChangeSource, List<ChipType> _CustomCHips = null)
+        public void PlayChangeAnimation(PlayerRoulette _Owner, long _Amount, Cell _Cell, bool _FromTheStackTop, Vector3 _ChangeSource = default(Vector3), List<ChipType> _CustomCHips = null)
         {
             AnimateBetDesc animateBetDesc = new AnimateBetDesc();
             animateBetDesc.BetAmount = _Amount;
@@ -1147,7 +1148,7 @@ namespace Zalnevel
                 // TopChip exists before its label is turned on.
                 if (stack.Count < 5)
                 {
-                    Chip chip = stack.AddChipWithType(chipType, MAX_CHIPS_IN_STACK_NUM_IN_BANK);
+                    stack.AddChipWithType(chipType, MAX_CHIPS_IN_STACK_NUM_IN_BANK);
                 }
                 stack.TopChip.LabelDisabled = false;
             }

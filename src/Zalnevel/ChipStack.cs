@@ -416,6 +416,8 @@ namespace Zalnevel
             }
             else
             {
+                // The chip's cost is counted once, when it arrives; DoMove also re-lays chips out.
+                Cost += chip.Cost;
                 DoMove(index, immediately, duration, delay);
             }
         }
@@ -437,9 +439,6 @@ namespace Zalnevel
             // differs from Chip_Height (0.05), which AddChipWithType uses for the starting layout.
             float height = 0.055f * index;
             Vector3 target = new Vector3(Random.Range(-0.005f, 0.005f), 0.010f + height, Random.Range(-0.005f, 0.005f));
-            // Cost is added every time a chip is placed. ResetPosition calls DoMove for every
-            // chip, so each reset adds the whole stack's value again.
-            Cost += c.Cost;
             if (c.transform.parent != this.transform)
             {
                 c.transform.SetParent(transform);
@@ -693,7 +692,7 @@ namespace Zalnevel
             {
                 return 0;
             }
-            else if (_Chip.Type == ChipType.NullType)
+            else if (_Chip.Type == ChipType.Unknown)
             {
                 return 0;
             }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ShareData;
+using Tools;
 
 namespace Zalnevel
 {

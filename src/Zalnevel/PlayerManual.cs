@@ -418,6 +418,7 @@ namespace Zalnevel
 
             foreach(KeyValuePair<CellType, long> it in match)
                 betRequest.Add(new PlayerBetInfo() { Amount=it.Value, Cell=Roulette.Instance.FindCellWithType(it.Key).Type });
+            GameLogicTable.Instance.RequestConfirmBet(betRequest);
 
             SetSpelledCells(null);
             Roulette.Instance.ScaleCells = false;

@@ -699,14 +699,15 @@ namespace Zalnevel
                 _Player.ChipColor = 5;
                 return;
             }
-            // Takes the lowest colour not held by a present player, and skips seats marked Leave.
+            // Takes the lowest colour not held by another present player, and skips seats marked
+            // Leave.
             // If all five are taken, the colour stays as it was and a log line is written.
             for (int _Color = 0; _Color < 5; ++_Color)
             {
                 bool _IsColorFree = true;
                 foreach (var item in this.Players)
                 {
-                    if (item == null || item.Leave)
+                    if (item == null || item.Leave || item == _Player)
                     {
                         continue;
                     }
@@ -1028,13 +1029,13 @@ namespace Zalnevel
 
             }
 
-            // A value of 50 or more means there is no result yet. Only values up to Number36
+            // A value of 50 or more means there is no result yet. Only the numbers (0 to 36 and 00)
             // replace Result; otherwise the previous Result is used for track selection.
             if (_S_Event.byWinPrize < 50)
             {
                 CellType prizeType = (CellType)_S_Event.byWinPrize;
 
-                if (prizeType <= CellType.Number36)
+                if (prizeType <= CellType.Number00)
                 {
                     Result = prizeType;
                 }

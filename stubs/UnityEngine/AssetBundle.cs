@@ -1,6 +1,7 @@
 // Stands in for Unity's asset bundles: AssetBundle.LoadFromMemory/LoadFromMemoryAsync/LoadFromFile
 // give a blank bundle whatever the bytes (the art is not here); LoadAsset gives a blank placeholder
-// of the asked type named after the asset. AssetBundleManifest knows no dependencies.
+// of the asked type named after the asset, except a TextAsset named like a data file under the shipped
+// Resources folder, which reads that file. AssetBundleManifest knows no dependencies.
 using System;
 using System.Collections.Generic;
 
@@ -28,7 +29,9 @@ namespace UnityEngine
         {
             if (unloaded) return null;
             if (assets.TryGetValue((name, type), out Object asset) && asset) return asset;
-            asset = Placeholders.Make(type, name, null);
+            string file = type == typeof(TextAsset) && System.IO.Directory.Exists(Resources.Root)
+                ? Array.Find(System.IO.Directory.GetFiles(Resources.Root, name + ".*", System.IO.SearchOption.AllDirectories), f => System.IO.Path.GetFileNameWithoutExtension(f) == name) : null;
+            asset = file is not null ? new TextAsset(System.IO.File.ReadAllBytes(file)) { name = name } : Placeholders.Make(type, name, null);
             assets[(name, type)] = asset;
             return asset;
         }

@@ -79,6 +79,10 @@ namespace UnityEngine
         readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+
+        public int renderQueue { get; set; } = -1;
+        readonly System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
+        public void SetColor(string name, Color value) { colors[name] = value; if (name == "_Color") color = value; }
     }
 
     public class Renderer : Component

@@ -69,6 +69,18 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; paused = false; }
+
+        /// <summary>As Unity: a temporary object at the point plays the clip and is destroyed at its end.</summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+        {
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.volume = volume;
+            source.Play();
+            Object.Destroy(go, clip is null ? 0f : clip.length);
+        }
     }
 
     public sealed class AudioListener : Behaviour { }

@@ -137,7 +137,13 @@ namespace UnityEngine
             else if (wasActive && !isActive) gameObject.Deactivate();
         }
 
-        public Transform GetChild(int index) { return children[index]; }
+        /// <summary>On an open placeholder a missing child is made, as Find makes a missing path.</summary>
+        public Transform GetChild(int index)
+        {
+            while (gameObject.open && index >= children.Count)
+                GameObject.Placeholder("Child" + children.Count, gameObject.asset).transform.SetParent(this, false);
+            return children[index];
+        }
 
         public int GetSiblingIndex() { return parentField is null ? 0 : parentField.children.IndexOf(this); }
 

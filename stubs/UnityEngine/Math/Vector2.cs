@@ -27,6 +27,8 @@ namespace UnityEngine
             }
         }
 
+        public void Normalize() { this = normalized; }
+
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);

@@ -31,6 +31,7 @@ namespace UnityEngine.UI
         public virtual string text { get; set; } = "";
         public Font font { get; set; } = new Font();
         public int fontSize { get; set; } = 14;
+        public bool resizeTextForBestFit { get; set; }
         public FontStyle fontStyle { get; set; }
 
         /// <summary>The one-line width of the text at fontSize (see Font).</summary>
