@@ -80,7 +80,7 @@ namespace Zalnevel
 
         /// <summary>
         /// 取出排队的下注动画：撤销从格子上拿走筹码（多拿的作为找零放回），
-        /// 有时长的下注从托盘取筹码飞到格子，没有时长的直接放到格子上
+        /// 有时长的下注从托盘取筹码放到格子上并飞过去，没有时长的直接放到格子上
         /// </summary>
         void PlayBets(Roulette entity)
         {
@@ -112,15 +112,14 @@ namespace Zalnevel
                     }
                     if (fly)
                     {
+                        // 筹码马上属于格子（撤销能找到它），再从托盘飞到它在格子上的位置
                         Chip chip = tray.RemoveChipWithType(types[i]);
                         chip.Owner = desc.Owner;
-                        chip.Small = false;
-                        chip.LabelDisabled = true;
+                        desc.TargetCell.AddChip(chip);
+                        chip.Target = chip.transform.position;
                         chip.Source = desc.Source;
                         chip.transform.position = desc.Source;
-                        chip.Target = desc.TargetCell.GetNextChipPosition(chip);
-                        Cell cell = desc.TargetCell;
-                        chip.transform.DOMove(chip.Target, desc.Duration).SetDelay(desc.Delay * i).OnComplete(() => cell.AddChip(chip));
+                        chip.transform.DOMove(chip.Target, desc.Duration).SetDelay(desc.Delay * i);
                     }
                     else
                     {

@@ -102,12 +102,13 @@ namespace Zalnevel
             // The logic seat must be worked out before the user lookup below, which is keyed on
             // it.
             LogicSeat = GameLogicTable.Instance.ViewToLogicSeatNo(ViewSeat);
-            GUIChipTray.Refresh();
 
             //check if it has user info with it
             var info = GameLogicTable.Instance.GetUserByDeskStation(this.LogicSeat);
             if(info != null)
                 this.Money = info.Money;
+            // The tray is laid out for the money just taken from the seat's user.
+            GUIChipTray.Refresh();
             HNLogger.Log("玩家加入:logicseat:" + LogicSeat + ",ViewSeat:" + ViewSeat);
         }
 

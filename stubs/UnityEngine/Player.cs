@@ -79,7 +79,7 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;
-            SceneManager.SetActive("");
+            SceneManager.Reset();
             Input.Reset();
             Time.Reset();
         }
@@ -140,11 +140,13 @@ namespace UnityEngine
             public float resumeAt;
             public bool endOfFrame;
             public string methodName;
+            /// <summary>The frame it started in: a yield null started there goes on the next frame, as in Unity.</summary>
+            public int frame;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
         {
-            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName };
+            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName, frame = Time.frameCount };
             r.stack.Push(routine);
             routines.Add(r);
             Step(r);
@@ -210,6 +212,7 @@ namespace UnityEngine
             {
                 if (!routines.Contains(r) || r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) continue;
                 if (r.endOfFrame != endOfFrame || Waiting(r, endOfFrame)) continue;
+                if (r.waitFor is null && r.frame == Time.frameCount) continue;
                 r.waitFor = null;
                 r.endOfFrame = false;
                 Step(r);

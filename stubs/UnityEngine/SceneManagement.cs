@@ -32,6 +32,9 @@ namespace UnityEngine.SceneManagement
 
         internal static void SetActive(string name) { active = name; }
 
+        /// <summary>Drops a load not yet done (a fresh start in tests).</summary>
+        internal static void Reset() { active = ""; pending = null; pendingOperation = null; }
+
         internal static void EndFrame()
         {
             if (pending is null) return;
