@@ -1,6 +1,8 @@
 // Stand-in only: starts the center, hall and web servers on 127.0.0.1 at the ports of
-// src/Resources/PlatFormConfig.json (center), the next one (hall) and center + 65 (web), until Enter.
+// src/Resources/PlatFormConfig.json (center), the next one (hall) and center + 65 (web), and a room
+// server at each room's service port, until Enter.
 using System;
+using System.Collections.Generic;
 using ClientPlat;
 
 namespace Server
@@ -13,8 +15,15 @@ namespace Server
             using HallServer hall = new HallServer(center + 1, center + 2, 5f);
             using WebServer web = new WebServer(center + 65);
             using CenterServer centerServer = new CenterServer(center, hall.Port, center + 65);
-            Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + "; Enter stops");
+            List<RoomServer> rooms = new List<RoomServer>();
+            foreach (RoomEntry room in hall.Rooms)
+            {
+                DataModel.ComRoomInfo info = hall.RoomInfo(room);
+                rooms.Add(new RoomServer(info, hall, (int)info.uServicePort));
+            }
+            Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();
+            foreach (RoomServer room in rooms) room.Dispose();
         }
     }
 }
