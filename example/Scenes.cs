@@ -10,10 +10,10 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
 	{
-		// The first scene: version check, bundle download and loading, then NextLevelName. It comes
-		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
-		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
-		{ "login", () => Player.Root("Canvas") },
+		// The first scene: version check, bundle download and loading, then NextLevelName.
+		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
+		// The login screen: the form, its buttons and effects under the controller's object.
+		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>

@@ -80,7 +80,15 @@ namespace Tools
 				}
 				if (callback != null)
 				{
-					callback(this);
+					try
+					{
+						callback(this);
+					}
+					catch (Exception e)
+					{
+						// A worker thread's exception would otherwise vanish with its Task.
+						HNLogger.LogException(e);
+					}
 				}
 			});
 		}

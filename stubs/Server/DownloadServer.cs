@@ -1,6 +1,6 @@
 // Stand-in for the update web server (stand-in only): serves the version list AppVersion.xml and the
 // asset bundles under {root}/NorlaRioArcadeRes3/, and app packages under {root}/package/, over HTTP
-// on 127.0.0.1 with range requests as the client's DownloadThread sends them. The list starts as
+// on 127.0.0.1 under /download/ (it can share the web server's port) with range requests as the client's DownloadThread sends them. The list starts as
 // the one shipped in Resources/AppVersion.xml and is kept in memory (the client's own
 // VersionManager), so a test can raise a version; a bundle's bytes are placeholder bytes made from
 // its name and version (the stand-in bundle loader ignores them).
@@ -33,7 +33,7 @@ namespace Server
             Port = port != 0 ? port : FreePort();
             Versions = HNXmlHelper.ReadXML<VersionManager>(Path.Combine(AppContext.BaseDirectory, "Resources", "AppVersion.xml"));
             Versions.Init();
-            listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+            listener.Prefixes.Add(Root);
         }
 
         static int FreePort()

@@ -1,5 +1,6 @@
 // Stand-in only: starts the center, hall and web servers on 127.0.0.1 at the ports of
-// src/Resources/PlatFormConfig.json (center), the next one (hall) and center + 65 (web), until Enter.
+// src/Resources/PlatFormConfig.json (center), the next one (hall) and center + 65 (web, with the
+// update downloads under /download/), until Enter.
 using System;
 using ClientPlat;
 
@@ -12,6 +13,7 @@ namespace Server
             int center = PlatFormConfig.Instance.CenterPort;
             using HallServer hall = new HallServer(center + 1, center + 2, 5f);
             using WebServer web = new WebServer(center + 65);
+            using DownloadServer download = new DownloadServer(center + 65).Start();
             using CenterServer centerServer = new CenterServer(center, hall.Port, center + 65);
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + "; Enter stops");
             Console.ReadLine();

@@ -14,12 +14,11 @@ namespace Game.Tests
 			Player.Out = output;
 			try
 			{
-				new GameObject("Canvas").AddComponent<UnityEngine.UI.Text>().text = "hello";
 				System.Console.SetIn(new StringReader("wait 0.2\ndump\nquit\n"));
 				Program.Main(new string[0]);
 			}
 			finally { Player.Out = old; }
-			Assert.Contains("Canvas \"hello\"", output.ToString());
+			Assert.Contains("scene 'Transitional'", output.ToString());
 			Assert.True(Time.time >= 0.2f);
 			Assert.True(Player.QuitRequested);
 		}
