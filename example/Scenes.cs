@@ -14,6 +14,8 @@ public static class Scenes
 		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		// The login screen: the form, its buttons and effects under the controller's object.
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
+		// The hall: game list, rooms, desks and the window manager under the controller's object.
+		{ "Hall", () => Player.Root("Canvas", typeof(HallUI.HallUIControl)) },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 全局公共界面（Resources/GloblePropWindow 预设）：提示、提示框等常驻界面，切换场景不销毁
+/// 全局公共界面（Resources/GloblePropWindow 预设）：提示、提示框、退出框等常驻界面，切换场景不销毁
 /// </summary>
 public class GloblePropWindow : MonoBehaviour
 {
@@ -14,6 +14,7 @@ public class GloblePropWindow : MonoBehaviour
 
     public TextTip TextTip;
     public UIShowBox ShowBox;
+    public UIQuitGameControl QuitGameControl;
 
     /// <summary>
     /// 检查公共界面，没有则加载

@@ -69,7 +69,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears all state, for a fresh start in tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            // An OnDestroy may make a new object (a singleton's Instance): those go too.
+            for (int pass = 0; pass < 5 && roots.Count > 0; pass++)
+                foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;

@@ -10,6 +10,9 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
+        /// <summary>A blank placeholder texture (for a prefab's texture field).</summary>
+        Texture2D() : this(2, 2) { }
+
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
