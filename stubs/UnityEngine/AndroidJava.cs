@@ -1,7 +1,8 @@
 // Stands in for Unity's Java bridge (AndroidJavaClass/AndroidJavaObject): a plain device that
 // records each call (Calls) and answers as a device would: Call<T> gives the answer a test set in
-// Answers (else default). The device's callbacks go through GameObject.SendMessage, as Unity's
-// UnitySendMessage does (SendToUnity).
+// Answers (else default); a payment comes back unpaid ("UnPay") to AndroidPlatformUtil.PayResult.
+// The device's callbacks go through GameObject.SendMessage, as Unity's UnitySendMessage does
+// (SendToUnity).
 using System;
 using System.Collections.Generic;
 
@@ -18,9 +19,14 @@ namespace UnityEngine
 
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
+        /// <summary>The activity's payment methods (one per pay channel).</summary>
+        static readonly string[] payMethods = { "aliPay", "weiXinPay", "dinPay" };
+
         public void Call(string methodName, params object[] args)
         {
             Calls.Add(methodName + (args.Length > 0 ? " " + string.Join(" ", args) : ""));
+            // No payment is made on this device: every order comes back unpaid.
+            if (Array.IndexOf(payMethods, methodName) >= 0) SendToUnity("AndroidPlatformUtil", "PayResult", "UnPay");
         }
 
         public T Call<T>(string methodName, params object[] args)
