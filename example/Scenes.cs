@@ -10,6 +10,8 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
 	{
+		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
+		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>

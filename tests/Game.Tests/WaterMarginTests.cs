@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using ClientPlat;
+using EventHandleModel;
+using GameAdapter;
+using HallEvent;
+using Server;
+using ShareData;
+using Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WaterMargin;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>WaterMargin (水浒传) from a seat at the stand-in room server: join, begin, panels, leave.</summary>
+	public class WaterMarginTests : GameTest, IDisposable
+	{
+		const int Me = 1001;
+		static readonly string Pass = HNEnctryptTools.MD5Encrypt("123456");
+		static readonly string Scene = ((uint)GameList.水浒传).ToString();
+
+		readonly RoomServer server;
+		readonly WaterMarginGame game = new WaterMarginGame { WaitSeconds = 0.5f, RoundSeconds = 1f };
+		bool loggedIn;
+
+		public WaterMarginTests()
+		{
+			ComRoomInfo room = new ComRoomInfo();
+			room.uNameID = (uint)GameList.水浒传;
+			room.uRoomID = 9;
+			room.uDeskCount = 2;
+			room.uDeskPeople = 1;
+			room.uMaxPeople = 100;
+			room.uLessPoint = 100;
+			room.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
+			room.szGameRoomName = new sbyte[64];
+			server = new RoomServer(room, FindAccount);
+			server.Game = game;
+			server.Start();
+			room.uServicePort = (uint)server.Port;
+			PersonalData.Instance.UserInfo.UserID = Me;
+			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
+			EventCenter.Instance.AddEventListener(new HNRoomLoginEvent().EventType, e => loggedIn |= ((HNRoomLoginEvent)e).IsFinished);
+			RoomSocket.Instance.OpenRoom(new RoomInfo(room));
+			RunUntil(() => loggedIn);
+			RoomSocket.Instance.RequestSit(1, 0);
+			RunUntil(() => PersonalData.Instance.UserInfo.DeskNo == 1);
+			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
+		}
+
+		public void Dispose()
+		{
+			GameLogicTable.Instance.DestroySelf();
+			GameConfig.Instance.DestroySelf();
+			RoomSocket.Free();
+			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
+			server.Dispose();
+		}
+
+		static UserInfoStruct? FindAccount(int id, string md5)
+		{
+			if (id != Me || md5 != Pass) return null;
+			UserInfoStruct u = new UserInfoStruct();
+			u.dwUserID = id;
+			u.nickName = new sbyte[22];
+			u.szName = new sbyte[22];
+			u.szRanksName = new sbyte[22];
+			u.timeLeft = new sbyte[8];
+			u.i64Money = 5000;
+			return u;
+		}
+
+		/// <summary>Loads the game's scene and waits for the station; the super button starts hidden.</summary>
+		GameUIControl Join()
+		{
+			GameConfig.Instance.iMoney = 77;
+			SceneManager.LoadScene(Scene);
+			GameUIControl ui = GameUIControl.instance;
+			ui.superBtn.SetActive(false);
+			RunUntil(() => ui.LineCount.text == "9");
+			return ui;
+		}
+
+		[Fact]
+		public void JoinPlaysMusicAndTheStationShowsLinesAndTheSuperButton()
+		{
+			game.SuperUsers.Add(Me);
+			GameUIControl ui = Join();
+			Assert.Equal(0, GameConfig.Instance.iMoney);
+			Assert.Equal(9, GameConfig.Instance.BetLineNum);
+			Assert.True(ui.superBtn.activeSelf);
+			AudioSource music = HNBehaviourSingleton<HNAudioManager>.Instance.GetComponent<AudioSource>();
+			Assert.Same(WaterMarginAudioManager.instance.backgroundAudio, music.clip);
+			Assert.True(music.isPlaying);
+		}
+
+		[Fact]
+		public void AnOrdinaryUserGetsNoSuperButton()
+		{
+			GameUIControl ui = Join();
+			Player.RunFor(0.2f);
+			Assert.False(ui.superBtn.activeSelf);
+		}
+
+		[Fact]
+		public void GameBeginSetsTheState()
+		{
+			Join();
+			GameConfig.Instance.changeState = true;
+			RunUntil(() => GameConfig.Instance.GameState == 1);
+			Assert.False(GameConfig.Instance.changeState);
+		}
+
+		[Fact]
+		public void MoneyShowsAndPanelsOpenAndClose()
+		{
+			GameUIControl ui = Join();
+			GameConfig.Instance.iMoney = 300;
+			GameConfig.Instance.iWinMoney = 45;
+			ui.SetMoney();
+			Assert.Equal(("300", "45"), (ui.myMoneyText.text, ui.winMoneyText.text));
+
+			ui.BackBtnFun();
+			ui.SetBtnFun();
+			ui.SuperBtnFun();
+			Assert.True(ui.backPanel.activeSelf && ui.setPanel.activeSelf && ui.superPanel.activeSelf);
+			ui.CloseBackFun();
+			ui.CloseSetPanelFun();
+			ui.CloseSuperBtnFun();
+			ui.CloseBankFun();
+			Assert.False(ui.backPanel.activeSelf || ui.setPanel.activeSelf || ui.superPanel.activeSelf || ui.bankPanel.activeSelf);
+		}
+	}
+}
