@@ -10,6 +10,10 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
 	{
+		// The first scene: version check, bundle download and loading, then NextLevelName. It comes
+		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
+		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
+		{ "login", () => Player.Root("Canvas") },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 	};

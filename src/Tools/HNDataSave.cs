@@ -23,6 +23,8 @@ namespace Tools
 
 		public void SetBool(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
 
+		public bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
+
 		public int[] GetIntArray(string key)
 		{
 			string value = PlayerPrefs.GetString(key);

@@ -54,6 +54,13 @@ namespace UnityEngine
     {
         public Rect rect { get; internal set; }
         public Vector4 border => new Vector4();
+        public Texture2D texture { get; private set; }
+        public Vector2 pivot { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+        }
     }
 
     public sealed class Shader : Object
@@ -68,6 +75,10 @@ namespace UnityEngine
         public Material(Material source) { shader = source?.shader; name = source?.name; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
+
+        readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
     }
 
     public class Renderer : Component

@@ -67,9 +67,20 @@ namespace UnityEngine
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+
+        /// <summary>This machine's network counts as Wi-Fi/LAN (stand-in only setter).</summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string productName => "game-client";
 
         public static void Quit() { Player.QuitRequested = true; }
+
+        /// <summary>Called while quitting, it keeps the program running.</summary>
+        public static void CancelQuit() { Player.QuitRequested = false; }
+
+        /// <summary>The user grants every asked authorization here.</summary>
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation { isDone = true, progress = 1f }; }
+        public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
 
         /// <summary>Records the URL: there is no browser.</summary>
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); OpenedUrls.Add(url); }
@@ -82,6 +93,12 @@ namespace UnityEngine
         public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
     }
 
+    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+
+    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
     public enum KeyCode { None = 0, Escape = 27, Space = 32, F1 = 282 }
 
     public static class Input
@@ -92,6 +109,10 @@ namespace UnityEngine
         static bool mouseUp;
 
         public static Vector3 mousePosition { get; private set; }
+
+        /// <summary>There is no touch screen: taps come as the mouse.</summary>
+        public static int touchCount => 0;
+        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
@@ -115,6 +136,16 @@ namespace UnityEngine
         }
 
         internal static void Reset() { down.Clear(); up.Clear(); mouseDownFrames = 0; mouseUp = false; }
+    }
+
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
     }
 
     public static class QualitySettings
