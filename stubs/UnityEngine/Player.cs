@@ -69,7 +69,8 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears all state, for a fresh start in tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            // Objects made while others are destroyed (a singleton reached from OnDisable) go too.
+            while (roots.Count > 0) foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ClientPlat;
+using DataModel;
 using EventHandleModel;
 using GameAdapter;
 using HallEvent;
@@ -10,6 +11,7 @@ using Tools;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using WaterMargin;
+using GameConfig = WaterMargin.GameConfig;
 using Xunit;
 
 namespace Game.Tests
@@ -21,6 +23,7 @@ namespace Game.Tests
 		static readonly string Pass = HNEnctryptTools.MD5Encrypt("123456");
 		static readonly string Scene = ((uint)GameList.水浒传).ToString();
 
+		readonly HallServer hall = new HallServer(0, 0, 60f);
 		readonly RoomServer server;
 		readonly WaterMarginGame game = new WaterMarginGame { WaitSeconds = 0.5f, RoundSeconds = 1f };
 		bool loggedIn;
@@ -36,9 +39,8 @@ namespace Game.Tests
 			room.uLessPoint = 100;
 			room.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			room.szGameRoomName = new sbyte[64];
-			server = new RoomServer(room, FindAccount);
+			server = new RoomServer(room, hall, 0);
 			server.Game = game;
-			server.Start();
 			room.uServicePort = (uint)server.Port;
 			PersonalData.Instance.UserInfo.UserID = Me;
 			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
@@ -57,19 +59,13 @@ namespace Game.Tests
 			RoomSocket.Free();
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
 			server.Dispose();
+			hall.Dispose();
 		}
 
-		static UserInfoStruct? FindAccount(int id, string md5)
+		/// <summary>Runs frames, a few real milliseconds each, until the condition holds.</summary>
+		static void RunUntil(Func<bool> condition)
 		{
-			if (id != Me || md5 != Pass) return null;
-			UserInfoStruct u = new UserInfoStruct();
-			u.dwUserID = id;
-			u.nickName = new sbyte[22];
-			u.szName = new sbyte[22];
-			u.szRanksName = new sbyte[22];
-			u.timeLeft = new sbyte[8];
-			u.i64Money = 5000;
-			return u;
+			GameTest.RunUntil(() => { System.Threading.Thread.Sleep(2); return condition(); });
 		}
 
 		/// <summary>Loads the game's scene and waits for the station; the super button starts hidden.</summary>
@@ -77,9 +73,11 @@ namespace Game.Tests
 		{
 			GameConfig.Instance.iMoney = 77;
 			SceneManager.LoadScene(Scene);
+			Player.Frame();
 			GameUIControl ui = GameUIControl.instance;
 			ui.superBtn.SetActive(false);
 			RunUntil(() => ui.LineCount.text == "9");
+			Assert.Empty(Player.Errors);
 			return ui;
 		}
 
