@@ -60,6 +60,8 @@ namespace Game.Tests
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
 			server.Dispose();
 			hall.Dispose();
+			GameListAdapter.isWithHall = false;
+			Player.Scenes.Remove("Transitional");
 		}
 
 		/// <summary>Runs frames, a few real milliseconds each, until the condition holds.</summary>
@@ -129,6 +131,26 @@ namespace Game.Tests
 			ui.CloseSuperBtnFun();
 			ui.CloseBankFun();
 			Assert.False(ui.backPanel.activeSelf || ui.setPanel.activeSelf || ui.superPanel.activeSelf || ui.bankPanel.activeSelf);
+		}
+
+		[Fact]
+		public void LeaveConfirmsThenGoesBackToTheHallAndTearsDownTheTableAndConfig()
+		{
+			GameUIControl ui = Join();
+			// The hall's confirm box and quit control outlive the game scene; the hall comes through Transitional.
+			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIShowBox", typeof(UIShowBox)));
+			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIQuitGameControl", typeof(UIQuitGameControl)));
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			GameListAdapter.isWithHall = true;
+			Player.Frame();
+
+			ui.SureBackFun();
+			Assert.Equal("确定退出到大厅？", UIShowBox.Instance.transform.Find("Content").GetComponent<UnityEngine.UI.Text>().text);
+			Player.Command("click UIShowBox/SureButton");
+			RunUntil(() => SceneManager.GetActiveScene().name == "Transitional" && !server.Desks[1].Users.Any());
+			Assert.Equal("Hall", HallUI.TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
+			Assert.Equal(0, GameConfig.Instance.BetLineNum);
 		}
 	}
 }
