@@ -14,6 +14,8 @@ public static class Scenes
 		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		// The login screen: the form, its buttons and effects under the controller's object.
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
+		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
+		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>
