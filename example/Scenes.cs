@@ -16,6 +16,8 @@ public static class Scenes
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
 		// The hall: game list, rooms, desks and the window manager under the controller's object.
 		{ "Hall", () => Player.Root("Canvas", typeof(HallUI.HallUIControl)) },
+		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
+		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>
