@@ -40,6 +40,8 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			AssetAutoDown.Instance.StopAutoDown();
+			UIQuitGameControl.IsQuitGame = false;
 			PlatFormSocket.Free();
 			download.Dispose();
 			center.Dispose();
@@ -119,6 +121,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANewerAppOnTheServerIsPromptedDownloadedWithProgressAndInstalled()
+		{
+			lock (download.Versions)
+			{
+				download.Versions.AppVersion.CurrentVersion = 3.2;
+				download.Versions.UpdateUrl.CurrentUrl = download.Root + "package/client.apk";
+			}
+			SceneManager.LoadScene("Transitional");
+			Wait(() => Player.Dump().Contains("发现新版本"));
+			Player.Command("click Canvas/BoxTip/SureButton");
+			string package = PackageManager.Instance.GetSaveDir() + "/client.apk";
+			Wait(() => Application.OpenedUrls.Contains(package));
+			Assert.Equal(download.PackageSize, new FileInfo(package).Length);
+			Assert.Contains("正在下载安装包(100%)", Player.Dump());
+			Assert.True(Player.QuitRequested);
+		}
+
+		[Fact]
+		public void AtLoginTheSelectedGamesBundlesArePrefetchedInTheBackground()
+		{
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			StartToLogin();
+			List<string> games = GameManager.Instance.SelectedGames.SelectMany(AssetBundleStr.GetGameResourceBundles).ToList();
+			Wait(() => games.Exists(b => File.Exists(AssetManager.Instance.GetWritePath(b))));
+		}
+
+		[Fact]
 		public void TheFirstStartPlaysTheHallMusicAloudAndChangedVolumesAreKept()
 		{
 			StartToLogin();
@@ -152,10 +181,12 @@ namespace Game.Tests
 				Assert.NotNull(AssetManager.Instance.GetAssetFromCache(bundle).Bundle);
 			}
 			Assert.Equal(GameRunState.InGame, UIQuitGameControl.RunState);
+			Assert.Equal("card", ResourceCacheManager.Instance.GetSprite("card").name);
 
 			TransitionalSence.LoadLevel("Hall", false);
 			Wait(() => SceneManager.GetActiveScene().name == "Hall");
 			Assert.Equal(GameRunState.InGameList, UIQuitGameControl.RunState);
+			Assert.Null(AssetManager.Instance.GetAssetFromCache(AssetBundleStr.GetGameResourceBundle(baccarat)));
 		}
 	}
 }
