@@ -1,0 +1,4 @@
+/// <summary>
+/// 无参数的回调
+/// </summary>
+public delegate void EVENT_VOID();
