@@ -1,0 +1,243 @@
+using System;
+using System.Linq;
+using ClientPlat;
+using GameAdapter;
+using HorseRace;
+using Server;
+using ShareData;
+using Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>[G6] HorseRace: the game's scene against the stand-in room server's HorseRace round.</summary>
+	public class HorseRaceTests : GameTest, IDisposable
+	{
+		const int Me = 1001;
+		readonly HallServer hall = new HallServer(0, 0, 60f);
+		readonly RoomServer room;
+		readonly HorseRaceGame game = new HorseRaceGame(3) { FreeTime = 2, BetTime = 3, SendTime = 8, TimeScale = 0.25f };
+		GameConfig Config { get { return HNSingleton<GameConfig>.Instance; } }
+
+		public HorseRaceTests()
+		{
+			ComRoomInfo info = new ComRoomInfo();
+			info.uNameID = HorseRaceGame.NameID;
+			info.uRoomID = 9;
+			info.uDeskCount = 1;
+			info.uDeskPeople = GameConst.PlayerCount;
+			info.uMaxPeople = GameConst.PlayerCount;
+			info.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
+			info.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("赛马").Concat(new sbyte[64]).Take(64).ToArray();
+			room = new RoomServer(info, hall, 0) { Game = game };
+			room.Start();
+			info.uServicePort = (uint)room.Port;
+			HNSingleton<GameConfig>.Instance.InitData();
+			PersonalData.Instance.UserInfo.UserID = Me;
+			PersonalData.Instance.UserInfo.MD5PassWord = HNEnctryptTools.MD5Encrypt("123456");
+			GloblePropWindow.CheckLoad();
+			RoomSocket.Instance.OpenRoom(new RoomInfo(info));
+			RunUntil(() => UserInfoModule.Instance.FindUser(Me) != null);
+			RoomSocket.Instance.RequestSit(0, 0);
+			RunUntil(() => PersonalData.Instance.UserInfo.DeskNo == 0);
+			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
+		}
+
+		public void Dispose()
+		{
+			GameLogicTable.Instance.DestroySelf();
+			RoomSocket.Free();
+			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
+			room.Dispose();
+			hall.Dispose();
+		}
+
+		void Join()
+		{
+			SceneManager.LoadScene(HorseRaceGame.NameID.ToString());
+			RunUntil(() => Config.myName != null);
+		}
+
+		static void Until(Func<bool> condition)
+		{
+			RunUntil(condition, 2000f);
+		}
+
+		static string Text(string path)
+		{
+			return Player.Target("GameUI(Clone)/" + path).GetComponent<UnityEngine.UI.Text>().text;
+		}
+
+		static void Click(string path)
+		{
+			Player.Command("click GameUI(Clone)/" + path);
+		}
+
+		void BetOn(int chip, int area)
+		{
+			Until(() => Config.GameState == 1);
+			Click("UI/BetPanel/Bg/BaseButtons/Button" + chip);
+			Click("UI/BetPanel/Bg/BetButtons/Button" + area);
+		}
+
+		[Fact]
+		public void JoinFillsTheConfigAndThePanelsFromTheStation()
+		{
+			Join();
+			Assert.Equal(game.Peilv, Config.iMultiplys);
+			Assert.Equal((game.FreeTime, game.BetTime, game.SendTime), ((byte)Config.iFreeTime, (byte)Config.iBetTime, (byte)Config.iSendTime));
+			Assert.Equal(10000, Config.iMoney);
+			Assert.Equal("5", Text("UI/BetPanel/Bg/BetButtons/Button1/peilv"));
+			Assert.Equal("等待庄家", Text("UI/BetPanel/bankerName"));
+			Assert.Equal("player1", Text("UI/BottomPanel/myNameText"));
+		}
+
+		[Fact]
+		public void FreePhaseClearsTheBetsHidesThePanelAndCountsDown()
+		{
+			Join();
+			Until(() => Config.GameState == 1);
+			Until(() => Config.GameState == 0);
+			Assert.All(Config.iMyBetNums, n => Assert.Equal(0, n));
+			Assert.True(Player.Target("GameUI(Clone)/UI/BetPanel/showButton").activeSelf);
+			int left = Config.iRemaindTime;
+			Player.RunFor(1.1f);
+			Assert.Equal((left - 1).ToString(), Text("UI/BetPanel/Bg/TimeUI/Text"));
+		}
+
+		[Fact]
+		public void BetOnAPairUpdatesTheAreaAndOwnBetsAndDeniedBetsShowTheTip()
+		{
+			Join();
+			BetOn(2, 3);
+			Until(() => Config.iMyBetNums[2] == 1000);
+			Assert.Equal("1000", Text("UI/BetPanel/Bg/BetButtons/Button3/total"));
+			Assert.Equal("1000", Text("UI/BetPanel/Bg/BetButtons/Button3/mine"));
+			Assert.Equal(9000, Config.iMoney);
+			// 100000 is more than the player has left.
+			Click("UI/BetPanel/Bg/BaseButtons/Button4");
+			Click("UI/BetPanel/Bg/BetButtons/Button3");
+			Until(() => TextTip.Instance.isShowing);
+			Assert.Contains("您的钱不够!", Player.Dump());
+			Assert.Equal(1000, Config.iMyBetNums[2]);
+		}
+
+		[Fact]
+		public void RepeatLastBetsThenClearThem()
+		{
+			Join();
+			BetOn(1, 1);
+			Until(() => Config.iMyBetNums[0] == 100);
+			Until(() => Config.GameState == 2);
+			Until(() => Config.GameState == 1);
+			long money = Config.iMoney;
+			Click("UI/BetPanel/Bg/BottomPanel/GoOnBtn");
+			Until(() => Config.iMyBetNums[0] == 100);
+			Assert.Equal(money - 100, Config.iMoney);
+			Click("UI/BetPanel/Bg/BottomPanel/ClearBtn");
+			Until(() => Config.iMyBetNums[0] == 0);
+			Assert.Equal(money, Config.iMoney);
+			Assert.Equal("0", Text("UI/BetPanel/Bg/BetButtons/Button1/total"));
+		}
+
+		[Fact]
+		public void WaitingNoticeThenBecomeBankerAndLeave()
+		{
+			Join();
+			Until(() => TextTip.Instance.isShowing);
+			Assert.Contains("等待玩家上庄", Player.Dump());
+			Until(() => Config.GameState == 0);
+			Click("UI/BetPanel/applyNtBtn");
+			Until(() => Config.iIsNT);
+			Assert.Equal("庄", Text("UI/BottomPanel/IsBanker/Text"));
+			Assert.Equal("player1", Text("UI/BetPanel/bankerName"));
+			Assert.True(Player.Target("GameUI(Clone)/UI/BetPanel/leaveNtBtn").activeSelf);
+			Until(() => Config.GameState == 0 && Config.iNtPlayCount == 1);
+			Click("UI/BetPanel/leaveNtBtn");
+			Until(() => !Config.iIsNT);
+			Assert.Equal("闲", Text("UI/BottomPanel/IsBanker/Text"));
+			Assert.Equal("等待庄家", Text("UI/BetPanel/bankerName"));
+		}
+
+		[Fact]
+		public void TheRaceRunsTheHorsesScrollsTheBackgroundAndEnds()
+		{
+			Join();
+			Until(() => Config.GameState == 2);
+			Transform bg = Player.Target("GameUI(Clone)/Bg").transform;
+			Player.RunFor(8f);
+			Assert.True(bg.localPosition.x < -1000f);
+			int first = Array.IndexOf(Config.ranks, 1) + 1, second = Array.IndexOf(Config.ranks, 2) + 1;
+			Transform horses = Player.Target("GameUI(Clone)/Horses").transform;
+			Assert.True(horses.Find("Horse" + first).localPosition.x > horses.Find("Horse" + second).localPosition.x);
+			Until(() => Text("Horses/resultText") != string.Empty);
+			Assert.Equal(first + "-" + second, Text("Horses/resultText"));
+			// The background stops, waits 4 s, snaps back and the round's horses go home.
+			Until(() => bg.localPosition.x == 0f);
+			Assert.Equal(string.Empty, Text("Horses/resultText"));
+			Assert.True(Player.Target("GameUI(Clone)/Bg/Majiu/door").activeSelf);
+		}
+
+		[Fact]
+		public void ResultShowsRoadGradesAndReturnedMoneyThenFreeAgain()
+		{
+			Join();
+			BetOn(1, 1);
+			Until(() => Config.iMyBetNums[0] == 100);
+			Until(() => Player.Target("GameUI(Clone)/UI/ResultPanel/resultPanel") != null);
+			int first = Array.IndexOf(Config.ranks, 1) + 1, second = Array.IndexOf(Config.ranks, 2) + 1;
+			Assert.StartsWith(first + "-" + second, Text("UI/ResultPanel/luziText"));
+			long back = HorseRaceGame.Area(first, second) == 0 ? 100 * game.Peilv[0] : 0;
+			Assert.Equal(back.ToString(), Text("UI/ResultPanel/myReturnText"));
+			Assert.Equal((back - 100).ToString(), Text("UI/ResultPanel/myGradeText"));
+			Assert.Equal(10000 - 100 + back, Config.iMoney);
+			Until(() => Config.GameState == 0);
+			Assert.False(Player.Target("GameUI(Clone)/UI/ResultPanel/resultPanel").activeSelf);
+		}
+
+		[Fact]
+		public void BottomBarListsOwnBetsSettingsAndBackToTheHall()
+		{
+			Join();
+			BetOn(1, 2);
+			Until(() => Config.iMyBetNums[1] == 100);
+			Click("UI/BetPanel/hideButton");
+			Player.Frame();
+			Assert.Equal("1", Text("UI/BottomPanel/mybetKindText"));
+			Assert.Equal("1-3", Text("UI/BottomPanel/content/1/BetKind"));
+			Click("UI/SetButton");
+			Click("UI/SetPanel/closeMusicBtn");
+			Assert.Equal(0f, HNBehaviourSingleton<HNAudioManager>.Instance.BackgroundVolume);
+			Assert.True(Player.Target("GameUI(Clone)/UI/SetPanel/openMusicBtn").activeSelf);
+			// Out of the free time the way back is closed.
+			Click("UI/BackButton");
+			Assert.True(Player.Target("GameUI(Clone)/UI/BackPanel").activeSelf);
+		}
+
+		[Fact]
+		public void SuperUserSeesTheMark()
+		{
+			game.SuperUsers.Add(Me);
+			Join();
+			Until(() => Config.isSuper);
+			Player.Frame();
+			Assert.True(Player.Target("GameUI(Clone)/superUser").activeSelf);
+		}
+
+		[Fact]
+		public void NoBetsOutsideTheBetTimeNorFromTheBanker()
+		{
+			Join();
+			Until(() => Config.GameState == 0);
+			BetPanelControl.instance.Bet(0);
+			Click("UI/BetPanel/applyNtBtn");
+			Until(() => Config.iIsNT);
+			Until(() => Config.GameState == 1);
+			BetPanelControl.instance.Bet(0);
+			Player.RunFor(1f);
+			Assert.Equal(0, Config.iTotalBetNums.Sum());
+		}
+	}
+}
