@@ -120,6 +120,18 @@ namespace GameAdapter
 
         #region 用户和座位
         /// <summary>
+        /// 进桌时的桌子号和自己的座位
+        /// </summary>
+        public int deskNo;
+        public int mySeatNo;
+
+        public void UpdateDeskSeat(int deskNo, int seat)
+        {
+            this.deskNo = deskNo;
+            mySeatNo = seat;
+        }
+
+        /// <summary>
         /// 自己桌子上某座位的用户，没有返回null
         /// </summary>
         public IUserInfo GetUserByDeskStation(int seat)

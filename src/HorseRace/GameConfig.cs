@@ -46,6 +46,9 @@ namespace HorseRace
         public void InitData()
         {
             isSuper = false;
+            myName = null;
+            iMoney = 0;
+            iMultiplys = new int[15];
             GameState = 0;
             iRemaindTime = 0;
             iNtStation = 255;

@@ -113,8 +113,8 @@ namespace Server
         /// <summary>Runs an action on the room after some seconds.</summary>
         public void After(float seconds, Action action)
         {
-            Timer timer = null;
-            timer = new Timer(_ => { lock (state) action(); timer.Dispose(); }, null, (int)(seconds * 1000), Timeout.Infinite);
+            // A Task.Delay stays scheduled on its own; an unreferenced Timer may be collected before it fires.
+            System.Threading.Tasks.Task.Delay((int)(seconds * 1000)).ContinueWith(_ => { lock (state) action(); });
         }
 
         #region transport

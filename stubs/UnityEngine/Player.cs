@@ -75,7 +75,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears all state, for a fresh start in tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            // OnDisable/OnDestroy may make new roots (a singleton asked for again): those go too.
+            while (roots.Count > 0)
+                foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;

@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
 using ClientPlat;
+using EventHandleModel;
+using DataModel;
 using GameAdapter;
 using HorseRace;
+using GameConfig = HorseRace.GameConfig;
 using Server;
 using ShareData;
 using Tools;
@@ -32,16 +35,18 @@ namespace Game.Tests
 			info.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			info.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("赛马").Concat(new sbyte[64]).Take(64).ToArray();
 			room = new RoomServer(info, hall, 0) { Game = game };
-			room.Start();
 			info.uServicePort = (uint)room.Port;
 			HNSingleton<GameConfig>.Instance.InitData();
 			PersonalData.Instance.UserInfo.UserID = Me;
+			PersonalData.Instance.UserInfo.NickName = "player1";
 			PersonalData.Instance.UserInfo.MD5PassWord = HNEnctryptTools.MD5Encrypt("123456");
+			// The event centre is made on the main thread, before the room's messages reach it.
+			Assert.NotNull(EventCenter.Instance);
 			GloblePropWindow.CheckLoad();
 			RoomSocket.Instance.OpenRoom(new RoomInfo(info));
-			RunUntil(() => UserInfoModule.Instance.FindUser(Me) != null);
+			Until(() => DeskInfoModule.Instance.DeskCount == 1);
 			RoomSocket.Instance.RequestSit(0, 0);
-			RunUntil(() => PersonalData.Instance.UserInfo.DeskNo == 0);
+			Until(() => PersonalData.Instance.UserInfo.DeskNo == 0);
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
 		}
 
@@ -57,7 +62,7 @@ namespace Game.Tests
 		void Join()
 		{
 			SceneManager.LoadScene(HorseRaceGame.NameID.ToString());
-			RunUntil(() => Config.myName != null);
+			Until(() => GameUIControl.instance != null && Config.iMultiplys[0] != 0);
 		}
 
 		static void Until(Func<bool> condition)
@@ -110,17 +115,16 @@ namespace Game.Tests
 		[Fact]
 		public void BetOnAPairUpdatesTheAreaAndOwnBetsAndDeniedBetsShowTheTip()
 		{
+			game.AreaLimit = 1500;
 			Join();
 			BetOn(2, 3);
 			Until(() => Config.iMyBetNums[2] == 1000);
 			Assert.Equal("1000", Text("UI/BetPanel/Bg/BetButtons/Button3/total"));
 			Assert.Equal("1000", Text("UI/BetPanel/Bg/BetButtons/Button3/mine"));
 			Assert.Equal(9000, Config.iMoney);
-			// 100000 is more than the player has left.
-			Click("UI/BetPanel/Bg/BaseButtons/Button4");
+			// A second 1000 goes past the area's limit.
 			Click("UI/BetPanel/Bg/BetButtons/Button3");
-			Until(() => TextTip.Instance.isShowing);
-			Assert.Contains("您的钱不够!", Player.Dump());
+			Until(() => Player.Dump().Contains("超出下注限制!"));
 			Assert.Equal(1000, Config.iMyBetNums[2]);
 		}
 
@@ -146,8 +150,7 @@ namespace Game.Tests
 		public void WaitingNoticeThenBecomeBankerAndLeave()
 		{
 			Join();
-			Until(() => TextTip.Instance.isShowing);
-			Assert.Contains("等待玩家上庄", Player.Dump());
+			Until(() => Player.Dump().Contains("等待玩家上庄"));
 			Until(() => Config.GameState == 0);
 			Click("UI/BetPanel/applyNtBtn");
 			Until(() => Config.iIsNT);
@@ -186,7 +189,7 @@ namespace Game.Tests
 			Join();
 			BetOn(1, 1);
 			Until(() => Config.iMyBetNums[0] == 100);
-			Until(() => Player.Target("GameUI(Clone)/UI/ResultPanel/resultPanel") != null);
+			Until(() => Player.Target("GameUI(Clone)/UI/ResultPanel/resultPanel").activeSelf);
 			int first = Array.IndexOf(Config.ranks, 1) + 1, second = Array.IndexOf(Config.ranks, 2) + 1;
 			Assert.StartsWith(first + "-" + second, Text("UI/ResultPanel/luziText"));
 			long back = HorseRaceGame.Area(first, second) == 0 ? 100 * game.Peilv[0] : 0;

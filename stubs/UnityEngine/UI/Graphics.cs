@@ -26,7 +26,10 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic, IDumpable
     {
-        public virtual string text { get; set; } = "";
+        string textField = "";
+
+        /// <summary>Null is kept as an empty text, as Unity does.</summary>
+        public virtual string text { get { return textField; } set { textField = value ?? ""; } }
         public Font font { get; set; } = new Font();
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
