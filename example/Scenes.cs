@@ -14,11 +14,62 @@ public static class Scenes
 		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
 		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		{ "login", () => Player.Root("Canvas") },
+		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI".
+		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
 	};
+
+	/// <summary>
+	/// What the game prefabs hold ("scene/asset"): their scripts, the lists set on them and their
+	/// buttons' listeners. The rest of a prefab is a blank placeholder.
+	/// </summary>
+	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
+	{
+		{ "11100600/GameUI", HorseRaceUI },
+	};
+
+	static void HorseRaceUI(GameObject ui)
+	{
+		ui.AddComponent<HorseRace.HorseRaceAudioManager>();
+		HorseRace.GameUIControl main = ui.AddComponent<HorseRace.GameUIControl>();
+		HorseRace.GameControl game = Holds<HorseRace.GameControl>(ui, "GameControl");
+		HorseRace.BetPanelUIControl bet = Holds<HorseRace.BetPanelUIControl>(ui, "UI/BetPanel");
+		bet.betBaseBtns = Many<UnityEngine.UI.Button>(bet.gameObject, "Bg/BaseButtons/Button{0}", 5);
+		bet.totalBetNums = Many<UnityEngine.UI.Text>(bet.gameObject, "Bg/BetButtons/Button{0}/total", 15);
+		bet.myBetNums = Many<UnityEngine.UI.Text>(bet.gameObject, "Bg/BetButtons/Button{0}/mine", 15);
+		Holds<HorseRace.BetPanelControl>(ui, "UI/BetPanel");
+		Holds<HorseRace.BottomUIControl>(ui, "UI/BottomPanel").transform.Find("BetDetail").gameObject.SetActive(false);
+		HorseRace.SetPanelControl set = Holds<HorseRace.SetPanelControl>(ui, "UI/SetPanel");
+		main.setPanel = set.gameObject;
+		Holds<HorseRace.ResultManager>(ui, "UI/ResultPanel").resultPanel.SetActive(false);
+		Holds<HorseRace.BgControl>(ui, "Bg");
+		Holds<HorseRace.HorseUIControl>(ui, "Horses");
+		Holds<HorseRace.MajiuControl>(ui, "Bg/Majiu");
+		Holds<UnityEngine.UI.Button>(ui, "UI/SetButton").onClick.AddListener(game.OpenSetBtnFun);
+		Holds<UnityEngine.UI.Button>(ui, "UI/BackButton").onClick.AddListener(game.BackToHallBtnFun);
+		Holds<UnityEngine.UI.Button>(ui, "UI/BackPanel/SureButton").onClick.AddListener(game.BackPanelSureFun);
+		set.openMusicBtn.onClick.AddListener(game.OpenMusicBtnFun);
+		set.closeMusicBtn.onClick.AddListener(game.CloseMusicBtnFun);
+		set.openSoundBtn.onClick.AddListener(game.OpenSoundBtnFun);
+		set.closeSoundBtn.onClick.AddListener(game.CloseSoundBtnFun);
+		foreach (GameObject hidden in new[] { set.gameObject, main.superUser, ui.transform.Find("UI/BackPanel").gameObject }) hidden.SetActive(false);
+	}
+
+	static T Holds<T>(GameObject root, string path) where T : Component
+	{
+		return root.transform.Find(path).GetComponent<T>();
+	}
+
+	static T[] Many<T>(GameObject root, string path, int count) where T : Component
+	{
+		T[] items = new T[count];
+		for (int i = 0; i < count; i++) items[i] = Holds<T>(root, string.Format(path, i + 1));
+		return items;
+	}
 
 	/// <summary>Registers the scene list with the player loop.</summary>
 	public static void Register()
 	{
 		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
+		foreach (KeyValuePair<string, Action<GameObject>> prefab in Prefabs) Player.Prefabs[prefab.Key] = prefab.Value;
 	}
 }
