@@ -10,11 +10,13 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
 	{
-		// The first scene: version check, bundle download and loading, then NextLevelName. It comes
-		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
-		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
-		{ "login", () => Player.Root("Canvas") },
-		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI".
+		// The first scene: version check, bundle download and loading, then NextLevelName.
+		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
+		// The login screen: the form, its buttons and effects under the controller's object.
+		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
+		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
+		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
+		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
 		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
 	};
 
