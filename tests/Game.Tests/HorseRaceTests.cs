@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using AssetsManager;
 using ClientPlat;
 using EventHandleModel;
 using DataModel;
@@ -59,9 +60,15 @@ namespace Game.Tests
 			hall.Dispose();
 		}
 
+		/// <summary>Loads the game's scene as the Transitional scene does once the game's bundle is loaded.</summary>
 		void Join()
 		{
-			SceneManager.LoadScene(HorseRaceGame.NameID.ToString());
+			int nameID = (int)HorseRaceGame.NameID;
+			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName(nameID);
+			AssetInfo bundle = new AssetInfo(AssetBundleStr.GetGameResourceBundle(nameID));
+			bundle.Bundle = AssetBundle.LoadFromMemory(new byte[0]);
+			AssetManager.Instance.AddLoadedAsset(bundle);
+			SceneManager.LoadScene(nameID.ToString());
 			Until(() => GameUIControl.instance != null && Config.iMultiplys[0] != 0);
 		}
 
