@@ -13,7 +13,7 @@ namespace Server
     public class HorseRaceGame : IRoomGame
     {
         /// <summary>The room's NameID, which is also the name of the game's scene.</summary>
-        public const uint NameID = 11100600;
+        public const uint NameID = (uint)ClientPlat.GameList.赛马;
         public const int Areas = 15;
         public byte FreeTime = 5, BetTime = 15, SendTime = 25;
         /// <summary>Real seconds per second of the round (tests run it faster).</summary>
