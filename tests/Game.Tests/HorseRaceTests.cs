@@ -58,6 +58,8 @@ namespace Game.Tests
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
 			room.Dispose();
 			hall.Dispose();
+			GameListAdapter.isWithHall = false;
+			Player.Scenes.Remove("Transitional");
 		}
 
 		/// <summary>Loads the game's scene as the Transitional scene does once the game's bundle is loaded.</summary>
@@ -221,9 +223,21 @@ namespace Game.Tests
 			Click("UI/SetPanel/closeMusicBtn");
 			Assert.Equal(0f, HNBehaviourSingleton<HNAudioManager>.Instance.BackgroundVolume);
 			Assert.True(Player.Target("GameUI(Clone)/UI/SetPanel/openMusicBtn").activeSelf);
-			// Out of the free time the way back is closed.
+			// Out of the free time the way back is closed; in it the box asks, then the hall comes through Transitional.
 			Click("UI/BackButton");
 			Assert.True(Player.Target("GameUI(Clone)/UI/BackPanel").activeSelf);
+			Click("UI/BackPanel/SureButton");
+			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIQuitGameControl", typeof(UIQuitGameControl)));
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			GameListAdapter.isWithHall = true;
+			Until(() => Config.GameState == 0);
+			Click("UI/BackButton");
+			Player.Frame();
+			Assert.Contains("确定退出到大厅？", Player.Dump("GloblePropWindow"));
+			Player.Command("click GloblePropWindow/ShowBox/SureButton");
+			Until(() => SceneManager.GetActiveScene().name == "Transitional" && !room.Desks[0].Users.Any());
+			Assert.Equal("Hall", HallUI.TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
 		}
 
 		[Fact]
