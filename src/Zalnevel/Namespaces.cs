@@ -4,4 +4,3 @@ namespace Classes { }
 namespace TEngine { }
 namespace App { }
 namespace GameF { }
-namespace HNPlat { }
