@@ -69,6 +69,10 @@ namespace Game.Tests
 			foreach (RawUser r in raws) r.Tcp.Close();
 			room.Dispose();
 			hall.Dispose();
+			GameListAdapter.isWithHall = false;
+			Player.Scenes.Remove("Transitional");
+			// The game's code threw nothing along the way.
+			Assert.Empty(Player.Errors);
 		}
 
 		/// <summary>Runs frames with game time kept to the server's clock (four times real time).</summary>
@@ -427,6 +431,26 @@ namespace Game.Tests
 			Assert.Subset(sounds, new HashSet<string> { "placebets", "Nominal", "lastbets", "nomorebets", "17", "black", "odd", "win_hand" });
 			Assert.Contains(sounds, name => name.StartsWith("po_odnoy_sverhu_"));
 			Assert.Contains(sounds, name => name.StartsWith("dulja_"));
+		}
+
+		[Fact]
+		public void LeavingThroughTheQuitControlStandsUpAndGoesBackToTheHall()
+		{
+			Join();
+			// The hall's quit control outlives the game scene; the hall comes through Transitional.
+			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIQuitGameControl", typeof(UIQuitGameControl)));
+			UIQuitGameControl.RunState = HallUI.GameRunState.InGame;
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			GameListAdapter.isWithHall = true;
+			Player.Frame();
+
+			Player.Command("key Escape");
+			Player.RunFor(1.5f);
+			Click("UIQuitGameControl/Content/GameQuitContent/ReturnHall");
+			Click("GloblePropWindow/ShowBox/SureButton");
+			Until(() => SceneManager.GetActiveScene().name == "Transitional" && !room.Desks[0].Users.Any());
+			Assert.Equal("Hall", HallUI.TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
 		}
 
 		[Fact]
