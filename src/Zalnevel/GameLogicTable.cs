@@ -100,7 +100,7 @@ namespace Zalnevel
         /// </summary>
         public int LogicToViewSeatNo(int LogicSeat)
         {
-            return (LogicSeat - myInfo.LogicSeat + GameConst.PlayerCount * 2) % GameConst.PlayerCount;
+            return ((LogicSeat - myInfo.LogicSeat) % GameConst.PlayerCount + GameConst.PlayerCount) % GameConst.PlayerCount;
         }
 
         public int ViewToLogicSeatNo(int ViewSeat)
