@@ -71,6 +71,7 @@ namespace UnityEngine
 
         /// <summary>This machine's network counts as Wi-Fi/LAN (stand-in only setter).</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static string productName => "game-client";
 
         public static void Quit() { Player.QuitRequested = true; }
 
