@@ -13,6 +13,8 @@ public static class Scenes
 		// The first scene: version check, bundle download and loading, then NextLevelName.
 		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		{ "login", () => Player.Root("Canvas") },
+		// 百家乐: the table starts from GameManager, which loads the game's UI and 3D scene.
+		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>

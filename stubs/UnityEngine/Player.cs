@@ -448,6 +448,9 @@ namespace UnityEngine
     /// <summary>Stand-in only: fills the serialized fields of components on open placeholders.</summary>
     internal static class Placeholders
     {
+        /// <summary>How many entries a serialized list on a placeholder holds: enough for the indexes the code uses.</summary>
+        internal const int ListLength = 8;
+
         internal static void Fill(Component c)
         {
             int depth = 0;
@@ -459,7 +462,13 @@ namespace UnityEngine
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {
-                    if (f.GetValue(c) is null) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    // A prefab's list, set in the Inspector: ListLength blank entries named field + index.
+                    if (f.GetValue(c) is null)
+                    {
+                        Array list = Array.CreateInstance(type.GetElementType(), ListLength);
+                        for (int i = 0; i < ListLength; i++) list.SetValue(Make(type.GetElementType(), f.Name + i, c.gameObject), i);
+                        f.SetValue(c, list);
+                    }
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
