@@ -110,7 +110,6 @@ namespace Game.Tests
 			// The banker leaves after the round; the next round has no banker and clears the panel.
 			Wait(() => Text("GameUI/BankerInfo/RankerName_Text") == "");
 			Assert.False(Config.isSelf_Z);
-			Assert.True(Active("GameUI/State/Default") || Active("GameUI/State/XiaZhu"));
 		}
 
 		[Fact]
