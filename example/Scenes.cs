@@ -10,8 +10,9 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
 	{
-		// The first scene: version check, bundle download and loading, then NextLevelName.
-		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
+		// The first scene: version check, bundle download and loading, then NextLevelName. It comes
+		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
+		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		{ "login", () => Player.Root("Canvas") },
 		// 百家乐: the table starts from GameManager, which loads the game's UI and 3D scene.
 		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },

@@ -10,6 +10,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
         public virtual Material material { get { return materialField ??= new Material { name = "Default UI Material" }; } set { materialField = value; } }
         public virtual void SetNativeSize() { }
+        public virtual Texture mainTexture => null;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -17,6 +18,7 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
+        public override Texture mainTexture => sprite?.texture;
 
         public override void SetNativeSize()
         {
@@ -27,6 +29,21 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic, IDumpable
     {
         public virtual string text { get; set; } = "";
+        public Font font { get; set; } = new Font();
+        public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
+
+        /// <summary>The one-line width of the text at fontSize (see Font).</summary>
+        public float preferredWidth
+        {
+            get
+            {
+                float width = 0;
+                foreach (char ch in text) { CharacterInfo info; font.GetCharacterInfo(ch, out info, fontSize); width += info.advance; }
+                return width;
+            }
+        }
+
         string IDumpable.Describe() { return "\"" + text.Replace("\n", "\\n") + "\""; }
     }
 }
