@@ -69,7 +69,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears all state, for a fresh start in tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            // Objects an OnDestroy makes during the reset (a singleton asked for again) go too.
+            for (int i = 0; i < 3 && roots.Count > 0; i++)
+                foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;

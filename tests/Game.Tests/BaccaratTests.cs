@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Baccarat;
 using ClientPlat;
+using DataModel;
 using GameAdapter;
 using HallEvent;
 using Server;
@@ -17,11 +18,12 @@ namespace Game.Tests
 	/// <summary>Baccarat (百家乐) from the sit to a full round against the stand-in room server.</summary>
 	public class BaccaratTests : GameTest, IDisposable
 	{
-		const int Me = 2001;
 		const long Money = 1000000;
 		static readonly string Pass = HNEnctryptTools.MD5Encrypt("123456");
 
+		readonly HallServer hall = new HallServer(0, 0, 60f);
 		readonly RoomServer server;
+		readonly int Me;
 		readonly BaccaratGame game = new BaccaratGame { XiaZhuTime = 1f, KaiPaiTime = 0.5f, ShowWinTime = 0.3f, FreeTime = 0.5f, ShangZhuangLimit = 100000 };
 
 		public BaccaratTests()
@@ -34,9 +36,12 @@ namespace Game.Tests
 			room.uMaxPeople = 180;
 			room.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			room.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("百家乐").Concat(new sbyte[64]).Take(64).ToArray();
-			server = new RoomServer(room, FindAccount);
+			// The hall's player1 plays, with enough money to be banker.
+			Account account = hall.Accounts[0];
+			account.Money = Money;
+			Me = account.UserID;
+			server = new RoomServer(room, hall, 0);
 			server.Game = game;
-			server.Start();
 			PersonalData.Instance.UserInfo.UserID = Me;
 			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
 		}
@@ -47,19 +52,7 @@ namespace Game.Tests
 			RoomSocket.Free();
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
 			server.Dispose();
-		}
-
-		static UserInfoStruct? FindAccount(int id, string md5)
-		{
-			if (md5 != Pass || id != Me) return null;
-			UserInfoStruct u = new UserInfoStruct();
-			u.dwUserID = id;
-			u.nickName = HNNetToolKit.Instance.StringToSbyteArray("庄闲" + id).Concat(new sbyte[32]).Take(22).ToArray();
-			u.szName = new sbyte[22];
-			u.szRanksName = new sbyte[22];
-			u.timeLeft = new sbyte[8];
-			u.i64Money = Money;
-			return u;
+			hall.Dispose();
 		}
 
 		/// <summary>Logs into the room, sits at desk 0 seat 0 and loads the game's scene as the hall does.</summary>
@@ -74,17 +67,22 @@ namespace Game.Tests
 			RoomSocket.Instance.RequestSit(0, 0);
 			Wait(() => events.OfType<HNRoomUserSitEvent>().Any());
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
+			// The game's bundle as the Transitional scene leaves it loaded (its art is placeholders).
+			string bundle = AssetBundleStr.GetGameResourceBundle(11100200);
+			AssetsManager.AssetManager.Instance.AddLoadedAsset(new AssetsManager.AssetInfo(bundle) { Bundle = AssetBundle.LoadFromMemory(new byte[0]) });
+			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName(11100200);
 			UnityEngine.SceneManagement.SceneManager.LoadScene("11100200");
-			RunUntil(() => UserInfoUI.Instance != null && Text("GameUI/UserInfo/UserName_Text") == "庄闲" + Me, 3000);
+			Wait(() => UserInfoUI.Instance != null && Text("GameUI/UserInfo/UserName_Text") == "player1");
 		}
 
 		static string Text(string path) { return GameObject.Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1)).GetComponent<Text>().text; }
 
 		static bool Active(string path) { return GameObject.Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1)).gameObject.activeSelf; }
 
-		static void Wait(Func<bool> condition) { RunUntil(condition, 3000); }
+		/// <summary>Runs frames, a few real milliseconds each, until the condition holds.</summary>
+		static void Wait(Func<bool> condition) { RunUntil(() => { System.Threading.Thread.Sleep(2); return condition(); }, 200); }
 
-		static GameConfig Config { get { return HNSingleton<GameConfig>.Instance; } }
+		static Baccarat.GameConfig Config { get { return HNSingleton<Baccarat.GameConfig>.Instance; } }
 
 		[Fact]
 		public void EnterTheTableRestoresThePanelsAndTheCameraPath()
@@ -101,7 +99,7 @@ namespace Game.Tests
 		{
 			EnterTable();
 			Player.Command("click GameUI/ApplyZhuang_Btn");
-			Wait(() => Text("GameUI/BankerInfo/RankerName_Text") == "庄闲" + Me);
+			Wait(() => Text("GameUI/BankerInfo/RankerName_Text") == "player1");
 			Assert.True(Config.isSelf_Z);
 			// Banker for a round: the round count and the money show.
 			Wait(() => Text("GameUI/BankerInfo/RankerGameNumber_Text") == "1");
@@ -147,20 +145,19 @@ namespace Game.Tests
 			Player.Command("click GameUI/Areas/Area6");
 			Wait(() => Text("GameUI/Areas/Area6/MyNote_Text") == "1000");
 
-			// Deal: 闲 and 庄 alternately into slots 0x and 1x.
+			// Deal: 闲 and 庄 alternately into slots 0x and 1x; then the win areas light and the settlement shows.
 			Wait(() => Active("GameUI/State/KaiPai"));
+			Wait(() => Active("GameUI/SettleMent"));
+			Player.RunFor(5f);
 			Transform paiPath = GameObject.Find("GameScene").transform.Find("PaiPath");
-			Wait(() => paiPath.Find("10").GetComponentsInChildren<Pai>().Any(p => p.isOpen) && paiPath.Find("11").GetComponentsInChildren<Pai>().Any(p => p.isOpen));
 			byte[] cards = new byte[6];
 			for (int i = 0; i < 6; i++)
 			{
 				Pai pai = paiPath.Find((i / 3).ToString() + (i % 3)).GetComponentsInChildren<Pai>().FirstOrDefault();
 				cards[i] = pai == null ? (byte)0 : pai.card;
+				Assert.True(pai == null || pai.isOpen);
 			}
-
-			// Win areas light, then the settlement shows each area's score and the total.
 			byte[] win = BaccaratGame.WinAreas(cards);
-			Wait(() => Active("GameUI/SettleMent"));
 			for (int i = 0; i < 8; i++) Assert.Equal(win[i] == 1, Active("GameUI/Areas/Area" + i + "/Win"));
 			long[] notes = { 1000, 0, 0, 1000, 0, 0, 1000, 0 };
 			long[] score = BaccaratGame.Scores(notes, win);
