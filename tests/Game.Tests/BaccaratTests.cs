@@ -49,6 +49,8 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			GameLogicTable.Instance.DestroySelf();
+			GameListAdapter.isWithHall = false;
+			Player.Scenes.Remove("Transitional");
 			RoomSocket.Free();
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
 			server.Dispose();
@@ -192,6 +194,28 @@ namespace Game.Tests
 			Wait(() => Text("GameUI/Super/Result_Text") == "设置成功");
 			Wait(() => Active("GameUI/State/ShowWin"));
 			Assert.True(Active("GameUI/Areas/Area3/Win"));
+		}
+
+		[Fact]
+		public void LeaveTheTableBackToTheHall()
+		{
+			EnterTable();
+			// The hall's quit control and question box; the Transitional scene as an empty stand-in.
+			Player.Root("UIQuitGameControl", typeof(UIQuitGameControl));
+			Player.Root("UIShowBox", typeof(UIShowBox));
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			UIQuitGameControl.RunState = HallUI.GameRunState.InGame;
+			GameListAdapter.isWithHall = true;
+			Player.Command("key Escape");
+			Player.RunFor(1.5f);
+			Player.Command("click UIQuitGameControl/Content/GameQuitContent/ReturnHall");
+			Player.RunFor(1.5f);
+			Player.Command("click UIShowBox/SureButton");
+			Wait(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transitional");
+			Assert.Equal("Hall", HallUI.TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
+			Assert.Null(GameObject.Find("GameUI"));
+			Wait(() => server.Desks[0].Seats[0] == null);
 		}
 
 		[Fact]
