@@ -121,7 +121,7 @@ namespace Game.Tests
 			Wait(() => Config.IsXiaZhuTime);
 			Assert.Equal("0", Text("GameUI/Areas/Area3/AllNote_Text"));
 			Assert.True(Active("GameUI/State/XiaZhu"));
-			Assert.InRange(int.Parse(Text("GameUI/State/Time_Text")), 1, 1);
+			Assert.Equal("1", Text("GameUI/State/Time_Text"));
 
 			Player.Command("click GameUI/Chips/Chip1");
 			Player.Command("click GameUI/Areas/Area3");
