@@ -20,6 +20,8 @@ public static class Scenes
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
 		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
+		// 百家乐: the table starts from GameManager, which loads the game's UI and 3D scene.
+		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },
 	};
 
 	/// <summary>

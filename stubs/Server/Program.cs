@@ -20,7 +20,9 @@ namespace Server
             foreach (RoomEntry room in hall.Rooms)
             {
                 DataModel.ComRoomInfo info = hall.RoomInfo(room);
-                rooms.Add(new RoomServer(info, hall, (int)info.uServicePort));
+                RoomServer server = new RoomServer(info, hall, (int)info.uServicePort);
+                if (info.uNameID == (uint)GameList.百家乐) server.Game = new BaccaratGame();
+                rooms.Add(server);
             }
             foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.水浒传) room.Game = new WaterMarginGame();
             foreach (RoomServer room in rooms) if (room.Room.uNameID == HorseRaceGame.NameID) room.Game = new HorseRaceGame();
