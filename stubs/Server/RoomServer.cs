@@ -307,6 +307,16 @@ namespace Server
         }
         #endregion
 
+        /// <summary>Raises a user from the desk (the server's own decision, as for a player it sends away).</summary>
+        public void StandUp(int userID)
+        {
+            lock (state)
+            {
+                Session s = sessions.FirstOrDefault(x => x.Logged && x.UserID == userID);
+                if (s != null) StandUp(s, true);
+            }
+        }
+
         #region sit, up, queue
         void Sit(Session s, int deskNo, int seat, string password, uint sitAss)
         {

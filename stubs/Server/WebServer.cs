@@ -1,6 +1,8 @@
 // Stand-in only: the web server under WebConfig.WebRootAddress, for the web API paths:
 // public/auditconfig.ashx (POST action=GetConfigByKey | GetServiceInfo | GetShareInfo), answered
-// as JSON from the feature switches and service parameters below.
+// as JSON from the feature switches and service parameters below; public/BaseInfo.ashx (POST
+// action=SaveAudio keeps a voice message and answers its id, GetAudio gives it back); and the users'
+// pictures under Image/users/ (GET, from Images).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +23,10 @@ namespace Server
         /// <summary>Service and share parameters (ParaName -> ParaValue).</summary>
         public readonly Dictionary<string, string> ServiceInfo = new Dictionary<string, string>();
         public readonly Dictionary<string, string> ShareInfo = new Dictionary<string, string>();
+        /// <summary>The voice messages kept by SaveAudio: id -> (user id, the audio as base64).</summary>
+        public readonly Dictionary<int, (string UserID, string Audio)> Voices = new Dictionary<int, (string, string)>();
+        /// <summary>The users' pictures by file name ("{uid}_{logo}.png"), served under Image/users/.</summary>
+        public readonly Dictionary<string, byte[]> Images = new Dictionary<string, byte[]>();
 
         public int Port { get; }
 
@@ -56,6 +62,20 @@ namespace Server
             Dictionary<string, string> form = body.Split('&', StringSplitOptions.RemoveEmptyEntries)
                 .Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "");
             string reply = null;
+            if (path.StartsWith("image/users/"))
+            {
+                byte[] image;
+                lock (Images) Images.TryGetValue(context.Request.Url.AbsolutePath.Substring(context.Request.Url.AbsolutePath.LastIndexOf('/') + 1), out image);
+                context.Response.StatusCode = image == null ? 404 : 200;
+                context.Response.ContentType = "image/png";
+                if (image != null) context.Response.OutputStream.Write(image, 0, image.Length);
+                context.Response.Close();
+                return;
+            }
+            if (path == "public/baseinfo.ashx")
+            {
+                lock (Voices) reply = Voice(form);
+            }
             if (path == "public/auditconfig.ashx")
             {
                 lock (Features)
@@ -73,6 +93,25 @@ namespace Server
             context.Response.ContentType = "application/json";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        /// <summary>SaveAudio answers {"info":[{"id","userid"}]}, GetAudio {"info":[{"ID","UserID","Audio"}]}; a failure has a "status".</summary>
+        string Voice(Dictionary<string, string> form)
+        {
+            switch (form.GetValueOrDefault("action"))
+            {
+                case "SaveAudio":
+                    // The client escapes '+' in the base64 text itself (as %2B) before the form encoding.
+                    string audio = form.GetValueOrDefault("audio", "").Replace("%2B", "+");
+                    if (audio.Length == 0) return JsonSerializer.Serialize(new { status = 0 });
+                    int id = Voices.Count + 1;
+                    Voices[id] = (form.GetValueOrDefault("userid"), audio);
+                    return JsonSerializer.Serialize(new { info = new[] { new { id, userid = Voices[id].UserID } } });
+                case "GetAudio":
+                    if (!int.TryParse(form.GetValueOrDefault("id"), out int voice) || !Voices.ContainsKey(voice)) return JsonSerializer.Serialize(new { status = 0 });
+                    return JsonSerializer.Serialize(new { info = new[] { new { ID = voice, UserID = Voices[voice].UserID, Audio = Voices[voice].Audio } } });
+            }
+            return null;
         }
 
         static string Json(IEnumerable<object> content)

@@ -1,6 +1,8 @@
 // Stands in for Unity's Java bridge (AndroidJavaClass/AndroidJavaObject): a plain device that
 // records each call (Calls) and answers as a device would: Call<T> gives the answer a test set in
-// Answers (else default); a payment comes back unpaid ("UnPay") to AndroidPlatformUtil.PayResult.
+// Answers (else default); a payment comes back unpaid ("UnPay") to AndroidPlatformUtil.PayResult;
+// TakePhoto "picks" a picture: it writes persistentDataPath/image.png (the size asked, else 200x200)
+// and tells AndroidPlatformUtil.OpenPhotoCallback the file's path.
 // The device's callbacks go through GameObject.SendMessage, as Unity's UnitySendMessage does
 // (SendToUnity).
 using System;
@@ -27,6 +29,16 @@ namespace UnityEngine
             Calls.Add(methodName + (args.Length > 0 ? " " + string.Join(" ", args) : ""));
             // No payment is made on this device: every order comes back unpaid.
             if (Array.IndexOf(payMethods, methodName) >= 0) SendToUnity("AndroidPlatformUtil", "PayResult", "UnPay");
+            if (methodName == "TakePhoto") TakePhoto(args);
+        }
+
+        /// <summary>The user picks a picture: the app's image.png, then the callback with its path.</summary>
+        static void TakePhoto(object[] args)
+        {
+            int width = args.Length > 2 && args[1] is int w ? w : 200, height = args.Length > 2 && args[2] is int h ? h : 200;
+            string path = System.IO.Path.Combine(Application.persistentDataPath, "image.png");
+            System.IO.File.WriteAllBytes(path, new Texture2D(width, height).EncodeToPNG());
+            SendToUnity("AndroidPlatformUtil", "OpenPhotoCallback", path);
         }
 
         public T Call<T>(string methodName, params object[] args)

@@ -65,7 +65,8 @@ namespace UnityEngine
         }
 
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>This machine runs as a Linux player (stand-in only setter: a test plays the phone).</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 

@@ -346,6 +346,17 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>
+        /// The app goes to the background for some real seconds (the phone's home key): every
+        /// behaviour gets OnApplicationPause(true), no frame runs, then OnApplicationPause(false).
+        /// </summary>
+        public static void Pause(float seconds)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && !mb.destroyed) Call(mb, "OnApplicationPause", true);
+            Thread.Sleep((int)(seconds * 1000));
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && !mb.destroyed) Call(mb, "OnApplicationPause", false);
+        }
+
         /// <summary>Runs in real time, taking one command a line from the input, until quit.</summary>
         public static void Run(TextReader input)
         {
@@ -366,7 +377,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, dump [PATH], quit.</summary>
+        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, pause SECONDS, dump [PATH], quit.</summary>
         public static void Command(string line)
         {
             string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -385,6 +396,7 @@ namespace UnityEngine
                     Input.Tap(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f));
                     break;
                 case "wait": waitUntil = Time.time + float.Parse(arg, CultureInfo.InvariantCulture); break;
+                case "pause": Pause(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "dump": Out.Write(Dump(arg.Length == 0 ? null : arg)); break;
                 case "quit": QuitRequested = true; break;
                 default: Out.WriteLine("unknown command: " + parts[0]); break;
@@ -444,8 +456,9 @@ namespace UnityEngine
             foreach (Component c in go.components)
                 if (c is IDumpable d && (c is not Behaviour b || b.enabledField)) sb.Append(' ').Append(d.Describe());
             sb.Append('\n');
+            // A child scaled to nothing is not drawn (a closed box, a hidden tip): it is not on the screen.
             foreach (Transform child in go.transform.children)
-                if (child.gameObject.activeSelfField) Dump(child.gameObject, depth + 1, sb);
+                if (child.gameObject.activeSelfField && child.localScale != Vector3.zero) Dump(child.gameObject, depth + 1, sb);
         }
     }
 
@@ -463,6 +476,8 @@ namespace UnityEngine
 
         internal static void Fill(Component c)
         {
+            // An engine component's serialized state (an Image's sprite) is its own, not prefab content.
+            if (c.GetType().Assembly == typeof(Placeholders).Assembly) return;
             int depth = 0;
             for (Transform t = c.transform; t is not null; t = t.parent) depth++;
             if (depth > 10) return;

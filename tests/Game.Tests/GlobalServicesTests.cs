@@ -1,15 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ClientPlat;
+using DataModel;
+using EventHandleModel;
+using HallEvent;
+using HallUI;
+using HNPlugin;
+using Server;
+using ShareData;
+using Tools;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>[F6] The global window's tip and box (GloblePropWindow: TextTip, UIShowBox).</summary>
-	public class GlobalServicesTests : GameTest
+	/// <summary>[F6] The global window (GloblePropWindow: TextTip, UIShowBox, UIQuitGameControl) and the services it carries, against the stand-in servers.</summary>
+	public class GlobalServicesTests : GameTest, IDisposable
 	{
+		const int Me = 1001, Other = 1002;
+		static readonly string Pass = HNEnctryptTools.MD5Encrypt("123456");
+		const string Quit = "GloblePropWindow/QuitGameControl/Content/";
+
+		HallServer hall = new HallServer(0, 0, 60f);
+		readonly WebServer web = new WebServer(0);
+		readonly CenterServer center;
+		RoomServer room;
+		RoomTests.TestTable table;
+		readonly List<RoomTests.RawUser> raws = new List<RoomTests.RawUser>();
+		readonly string data = Path.Combine(Path.GetTempPath(), "global-test-" + Guid.NewGuid().ToString("N"));
+
 		public GlobalServicesTests()
 		{
+			Application.persistentDataPath = data;
+			PlatFormSocket.Free();
+			center = new CenterServer(0, hall.Port, web.Port);
+			PlatFormConfig.Instance.CenterPort = center.Port;
+			// As the first scene's Awake does.
+			Loom.Init();
 			GloblePropWindow.CheckLoad();
 			Player.Frame();
+		}
+
+		public void Dispose()
+		{
+			Application.platform = RuntimePlatform.LinuxPlayer;
+			AndroidJavaObject.Calls.Clear();
+			AndroidJavaObject.Answers.Clear();
+			foreach (RoomTests.RawUser r in raws) r.Tcp.Close();
+			RoomSocket.Free();
+			PlatFormSocket.Free();
+			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
+			GameListAdapter.isWithHall = false;
+			UIQuitGameControl.IsQuitGame = false;
+			typeof(UIQuitGameControl).GetField("isQuiting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			room?.Dispose();
+			hall.Dispose();
+			center.Dispose();
+			web.Dispose();
+			Player.Reset();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		/// <summary>Runs frames, a few real milliseconds each (sockets and HTTP are real), until the condition holds.</summary>
+		static void Wait(Func<bool> condition, float seconds = 30f)
+		{
+			RunUntil(() => { Thread.Sleep(2); return condition(); }, seconds);
+		}
+
+		static bool Shows(string text)
+		{
+			return Player.Dump().Contains(text);
+		}
+
+		/// <summary>Through the center to the hall, logged in as player1 (what the login screen does).</summary>
+		void LoginHall()
+		{
+			bool ok = false;
+			EventCenter.Instance.AddEventListener(HNHallEventID.Hall_LoginHall_Event, e => ok |= ((HNLoginHallNoticeEvent)e).IsSuccess);
+			PlatFormSocket.Instance.StartConnectCenterSever();
+			Wait(() => PlatFormSocket.Instance.LoginState);
+			PlatFormSocket.Instance.Login("player1", Pass);
+			Wait(() => ok);
+		}
+
+		/// <summary>A room of 百家乐 on its own stand-in room server, as the hall's room list gives it.</summary>
+		IRoomInfo Room()
+		{
+			ComRoomInfo info = new ComRoomInfo();
+			info.uNameID = (uint)GameList.百家乐;
+			info.uRoomID = 7;
+			info.uDeskCount = 3;
+			info.uDeskPeople = 4;
+			info.uMaxPeople = 100;
+			info.uLessPoint = 100;
+			info.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
+			info.szGameRoomName = new sbyte[64];
+			room = new RoomServer(info, hall, 0);
+			info.uServicePort = (uint)room.Port;
+			return new RoomInfo(info);
+		}
+
+		/// <summary>
+		/// In a game as LaunchGame leaves the program: logged in, seated at the desk and seat kept for a
+		/// reconnect, the room socket is the game's service and a table consumes it. The Transitional
+		/// scene is an empty stand-in (the way back only needs its name).
+		/// </summary>
+		void InGame(int desk, int seat)
+		{
+			LoginHall();
+			bool entered = false;
+			EventCenter.Instance.AddEventListener(HNHallEventID.Room_Login_Event, e => entered |= ((HNRoomLoginEvent)e).IsFinished);
+			RoomSocket.Instance.OpenRoom(Room());
+			Wait(() => entered);
+			RoomSocket.Instance.RequestSit(desk, seat);
+			Wait(() => PersonalData.Instance.UserInfo.DeskNo == desk);
+			UIQuitGameControl.Instance.TempDeskNo = desk;
+			UIQuitGameControl.Instance.TempSeat = seat;
+			GameListAdapter.isWithHall = true;
+			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
+			table = new RoomTests.TestTable();
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			UIQuitGameControl.RunState = GameRunState.InGame;
+		}
+
+		/// <summary>Waits for the way back: the Transitional scene for the hall, the desk left.</summary>
+		void WaitBackToHall()
+		{
+			Wait(() => SceneManager.GetActiveScene().name == "Transitional" && !room.Desks.Any(d => d.Users.Any()));
+			Assert.Equal("Hall", TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
 		}
 
 		[Fact]
@@ -22,7 +147,7 @@ namespace Game.Tests
 			Assert.True(TextTip.Instance.isShowing);
 			RunUntil(() => !TextTip.Instance.isShowing, 3f);
 			Assert.True(Time.time >= 1f);
-			Assert.Equal(Vector3.zero, TextTip.Instance.transform.Find("Content").localScale);
+			Assert.DoesNotContain("\"hello\"", Player.Dump());
 		}
 
 		[Fact]
@@ -40,6 +165,186 @@ namespace Game.Tests
 			Assert.False(UIShowBox.Instance.transform.Find("CloseButton").gameObject.activeSelf);
 			Player.Command("click GloblePropWindow/ShowBox/SureButton");
 			Assert.Equal("ok", chosen);
+		}
+
+		[Fact]
+		public void BackKeyInAGameAsksThenReturnToHallLeavesTheDeskThroughTransitional()
+		{
+			InGame(0, 1);
+			Player.Command("key Escape");
+			Player.RunFor(1.1f);
+			string screen = Player.Dump(Quit.TrimEnd('/'));
+			Assert.Contains("GameQuitContent", screen);
+			Assert.DoesNotContain("HallQuitContent", screen);
+			Player.Command("click " + Quit + "GameQuitContent/ReturnHall");
+			Player.Frame();
+			Assert.Contains("您确认要退出游戏吗?", Player.Dump("GloblePropWindow"));
+			Player.Command("click GloblePropWindow/ShowBox/SureButton");
+			WaitBackToHall();
+		}
+
+		[Fact]
+		public void SentAwayFromTheDeskInAGameTheBoxTellsThenBackToTheHall()
+		{
+			InGame(1, 0);
+			room.StandUp(Me);
+			Wait(() => Shows("系统请您离开房间"));
+			Assert.False(Player.Target("GloblePropWindow/ShowBox/CloseButton").activeSelf);
+			Player.Command("click GloblePropWindow/ShowBox/SureButton");
+			WaitBackToHall();
+		}
+
+		[Fact]
+		public void AHallDropShowsTheTipsReconnectsLogsInAgainAndRefreshesTheGameList()
+		{
+			LoginHall();
+			UIQuitGameControl.RunState = GameRunState.InGameList;
+			int port = hall.Port;
+			hall.Dispose();
+			Wait(() => Shows("正在重连大厅服务器..."));
+			Assert.False(PersonalData.Instance.HallConnectState);
+			hall = new HallServer(port, 0, 60f);
+			Wait(() => Shows("重新获取游戏列表完成!"));
+			Assert.True(PersonalData.Instance.HallConnectState);
+			Assert.Equal("百家乐", GameInfoModule.Instance.FindGameNameByNameID((uint)GameList.百家乐).GameName);
+		}
+
+		[Fact]
+		public void AHallThatStaysAwayPastTheTimeoutQuitsTheProgram()
+		{
+			LoginHall();
+			UIQuitGameControl.RunState = GameRunState.InGameList;
+			int port = hall.Port;
+			hall.Dispose();
+			// The host is there but its hall never answers: no check code comes.
+			TcpListener hung = new TcpListener(IPAddress.Loopback, port);
+			hung.Start();
+			try
+			{
+				Wait(() => Player.QuitRequested, 120f);
+				Assert.Contains("重连大厅服务器超时，程序将自动退出", Player.Dump());
+				Assert.True(Time.time >= 30f);
+			}
+			finally
+			{
+				hung.Stop();
+			}
+		}
+
+		[Fact]
+		public void AfterAPauseInAGameTheRoomReconnectsSitsAtTheSameSeatAndAsksForTheGameInfo()
+		{
+			InGame(2, 3);
+			Player.Pause(2.5f);
+			Wait(() => Shows("正在重连房间服务器..."));
+			Wait(() => table.Station != null);
+			Assert.Contains("成功重连房间服务器", Player.Dump());
+			Assert.Equal(Me, room.Desks[2].Seats[3].UserID);
+		}
+
+		[Fact]
+		public void HoldToTalkRecordsUploadsAndSendsTheVoiceAndAReceivedVoiceDownloadsAndPlaysWithTheMusicPaused()
+		{
+			hall.AddAccount("player2", Pass);
+			InGame(0, 0);
+			RoomTests.RawUser other = new RoomTests.RawUser(room.Port, Other);
+			raws.Add(other);
+			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_SIT, new MSG_GR_S_UserSit { bDeskIndex = 0, bDeskStation = 1, szPassword = new sbyte[new MSG_GR_S_UserSit().szPassword.Length] });
+			Wait(() => room.Desks[0].Seats[1] != null);
+			AudioSource music = HNAudioManager.Instance.GetComponent<AudioSource>();
+			HNAudioManager.Instance.PlayBackground(AudioClip.Create("bgm", 44100 * 60, 1, 44100, false));
+			// As the game's chat view: each voice id the room brings is played (the own one is kept, not fetched).
+			List<int> heard = new List<int>();
+			int played = 0;
+			EventCenter.Instance.AddEventListener(HNHallEventID.Game_VoiceChat_Event, e =>
+			{
+				HNRoomVoiceChatEvent v = (HNRoomVoiceChatEvent)e;
+				heard.Add(v.voiceID);
+				if (v.userID == Other) VoiceChatPlayer.Instance.DownLoadVoiceAndPlay(v.voiceID, id => played = id);
+			});
+
+			Assert.True(VoiceChatRecord.Instance.StartRecord());
+			Assert.False(music.isPlaying);
+			Player.RunFor(1f);
+			VoiceChatRecord.Instance.StopRecord();
+			Assert.True(music.isPlaying);
+			Wait(() => Shows("发送语音成功") && heard.Contains(1));
+			Assert.Equal(Me.ToString(), web.Voices[1].UserID);
+			Assert.Contains(other.Received(), p => p.MainID == MainId.MDM_GM_GAME_NOTIFY && p.AssID == Cmd.ASS_SC_VOICE);
+
+			// The other player's voice (the same second of sound): its id comes through the room, it downloads and plays.
+			lock (web.Voices) web.Voices[2] = (Other.ToString(), web.Voices[1].Audio);
+			other.Send(MainId.MDM_GM_GAME_NOTIFY, Cmd.ASS_SC_VOICE, new ASS_GR_Voice { uUserID = Other, uVoiceID = 2 });
+			AudioSource voice = VoiceChatPlayer.Instance.Audio;
+			Wait(() => voice.isPlaying);
+			Assert.False(music.isPlaying);
+			Assert.InRange(voice.clip.length, 1f, 1.05f);
+			Wait(() => played == 2);
+			Assert.True(music.isPlaying);
+		}
+
+		[Fact]
+		public void AndroidBridgeCallsReachTheDeviceWithTheCodesArgumentsAndItsAnswersComeBack()
+		{
+			Application.platform = RuntimePlatform.Android;
+			AndroidPlatformUtil.instance.Service(1, "4008001234", "", "");
+			AndroidPlatformUtil.instance.Share(2, "来玩");
+			object picked = null;
+			MobileUtil.instance.ChoosePicture(path => picked = path, false, 120, 80);
+			UICopyText copy = Player.Root("Copy", typeof(UICopyText)).GetComponent<UICopyText>();
+			copy.text.text = "ID:1001";
+			copy.filterStr = "ID:";
+			bool copied = false;
+			copy.copyFinish = () => copied = true;
+			copy.OnClickCopy();
+			AndroidJavaObject.Answers["GetInviteInfo"] = "11100200,135790";
+			MobileUtil.instance.GetInviteInfo(out int nameId, out string password);
+
+			Assert.Equal(new[] { "callUtil 1 4008001234  ", "share 2 game-client 来玩", "TakePhoto False 120 80", "SetTextToClipboard 1001", "GetInviteInfo" }, AndroidJavaObject.Calls);
+			Assert.Equal(Path.Combine(Application.persistentDataPath, "image.png"), picked);
+			Texture2D photo = new Texture2D(2, 2);
+			photo.LoadImage(File.ReadAllBytes((string)picked));
+			Assert.Equal((120, 80), (photo.width, photo.height));
+			Assert.True(copied);
+			Assert.Equal((11100200, "135790"), (nameId, password));
+		}
+
+		[Fact]
+		public void LogoCopyFitsTheScreenUserIconDownloadsOnceAndTheCardViewShowsAndPutsTheCardBack()
+		{
+			GameObject holder = Player.Root("Logo", typeof(LogoSwitch));
+			holder.GetComponent<LogoSwitch>().logoSprite.GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(new Texture2D(3840, 540), new Rect(0, 0, 3840, 540), Vector2.zero);
+			GameObject noLogo = Player.Root("NoLogo");
+			noLogo.AddComponent<LogoSwitch>().logoSprite = null;
+			Player.Frame();
+			RectTransform logo = (RectTransform)holder.transform.Find("logoSprite(Clone)");
+			Assert.Equal(new Vector2(1920, 270), logo.sizeDelta);
+			Assert.False(noLogo.activeSelf);
+
+			WebConfig.Instance.WebRootAddress = "http://127.0.0.1:" + web.Port + "/";
+			web.Images["1001_3.png"] = new Texture2D(64, 48).EncodeToPNG();
+			Sprite icon = null;
+			holder.GetComponent<LogoSwitch>().StartCoroutine(UGUITools.LoadUserIcon(Me, 3, s => icon = s));
+			Wait(() => icon != null);
+			Assert.Equal((64f, 48f, Vector2.zero), (icon.rect.width, icon.rect.height, icon.pivot));
+			web.Images.Clear();
+			icon = null;
+			holder.GetComponent<LogoSwitch>().StartCoroutine(UGUITools.LoadUserIcon(Me, 3, s => icon = s));
+			Wait(() => icon != null);
+			Assert.Equal(64f, icon.rect.width);
+
+			camera_pai view = Player.Root("CardView", typeof(camera_pai)).GetComponent<camera_pai>();
+			GameObject card = Player.Root("Table").transform.Find("Card").gameObject;
+			card.AddComponent<pai2_0_3D>();
+			Player.Frame();
+			card.transform.SetParent(view.transform);
+			view.show_UI(card, true);
+			view.show_UI(Player.Root("OtherCard"), false);
+			Assert.True(view.transform.Find("Canvas").GetComponent<Canvas>().enabled);
+			view.OnClickButton();
+			Assert.False(view.transform.Find("Canvas").GetComponent<Canvas>().enabled);
+			Assert.Equal("Table", card.transform.parent.name);
+			Assert.True(view.get_is_look());
 		}
 	}
 }

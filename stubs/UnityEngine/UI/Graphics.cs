@@ -17,7 +17,9 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public Sprite sprite { get; set; }
+        [SerializeField] Sprite m_Sprite;
+        /// <summary>Serialized as in Unity, so a copy of the object shows the same sprite.</summary>
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public override Texture mainTexture => sprite?.texture;
 
         public override void SetNativeSize()
