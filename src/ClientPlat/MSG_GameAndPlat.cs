@@ -225,6 +225,7 @@ namespace ClientPlat
 		悟空闹海 = 33003606,
 		摇钱树 = 33005106,
 		四川麻将 = 40100004,
+		轮盘 = 41000206,
 		六狮王朝 = 41000100
 	}
 	[StructLayout(LayoutKind.Sequential, Pack = 1), Serializable]

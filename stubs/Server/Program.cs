@@ -22,10 +22,11 @@ namespace Server
                 DataModel.ComRoomInfo info = hall.RoomInfo(room);
                 RoomServer server = new RoomServer(info, hall, (int)info.uServicePort);
                 if (info.uNameID == (uint)GameList.百家乐) server.Game = new BaccaratGame();
+                if (info.uNameID == (uint)GameList.水浒传) server.Game = new WaterMarginGame();
+                if (info.uNameID == HorseRaceGame.NameID) server.Game = new HorseRaceGame();
+                if (info.uNameID == ZalnevelGame.NameID) server.Game = new ZalnevelGame();
                 rooms.Add(server);
             }
-            foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.水浒传) room.Game = new WaterMarginGame();
-            foreach (RoomServer room in rooms) if (room.Room.uNameID == HorseRaceGame.NameID) room.Game = new HorseRaceGame();
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();
             foreach (RoomServer room in rooms) room.Dispose();

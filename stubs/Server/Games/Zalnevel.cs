@@ -14,7 +14,7 @@ namespace Server
     public class ZalnevelGame : IRoomGame
     {
         /// <summary>The room's NameID, which is also the name of the game's scene.</summary>
-        public const uint NameID = 41000206;
+        public const uint NameID = (uint)ClientPlat.GameList.轮盘;
         public const byte NoPrize = 255;
         public byte FreeTime = 3, BetTime = 10, SendTime = 10, ShowResultTime = 3, PayTime = 4;
         /// <summary>Real seconds per second of the round (tests run it faster).</summary>
