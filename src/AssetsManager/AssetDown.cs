@@ -422,6 +422,8 @@ namespace AssetsManager
             this.CheckDownIndex = 0;
             this.OnFinished = null;
             this.IsDwoning = false;
+            // A scene change clears the event centre's listeners; a downloader kept across it listens again.
+            AddListen();
         }
         public override void BeginCheckDown()
         {

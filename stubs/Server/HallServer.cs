@@ -161,7 +161,9 @@ namespace Server
             res.i64Money = a.Money;
             res.i64Bank = a.Bank;
             res.iJewels = a.Jewels;
-            res.iCutRoomID = -1;
+            // The VIP room left on a disconnect is told once, at the next login.
+            res.iCutRoomID = a.CutRoomID;
+            a.CutRoomID = -1;
             c.Send(PLATFORM_TYPES.MAIN_GP_LOGON, PLATFORM_TYPES.ASS_GP_LOGON_SUCCESS, PLATFORM_TYPES.HC_GP_LOGON_SUCCESS, res);
         }
 

@@ -28,6 +28,8 @@ namespace Server
         public bool RechargeClaimed;
         public DateTime VipUntil;
         public DateTime VipClaimed;
+        /// <summary>The VIP room whose desk the user's connection dropped from, or -1.</summary>
+        public int CutRoomID = -1;
         public readonly Dictionary<int, int> Props = new Dictionary<int, int>();
 
         public string BankPassword => BankPass ?? MD5Pass;

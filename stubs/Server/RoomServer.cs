@@ -275,6 +275,7 @@ namespace Server
             if (!s.Logged) return;
             s.Logged = false;
             queue.Remove(s);
+            if (s.DeskNo < Desks.Length && Desks[s.DeskNo].PassWord != null) s.Account.CutRoomID = (int)Room.uRoomID;
             if (s.DeskNo < Desks.Length && Desks[s.DeskNo].Playing)
             {
                 // The seat and record stay with the user until the round ends.

@@ -27,7 +27,8 @@ namespace Game.Tests
 		static readonly string Pass = HNEnctryptTools.MD5Encrypt("123456");
 		const string Quit = "GloblePropWindow/QuitGameControl/Content/";
 
-		HallServer hall = new HallServer(0, 0, 60f);
+		readonly int roomPort = 0;
+		HallServer hall;
 		readonly WebServer web = new WebServer(0);
 		readonly CenterServer center;
 		RoomServer room;
@@ -38,6 +39,7 @@ namespace Game.Tests
 		public GlobalServicesTests()
 		{
 			Application.persistentDataPath = data;
+			hall = new HallServer(0, roomPort, 60f);
 			PlatFormSocket.Free();
 			center = new CenterServer(0, hall.Port, web.Port);
 			PlatFormConfig.Instance.CenterPort = center.Port;
@@ -59,6 +61,8 @@ namespace Game.Tests
 			GameListAdapter.isWithHall = false;
 			UIQuitGameControl.IsQuitGame = false;
 			typeof(UIQuitGameControl).GetField("isQuiting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			AssetsManager.AssetAutoDown.Instance.StopAutoDown();
 			room?.Dispose();
 			hall.Dispose();
 			center.Dispose();
@@ -240,6 +244,44 @@ namespace Game.Tests
 			Wait(() => table.Station != null);
 			Assert.Contains("成功重连房间服务器", Player.Dump());
 			Assert.Equal(Me, room.Desks[2].Seats[3].UserID);
+		}
+
+		[Fact]
+		public void APauseUnderTwoSecondsKeepsTheRoomAndAHallDropInAGameIsLeftAlone()
+		{
+			InGame(0, 0);
+			Player.Pause(1.2f);
+			int port = hall.Port;
+			hall.Dispose();
+			Wait(() => !PlatFormSocket.Instance.isConnected);
+			Player.RunFor(3f);
+			Assert.True(RoomSocket.Instance.isConnected);
+			Assert.DoesNotContain("正在重连", Player.Dump());
+			hall = new HallServer(port, roomPort, 60f);
+		}
+
+		[Fact]
+		public void ASeatTakenWhileThePhoneSleptEndsTheResumeAndGoesBackToTheHall()
+		{
+			hall.AddAccount("player2", Pass);
+			InGame(2, 3);
+			Player.Pause(2.1f);
+			RoomTests.RawUser other = new RoomTests.RawUser(room.Port, Other);
+			raws.Add(other);
+			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_SIT, new MSG_GR_S_UserSit { bDeskIndex = 2, bDeskStation = 3, szPassword = new sbyte[new MSG_GR_S_UserSit().szPassword.Length] });
+			Wait(() => Shows("重新坐下失败,将自动返回大厅"));
+			Wait(() => SceneManager.GetActiveScene().name == "Transitional");
+			Assert.Equal("Hall", TransitionalSence.NextLevelName);
+			Assert.Equal(Other, room.Desks[2].Seats[3].UserID);
+		}
+
+		[Fact]
+		public void AVoiceTheServerDoesNotHaveShowsTheDownloadFailure()
+		{
+			WebConfig.Instance.WebRootAddress = "http://127.0.0.1:" + web.Port + "/";
+			VoiceChatPlayer.Instance.DownLoadVoiceAndPlay(99);
+			Wait(() => Shows("下载失败!"));
+			Assert.False(VoiceChatPlayer.Instance.Audio.isPlaying);
 		}
 
 		[Fact]
