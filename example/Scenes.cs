@@ -32,6 +32,8 @@ public static class Scenes
 	/// </summary>
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
+		// The global window (tip, box, quit box; loaded by the first scene): the box and the tip start closed, scaled to nothing.
+		{ "Transitional/GloblePropWindow", window => { window.transform.Find("ShowBox").localScale = Vector3.zero; window.transform.Find("TextTip/Content").localScale = Vector3.zero; } },
 		{ "11100600/GameUI", HorseRaceUI },
 		{ "41000206/Desk", ZalnevelDesk },
 		{ "41000206/Tablo", ZalnevelTablo },
