@@ -99,6 +99,8 @@ namespace HundredBeef
 		GS_SEND_CARD = 22, //发牌状态
 		GS_PLAY_GAME = 23,
 		GS_WAIT_NEXT = 24,
+		GS_PLACE_JETTON = GS_BET, //下注状态
+		GS_WAITNTANDENG = 25, //空闲等待（客户端）
 	}
 
 	//协议名称

@@ -24,6 +24,12 @@ namespace Server
         void OnGameBegin(RoomServer room, RoomServer.Desk desk);
     }
 
+    /// <summary>A game with its own in-game bank: the bank messages (main id MDM_BANK) of a player at a desk.</summary>
+    public interface IRoomBank
+    {
+        void OnBankMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body);
+    }
+
     /// <summary>The game of a room without a game hook: a round that lasts RoundSeconds and moves no money.</summary>
     public class PlainRoomGame : IRoomGame
     {
@@ -198,6 +204,10 @@ namespace Server
                 if (ass == Cmd.ASS_GM_AGREE_GAME) Agree(s, desk);
                 else if (ass == Cmd.ASS_SC_VOICE) SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Cmd.ASS_SC_VOICE, 0, data);
                 else Game.OnGameMessage(this, s, ass, data);
+            }
+            else if (main == MainId.MDM_BANK && desk != null && Game is IRoomBank)
+            {
+                ((IRoomBank)Game).OnBankMessage(this, s, ass, data);
             }
             else if (main == MainId.MDM_GM_GAME_VIDEO)
             {

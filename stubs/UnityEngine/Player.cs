@@ -403,6 +403,9 @@ namespace UnityEngine
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((UnityEngine.EventSystems.PointerEventData)d));
+            // A pressed mouse over a 3D object's collider sends OnMouseDown to its scripts.
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                if (mb.isActiveAndEnabled) Call(mb, "OnMouseDown");
         }
 
         public static void TypeText(GameObject go, string text)
@@ -448,6 +451,9 @@ namespace UnityEngine
     /// <summary>Stand-in only: fills the serialized fields of components on open placeholders.</summary>
     internal static class Placeholders
     {
+        /// <summary>How many entries a serialized list on a placeholder holds: enough for the indexes the code uses.</summary>
+        internal const int ListLength = 8;
+
         internal static void Fill(Component c)
         {
             int depth = 0;
@@ -459,7 +465,13 @@ namespace UnityEngine
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {
-                    if (f.GetValue(c) is null) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    // A prefab's list, set in the Inspector: ListLength blank entries named field + index.
+                    if (f.GetValue(c) is null)
+                    {
+                        Array list = Array.CreateInstance(type.GetElementType(), ListLength);
+                        for (int i = 0; i < ListLength; i++) list.SetValue(Make(type.GetElementType(), f.Name + i, c.gameObject), i);
+                        f.SetValue(c, list);
+                    }
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
