@@ -14,6 +14,9 @@ public static class Scenes
 		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
 		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		{ "login", () => Player.Root("Canvas") },
+		// 百人牛牛: the table's UI and 3D areas under GameUI, which asks for the game once they listen.
+		// It comes in with HundredBeef (it waits for GameLogicBase, ResourceCacheManager and UIQuitGameControl):
+		// { "11100500", () => { Player.Root("EventSystem", typeof(UnityEngine.EventSystems.EventSystem)); Player.Root("GameUI", typeof(HundredBeef.GameUI)); } },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>

@@ -264,6 +264,12 @@ namespace GameAdapter
 
         public void OnGameNotifyMessage(IProtocol package)
         {
+            // 房间把银行主消息的其它回复也当作通知送来：它们是桌子银行的回复
+            if (package.MainID == MainId.MDM_BANK)
+            {
+                dealGameBankResp(package);
+                return;
+            }
             dealGameMessage(package);
         }
 

@@ -22,7 +22,7 @@ namespace HundredBeef
             }
             if (isSelf)
             {
-                Singleton<GameConfig>.GetInstance.SelfZongXiaZhu += xiaZhu.iMoney;
+                Singleton<GameConfig>.GetInstance.SelfZongXiaZhu = xiaZhu.iUserXiaZhu[0] + xiaZhu.iUserXiaZhu[1] + xiaZhu.iUserXiaZhu[2] + xiaZhu.iUserXiaZhu[3];
             }
             SingletonMono<BetMoneyUI>.GetInstance.SetBetMoneyUI(xiaZhu.iUserXiaZhu, xiaZhu.iQuYuZhu, isSelf);
 

@@ -81,7 +81,7 @@ namespace HundredBeef
             transform.Find("SuperUser/BG/Shield").GetComponent<Toggle>().onValueChanged.AddListener(isOn => mid.GameSuperShield());
             transform.Find("Bank/BG/Ok").GetComponent<Button>().onClick.AddListener(mid.BankUIYClicked);
             transform.Find("Bank/BG/No").GetComponent<Button>().onClick.AddListener(mid.BankUINClicked);
-            transform.Find("Bank/BG/CheckIn").GetComponent<Toggle>().onValueChanged.AddListener(isOn => mid.BankUIToggleClicked());
+            transform.Find("Bank/BG/CheckOut").GetComponent<Toggle>().onValueChanged.AddListener(isOn => mid.BankUIToggleClicked());
             foreach (string money in new string[] { "10000", "100000", "1000000", "10000000" })
             {
                 string add = money;

@@ -69,7 +69,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears all state, for a fresh start in tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            // An OnDestroy may make a new object (a singleton asked for again): it goes too.
+            while (roots.Exists(r => !r.destroyed))
+                foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;

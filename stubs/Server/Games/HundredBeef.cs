@@ -83,8 +83,9 @@ namespace Server
             Table t = Get(desk);
             if (!t.Running)
             {
+                // The first round begins after the game info and station have gone out.
                 t.Running = true;
-                Free(room, desk);
+                room.After(0f, () => Free(room, desk));
             }
             return (byte)t.State;
         }
