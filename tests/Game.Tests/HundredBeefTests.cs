@@ -104,6 +104,7 @@ namespace Game.Tests
 			raws.Add(r);
 			r.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_SIT, new MSG_GR_S_UserSit { bDeskIndex = 0, bDeskStation = (byte)seat });
 			r.Send(MainId.MDM_GM_GAME_FRAME, Cmd.ASS_GM_GAME_INFO, null);
+			r.WaitFor(MainId.MDM_GM_GAME_FRAME, Cmd.ASS_GM_GAME_STATION);
 			return r;
 		}
 
@@ -445,7 +446,12 @@ namespace Game.Tests
 
 			public void WaitFor(GameCommonDefine.GAMEMESSAGE ass, int count = 1)
 			{
-				Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (received) return received.Count(p => p.MainID == MainId.MDM_GM_GAME_NOTIFY && p.AssID == (uint)ass) >= count; }, 30000));
+				WaitFor(MainId.MDM_GM_GAME_NOTIFY, (uint)ass, count);
+			}
+
+			public void WaitFor(uint main, uint ass, int count = 1)
+			{
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (received) return received.Count(p => p.MainID == main && p.AssID == ass) >= count; }, 30000));
 			}
 
 			void Read()
