@@ -28,9 +28,9 @@ namespace HundredBeef
             transform.Find("Note").GetComponent<NoteUI>();
             transform.Find("DownLeftBg").GetComponent<DownUILeftBg>();
             transform.Find("DownLeftBg/Luzi").GetComponent<LuziInfoUI>();
-            transform.Find("DownRightBg").GetComponent<DownUIRightBg>();
-            transform.Find("DownLeftOnOff").GetComponent<DownUILeftUIOn_Off>();
-            transform.Find("GameBack").GetComponent<GameBackUI>();
+            DownUIRightBg downUIRightBg = transform.Find("DownRightBg").GetComponent<DownUIRightBg>();
+            DownUILeftUIOn_Off downUILeftUIOn_Off = transform.Find("DownLeftOnOff").GetComponent<DownUILeftUIOn_Off>();
+            GameBackUI gameBackUI = transform.Find("GameBack").GetComponent<GameBackUI>();
             transform.Find("Bank").GetComponent<BankUI>();
             SuperUserUI superUserUI = transform.Find("SuperUser").GetComponent<SuperUserUI>();
 
@@ -52,6 +52,11 @@ namespace HundredBeef
             superBtn = transform.Find("SuperBtn");
             superBtn.GetComponent<Button>().onClick.AddListener(superUserUI.ShowSuperUI);
             superBtn.gameObject.SetActive(false);
+
+            // 开局的样子：选中的筹码亮着，左下面板开着，返回确认框关着
+            downUIRightBg.ShowCoinTypeEffect(Singleton<GameConfig>.GetInstance.iChouMaType);
+            downUILeftUIOn_Off.ShowGuanBtn();
+            gameBackUI.HideSelf();
 
             AddButtonListener();
         }
