@@ -22,6 +22,10 @@ public static class Scenes
 		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
 		// 百人牛牛 (NameID 11100500): the table's UI and 3D areas under GameUI, which asks for the game once they listen.
 		{ "11100500", () => { Player.Root("EventSystem", typeof(UnityEngine.EventSystems.EventSystem)); Player.Root("GameUI", typeof(HundredBeef.GameUI)); } },
+		// 百家乐: the table starts from GameManager, which loads the game's UI and 3D scene.
+		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },
+		// Zalnevel (NameID 41000206): Roulette loads the table, camera and UI prefabs of the bundle.
+		{ "41000206", () => new GameObject("Roulette", typeof(Zalnevel.Roulette), typeof(Zalnevel.RouletteSoundStore)) },
 	};
 
 	/// <summary>
@@ -31,6 +35,10 @@ public static class Scenes
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
 		{ "11100600/GameUI", HorseRaceUI },
+		{ "41000206/Desk", ZalnevelDesk },
+		{ "41000206/Tablo", ZalnevelTablo },
+		{ "41000206/GUICameraRoulette", camera => Holds<Zalnevel.GUICameraRoulette>(camera, "Camera") },
+		{ "41000206/GUIPlayerInfo", ZalnevelPlayerInfo },
 	};
 
 	static void HorseRaceUI(GameObject ui)
@@ -58,6 +66,32 @@ public static class Scenes
 		set.openSoundBtn.onClick.AddListener(game.OpenSoundBtnFun);
 		set.closeSoundBtn.onClick.AddListener(game.CloseSoundBtnFun);
 		foreach (GameObject hidden in new[] { set.gameObject, main.superUser, ui.transform.Find("UI/BackPanel").gameObject }) hidden.SetActive(false);
+	}
+
+	/// <summary>The roulette desk: the wheel, the ball and the six seats (0 is the player's).</summary>
+	static void ZalnevelDesk(GameObject desk)
+	{
+		Holds<Zalnevel.Wheel>(desk, "Wheel");
+		Holds<Zalnevel.Ball>(desk, "Ball");
+		for (int seat = 0; seat < Zalnevel.GameConst.PlayerCount; seat++) desk.transform.Find("Players/" + seat);
+	}
+
+	/// <summary>The bet table: a cell per area, named after it, with its collision area (the cells get their script at run time).</summary>
+	static void ZalnevelTablo(GameObject tablo)
+	{
+		Transform cells = tablo.transform.Find("Cells");
+		for (Zalnevel.CellType type = Zalnevel.CellType.Number0; type < Zalnevel.CellType.CellCount; type++)
+		{
+			GameObject cell = new GameObject(type.ToString());
+			cell.transform.SetParent(cells, false);
+			new GameObject("CollisionArea", typeof(MeshRenderer)).transform.SetParent(cell.transform, false);
+		}
+	}
+
+	/// <summary>The other players' seats, view seats 1 to 5.</summary>
+	static void ZalnevelPlayerInfo(GameObject info)
+	{
+		for (int seat = 1; seat < Zalnevel.GameConst.PlayerCount; seat++) Holds<Zalnevel.GUIPlayerItem>(info, "Player" + seat).viewSeat = seat;
 	}
 
 	static T Holds<T>(GameObject root, string path) where T : Component
