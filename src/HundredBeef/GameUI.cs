@@ -13,6 +13,7 @@ namespace HundredBeef
 
         void Awake()
         {
+            // 界面上的各个部分，各自挂在预设里的节点上
             GetComponent<GameUIController>();
 
             transform.Find("BankerInfo").GetComponent<BankerInfoUI>();

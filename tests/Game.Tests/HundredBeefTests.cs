@@ -60,7 +60,6 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			foreach (Exception e in Player.Errors) Console.WriteLine("ERR " + e);
 			GameLogicTable.Instance.DestroySelf();
 			RoomSocket.Free();
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
