@@ -142,6 +142,8 @@ namespace Game.Tests
 		[Fact]
 		public void FreePhaseClearsChipsAndSettlementAndCountsDown()
 		{
+			// The settlement shows 3 s of game time after the result, before the free time even if the client lags.
+			game.ResultTime = 3f;
 			EnterTable();
 			WaitState(GameState.GS_BET);
 			Click("DownRightBg/Coin0");
@@ -183,6 +185,8 @@ namespace Game.Tests
 		[Fact]
 		public void DiceThenFiveHandsOfFiveWithTheirBullType()
 		{
+			// The five hands take 2.5 s of game time to deal, within the open time even if the client lags.
+			game.KaiPaiTime = 3f;
 			EnterTable();
 
 			Wait(() => Config.iState == (int)GameState.GS_SEND_CARD && Text("NiuNumber/Niu" + (Config.iSendCardPosition + 4) % 5) != "");
