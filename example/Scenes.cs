@@ -16,11 +16,59 @@ public static class Scenes
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
+		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
+		{ "33000606", () => { Player.Root("EventSystem", typeof(UnityEngine.EventSystems.EventSystem)); Player.Root("FishGame", typeof(Fisherman.FishGameManager)); } },
 	};
+
+	/// <summary>
+	/// What the game prefabs hold ("scene/asset"): their scripts, the lists set on them and their
+	/// buttons' listeners. The rest of a prefab is a blank placeholder.
+	/// </summary>
+	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
+	{
+		{ "33000606/FishGameUI", ui => FishGameUI(ui, typeof(Fisherman.FishGameUI)) },
+		{ "33000606/FishGameScene", sea => FishGameScene(sea, typeof(Fisherman.FishGameScene)) },
+	};
+
+	/// <summary>
+	/// A fish game's table UI: its script, the scene camera (orthographic, 10 units back, with its
+	/// shaker), six hidden platforms (view seats 0-2 along the bottom, 3-5 along the top, facing them)
+	/// and the digit sprites 0-9 of the score.
+	/// </summary>
+	static void FishGameUI(GameObject ui, Type script)
+	{
+		Component c = ui.AddComponent(script);
+		Camera camera = (Camera)script.GetField("sceneCamera").GetValue(c);
+		camera.orthographic = true;
+		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
+		camera.gameObject.AddComponent<CameraShake>();
+		Array platforms = (Array)script.GetField("platforms").GetValue(c);
+		for (int i = 0; i < platforms.Length; i++)
+		{
+			Transform platform = ui.transform.Find("platform" + i);
+			platform.localPosition = i < 3 ? new Vector3(-5f + 5f * i, -4.5f, 0f) : new Vector3(5f - 5f * (i - 3), 4.5f, 0f);
+			platform.gameObject.SetActive(false);
+			platforms.SetValue(platform.GetComponent(platforms.GetType().GetElementType()), i);
+		}
+		Sprite[] digits = new Sprite[10];
+		for (int i = 0; i < digits.Length; i++) digits[i] = Sprite.Create(new Texture2D(1, 1) { name = "num" + i }, new Rect(), Vector2.zero);
+		script.GetField("coins").SetValue(c, digits);
+	}
+
+	/// <summary>A fish game's sea: its script, the five background tunes and the backdrop's collider that taps hit.</summary>
+	static void FishGameScene(GameObject sea, Type script)
+	{
+		Component c = sea.AddComponent(script);
+		AudioClip[] music = new AudioClip[5];
+		for (int i = 0; i < music.Length; i++) music[i] = AudioClip.Create("sbg" + i, 44100 * 60, 1, 44100, false);
+		script.GetField("sbg").SetValue(c, music);
+		sea.transform.Find("bg").gameObject.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 0.1f);
+	}
 
 	/// <summary>Registers the scene list with the player loop.</summary>
 	public static void Register()
 	{
 		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
+		foreach (KeyValuePair<string, Action<GameObject>> prefab in Prefabs) Player.Prefabs[prefab.Key] = prefab.Value;
 	}
 }

@@ -6,3 +6,7 @@ namespace CoroutinePackage { }
 namespace HNPlatInterface { }
 namespace Cross { }
 namespace HallprotoMsg { }
+namespace Protocol { }
+namespace DataBase { }
+namespace HNMarketUI { }
+namespace HNMarketExtendSdk { }

@@ -31,7 +31,7 @@ namespace Fisherman
         /// </summary>
         public GameObject Load(string path, Transform parent, bool clone = true)
         {
-            var obj = HNSingleton<ResourceCacheManager>.Instance.GetGameObject(path, ResourceCacheManager.LoadFilesFrom.FromArtRes);
+            var obj = HNSingleton<ResourceCacheManager>.Instance.GetGameObject(path, 0);
             if (obj == null)
             {
                 Debug.LogError("不存在的资源:" + path);
@@ -56,7 +56,7 @@ namespace Fisherman
         }
         public AudioClip LoadAudioClip(string  name)
         {
-            var obj = HNSingleton<ResourceCacheManager>.Instance.GetAudio(name, ResourceCacheManager.LoadFilesFrom.FromArtRes);
+            var obj = HNSingleton<ResourceCacheManager>.Instance.GetAudio(name, 0);
             return obj;
         }
     }

@@ -337,7 +337,7 @@ namespace GameAdapter
             }
         }
 
-        void PushEvent(IEvent evt)
+        protected void PushEvent(IEvent evt)
         {
             HNBehaviourSingleton<EventCenter>.Instance.TriggerEvent(evt);
         }

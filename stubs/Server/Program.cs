@@ -23,6 +23,7 @@ namespace Server
                 rooms.Add(new RoomServer(info, hall, (int)info.uServicePort));
             }
             foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.水浒传) room.Game = new WaterMarginGame();
+            foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.渔夫码头) room.Game = new FishermanGame();
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();
             foreach (RoomServer room in rooms) room.Dispose();

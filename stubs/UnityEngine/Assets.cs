@@ -56,6 +56,8 @@ namespace UnityEngine
         public Vector4 border => new Vector4();
         public Texture2D texture { get; private set; }
         public Vector2 pivot { get; private set; }
+        /// <summary>The sprite's box in world units (100 pixels a unit), around its pivot.</summary>
+        public Bounds bounds => new Bounds(new Vector3((0.5f - pivot.x) * rect.width, (0.5f - pivot.y) * rect.height, 0f) / 100f, new Vector3(rect.width, rect.height, 0f) / 100f);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
@@ -87,6 +89,7 @@ namespace UnityEngine
         bool instanced;
 
         public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
         public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
 
         /// <summary>Reading it gives this renderer its own copy, as Unity does.</summary>

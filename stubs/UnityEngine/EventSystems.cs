@@ -12,6 +12,17 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
+
+        // As in Unity, the event system that is enabled becomes the current one.
+        void OnEnable() { current = this; }
+
+        /// <summary>No UI is drawn here, so no UI object lies under the pointer.</summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
     }
 
     public class BaseEventData

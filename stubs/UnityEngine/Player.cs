@@ -21,6 +21,12 @@ namespace UnityEngine
         public static float FrameTime = 0.02f;
         /// <summary>The host's scene list: scene name to the code that builds its roots.</summary>
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+        /// <summary>
+        /// The host's prefab list: "scene/asset name" to what the prefab file holds (its scripts, the
+        /// lists set on them, its buttons' listeners), put on each copy of that blank placeholder
+        /// before the copy wakes.
+        /// </summary>
+        public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
         /// <summary>Where the screen dump and Debug output go.</summary>
         public static TextWriter Out = Console.Out;
         /// <summary>Exceptions thrown by the game's code, as Unity logs them and goes on.</summary>
@@ -464,9 +470,20 @@ namespace UnityEngine
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
-                Object value = Make(type, f.Name, c.gameObject);
+                // A field of a component type that an ancestor holds refers to the ancestor's, as a
+                // prefab's reference back up its hierarchy does.
+                Object value = Ancestor(c.transform.parent, type) ?? Make(type, f.Name, c.gameObject);
                 if (value is not null) f.SetValue(c, value);
             }
+        }
+
+        static Component Ancestor(Transform t, Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type)) return null;
+            for (; t is not null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
         }
 
         internal static Object Make(Type type, string name, GameObject parent)

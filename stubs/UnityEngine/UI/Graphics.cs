@@ -18,6 +18,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public Sprite overrideSprite { get { return overrideSpriteField ?? sprite; } set { overrideSpriteField = value; } }
+        Sprite overrideSpriteField;
         public override Texture mainTexture => sprite?.texture;
 
         public override void SetNativeSize()
