@@ -17,7 +17,7 @@ public static class Scenes
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
-		{ "33000606", () => { Player.Root("EventSystem", typeof(UnityEngine.EventSystems.EventSystem)); Player.Root("FishGame", typeof(Fisherman.FishGameManager)); } },
+		{ "33000606", () => FishScene(typeof(Fisherman.FishGameManager)) },
 	};
 
 	/// <summary>
@@ -28,12 +28,35 @@ public static class Scenes
 	{
 		{ "33000606/FishGameUI", ui => FishGameUI(ui, typeof(Fisherman.FishGameUI)) },
 		{ "33000606/FishGameScene", sea => FishGameScene(sea, typeof(Fisherman.FishGameScene)) },
+		{ "33000606/connon_3", connon => Unset(connon.AddComponent<Fisherman.Connon>(), "platform", "lockFish") },
+		{ "33000606/bullet_1", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
+		{ "33000606/bullet_3", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
+		{ "33000606/bullet_5", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
+		{ "33000606/bullet_7", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
 	};
+
+	/// <summary>A fish game's scene: its start component (whose cannon is set at run time) and the event system.</summary>
+	static void FishScene(Type manager)
+	{
+		Player.Root("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
+		Unset(Player.Root("FishGame", manager).GetComponent(manager), "myConnon");
+	}
+
+	/// <summary>Fields of a prefab's script that the code sets at run time: empty in the prefab.</summary>
+	static void Unset(Component script, params string[] fields)
+	{
+		foreach (string name in fields)
+		{
+			System.Reflection.FieldInfo field = script.GetType().GetField(name);
+			if (field.GetValue(script) is Component placeholder && placeholder) UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+			field.SetValue(script, null);
+		}
+	}
 
 	/// <summary>
 	/// A fish game's table UI: its script, the scene camera (orthographic, 10 units back, with its
-	/// shaker), six hidden platforms (view seats 0-2 along the bottom, 3-5 along the top, facing them)
-	/// and the digit sprites 0-9 of the score.
+	/// shaker), six hidden platforms without cannons (view seats 0-2 along the bottom, 3-5 along the
+	/// top) and the digit sprites 0-9 of the score.
 	/// </summary>
 	static void FishGameUI(GameObject ui, Type script)
 	{
@@ -48,7 +71,9 @@ public static class Scenes
 			Transform platform = ui.transform.Find("platform" + i);
 			platform.localPosition = i < 3 ? new Vector3(-5f + 5f * i, -4.5f, 0f) : new Vector3(5f - 5f * (i - 3), 4.5f, 0f);
 			platform.gameObject.SetActive(false);
-			platforms.SetValue(platform.GetComponent(platforms.GetType().GetElementType()), i);
+			Component seat = platform.GetComponent(platforms.GetType().GetElementType());
+			Unset(seat, "connon");
+			platforms.SetValue(seat, i);
 		}
 		Sprite[] digits = new Sprite[10];
 		for (int i = 0; i < digits.Length; i++) digits[i] = Sprite.Create(new Texture2D(1, 1) { name = "num" + i }, new Rect(), Vector2.zero);

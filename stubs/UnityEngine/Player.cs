@@ -455,6 +455,9 @@ namespace UnityEngine
     /// <summary>Stand-in only: fills the serialized fields of components on open placeholders.</summary>
     internal static class Placeholders
     {
+        /// <summary>How many entries a serialized list on a placeholder holds: enough for the indexes the code uses.</summary>
+        internal const int ListLength = 8;
+
         internal static void Fill(Component c)
         {
             int depth = 0;
@@ -466,11 +469,17 @@ namespace UnityEngine
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {
-                    if (f.GetValue(c) is null) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    // A prefab's list, set in the Inspector: ListLength blank entries named field + index.
+                    if (f.GetValue(c) is null)
+                    {
+                        Array list = Array.CreateInstance(type.GetElementType(), ListLength);
+                        for (int i = 0; i < ListLength; i++) list.SetValue(Make(type.GetElementType(), f.Name + i, c.gameObject), i);
+                        f.SetValue(c, list);
+                    }
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
-                // A field of a component type that an ancestor holds refers to the ancestor's, as a
+                // A field of a script type that an ancestor holds refers to the ancestor's, as a
                 // prefab's reference back up its hierarchy does.
                 Object value = Ancestor(c.transform.parent, type) ?? Make(type, f.Name, c.gameObject);
                 if (value is not null) f.SetValue(c, value);
@@ -479,7 +488,7 @@ namespace UnityEngine
 
         static Component Ancestor(Transform t, Type type)
         {
-            if (!typeof(Component).IsAssignableFrom(type)) return null;
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return null;
             for (; t is not null; t = t.parent)
                 foreach (Component c in t.gameObject.components)
                     if (type.IsInstanceOfType(c) && !c.destroyed) return c;

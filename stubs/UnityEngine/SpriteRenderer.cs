@@ -1,9 +1,12 @@
-// Stands in for UnityEngine.SpriteRenderer: holds its sprite, tint and sorting order; nothing is drawn.
+// Stands in for UnityEngine.SpriteRenderer: holds its sprite (a blank one on prefab content), tint and
+// sorting order; nothing is drawn.
 namespace UnityEngine
 {
     public sealed class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
+        [SerializeField] Sprite m_Sprite;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public Color color { get; set; } = Color.white;
     }
 }

@@ -65,6 +65,11 @@ namespace Game.Tests
 			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName((int)nameID);
 			string bundle = AssetBundleStr.GetGameResourceBundle((int)nameID);
 			if (!AssetManager.Instance.AssetIsCached(bundle)) AssetManager.Instance.AddLoadedAsset(new AssetInfo(bundle) { Bundle = AssetBundle.LoadFromMemory(new byte[0]) });
+			// The hall's main-thread dispatcher, tip, confirm box and quit control outlive the game's scene.
+			Loom.Init();
+			UnityEngine.Object.DontDestroyOnLoad(Player.Root("TextTip", typeof(TextTip)));
+			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIShowBox", typeof(UIShowBox)));
+			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIQuitGameControl", typeof(UIQuitGameControl)));
 		}
 
 		public virtual void Dispose()

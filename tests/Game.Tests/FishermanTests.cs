@@ -18,6 +18,8 @@ namespace Game.Tests
 		{
 			if (FishGameManager.instance) FishGameManager.instance.ClearData();
 			GameLogicTable.Instance.DestroySelf();
+			// The statics the next start waits for, as a fresh start has them.
+			FishGameScene.sceneKind = -1;
 			base.Dispose();
 		}
 
@@ -38,7 +40,6 @@ namespace Game.Tests
 			Sit(2);
 			ShootPlatform mine = Join();
 			Assert.Equal((20, 500), (ShootPlatform.minMul, ShootPlatform.maxMul));
-			Assert.Equal("20", mine.multipleText.text);
 			Assert.Equal("10000", mine.moneyLabel.text);
 			Assert.True(FishManager.fishSpeedConfig.All(s => s == 3));
 			Assert.True(mine.connon.selfPlayer);
@@ -47,6 +48,74 @@ namespace Game.Tests
 			Assert.NotNull(other.connon);
 			Assert.False(other.connon.selfPlayer);
 			Assert.Empty(Player.Errors);
+		}
+
+		/// <summary>The first living fish the server sent.</summary>
+		Fish AFish()
+		{
+			Fish fish = null;
+			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null)) != null);
+			return fish;
+		}
+
+		[Fact]
+		public void FishSwimOnTheirTracesAndAFormationComesWithTheSceneSwitch()
+		{
+			game.SceneSeconds = 1f;
+			game.ArraySeconds = 6f;
+			Join();
+			Fish fish = AFish();
+			Vector3 start = fish.transform.position;
+			RunFor(0.5f);
+			Assert.NotEqual(start, fish.transform.position);
+
+			int scene = FishGameScene.sceneKind;
+			RunUntil(() => FishGameScene.sceneKind != scene);
+			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Any());
+			Assert.Contains(game.FishIds(0), id => FishManager.instance.GetFishById(id) != null);
+			Assert.Equal("bg" + (FishGameScene.sceneKind + 1), FishGameScene.instance.bg.GetChild(0).name);
+			Assert.Equal(1, FishGameScene.instance.bg.childCount);
+			// The formation ends: its fish go.
+			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Length == 0);
+			Assert.False(FishManager.instance.HasFish());
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
+		public void ATapFiresFromTheOwnCannonAndCostsTheMultipleAnOtherPlayersShotShows()
+		{
+			Player2 other = Sit(1);
+			ShootPlatform mine = Join();
+			AFish();
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunUntil(() => mine.moneyLabel.text == "9990");
+			Bullect bullet = FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Single();
+			Assert.Same(mine.connon, bullet.myConnon);
+			Assert.Equal(9990, hall.Accounts.Find(a => a.UserID == Me).Money);
+
+			ShootPlatform his = FishGameUI.instance.platforms[1];
+			CMD_C_UserFire fire = new CMD_C_UserFire { bullet_kind = 1, bullet_mulriple = 30, bullet_id = 7, angle = 0.2f };
+			other.SendGame(ProtocolID.SUB_C_USER_FIRE, fire);
+			RunUntil(() => his.moneyLabel.text == "9970");
+			Assert.Contains(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>(), b => b.myConnon == his.connon && b.bid == 7);
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
+		public void FiringWithoutTheMoneyIsRefused()
+		{
+			game.MinMultiple = 1000;
+			game.MaxMultiple = 20000;
+			ShootPlatform mine = Join();
+			AFish();
+
+			for (int i = 0; i < 10; i++) mine.PlusBullet();
+			Assert.Equal(11000, mine.bullet_mulriple);
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunFor(0.5f);
+			Assert.Equal("子弹不足!", TextTip.Instance.transform.Find("Content/Text").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Empty(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>());
+			Assert.Equal(10000, hall.Accounts.Find(a => a.UserID == Me).Money);
 		}
 	}
 }

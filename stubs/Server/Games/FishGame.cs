@@ -6,6 +6,7 @@
 // shooter lists); energy-cannon and freeze timeouts; the super user's stock, win/lose controls,
 // special fish and online-user list. The messages are the game's own structs, made by name.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -29,7 +30,8 @@ namespace Server
             /// <summary>Counts the runs, so the timers of a run that ended stop.</summary>
             public int Run;
             public int SceneStyle;
-            public readonly Dictionary<int, Fish> Fish = new Dictionary<int, Fish>();
+            /// <summary>The living fish by id (tests look at it from their own thread).</summary>
+            public readonly ConcurrentDictionary<int, Fish> Fish = new ConcurrentDictionary<int, Fish>();
             /// <summary>Bullets fired and not yet spent, per user: bullet id to multiple.</summary>
             public readonly Dictionary<int, Dictionary<int, int>> Bullets = new Dictionary<int, Dictionary<int, int>>();
             /// <summary>Bomb fish caught and waiting for the shooter's sweep list: fish id to (user, multiple).</summary>
@@ -44,7 +46,7 @@ namespace Server
         }
 
         readonly string ns;
-        readonly Dictionary<int, Table> tables = new Dictionary<int, Table>();
+        readonly ConcurrentDictionary<int, Table> tables = new ConcurrentDictionary<int, Table>();
         Random random;
         int nextFishId = 1;
 
@@ -53,8 +55,9 @@ namespace Server
         /// <summary>Seconds between batches of fish, and fish a batch.</summary>
         public float TraceSeconds = 2f;
         public int TraceCount = 3;
-        /// <summary>Seconds a fish lives on its trace.</summary>
+        /// <summary>Seconds a fish lives on its trace, and the speed the station gives every kind.</summary>
         public float FishSeconds = 40f;
+        public int FishSpeed = 3;
         /// <summary>Seconds from the start (and from a formation's end) to the next scene switch (0: none), and a formation's length.</summary>
         public float SceneSeconds = 90f;
         public float ArraySeconds = 30f;
@@ -88,12 +91,28 @@ namespace Server
         /// <summary>A catch's multiple of the bullet for a fish of the kind.</summary>
         protected abstract int Multiple(int kind);
         /// <summary>Fills the per-kind multiples of the station's configuration.</summary>
-        protected abstract void SetMultiples(object config);
+        protected abstract void SetMultiples(Msg config);
         /// <summary>Sends the super user's control, special and online-user lists (the game's layouts and ids).</summary>
         protected abstract void SendSuperLists(RoomServer room, RoomServer.Session user);
         #endregion
 
         #region structs by name
+        /// <summary>
+        /// A message of the game's struct type as its bytes: fields are read and written at their
+        /// marshalled offsets (reflection on packed structs' misaligned fields is not safe on every CPU).
+        /// </summary>
+        protected class Msg
+        {
+            public readonly Type Type;
+            public readonly byte[] Bytes;
+
+            public Msg(Type type, byte[] bytes = null)
+            {
+                Type = type;
+                Bytes = bytes ?? new byte[Marshal.SizeOf(type)];
+            }
+        }
+
         protected Type T(string name)
         {
             return typeof(ShareData.IUserInfo).Assembly.GetType(ns + "." + name, true);
@@ -104,75 +123,120 @@ namespace Server
             return (uint)T("ProtocolID").GetField(name).GetValue(null);
         }
 
-        /// <summary>A struct of the game with every fixed-size array (and those of its inner structs) made.</summary>
-        protected object New(string name, params (string field, object value)[] values)
+        protected Msg New(string name, params (string field, object value)[] values)
         {
-            object o = Blank(T(name));
-            foreach ((string field, object value) v in values) Set(o, v.field, v.value);
-            return o;
+            Msg m = new Msg(T(name));
+            foreach ((string field, object value) v in values) Set(m, v.field, v.value);
+            return m;
         }
 
-        static object Blank(Type t)
+        /// <summary>Writes a field: a number, an inner message, or an array of them (up to the field's length).</summary>
+        protected static void Set(Msg m, string field, object value)
         {
-            object o = Activator.CreateInstance(t);
-            foreach (FieldInfo f in t.GetFields())
+            FieldInfo f = m.Type.GetField(field);
+            int offset = (int)Marshal.OffsetOf(m.Type, field);
+            if (!f.FieldType.IsArray)
             {
-                MarshalAsAttribute m = f.GetCustomAttribute<MarshalAsAttribute>();
-                if (m != null && f.FieldType.IsArray)
-                {
-                    Type e = f.FieldType.GetElementType();
-                    Array a = Array.CreateInstance(e, m.SizeConst);
-                    if (IsStruct(e)) for (int i = 0; i < a.Length; i++) a.SetValue(Blank(e), i);
-                    f.SetValue(o, a);
-                }
-                else if (IsStruct(f.FieldType)) f.SetValue(o, Blank(f.FieldType));
-            }
-            return o;
-        }
-
-        static bool IsStruct(Type t)
-        {
-            return t.IsValueType && !t.IsPrimitive && !t.IsEnum;
-        }
-
-        protected static void Set(object o, string field, object value)
-        {
-            FieldInfo f = o.GetType().GetField(field);
-            if (f.FieldType.IsArray && value is Array source)
-            {
-                Array target = (Array)f.GetValue(o);
-                for (int i = 0; i < source.Length && i < target.Length; i++) target.SetValue(Convert.ChangeType(source.GetValue(i), f.FieldType.GetElementType()), i);
+                Write(m.Bytes, offset, f.FieldType, value);
                 return;
             }
-            f.SetValue(o, IsStruct(f.FieldType) || f.FieldType.IsArray ? value : Convert.ChangeType(value, f.FieldType));
+            Type e = f.FieldType.GetElementType();
+            int size = Marshal.SizeOf(e), length = f.GetCustomAttribute<MarshalAsAttribute>().SizeConst;
+            Array items = (Array)value;
+            for (int i = 0; i < items.Length && i < length; i++) Write(m.Bytes, offset + i * size, e, items.GetValue(i));
         }
 
-        protected static object Get(object o, string field)
+        static void Write(byte[] bytes, int offset, Type t, object value)
         {
-            return o.GetType().GetField(field).GetValue(o);
+            if (value is Msg inner)
+            {
+                Array.Copy(inner.Bytes, 0, bytes, offset, inner.Bytes.Length);
+                return;
+            }
+            byte[] b;
+            switch (Type.GetTypeCode(t))
+            {
+                case TypeCode.Byte: b = new[] { Convert.ToByte(value) }; break;
+                case TypeCode.SByte: b = new[] { (byte)Convert.ToSByte(value) }; break;
+                case TypeCode.Int16: b = BitConverter.GetBytes(Convert.ToInt16(value)); break;
+                case TypeCode.Int32: b = BitConverter.GetBytes(Convert.ToInt32(value)); break;
+                case TypeCode.Int64: b = BitConverter.GetBytes(Convert.ToInt64(value)); break;
+                case TypeCode.Single: b = BitConverter.GetBytes(Convert.ToSingle(value)); break;
+                default: throw new NotSupportedException(t.Name);
+            }
+            Array.Copy(b, 0, bytes, offset, b.Length);
         }
 
-        protected static int Int(object o, string field)
+        /// <summary>Reads a number field, or a whole array of numbers.</summary>
+        protected static object Get(Msg m, string field)
         {
-            return Convert.ToInt32(Get(o, field));
+            FieldInfo f = m.Type.GetField(field);
+            int offset = (int)Marshal.OffsetOf(m.Type, field);
+            if (!f.FieldType.IsArray) return Read(m.Bytes, offset, f.FieldType);
+            Type e = f.FieldType.GetElementType();
+            int size = Marshal.SizeOf(e), length = f.GetCustomAttribute<MarshalAsAttribute>().SizeConst;
+            Array items = Array.CreateInstance(e, length);
+            for (int i = 0; i < length; i++) items.SetValue(Read(m.Bytes, offset + i * size, e), i);
+            return items;
         }
 
-        object Read(string name, byte[] data)
+        static object Read(byte[] bytes, int offset, Type t)
         {
-            return HNNetToolKit.Instance.BytesToStruct(data, T(name));
+            switch (Type.GetTypeCode(t))
+            {
+                case TypeCode.Byte: return bytes[offset];
+                case TypeCode.SByte: return (sbyte)bytes[offset];
+                case TypeCode.Int16: return BitConverter.ToInt16(bytes, offset);
+                case TypeCode.Int32: return BitConverter.ToInt32(bytes, offset);
+                case TypeCode.Int64: return BitConverter.ToInt64(bytes, offset);
+                case TypeCode.Single: return BitConverter.ToSingle(bytes, offset);
+                default: throw new NotSupportedException(t.Name);
+            }
+        }
+
+        protected static int Int(Msg m, string field)
+        {
+            return Convert.ToInt32(Get(m, field));
+        }
+
+        /// <summary>A request's body as the game's struct (a short body is read as zeros).</summary>
+        Msg Read(string name, byte[] data)
+        {
+            Msg m = new Msg(T(name));
+            if (data != null) Array.Copy(data, m.Bytes, Math.Min(data.Length, m.Bytes.Length));
+            return m;
         }
 
         protected static sbyte[] Text(string text)
         {
             return HNNetToolKit.Instance.StringToSbyteArray(text);
         }
+
+        protected void Send(RoomServer room, RoomServer.Session user, string id, Msg m)
+        {
+            room.SendGame(user, Id(id), m?.Bytes);
+        }
+
+        protected void SendDesk(RoomServer room, RoomServer.Desk desk, string id, Msg m)
+        {
+            room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id(id), 0, m?.Bytes);
+        }
         #endregion
+
+        /// <summary>The fish living at a desk, by id (for a look from outside).</summary>
+        public int[] FishIds(int desk)
+        {
+            return TableOf(desk).Fish.Keys.ToArray();
+        }
 
         Table TableOf(RoomServer.Desk desk)
         {
-            Table t;
-            if (!tables.TryGetValue(desk.Index, out t)) tables[desk.Index] = t = new Table();
-            return t;
+            return TableOf(desk.Index);
+        }
+
+        Table TableOf(int desk)
+        {
+            return tables.GetOrAdd(desk, _ => new Table());
         }
 
         public byte Station(RoomServer room, RoomServer.Desk desk)
@@ -184,26 +248,26 @@ namespace Server
         {
             random ??= new Random(Seed);
             Table table = TableOf(desk);
-            object status = New("CMD_S_GameStatus", ("Scene_Style_Kind_", table.SceneStyle));
+            Msg status = New("CMD_S_GameStatus", ("Scene_Style_Kind_", table.SceneStyle));
             long[] scores = new long[8];
             foreach (RoomServer.Session s in desk.Users) scores[s.Seat] = s.User.i64Money;
             Set(status, "fish_score", scores);
-            object config = New("CMD_S_GameConfig", ("min_bullet_multiple", MinMultiple), ("max_bullet_multiple", MaxMultiple),
+            Msg config = New("CMD_S_GameConfig", ("min_bullet_multiple", MinMultiple), ("max_bullet_multiple", MaxMultiple),
                 ("exchange_ratio_userscore", 1), ("exchange_ratio_fishscore", 1));
             SetMultiples(config);
-            Set(config, "fish_speed", Enumerable.Repeat(3, KindCount).ToArray());
+            Set(config, "fish_speed", Enumerable.Repeat(FishSpeed, KindCount).ToArray());
             Set(config, "bullet_speed", Enumerable.Repeat(10, 8).ToArray());
-            object station = New("GameStation", ("GameStatus", status), ("gameConfig", config));
+            Msg station = New("GameStation", ("GameStatus", status), ("gameConfig", config));
             // After the station: whether this user is a super user.
-            room.After(0.05f, () => room.SendGame(user, Id("S_C_SUPER_CONFIG_SIG"), New("S_C_SUPER_CONFIG", ("bSuperUser", SuperUsers.Contains(user.UserID) ? 1 : 0))));
+            Later(room, 0.05f, () => Send(room, user, "S_C_SUPER_CONFIG_SIG", New("S_C_SUPER_CONFIG", ("bSuperUser", SuperUsers.Contains(user.UserID) ? 1 : 0))));
             if (!table.Running)
             {
                 table.Running = true;
                 int run = ++table.Run;
-                room.After(TraceSeconds, () => Traces(room, desk, run));
-                if (SceneSeconds > 0) room.After(SceneSeconds, () => SwitchScene(room, desk, run));
+                Later(room, TraceSeconds, () => Traces(room, desk, run));
+                if (SceneSeconds > 0) Later(room, SceneSeconds, () => SwitchScene(room, desk, run));
             }
-            return HNNetToolKit.Instance.StructToBytes(station);
+            return station.Bytes;
         }
 
         public void OnGameBegin(RoomServer room, RoomServer.Desk desk)
@@ -224,9 +288,9 @@ namespace Server
                 table.Fish.Clear();
                 return;
             }
-            room.After(TraceSeconds, () => Traces(room, desk, run));
+            Later(room, TraceSeconds, () => Traces(room, desk, run));
             if (table.InArray) return;
-            foreach (int id in table.Fish.Values.Where(f => f.Until < DateTime.Now).Select(f => f.Id).ToArray()) table.Fish.Remove(id);
+            foreach (int id in table.Fish.Values.Where(f => f.Until < DateTime.Now).Select(f => f.Id).ToArray()) table.Fish.TryRemove(id, out _);
             List<byte> bytes = new List<byte>();
             for (int i = 0; i < TraceCount; i++)
             {
@@ -236,14 +300,24 @@ namespace Server
                 bool left = random.Next(2) == 0;
                 float y0 = random.Next(100, 800), y1 = random.Next(100, 800);
                 float[,] p = { { left ? -100 : 1500, y0 }, { random.Next(500, 900), random.Next(300, 600) }, { left ? 1500 : -100, y1 } };
-                Array points = Array.CreateInstance(T("FPoint"), 5);
-                for (int j = 0; j < 5; j++) points.SetValue(New("FPoint", ("x", p[Math.Min(j, 2), 0]), ("y", p[Math.Min(j, 2), 1])), j);
-                object trace = New("FishTrace", ("init_count", 3), ("fish_kind", fish.Kind), ("fish_id", fish.Id), ("trace_type", 1),
+                Msg[] points = new Msg[5];
+                for (int j = 0; j < 5; j++) points[j] = New("FPoint", ("x", p[Math.Min(j, 2), 0]), ("y", p[Math.Min(j, 2), 1]));
+                Msg trace = New("FishTrace", ("init_count", 3), ("fish_kind", fish.Kind), ("fish_id", fish.Id), ("trace_type", 1),
                     ("fish_kind_ex", new[] { fish.ExKind, fish.ExKind, fish.ExKind, fish.ExKind, fish.ExKind }));
                 Set(trace, "init_pos", points);
-                bytes.AddRange(HNNetToolKit.Instance.StructToBytes(trace));
+                bytes.AddRange(trace.Bytes);
             }
             room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_FISH_TRACE"), 0, bytes.ToArray());
+        }
+
+        /// <summary>Runs an action on the room after some seconds; a failure is written out and ends only that action.</summary>
+        static void Later(RoomServer room, float seconds, Action action)
+        {
+            room.After(seconds, () =>
+            {
+                try { action(); }
+                catch (Exception e) { Console.Error.WriteLine("fish game: " + e); }
+            });
         }
 
         Fish Add(Table table, int kind, int exKind)
@@ -272,16 +346,16 @@ namespace Server
                 ids[i] = fish.Id;
                 kinds[i] = fish.Kind;
             }
-            object scene = New("CMD_S_SwitchScene", ("scene_kind", formation), ("Scene_Style_", table.SceneStyle), ("fish_count", count),
+            Msg scene = New("CMD_S_SwitchScene", ("scene_kind", formation), ("Scene_Style_", table.SceneStyle), ("fish_count", count),
                 ("fish_id", ids), ("fish_kind", kinds));
-            room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_SWITCH_SCENE"), 0, scene);
-            room.After(ArraySeconds, () =>
+            SendDesk(room, desk, "SUB_S_SWITCH_SCENE", scene);
+            Later(room, ArraySeconds, () =>
             {
                 if (table.Run != run) return;
                 table.InArray = false;
                 table.Fish.Clear();
-                room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_SCENE_END"), 0, null);
-                if (SceneSeconds > 0) room.After(SceneSeconds, () => SwitchScene(room, desk, run));
+                SendDesk(room, desk, "SUB_S_SCENE_END", null);
+                if (SceneSeconds > 0) Later(room, SceneSeconds, () => SwitchScene(room, desk, run));
             });
         }
         #endregion
@@ -300,13 +374,13 @@ namespace Server
             else if (assID == Id("C_S_ADD_CONTROL_INFO_SIG")) AddControl(room, user, Read("ControlInfo", body));
             else if (assID == Id("C_S_DELETE_CONTROL_INFO_SIG")) { int id = Int(Read("C_S_DELETE_CONTROL_INFO", body), "user_id_"); Controls.RemoveAll(c => c.user == id); SendSuperLists(room, user); }
             else if (assID == Id("C_S_ADD_SPECIAL_SIG")) AddSpecial(room, user, Read("C_S_ADD_SPECIAL", body));
-            else if (assID == Id("C_S_DELETE_SPECIAL_SIG")) { object d = Read("C_S_DELETE_SPECIAL", body); Specials.RemoveAll(s => s.UserID == Int(d, "user_id_") && s.Kind == Int(d, "fish_kind_")); SendSuperLists(room, user); }
+            else if (assID == Id("C_S_DELETE_SPECIAL_SIG")) { Msg d = Read("C_S_DELETE_SPECIAL", body); Specials.RemoveAll(s => s.UserID == Int(d, "user_id_") && s.Kind == Int(d, "fish_kind_")); SendSuperLists(room, user); }
             else if (assID == Id("C_S_SWITCH_CONTROL_SIG")) ControlSwitch = body[0] != 0;
             else if (assID == Id("C_S_SWITCH_SPECIAL_SIG")) SpecialSwitch = body[0] != 0;
         }
 
         /// <summary>A shot costs its multiple; without the money (or outside the multiples) it is refused. Everyone at the desk sees it.</summary>
-        void Fire(RoomServer room, RoomServer.Desk desk, Table table, RoomServer.Session user, object fire)
+        void Fire(RoomServer room, RoomServer.Desk desk, Table table, RoomServer.Session user, Msg fire)
         {
             int multiple = Int(fire, "bullet_mulriple");
             if (multiple < MinMultiple || multiple > MaxMultiple || user.User.i64Money < multiple) return;
@@ -314,13 +388,13 @@ namespace Server
             Stock += multiple;
             if (!table.Bullets.ContainsKey(user.UserID)) table.Bullets[user.UserID] = new Dictionary<int, int>();
             table.Bullets[user.UserID][Int(fire, "bullet_id")] = multiple;
-            object echo = New("CMD_S_UserFire", ("bullet_kind", Get(fire, "bullet_kind")), ("bullet_id", Get(fire, "bullet_id")), ("chair_id", user.Seat),
+            Msg echo = New("CMD_S_UserFire", ("bullet_kind", Get(fire, "bullet_kind")), ("bullet_id", Get(fire, "bullet_id")), ("chair_id", user.Seat),
                 ("angle", Get(fire, "angle")), ("bullet_mulriple", multiple), ("lock_fishid", Get(fire, "lock_fishid")), ("fish_score", user.User.i64Money));
-            room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_USER_FIRE"), 0, echo);
+            SendDesk(room, desk, "SUB_S_USER_FIRE", echo);
         }
 
         /// <summary>A bullet fired and not spent hits a living fish: the draw decides the catch.</summary>
-        void Catch(RoomServer room, RoomServer.Desk desk, Table table, RoomServer.Session user, object hit)
+        void Catch(RoomServer room, RoomServer.Desk desk, Table table, RoomServer.Session user, Msg hit)
         {
             Dictionary<int, int> bullets;
             int multiple;
@@ -331,19 +405,19 @@ namespace Server
             if (SweepKinds.Contains(fish.Kind))
             {
                 table.Sweeps[fish.Id] = (user.UserID, multiple);
-                room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_CATCH_SWEEP_FISH"), 0, SweepNotice(user, fish, multiple));
+                SendDesk(room, desk, "SUB_S_CATCH_SWEEP_FISH", SweepNotice(user, fish, multiple));
                 return;
             }
-            table.Fish.Remove(fish.Id);
+            table.Fish.TryRemove(fish.Id, out _);
             long score = (long)Multiple(fish.Kind) * multiple;
             Pay(user, score);
             Stock -= score;
             bool ion = random.NextDouble() < IonChance;
-            object caught = New("CMD_S_CatchFish", ("chair_id", user.Seat), ("fish_id", fish.Id), ("fish_kind", fish.Kind), ("bullet_ion", ion ? 1 : 0),
+            Msg caught = New("CMD_S_CatchFish", ("chair_id", user.Seat), ("fish_id", fish.Id), ("fish_kind", fish.Kind), ("bullet_ion", ion ? 1 : 0),
                 ("fish_score", score), ("i64UserFishScore_", user.User.i64Money));
-            room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_CATCH_FISH"), 0, caught);
-            if (ion) room.After(IonSeconds, () => room.SendGame(user, Id("SUB_S_BULLET_ION_TIMEOUT"), null));
-            if (fish.Kind == FreezeKind) room.After(LockSeconds, () => room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_LOCK_TIMEOUT"), 0, null));
+            SendDesk(room, desk, "SUB_S_CATCH_FISH", caught);
+            if (ion) Later(room, IonSeconds, () => Send(room, user, "SUB_S_BULLET_ION_TIMEOUT", null));
+            if (fish.Kind == FreezeKind) Later(room, LockSeconds, () => SendDesk(room, desk, "SUB_S_LOCK_TIMEOUT", null));
         }
 
         /// <summary>The chance of a catch: a user's special fish or win/lose control (while switched on) set it, else CatchChance.</summary>
@@ -360,20 +434,20 @@ namespace Server
         }
 
         /// <summary>The bomb fish caught (108): the game's layout.</summary>
-        protected virtual object SweepNotice(RoomServer.Session user, Fish fish, int multiple)
+        protected virtual Msg SweepNotice(RoomServer.Session user, Fish fish, int multiple)
         {
             return New("CMD_S_CatchSweepFish", ("chair_id", user.Seat), ("fish_id", fish.Id));
         }
 
         /// <summary>The shooter's list of fish the bomb takes: each pays its multiple, the bomb its own; the desk sees the result and the room the banner.</summary>
-        void Sweep(RoomServer room, RoomServer.Desk desk, Table table, RoomServer.Session user, object sweep)
+        void Sweep(RoomServer room, RoomServer.Desk desk, Table table, RoomServer.Session user, Msg sweep)
         {
             (int user, int multiple) pending;
             Fish bomb;
             int bombId = Int(sweep, "fish_id");
             if (!table.Sweeps.TryGetValue(bombId, out pending) || pending.user != user.UserID || !table.Fish.TryGetValue(bombId, out bomb)) return;
             table.Sweeps.Remove(bombId);
-            table.Fish.Remove(bombId);
+            table.Fish.TryRemove(bombId, out _);
             int[] listed = (int[])Get(sweep, "catch_fish_id");
             List<int> ids = new List<int>();
             List<int> scores = new List<int>();
@@ -381,20 +455,20 @@ namespace Server
             {
                 Fish fish;
                 if (!table.Fish.TryGetValue(listed[i], out fish)) continue;
-                table.Fish.Remove(fish.Id);
+                table.Fish.TryRemove(fish.Id, out _);
                 ids.Add(fish.Id);
                 scores.Add(Multiple(fish.Kind) * pending.multiple);
             }
             long sum = (long)Multiple(bomb.Kind) * pending.multiple + scores.Sum(x => (long)x);
             Pay(user, sum);
             Stock -= sum;
-            object result = New("CMD_S_CatchSweepFishResult", ("chair_id", user.Seat), ("fish_id", bombId), ("catch_fish_count", ids.Count),
+            Msg result = New("CMD_S_CatchSweepFishResult", ("chair_id", user.Seat), ("fish_id", bombId), ("catch_fish_count", ids.Count),
                 ("catch_fish_id", ids.ToArray()), ("fish_score", scores.ToArray()), ("fish_score_Sum", sum), ("i64UserFishScore_", user.User.i64Money));
-            room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_CATCH_SWEEP_FISH_RESULT"), 0, result);
-            object banner = New("CMD_S_CatchSweepFishResultEx", ("szRoomName", Text(Tools.HNNetToolKit.Instance.SbyteArrayToString(room.Room.szGameRoomName))),
+            SendDesk(room, desk, "SUB_S_CATCH_SWEEP_FISH_RESULT", result);
+            Msg banner = New("CMD_S_CatchSweepFishResultEx", ("szRoomName", Text(Tools.HNNetToolKit.Instance.SbyteArrayToString(room.Room.szGameRoomName))),
                 ("exchange_ratio_userscore", 1), ("exchange_ratio_fishscore", 1), ("deskNO", desk.Index), ("nickName", user.User.nickName),
                 ("fish_kind", bomb.Kind), ("fishScore", sum), ("fishName", Text("鱼" + bomb.Kind)));
-            foreach (RoomServer.Desk d in room.Desks) room.SendDesk(d, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_CATCH_SWEEP_FISH_RESULT_EX"), 0, banner);
+            foreach (RoomServer.Desk d in room.Desks) SendDesk(room, d, "SUB_S_CATCH_SWEEP_FISH_RESULT_EX", banner);
             if (bomb.Kind == GroupKind) Group(room, desk, table);
         }
 
@@ -409,8 +483,8 @@ namespace Server
                 ids[i] = fish.Id;
                 kinds[i] = fish.Kind;
             }
-            object group = New("CMD_S_GroupFishTrace", ("byIndex", 0), ("fish_count", count), ("fish_kind", kinds), ("fish_id", ids));
-            room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Id("SUB_S_FISH_GROUP_TRACE"), 0, group);
+            Msg group = New("CMD_S_GroupFishTrace", ("byIndex", 0), ("fish_count", count), ("fish_kind", kinds), ("fish_id", ids));
+            SendDesk(room, desk, "SUB_S_FISH_GROUP_TRACE", group);
         }
 
         void Pay(RoomServer.Session user, long money)
@@ -426,17 +500,17 @@ namespace Server
         {
             if (code == 1) Stock = 0;
             else if (code == 2) Stock += StockStep;
-            room.SendGame(user, Id("SUB_S_STOCK_OPERATE_RESULT"), New("CMD_S_StockOperateResult", ("operate_code", code), ("stock_score", Stock)));
+            Send(room, user, "SUB_S_STOCK_OPERATE_RESULT", New("CMD_S_StockOperateResult", ("operate_code", code), ("stock_score", Stock)));
         }
 
         void SuperInfo(RoomServer room, RoomServer.Session user)
         {
             SendSuperLists(room, user);
-            room.SendGame(user, Id("S_C_SWITCH_INFO_SIG"), New("S_C_SWITCH_INFO", ("special_switch_", SpecialSwitch ? 1 : 0), ("control_switch_", ControlSwitch ? 1 : 0)));
-            room.SendGame(user, Id("S_C_UPDATE_FISH_NAME_SIG"), New("S_C_FISH_NAME", ("byFishKind", 18)));
+            Send(room, user, "S_C_SWITCH_INFO_SIG", New("S_C_SWITCH_INFO", ("special_switch_", SpecialSwitch ? 1 : 0), ("control_switch_", ControlSwitch ? 1 : 0)));
+            Send(room, user, "S_C_UPDATE_FISH_NAME_SIG", New("S_C_FISH_NAME", ("byFishKind", 18)));
         }
 
-        void AddControl(RoomServer room, RoomServer.Session user, object info)
+        void AddControl(RoomServer room, RoomServer.Session user, Msg info)
         {
             int id = Int(info, "user_id_");
             Controls.RemoveAll(c => c.user == id);
@@ -444,7 +518,7 @@ namespace Server
             SendSuperLists(room, user);
         }
 
-        void AddSpecial(RoomServer room, RoomServer.Session user, object info)
+        void AddSpecial(RoomServer room, RoomServer.Session user, Msg info)
         {
             Special special = new Special { UserID = Int(info, "user_id_"), Kind = Convert.ToByte(Get(info, "fish_kind_")), Left = Int(info, "left_num_"), Rate = Int(info, "catch_rate_") };
             Specials.RemoveAll(s => s.UserID == special.UserID && s.Kind == special.Kind);
@@ -452,23 +526,20 @@ namespace Server
             SendSuperLists(room, user);
         }
 
-        protected object ControlInfo((int user, bool win, int rate, long limit) c)
+        protected Msg ControlInfo((int user, bool win, int rate, long limit) c)
         {
             return New("ControlInfo", ("win_or_lose_", c.win ? 1 : 0), ("user_id_", c.user), ("catch_rate_", c.rate), ("limit_score_", c.limit));
         }
 
         /// <summary>A user's special fish (four slots) under the game's name of the array.</summary>
-        protected object SpecialUser(int userID, string arrayName)
+        protected Msg SpecialUser(int userID, string arrayName)
         {
-            object su = New("SpecialUser", ("user_id_", userID));
-            Array fish = (Array)Get(su, arrayName);
-            int i = 0;
-            foreach (Special s in Specials.Where(x => x.UserID == userID))
-                fish.SetValue(New("SpecialFish", ("fish_kind_", s.Kind), ("left_num_", s.Left), ("catch_rate_", s.Rate)), i++);
+            Msg su = New("SpecialUser", ("user_id_", userID));
+            Set(su, arrayName, Specials.Where(x => x.UserID == userID).Select(s => New("SpecialFish", ("fish_kind_", s.Kind), ("left_num_", s.Left), ("catch_rate_", s.Rate))).ToArray());
             return su;
         }
 
-        protected object OnLineUser(RoomServer.Session s)
+        protected Msg OnLineUser(RoomServer.Session s)
         {
             return New("OnLineUserInfo", ("userID", s.UserID), ("nickName", s.User.nickName), ("deskNo", s.DeskNo), ("i64UserMoney", s.User.i64Money));
         }

@@ -24,27 +24,19 @@ namespace Server
             return Multiples[kind];
         }
 
-        protected override void SetMultiples(object config)
+        protected override void SetMultiples(Msg config)
         {
             Set(config, "fish_multiple", Multiples);
         }
 
         protected override void SendSuperLists(RoomServer room, RoomServer.Session user)
         {
-            object controlInfo = New("S_C_UPDATE_CONTROL_INFO");
-            Array controls = (Array)Get(controlInfo, "control_infos_");
-            for (int i = 0; i < Controls.Count && i < controls.Length; i++) controls.SetValue(ControlInfo(Controls[i]), i);
-            room.SendGame(user, Id("S_C_UPDATE_CONTROL_INFO_SIG"), controlInfo);
-
-            object specialInfo = New("S_C_UPDATE_SPECIAL_INFO");
-            Array specials = (Array)Get(specialInfo, "special_infos_");
+            Send(room, user, "S_C_UPDATE_CONTROL_INFO_SIG", New("S_C_UPDATE_CONTROL_INFO", ("control_infos_", Controls.Select(ControlInfo).ToArray())));
             int[] users = Specials.Select(s => s.UserID).Distinct().ToArray();
-            for (int i = 0; i < users.Length && i < specials.Length; i++) specials.SetValue(SpecialUser(users[i], "special_fish_"), i);
-            room.SendGame(user, Id("S_C_UPDATE_SPECIAL_INFO_SIG"), specialInfo);
-
+            Send(room, user, "S_C_UPDATE_SPECIAL_INFO_SIG", New("S_C_UPDATE_SPECIAL_INFO", ("special_infos_", users.Select(u => SpecialUser(u, "special_fish_")).ToArray())));
             foreach (RoomServer.Session s in Online(room))
-                room.SendGame(user, Id("S_C_UPDATE_ONLINEUSER_INFO_SIG"), New("S_C_ON_LINE_USER", ("bStart", 1), ("user_info_", OnLineUser(s))));
-            room.SendGame(user, Id("S_C_END_UPDATE_ONLINEUSER_INFO_SIG"), null);
+                Send(room, user, "S_C_UPDATE_ONLINEUSER_INFO_SIG", New("S_C_ON_LINE_USER", ("bStart", 1), ("user_info_", OnLineUser(s))));
+            Send(room, user, "S_C_END_UPDATE_ONLINEUSER_INFO_SIG", null);
         }
     }
 }
