@@ -14,10 +14,14 @@ public static class Scenes
 		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		// The login screen: the form, its buttons and effects under the controller's object.
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
+		// The hall: game list, rooms, desks and the window manager under the controller's object.
+		{ "Hall", () => Player.Root("Canvas", typeof(HallUI.HallUIControl)) },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
 		{ "33000606", () => FishScene(typeof(Fisherman.FishGameManager)) },
+		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
+		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
 	};
 
 	/// <summary>
@@ -33,6 +37,7 @@ public static class Scenes
 		{ "33000606/bullet_3", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
 		{ "33000606/bullet_5", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
 		{ "33000606/bullet_7", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
+		{ "11100600/GameUI", HorseRaceUI },
 	};
 
 	/// <summary>A fish game's scene: its start component (whose cannon is set at run time) and the event system.</summary>
@@ -88,6 +93,45 @@ public static class Scenes
 		for (int i = 0; i < music.Length; i++) music[i] = AudioClip.Create("sbg" + i, 44100 * 60, 1, 44100, false);
 		script.GetField("sbg").SetValue(c, music);
 		sea.transform.Find("bg").gameObject.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 0.1f);
+	}
+
+	static void HorseRaceUI(GameObject ui)
+	{
+		ui.AddComponent<HorseRace.HorseRaceAudioManager>();
+		HorseRace.GameUIControl main = ui.AddComponent<HorseRace.GameUIControl>();
+		HorseRace.GameControl game = Holds<HorseRace.GameControl>(ui, "GameControl");
+		HorseRace.BetPanelUIControl bet = Holds<HorseRace.BetPanelUIControl>(ui, "UI/BetPanel");
+		bet.betBaseBtns = Many<UnityEngine.UI.Button>(bet.gameObject, "Bg/BaseButtons/Button{0}", 5);
+		bet.totalBetNums = Many<UnityEngine.UI.Text>(bet.gameObject, "Bg/BetButtons/Button{0}/total", 15);
+		bet.myBetNums = Many<UnityEngine.UI.Text>(bet.gameObject, "Bg/BetButtons/Button{0}/mine", 15);
+		Holds<HorseRace.BetPanelControl>(ui, "UI/BetPanel");
+		Holds<HorseRace.BottomUIControl>(ui, "UI/BottomPanel").transform.Find("BetDetail").gameObject.SetActive(false);
+		HorseRace.SetPanelControl set = Holds<HorseRace.SetPanelControl>(ui, "UI/SetPanel");
+		main.setPanel = set.gameObject;
+		Holds<HorseRace.ResultManager>(ui, "UI/ResultPanel").resultPanel.SetActive(false);
+		Holds<HorseRace.BgControl>(ui, "Bg");
+		Holds<HorseRace.HorseUIControl>(ui, "Horses");
+		Holds<HorseRace.MajiuControl>(ui, "Bg/Majiu");
+		Holds<UnityEngine.UI.Button>(ui, "UI/SetButton").onClick.AddListener(game.OpenSetBtnFun);
+		Holds<UnityEngine.UI.Button>(ui, "UI/BackButton").onClick.AddListener(game.BackToHallBtnFun);
+		Holds<UnityEngine.UI.Button>(ui, "UI/BackPanel/SureButton").onClick.AddListener(game.BackPanelSureFun);
+		set.openMusicBtn.onClick.AddListener(game.OpenMusicBtnFun);
+		set.closeMusicBtn.onClick.AddListener(game.CloseMusicBtnFun);
+		set.openSoundBtn.onClick.AddListener(game.OpenSoundBtnFun);
+		set.closeSoundBtn.onClick.AddListener(game.CloseSoundBtnFun);
+		foreach (GameObject hidden in new[] { set.gameObject, main.superUser, ui.transform.Find("UI/BackPanel").gameObject }) hidden.SetActive(false);
+	}
+
+	static T Holds<T>(GameObject root, string path) where T : Component
+	{
+		return root.transform.Find(path).GetComponent<T>();
+	}
+
+	static T[] Many<T>(GameObject root, string path, int count) where T : Component
+	{
+		T[] items = new T[count];
+		for (int i = 0; i < count; i++) items[i] = Holds<T>(root, string.Format(path, i + 1));
+		return items;
 	}
 
 	/// <summary>Registers the scene list with the player loop.</summary>
