@@ -61,7 +61,7 @@ public static class Scenes
 	/// <summary>
 	/// A fish game's table UI: its script, the scene camera (orthographic, 10 units back, with its
 	/// shaker), six hidden platforms without cannons (view seats 0-2 along the bottom, 3-5 along the
-	/// top) and the digit sprites 0-9 of the score.
+	/// top), the hidden panels and marks, and the digit sprites 0-9 of the score.
 	/// </summary>
 	static void FishGameUI(GameObject ui, Type script)
 	{
@@ -79,6 +79,13 @@ public static class Scenes
 			Component seat = platform.GetComponent(platforms.GetType().GetElementType());
 			Unset(seat, "connon");
 			platforms.SetValue(seat, i);
+		}
+		// Hidden until used: the panels, the super user's button, the banner and the toggles' marks.
+		foreach (string name in new[] { "settingPanel", "superPanel", "helpObj", "superBtn", "global", "lockedBg", "lockEffect", "LockFishEff", "lockFishTip", "SpeedAttackedBg", "SpeedAttackEff", "AutoAttackedBg", "AutoAttackEff" })
+		{
+			System.Reflection.FieldInfo field = script.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			object value = field?.GetValue(c);
+			(value as GameObject ?? (value as Component)?.gameObject)?.SetActive(false);
 		}
 		Sprite[] digits = new Sprite[10];
 		for (int i = 0; i < digits.Length; i++) digits[i] = Sprite.Create(new Texture2D(1, 1) { name = "num" + i }, new Rect(), Vector2.zero);

@@ -5,7 +5,9 @@ using Fisherman;
 using Server;
 using Tools;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using GameConfig = Fisherman.GameConfig;
 
 namespace Game.Tests
 {
@@ -116,6 +118,55 @@ namespace Game.Tests
 			Assert.Equal("子弹不足!", TextTip.Instance.transform.Find("Content/Text").GetComponent<UnityEngine.UI.Text>().text);
 			Assert.Empty(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>());
 			Assert.Equal(10000, hall.Accounts.Find(a => a.UserID == Me).Money);
+		}
+
+		/// <summary>Waits for a fish of the kind well inside the screen, then taps where it will be when the bullet gets there.</summary>
+		Fish ShootAt(int kind, ShootPlatform mine)
+		{
+			Fish fish = null;
+			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null && f.kind == kind && Mathf.Abs(f.transform.position.x) < 5f)) != null);
+			Vector3 p = fish.transform.position;
+			Player.Frame();
+			Vector3 v = (fish.transform.position - p) / Time.deltaTime;
+			float t = Vector3.Distance(mine.connon.shootPoint.position, fish.transform.position) / GameConfig.Instance.iShotSpeed;
+			Tap(FishGameUI.instance.sceneCamera, fish.transform.position + v * t);
+			return fish;
+		}
+
+		[Fact]
+		public void AHitFishIsCaughtItsCoinsFlyToThePlatformAndItsScoreIsAdded()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			Fish fish = ShootAt(5, mine);
+			int id = fish.fishId;
+			RunUntil(() => fish.isDead);
+			Assert.Null(FishManager.instance.GetFishById(id));
+			Assert.Equal(1, FishManager.instance.killedFishList[5]);
+			RunUntil(() => mine.moneyLabel.transform.Find("coin_1") != null);
+			// Multiple 6 of kind 5 at bullet multiple 10, less the shot.
+			RunUntil(() => mine.moneyLabel.text == "10050");
+			Assert.Equal(10050, hall.Accounts.Find(a => a.UserID == Me).Money);
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
+		public void ABombSweepsTheFishOnTheScreenAndTheRoomSeesTheBanner()
+		{
+			game.OnlyKind = 1;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			RunUntil(() => game.FishIds(0).Length >= 6);
+			game.OnlyKind = 23;
+			Fish bomb = ShootAt(23, mine);
+			RunUntil(() => bomb.isDead && FishGameUI.instance.global.gameObject.activeSelf);
+			Text banner = FishGameUI.instance.global.GetComponentsInChildren<Text>().Single();
+			Assert.StartsWith("系统消息：渔夫码头1号桌的鱼23被player1捕获，获得了", banner.text);
+			long won = long.Parse(banner.text.Substring(banner.text.LastIndexOf('了') + 1).Replace("鱼币", ""));
+			Assert.True(won > 100 * 10);
+			RunUntil(() => mine.moneyLabel.text == (10000 - 10 + won).ToString());
+			Assert.Empty(Player.Errors);
 		}
 	}
 }
