@@ -61,7 +61,8 @@ public static class Scenes
 	/// <summary>
 	/// A fish game's table UI: its script, the scene camera (orthographic, 10 units back, with its
 	/// shaker), six hidden platforms without cannons (view seats 0-2 along the bottom, 3-5 along the
-	/// top), the hidden panels and marks, and the digit sprites 0-9 of the score.
+	/// top; their power mark, locked fish and multiple buttons hidden), the hidden panels and marks,
+	/// and the digit sprites 0-9 of the score.
 	/// </summary>
 	static void FishGameUI(GameObject ui, Type script)
 	{
@@ -76,6 +77,7 @@ public static class Scenes
 			Transform platform = ui.transform.Find("platform" + i);
 			platform.localPosition = i < 3 ? new Vector3(-5f + 5f * i, -4.5f, 0f) : new Vector3(5f - 5f * (i - 3), 4.5f, 0f);
 			platform.gameObject.SetActive(false);
+			foreach (string hidden in new[] { "superPower", "lockFish", "mulripleBut" }) platform.Find(hidden).gameObject.SetActive(false);
 			Component seat = platform.GetComponent(platforms.GetType().GetElementType());
 			Unset(seat, "connon");
 			platforms.SetValue(seat, i);

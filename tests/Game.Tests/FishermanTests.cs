@@ -168,5 +168,81 @@ namespace Game.Tests
 			RunUntil(() => mine.moneyLabel.text == (10000 - 10 + won).ToString());
 			Assert.Empty(Player.Errors);
 		}
+
+		[Fact]
+		public void LockingATappedFishAimsTheCannonAndTheBulletsAtIt()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 0;
+			ShootPlatform mine = Join();
+			FishGameUI.instance.LockFish();
+			Assert.True(FishGameUI.instance.lockedBg.activeSelf);
+			Fish fish = null;
+			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null && Mathf.Abs(f.transform.position.x) < 5f)) != null);
+			Tap(FishGameUI.instance.sceneCamera, fish.transform.position);
+			RunUntil(() => mine.connon.lockFish == fish);
+			Assert.True(mine.transform.Find("lockFish").gameObject.activeSelf);
+			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any());
+			Assert.Same(fish, FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().First().lockFish);
+
+			FishGameUI.instance.LockFish();
+			Assert.Null(mine.connon.lockFish);
+			Assert.False(FishGameUI.instance.lockedBg.activeSelf);
+		}
+
+		[Fact]
+		public void AutoFireShootsWhileFishSwimAndRapidFireHalvesTheInterval()
+		{
+			ShootPlatform mine = Join();
+			AFish();
+			FishGameUI.instance.SpeedAttackFish();
+			Assert.Equal(0.15f, InputManager.instance.inputSpeed);
+			Assert.True(FishGameUI.instance.SpeedAttackEff.activeSelf);
+			FishGameUI.instance.AutoAttackFish();
+			Assert.True(GameConfig.Instance.IsAutoAttack);
+			RunUntil(() => hall.Accounts.Find(a => a.UserID == Me).Money <= 10000 - 5 * 10);
+			FishGameUI.instance.AutoAttackFish();
+			FishGameUI.instance.SpeedAttackFish();
+			Assert.Equal(0.3f, InputManager.instance.inputSpeed);
+			long money = hall.Accounts.Find(a => a.UserID == Me).Money;
+			RunFor(1f);
+			Assert.Equal(money, hall.Accounts.Find(a => a.UserID == Me).Money);
+		}
+
+		[Fact]
+		public void TheBulletMultipleStepsByTheMinimumAndWrapsTheBiggestGun()
+		{
+			game.MinMultiple = 10;
+			game.MaxMultiple = 30;
+			ShootPlatform mine = Join();
+			Assert.True(mine.transform.Find("mulripleBut").gameObject.activeSelf);
+			mine.PlusBullet();
+			mine.PlusBullet();
+			Assert.Equal(("30", 1), (mine.multipleText.text, mine.GetGunTypeByBullet(mine.bullet_mulriple)));
+			mine.PlusBullet();
+			Assert.Equal("10", mine.multipleText.text);
+			mine.MinusBullet();
+			Assert.Equal("30", mine.multipleText.text);
+			AFish();
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunUntil(() => mine.moneyLabel.text == "9970");
+			Assert.Equal("bullet_3", FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Single().name);
+		}
+
+		[Fact]
+		public void AnEnergyCatchPowersTheCannonUntilTheServerEndsIt()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			game.IonChance = 1;
+			game.IonSeconds = 2f;
+			ShootPlatform mine = Join();
+			Fish fish = ShootAt(5, mine);
+			RunUntil(() => fish.isDead);
+			Assert.True(mine.superPower.gameObject.activeSelf);
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any(b => b.name == "bullet_5"));
+			RunUntil(() => !mine.superPower.gameObject.activeSelf);
+		}
 	}
 }
