@@ -30,7 +30,7 @@ public static class Scenes
 	/// </summary>
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
-		{ "33000606/FishGameUI", ui => FishGameUI(ui, typeof(Fisherman.FishGameUI)) },
+		{ "33000606/FishGameUI", ui => { FishGameUI(ui, typeof(Fisherman.FishGameUI)); Multiples<Fisherman.UIFishKindMultiple>(ui, 32); } },
 		{ "33000606/FishGameScene", sea => FishGameScene(sea, typeof(Fisherman.FishGameScene)) },
 		{ "33000606/connon_3", connon => Unset(connon.AddComponent<Fisherman.Connon>(), "platform", "lockFish") },
 		{ "33000606/bullet_1", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
@@ -92,6 +92,12 @@ public static class Scenes
 		Sprite[] digits = new Sprite[10];
 		for (int i = 0; i < digits.Length; i++) digits[i] = Sprite.Create(new Texture2D(1, 1) { name = "num" + i }, new Rect(), Vector2.zero);
 		script.GetField("coins").SetValue(c, digits);
+	}
+
+	/// <summary>The help page's fish: one multiple of each kind, named with the kind in brackets.</summary>
+	static void Multiples<T>(GameObject ui, int kinds) where T : Component
+	{
+		for (int kind = 0; kind < kinds; kind++) ui.transform.Find("helpObj/item(" + kind + ")").gameObject.AddComponent<T>();
 	}
 
 	/// <summary>A fish game's sea: its script, the five background tunes and the backdrop's collider that taps hit.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ClientPlat;
+using GameAdapter;
 using Fisherman;
 using Server;
 using Tools;
@@ -243,6 +244,79 @@ namespace Game.Tests
 			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
 			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any(b => b.name == "bullet_5"));
 			RunUntil(() => !mine.superPower.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void PlayersWhoSitDownGetACannonAndLoseItWhenTheyLeave()
+		{
+			Join();
+			ShootPlatform his = FishGameUI.instance.platforms[3];
+			Assert.False(his.gameObject.activeSelf);
+			Player2 other = Sit(3);
+			RunUntil(() => his.gameObject.activeSelf && his.connon != null);
+			Assert.Equal("player2", his.UserNameLabel.text);
+			// Seats 3-5 face down the table.
+			Assert.Equal(180f, his.connon.transform.localEulerAngles.z, 3);
+			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_UP, null);
+			RunUntil(() => !his.gameObject.activeSelf);
+			Assert.Empty(his.connonList.GetComponentsInChildren<Connon>());
+		}
+
+		[Fact]
+		public void TheSettlementCountsTheCatchesAndTheConfirmedExitGoesBackToTheHall()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			Fish fish = ShootAt(5, mine);
+			RunUntil(() => mine.moneyLabel.text == "10050");
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			GameListAdapter.isWithHall = true;
+
+			FishGameUI.instance.ReturnHall();
+			Transform panel = FishGameUI.instance.transform.Find("CalcPanel");
+			Assert.Equal("x1", panel.Find("FishList/fish (5)/num").GetComponent<Text>().text);
+			Assert.Equal("x0", panel.Find("FishList/fish (4)/num").GetComponent<Text>().text);
+			Assert.Equal(("60", "10050"), (panel.Find("GetMoney").GetComponent<Text>().text, panel.Find("TotalMoney").GetComponent<Text>().text));
+			Assert.Equal("15", CalcPanel.instance.timeCount.GetComponent<Text>().text);
+			RunFor(2f);
+			Assert.Equal("13", CalcPanel.instance.timeCount.GetComponent<Text>().text);
+
+			CalcPanel.instance.QucikFishGame();
+			Assert.Equal("确定退出到大厅?", UIShowBox.Instance.transform.Find("Content").GetComponent<Text>().text);
+			Player.Command("click UIShowBox/SureButton");
+			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transitional" && !server.Desks[0].Users.Any());
+			Assert.Equal("Hall", HallUI.TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
+		}
+
+		[Fact]
+		public void TheSettlementClosesItselfWhenItsCountdownEnds()
+		{
+			Join();
+			FishGameUI.instance.ReturnHall();
+			CalcPanel panel = CalcPanel.instance;
+			RunFor(15.5f);
+			Assert.True(panel == null);
+		}
+
+		[Fact]
+		public void TheHelpShowsEachKindsMultipleAndTheSettingsSetTheVolumes()
+		{
+			Join();
+			FishGameUI.instance.OpenHelpPanel();
+			Player.Frame();
+			Assert.Equal("X 120", FishGameUI.instance.helpObj.transform.Find("item(18)/num").GetComponent<Text>().text);
+			FishGameUI.instance.CloseHelpPanel();
+			Assert.False(FishGameUI.instance.helpObj.activeSelf);
+
+			FishGameUI.instance.OpenSettingPanel();
+			Assert.True(FishGameUI.instance.settingPanel.activeSelf);
+			FishGameUI.instance.SetVoice(0.25f);
+			FishGameUI.instance.SetSound(0.5f);
+			Assert.Equal((0.25f, 0.5f), (HNAudioManager.Instance.SoundVolume, HNAudioManager.Instance.BackgroundVolume));
+			FishGameUI.instance.CloseSettingPanel();
+			Assert.False(FishGameUI.instance.settingPanel.activeSelf);
 		}
 	}
 }
