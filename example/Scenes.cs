@@ -30,7 +30,7 @@ public static class Scenes
 	/// </summary>
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
-		{ "33000606/FishGameUI", ui => { FishGameUI(ui, typeof(Fisherman.FishGameUI)); Multiples<Fisherman.UIFishKindMultiple>(ui, 32); } },
+		{ "33000606/FishGameUI", ui => { FishGameUI(ui, typeof(Fisherman.FishGameUI)); Multiples<Fisherman.UIFishKindMultiple>(ui, 32); SuperPanel<Fisherman.SuperPanel>(ui); } },
 		{ "33000606/FishGameScene", sea => FishGameScene(sea, typeof(Fisherman.FishGameScene)) },
 		{ "33000606/connon_3", connon => Unset(connon.AddComponent<Fisherman.Connon>(), "platform", "lockFish") },
 		{ "33000606/bullet_1", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
@@ -92,6 +92,24 @@ public static class Scenes
 		Sprite[] digits = new Sprite[10];
 		for (int i = 0; i < digits.Length; i++) digits[i] = Sprite.Create(new Texture2D(1, 1) { name = "num" + i }, new Rect(), Vector2.zero);
 		script.GetField("coins").SetValue(c, digits);
+	}
+
+	/// <summary>
+	/// The super user's panel on its object: each list's row to copy, hidden in a list of its own, the
+	/// win/lose choice (输, 赢) and the four special fish.
+	/// </summary>
+	static void SuperPanel<T>(GameObject ui) where T : Component
+	{
+		T panel = ui.transform.Find("superPanel").gameObject.AddComponent<T>();
+		foreach (string demo in new[] { "userInfoDemo", "winControlDemo", "specialUserDemo", "fishDemo" })
+		{
+			Transform row = (Transform)typeof(T).GetField(demo).GetValue(panel);
+			row.SetParent(panel.transform.Find(demo.Replace("Demo", "List")), false);
+			row.gameObject.SetActive(false);
+		}
+		((UnityEngine.UI.Dropdown)typeof(T).GetField("win").GetValue(panel)).options = new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("输"), new UnityEngine.UI.Dropdown.OptionData("赢") };
+		UnityEngine.UI.Dropdown fish = (UnityEngine.UI.Dropdown)typeof(T).GetField("fishDrop").GetValue(panel);
+		for (int i = 1; i <= 4; i++) fish.options.Add(new UnityEngine.UI.Dropdown.OptionData("特殊鱼" + i));
 	}
 
 	/// <summary>The help page's fish: one multiple of each kind, named with the kind in brackets.</summary>

@@ -105,6 +105,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NoShotLeavesBeforeTheFishComeOut()
+		{
+			game.TraceSeconds = 30f;
+			Join();
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunFor(0.3f);
+			Assert.Equal("鱼儿还没出来，别着急！", TextTip.Instance.transform.Find("Content/Text").GetComponent<Text>().text);
+			Assert.Empty(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>());
+		}
+
+		[Fact]
 		public void FiringWithoutTheMoneyIsRefused()
 		{
 			game.MinMultiple = 1000;
@@ -116,7 +127,7 @@ namespace Game.Tests
 			Assert.Equal(11000, mine.bullet_mulriple);
 			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
 			RunFor(0.5f);
-			Assert.Equal("子弹不足!", TextTip.Instance.transform.Find("Content/Text").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("子弹不足!", TextTip.Instance.transform.Find("Content/Text").GetComponent<Text>().text);
 			Assert.Empty(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>());
 			Assert.Equal(10000, hall.Accounts.Find(a => a.UserID == Me).Money);
 		}
@@ -317,6 +328,70 @@ namespace Game.Tests
 			Assert.Equal((0.25f, 0.5f), (HNAudioManager.Instance.SoundVolume, HNAudioManager.Instance.BackgroundVolume));
 			FishGameUI.instance.CloseSettingPanel();
 			Assert.False(FishGameUI.instance.settingPanel.activeSelf);
+		}
+
+		/// <summary>The texts of a list's rows (the copies of its hidden row) at a path in each row.</summary>
+		static string[] Rows(Transform demo, string path)
+		{
+			return demo.parent.Cast<Transform>().Where(t => t != demo && t.gameObject.activeSelf).Select(t => t.Find(path).GetComponent<Text>().text).ToArray();
+		}
+
+		[Fact]
+		public void TheSuperUsersPanelListsOnlineUsersAndOperatesStockControlsAndSpecialFish()
+		{
+			game.SuperUsers.Add(Me);
+			Sit(1);
+			Join();
+			Transform superBtn = FishGameUI.instance.transform.Find("superBtn");
+			RunUntil(() => superBtn.gameObject.activeSelf);
+			FishGameUI.instance.SuperAccount();
+			SuperPanel panel = FishGameUI.instance.superPanel.GetComponent<SuperPanel>();
+			RunUntil(() => Rows(panel.userInfoDemo, "id").Length == 2);
+			Assert.Equal(new[] { "1001", "1002" }, Rows(panel.userInfoDemo, "id").OrderBy(x => x));
+
+			panel.OtherControl();
+			panel.AddStock();
+			RunUntil(() => panel.stockText.text == "当前库存：110000");
+			panel.DelStock();
+			RunUntil(() => panel.stockText.text == "当前库存：0");
+
+			panel.WinControl();
+			panel.active.isOn = true;
+			panel.EnableWinControl();
+			RunUntil(() => panel.winControlAddBtn.interactable && panel.winControlActive.isOn);
+			panel.ID.text = "1002";
+			panel.Score.text = "500";
+			panel.rate.text = "40";
+			panel.win.value = 1;
+			panel.AddWinControl();
+			RunUntil(() => Rows(panel.winControlDemo, "id").Length == 1);
+			Assert.Equal(new[] { "赢" }, Rows(panel.winControlDemo, "win"));
+			Assert.Equal((1002, true, 40, 500L), game.Controls.Single());
+
+			panel.FishControl();
+			panel.SpecalFishActive.isOn = true;
+			panel.EnablefishControl();
+			RunUntil(() => panel.fishControlAddBtn.interactable);
+			panel.fishID.text = "1001";
+			panel.fishNumber.text = "3";
+			panel.fishRate.text = "100";
+			panel.fishDrop.value = 2;
+			panel.AddFishControlItem();
+			RunUntil(() => Rows(panel.specialUserDemo, "id").Length == 1);
+			Assert.Equal((1001, (byte)20, 3), (game.Specials[0].UserID, game.Specials[0].Kind, game.Specials[0].Left));
+		}
+
+		[Fact]
+		public void AnOrdinaryUserHasNoSuperButtonAndTheServerIgnoresItsSuperRequests()
+		{
+			Join();
+			RunFor(0.3f);
+			Assert.False(FishGameUI.instance.transform.Find("superBtn").gameObject.activeSelf);
+			FishGameUI.instance.SuperAccount();
+			Assert.False(FishGameUI.instance.superPanel.activeSelf);
+			GameLogicTable.Instance.UpdateStock(new CMD_C_StockOperate { operate_code = 1 });
+			RunFor(0.3f);
+			Assert.Equal(100000, game.Stock);
 		}
 	}
 }
