@@ -20,6 +20,8 @@ public static class Scenes
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
 		{ "33000606", () => FishScene(typeof(Fisherman.FishGameManager)) },
+		// 悟空闹海 (GameList 33003606): as 渔夫码头.
+		{ "33003606", () => FishScene(typeof(WuKongWithSeaEx.FishGameManager)) },
 		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
 		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
 	};
@@ -30,15 +32,29 @@ public static class Scenes
 	/// </summary>
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
-		{ "33000606/FishGameUI", ui => { FishGameUI(ui, typeof(Fisherman.FishGameUI)); Multiples<Fisherman.UIFishKindMultiple>(ui, 32); SuperPanel<Fisherman.SuperPanel>(ui); } },
-		{ "33000606/FishGameScene", sea => FishGameScene(sea, typeof(Fisherman.FishGameScene)) },
-		{ "33000606/connon_3", connon => Unset(connon.AddComponent<Fisherman.Connon>(), "platform", "lockFish") },
-		{ "33000606/bullet_1", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
-		{ "33000606/bullet_3", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
-		{ "33000606/bullet_5", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
-		{ "33000606/bullet_7", bullet => Unset(bullet.AddComponent<Fisherman.Bullect>(), "myConnon", "lockFish") },
 		{ "11100600/GameUI", HorseRaceUI },
 	};
+
+	static Scenes()
+	{
+		FishPrefabs("33000606", typeof(Fisherman.FishGameUI), typeof(Fisherman.FishGameScene), typeof(Fisherman.Connon), typeof(Fisherman.Bullect),
+			ui => { Multiples<Fisherman.UIFishKindMultiple>(ui, 32); SuperPanel<Fisherman.SuperPanel>(ui); });
+		FishPrefabs("33003606", typeof(WuKongWithSeaEx.FishGameUI), typeof(WuKongWithSeaEx.FishGameScene), typeof(WuKongWithSeaEx.Connon), typeof(WuKongWithSeaEx.Bullect),
+			ui => { MultipleTexts<WuKongWithSeaEx.FishMultiple>(ui, 25); SuperPanel<WuKongWithSeaEx.SuperPanel>(ui); });
+	}
+
+	/// <summary>
+	/// A fish game's prefabs (the three fish games are copies of one design): the table UI (with the
+	/// game's own help and super panel), the sea, the cannon and the bullets, whose run-time fields
+	/// are empty.
+	/// </summary>
+	static void FishPrefabs(string scene, Type ui, Type sea, Type connon, Type bullet, Action<GameObject> panels)
+	{
+		Prefabs[scene + "/FishGameUI"] = go => { FishGameUI(go, ui); panels(go); };
+		Prefabs[scene + "/FishGameScene"] = go => FishGameScene(go, sea);
+		Prefabs[scene + "/connon_3"] = go => Unset(go.AddComponent(connon), "platform", "lockFish");
+		foreach (int kind in new[] { 1, 3, 5, 7 }) Prefabs[scene + "/bullet_" + kind] = go => Unset(go.AddComponent(bullet), "myConnon", "lockFish");
+	}
 
 	/// <summary>A fish game's scene: its start component (whose cannon is set at run time) and the event system.</summary>
 	static void FishScene(Type manager)
@@ -110,6 +126,14 @@ public static class Scenes
 		((UnityEngine.UI.Dropdown)typeof(T).GetField("win").GetValue(panel)).options = new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("输"), new UnityEngine.UI.Dropdown.OptionData("赢") };
 		UnityEngine.UI.Dropdown fish = (UnityEngine.UI.Dropdown)typeof(T).GetField("fishDrop").GetValue(panel);
 		for (int i = 1; i <= 4; i++) fish.options.Add(new UnityEngine.UI.Dropdown.OptionData("特殊鱼" + i));
+	}
+
+	/// <summary>The help page's multiples: a text for each kind.</summary>
+	static void MultipleTexts<T>(GameObject ui, int kinds) where T : Component
+	{
+		T page = ui.transform.Find("helpObj").gameObject.AddComponent<T>();
+		List<UnityEngine.UI.Text> list = (List<UnityEngine.UI.Text>)typeof(T).GetField("list").GetValue(page);
+		for (int kind = 0; kind < kinds; kind++) list.Add(page.transform.Find("num(" + kind + ")").GetComponent<UnityEngine.UI.Text>());
 	}
 
 	/// <summary>The help page's fish: one multiple of each kind, named with the kind in brackets.</summary>

@@ -64,7 +64,7 @@ namespace Tools
 			return BytesToStruct(bytes, 0, strcutType);
 		}
 
-		private object BytesToStruct(byte[] bytes, int offset, Type strcutType)
+		public object BytesToStruct(byte[] bytes, int offset, Type strcutType)
 		{
 			int size = Marshal.SizeOf(strcutType);
 			if (bytes == null || bytes.Length - offset < size)

@@ -5,7 +5,7 @@ namespace WuKongWithSeaEx
 {
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
-	public struct CMD_S_FishTrace
+	public struct FishTrace
 	{
 		/// <summary>
 		/// Five FPoint values stored inline, ahead of init_count.

@@ -186,7 +186,7 @@ namespace WuKongWithSeaEx
 			// The tween components are looked up here, so BeginMove relies on StopMove having run
 			// first.
 			this.tweener1 = this.cricle1.GetComponent<TweenPosition>();
-			this.tweener2 = this.cricle1.GetComponent<TweenPosition>();
+			this.tweener2 = this.cricle2.GetComponent<TweenPosition>();
 			this.tweener1.SetTimeScale(0);
 			this.tweener2.SetTimeScale(0);
 			// Motion is paused for ten seconds and then resumes on its own.

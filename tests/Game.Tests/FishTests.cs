@@ -38,8 +38,11 @@ namespace Game.Tests
 		{
 			this.nameID = nameID;
 			this.game = game;
+			// Fish every 0.3 s, no formations, no catches nor energy unless a test asks.
 			game.TraceSeconds = 0.3f;
 			game.SceneSeconds = 0f;
+			game.CatchChance = 0;
+			game.IonChance = 0;
 			hall.AddAccount("player2", Pass);
 			ComRoomInfo room = new ComRoomInfo();
 			room.uNameID = nameID;

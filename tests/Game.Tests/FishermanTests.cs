@@ -53,11 +53,11 @@ namespace Game.Tests
 			Assert.Empty(Player.Errors);
 		}
 
-		/// <summary>The first living fish the server sent.</summary>
+		/// <summary>The first living fish the server sent, once on the screen.</summary>
 		Fish AFish()
 		{
 			Fish fish = null;
-			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null)) != null);
+			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null && Mathf.Abs(f.transform.position.x) < 8f)) != null);
 			return fish;
 		}
 
@@ -75,12 +75,13 @@ namespace Game.Tests
 			int scene = FishGameScene.sceneKind;
 			RunUntil(() => FishGameScene.sceneKind != scene);
 			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Any());
-			Assert.Contains(game.FishIds(0), id => FishManager.instance.GetFishById(id) != null);
+			int[] formation = game.FishIds(0);
+			Assert.Contains(formation, id => FishManager.instance.GetFishById(id) != null);
 			Assert.Equal("bg" + (FishGameScene.sceneKind + 1), FishGameScene.instance.bg.GetChild(0).name);
 			Assert.Equal(1, FishGameScene.instance.bg.childCount);
 			// The formation ends: its fish go.
 			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Length == 0);
-			Assert.False(FishManager.instance.HasFish());
+			Assert.DoesNotContain(formation, id => FishManager.instance.GetFishById(id) != null);
 			Assert.Empty(Player.Errors);
 		}
 
@@ -151,11 +152,10 @@ namespace Game.Tests
 			game.OnlyKind = 5;
 			game.CatchChance = 1;
 			ShootPlatform mine = Join();
-			Fish fish = ShootAt(5, mine);
-			int id = fish.fishId;
-			RunUntil(() => fish.isDead);
-			Assert.Null(FishManager.instance.GetFishById(id));
-			Assert.Equal(1, FishManager.instance.killedFishList[5]);
+			ShootAt(5, mine);
+			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
+			Fish caught = FishGameScene.instance.fishList.GetComponentsInChildren<Fish>().Single(f => f.isDead);
+			Assert.Null(FishManager.instance.GetFishById(caught.fishId));
 			RunUntil(() => mine.moneyLabel.transform.Find("coin_1") != null);
 			// Multiple 6 of kind 5 at bullet multiple 10, less the shot.
 			RunUntil(() => mine.moneyLabel.text == "10050");
@@ -185,7 +185,6 @@ namespace Game.Tests
 		public void LockingATappedFishAimsTheCannonAndTheBulletsAtIt()
 		{
 			game.OnlyKind = 5;
-			game.CatchChance = 0;
 			ShootPlatform mine = Join();
 			FishGameUI.instance.LockFish();
 			Assert.True(FishGameUI.instance.lockedBg.activeSelf);
@@ -215,6 +214,7 @@ namespace Game.Tests
 			RunUntil(() => hall.Accounts.Find(a => a.UserID == Me).Money <= 10000 - 5 * 10);
 			FishGameUI.instance.AutoAttackFish();
 			FishGameUI.instance.SpeedAttackFish();
+			RunFor(0.3f);
 			Assert.Equal(0.3f, InputManager.instance.inputSpeed);
 			long money = hall.Accounts.Find(a => a.UserID == Me).Money;
 			RunFor(1f);
@@ -249,8 +249,8 @@ namespace Game.Tests
 			game.IonChance = 1;
 			game.IonSeconds = 2f;
 			ShootPlatform mine = Join();
-			Fish fish = ShootAt(5, mine);
-			RunUntil(() => fish.isDead);
+			ShootAt(5, mine);
+			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
 			Assert.True(mine.superPower.gameObject.activeSelf);
 			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
 			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any(b => b.name == "bullet_5"));
