@@ -22,6 +22,8 @@ public static class Scenes
 		{ "33000606", () => FishScene(typeof(Fisherman.FishGameManager)) },
 		// 悟空闹海 (GameList 33003606): as 渔夫码头.
 		{ "33003606", () => FishScene(typeof(WuKongWithSeaEx.FishGameManager)) },
+		// 摇钱树 (GameList 33005106): as 渔夫码头.
+		{ "33005106", () => FishScene(typeof(BelveNia.FishGameManager)) },
 		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
 		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
 	};
@@ -41,6 +43,8 @@ public static class Scenes
 			ui => { Multiples<Fisherman.UIFishKindMultiple>(ui, 32); SuperPanel<Fisherman.SuperPanel>(ui); });
 		FishPrefabs("33003606", typeof(WuKongWithSeaEx.FishGameUI), typeof(WuKongWithSeaEx.FishGameScene), typeof(WuKongWithSeaEx.Connon), typeof(WuKongWithSeaEx.Bullect),
 			ui => { MultipleTexts<WuKongWithSeaEx.FishMultiple>(ui, 25); SuperPanel<WuKongWithSeaEx.SuperPanel>(ui); });
+		FishPrefabs("33005106", typeof(BelveNia.FishGameUI), typeof(BelveNia.FishGameScene), typeof(BelveNia.Connon), typeof(BelveNia.Bullect),
+			ui => SuperPanel<BelveNia.SuperPanel>(ui));
 	}
 
 	/// <summary>

@@ -95,7 +95,7 @@ namespace BelveNia
             foreach (Fish f in fishList) {
                 if (f.fishId == (int)ret.data.fish_id) {
                     Debug.LogError("申请炸鱼:" + f.kind);
-                    ShootPlatform plat = FishGameUI.instance.platforms[ret.data.chair_id];
+                    ShootPlatform plat = FishGameUI.instance.platforms[GameLogicTable.Instance.LogicToViewSeatNoForFish(ret.data.chair_id)];
                     long l = -1;
                     // The displayed money text is parsed as the current balance. If parsing fails,
                     // l is 0 and the new balance becomes just the fish score.
@@ -159,7 +159,8 @@ namespace BelveNia
             Debug.LogError("炸出:" + list.Count + "条鱼");
             CMD_C_CatchSweepFish request;
             request = new CMD_C_CatchSweepFish();
-            request.catch_fish_id = list.ToArray();
+            request.Init();
+            HNNetToolKit.Instance.memcpy(request.catch_fish_id, list.ToArray());
             request.catch_fish_count = list.Count;
             request.chair_id = (short)GameLogicTable.Instance.myInfo.LogicSeat;
             request.fish_id = fishId;

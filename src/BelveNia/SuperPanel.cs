@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 namespace BelveNia
 {
-    using ForestPartyGame;
-
+    
     /// <summary>
     /// Operator panel with three tabs: online players and stock, per-player win/loss limits, and
     /// per-player special-fish catch rates. Rows are built by cloning a hidden template transform

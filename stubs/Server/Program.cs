@@ -25,6 +25,7 @@ namespace Server
             foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.水浒传) room.Game = new WaterMarginGame();
             foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.渔夫码头) room.Game = new FishermanGame();
             foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.悟空闹海) room.Game = new WuKongWithSeaExGame();
+            foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.摇钱树) room.Game = new BelveNiaGame();
             foreach (RoomServer room in rooms) if (room.Room.uNameID == HorseRaceGame.NameID) room.Game = new HorseRaceGame();
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();

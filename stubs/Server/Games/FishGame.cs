@@ -92,6 +92,13 @@ namespace Server
         protected abstract int Multiple(int kind);
         /// <summary>Fills the per-kind multiples of the station's configuration.</summary>
         protected abstract void SetMultiples(Msg config);
+        /// <summary>A fish kind for a trace: mostly the small ones.</summary>
+        protected virtual int TraceKind(Random r)
+        {
+            return r.Next(10) < 8 ? r.Next(16) : r.Next(KindCount);
+        }
+        /// <summary>Whether a bomb pays its own score when caught (108) rather than with the sweep (109).</summary>
+        protected virtual bool PaysBombAtNotice { get { return false; } }
         /// <summary>Sends the super user's control, special and online-user lists (the game's layouts and ids).</summary>
         protected abstract void SendSuperLists(RoomServer room, RoomServer.Session user);
         #endregion
@@ -294,7 +301,7 @@ namespace Server
             List<byte> bytes = new List<byte>();
             for (int i = 0; i < TraceCount; i++)
             {
-                int kind = OnlyKind ?? (random.Next(10) < 8 ? random.Next(Math.Min(16, KindCount)) : random.Next(KindCount));
+                int kind = OnlyKind ?? TraceKind(random);
                 Fish fish = Add(table, kind, random.Next(10));
                 // From one side to the other through a point near the middle.
                 bool left = random.Next(2) == 0;
@@ -405,7 +412,10 @@ namespace Server
             if (SweepKinds.Contains(fish.Kind))
             {
                 table.Sweeps[fish.Id] = (user.UserID, multiple);
-                SendDesk(room, desk, "SUB_S_CATCH_SWEEP_FISH", SweepNotice(user, fish, multiple));
+                long bomb = PaysBombAtNotice ? (long)Multiple(fish.Kind) * multiple : 0;
+                Pay(user, bomb);
+                Stock -= bomb;
+                SendDesk(room, desk, "SUB_S_CATCH_SWEEP_FISH", SweepNotice(user, fish, bomb));
                 return;
             }
             table.Fish.TryRemove(fish.Id, out _);
@@ -434,7 +444,7 @@ namespace Server
         }
 
         /// <summary>The bomb fish caught (108): the game's layout.</summary>
-        protected virtual Msg SweepNotice(RoomServer.Session user, Fish fish, int multiple)
+        protected virtual Msg SweepNotice(RoomServer.Session user, Fish fish, long bombScore)
         {
             return New("CMD_S_CatchSweepFish", ("chair_id", user.Seat), ("fish_id", fish.Id));
         }
@@ -459,7 +469,7 @@ namespace Server
                 ids.Add(fish.Id);
                 scores.Add(Multiple(fish.Kind) * pending.multiple);
             }
-            long sum = (long)Multiple(bomb.Kind) * pending.multiple + scores.Sum(x => (long)x);
+            long sum = (PaysBombAtNotice ? 0 : (long)Multiple(bomb.Kind) * pending.multiple) + scores.Sum(x => (long)x);
             Pay(user, sum);
             Stock -= sum;
             Msg result = New("CMD_S_CatchSweepFishResult", ("chair_id", user.Seat), ("fish_id", bombId), ("catch_fish_count", ids.Count),

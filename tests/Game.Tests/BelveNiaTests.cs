@@ -1,0 +1,399 @@
+using System;
+using System.Linq;
+using ClientPlat;
+using GameAdapter;
+using BelveNia;
+using Server;
+using Tools;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using GameConfig = BelveNia.GameConfig;
+
+namespace Game.Tests
+{
+	/// <summary>BelveNia (摇钱树) at a desk of the stand-in room server.</summary>
+	public class BelveNiaTests : FishTest
+	{
+		public BelveNiaTests() : base((uint)GameList.摇钱树, new BelveNiaGame()) { }
+
+		public override void Dispose()
+		{
+			if (FishGameManager.instance) FishGameManager.instance.ClearData();
+			GameLogicTable.Instance.DestroySelf();
+			// The statics the next start waits for, as a fresh start has them.
+			FishGameScene.sceneKind = -1;
+			base.Dispose();
+		}
+
+		/// <summary>Loads the scene and waits for the station and the own platform.</summary>
+		ShootPlatform Join()
+		{
+			LoadScene();
+			RunUntil(() => FishGameScene.sceneKind >= 0 && FishGameUI.instance != null && FishGameUI.instance.platforms[0].gameObject.activeSelf);
+			RunFor(0.1f);
+			return FishGameUI.instance.platforms[0];
+		}
+
+		[Fact]
+		public void EnterSetsUpThePlatformsFromTheStationAndShowsOtherPlayersCannons()
+		{
+			game.MinMultiple = 20;
+			game.MaxMultiple = 500;
+			Sit(2);
+			ShootPlatform mine = Join();
+			Assert.Equal((20, 500), (ShootPlatform.minMul, ShootPlatform.maxMul));
+			Assert.Equal("10000", mine.moneyLabel.text);
+			Assert.True(FishManager.fishSpeedConfig.All(s => s == 3));
+			Assert.True(mine.connon.selfPlayer);
+			ShootPlatform other = FishGameUI.instance.platforms[2];
+			Assert.True(other.gameObject.activeSelf);
+			Assert.NotNull(other.connon);
+			Assert.False(other.connon.selfPlayer);
+			Assert.Empty(Player.Errors);
+		}
+
+		/// <summary>The first living fish the server sent, once on the screen.</summary>
+		Fish AFish()
+		{
+			Fish fish = null;
+			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null && Mathf.Abs(f.transform.position.x) < 8f)) != null);
+			return fish;
+		}
+
+		[Fact]
+		public void FishSwimOnTheirTracesAndAFormationComesWithTheSceneSwitch()
+		{
+			game.SceneSeconds = 1f;
+			game.ArraySeconds = 6f;
+			Join();
+			Fish fish = AFish();
+			Vector3 start = fish.transform.position;
+			RunFor(0.5f);
+			Assert.NotEqual(start, fish.transform.position);
+
+			int scene = FishGameScene.sceneKind;
+			RunUntil(() => FishGameScene.sceneKind != scene);
+			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Any());
+			int[] formation = game.FishIds(0);
+			Assert.Contains(formation, id => FishManager.instance.GetFishById(id) != null);
+			Assert.Equal("bg" + (FishGameScene.sceneKind + 1), FishGameScene.instance.bg.GetChild(0).name);
+			Assert.Equal(1, FishGameScene.instance.bg.childCount);
+			// The formation ends: its fish go.
+			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Length == 0);
+			Assert.DoesNotContain(formation, id => FishManager.instance.GetFishById(id) != null);
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
+		public void ATapFiresFromTheOwnCannonAndCostsTheMultipleAnOtherPlayersShotShows()
+		{
+			Player2 other = Sit(1);
+			ShootPlatform mine = Join();
+			AFish();
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunUntil(() => mine.moneyLabel.text == "9990");
+			Bullect bullet = FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Single();
+			Assert.Same(mine.connon, bullet.myConnon);
+			Assert.Equal(9990, hall.Accounts.Find(a => a.UserID == Me).Money);
+
+			ShootPlatform his = FishGameUI.instance.platforms[1];
+			CMD_C_UserFire fire = new CMD_C_UserFire { bullet_kind = 1, bullet_mulriple = 30, bullet_id = 7, angle = 0.2f };
+			other.SendGame(ProtocolID.SUB_C_USER_FIRE, fire);
+			RunUntil(() => his.moneyLabel.text == "9970");
+			Assert.Contains(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>(), b => b.myConnon == his.connon && b.bid == 7);
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
+		public void NoShotLeavesBeforeTheFishComeOut()
+		{
+			game.TraceSeconds = 30f;
+			Join();
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunFor(0.3f);
+			Assert.Equal("鱼儿还没出来，别着急！", TextTip.Instance.transform.Find("Content/Text").GetComponent<Text>().text);
+			Assert.Empty(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>());
+		}
+
+		[Fact]
+		public void FiringWithoutTheMoneyIsRefused()
+		{
+			game.MinMultiple = 1000;
+			game.MaxMultiple = 20000;
+			ShootPlatform mine = Join();
+			AFish();
+
+			for (int i = 0; i < 10; i++) mine.PlusBullet();
+			Assert.Equal(11000, mine.bullet_mulriple);
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunFor(0.5f);
+			Assert.Equal("子弹不足!", TextTip.Instance.transform.Find("Content/Text").GetComponent<Text>().text);
+			Assert.Empty(FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>());
+			Assert.Equal(10000, hall.Accounts.Find(a => a.UserID == Me).Money);
+		}
+
+		/// <summary>Waits for a fish of the kind well inside the screen, then taps where it will be when the bullet gets there.</summary>
+		Fish ShootAt(int kind, ShootPlatform mine)
+		{
+			Fish fish = null;
+			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null && f.kind == kind && Mathf.Abs(f.transform.position.x) < 5f)) != null);
+			Vector3 p = fish.transform.position;
+			Player.Frame();
+			Vector3 v = (fish.transform.position - p) / Time.deltaTime;
+			float t = Vector3.Distance(mine.connon.shootPoint.position, fish.transform.position) / GameConfig.Instance.iShotSpeed;
+			Tap(FishGameUI.instance.sceneCamera, fish.transform.position + v * t);
+			return fish;
+		}
+
+		[Fact]
+		public void AHitFishIsCaughtItsCoinsFlyToThePlatformAndItsScoreIsAdded()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			ShootAt(5, mine);
+			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
+			Fish caught = FishGameScene.instance.fishList.GetComponentsInChildren<Fish>().Single(f => f.isDead);
+			Assert.Null(FishManager.instance.GetFishById(caught.fishId));
+			RunUntil(() => mine.moneyLabel.transform.Find("coin_1") != null);
+			// Multiple 6 of kind 5 at bullet multiple 10, less the shot.
+			RunUntil(() => mine.moneyLabel.text == "10050");
+			Assert.Equal(10050, hall.Accounts.Find(a => a.UserID == Me).Money);
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
+		public void ABombSweepsTheFishOnTheScreenAndTheRoomSeesTheBanner()
+		{
+			// Kind 22 sweeps the fish of its kind: all of them are.
+			game.OnlyKind = 22;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			RunUntil(() => game.FishIds(0).Length >= 6);
+			Fish bomb = ShootAt(22, mine);
+			RunUntil(() => bomb.isDead && FishGameUI.instance.global.gameObject.activeSelf);
+			Text banner = FishGameUI.instance.global.GetComponentsInChildren<Text>().Single();
+			Assert.StartsWith("系统消息：摇钱树1号桌的鱼22被player1捕获，获得了", banner.text);
+			long won = long.Parse(banner.text.Substring(banner.text.LastIndexOf('了') + 1).Replace("鱼币", ""));
+			Assert.True(won >= 80 * 10);
+			// The bomb paid its own score when caught, the swept fish with the result.
+			long money = hall.Accounts.Find(a => a.UserID == Me).Money;
+			Assert.True(money > 10000 - 10 + won);
+			RunUntil(() => mine.moneyLabel.text == money.ToString());
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
+		public void LockingATappedFishAimsTheCannonAndTheBulletsAtIt()
+		{
+			game.OnlyKind = 5;
+			ShootPlatform mine = Join();
+			FishGameUI.instance.LockFish();
+			Assert.True(FishGameUI.instance.lockedBg.activeSelf);
+			Fish fish = null;
+			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null && Mathf.Abs(f.transform.position.x) < 5f)) != null);
+			Tap(FishGameUI.instance.sceneCamera, fish.transform.position);
+			RunUntil(() => mine.connon.lockFish == fish);
+			Assert.True(mine.transform.Find("lockFish").gameObject.activeSelf);
+			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any());
+			Assert.Same(fish, FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().First().lockFish);
+
+			FishGameUI.instance.LockFish();
+			Assert.Null(mine.connon.lockFish);
+			Assert.False(FishGameUI.instance.lockedBg.activeSelf);
+		}
+
+		[Fact]
+		public void AutoFireShootsWhileFishSwimAndRapidFireHalvesTheInterval()
+		{
+			ShootPlatform mine = Join();
+			AFish();
+			FishGameUI.instance.SpeedAttackFish();
+			Assert.Equal(0.15f, InputManager.instance.shootSpeed);
+			Assert.True(FishGameUI.instance.SpeedAttackEff.activeSelf);
+			FishGameUI.instance.AutoAttackFish();
+			Assert.True(GameConfig.Instance.IsAutoAttack);
+			RunUntil(() => hall.Accounts.Find(a => a.UserID == Me).Money <= 10000 - 5 * 10);
+			FishGameUI.instance.AutoAttackFish();
+			FishGameUI.instance.SpeedAttackFish();
+			RunFor(0.3f);
+			Assert.Equal(0.3f, InputManager.instance.shootSpeed);
+			long money = hall.Accounts.Find(a => a.UserID == Me).Money;
+			RunFor(1f);
+			Assert.Equal(money, hall.Accounts.Find(a => a.UserID == Me).Money);
+		}
+
+		[Fact]
+		public void TheBulletMultipleStepsByTheMinimumAndWrapsTheBiggestGun()
+		{
+			game.MinMultiple = 10;
+			game.MaxMultiple = 30;
+			ShootPlatform mine = Join();
+			Assert.True(mine.transform.Find("mulripleBut").gameObject.activeSelf);
+			mine.PlusBullet();
+			mine.PlusBullet();
+			Assert.Equal(("30", 1), (mine.multipleText.text, mine.GetGunTypeByBullet(mine.bullet_mulriple)));
+			mine.PlusBullet();
+			Assert.Equal("10", mine.multipleText.text);
+			mine.MinusBullet();
+			Assert.Equal("30", mine.multipleText.text);
+			AFish();
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunUntil(() => mine.moneyLabel.text == "9970");
+			Assert.Equal("bullet_3", FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Single().name);
+		}
+
+		[Fact]
+		public void AnEnergyCatchPowersTheCannonUntilTheServerEndsIt()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			game.IonChance = 1;
+			game.IonSeconds = 2f;
+			ShootPlatform mine = Join();
+			ShootAt(5, mine);
+			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
+			Assert.True(mine.superPower.gameObject.activeSelf);
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any(b => b.name == "bullet_5"));
+			RunUntil(() => !mine.superPower.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void PlayersWhoSitDownGetACannonAndLoseItWhenTheyLeave()
+		{
+			Join();
+			ShootPlatform his = FishGameUI.instance.platforms[3];
+			Assert.False(his.gameObject.activeSelf);
+			Player2 other = Sit(3);
+			RunUntil(() => his.gameObject.activeSelf && his.connon != null);
+			Assert.Equal("player2", his.UserNameLabel.text);
+			// Seats 3-5 face down the table.
+			Assert.Equal(180f, his.connon.transform.localEulerAngles.z, 3);
+			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_UP, null);
+			RunUntil(() => !his.gameObject.activeSelf);
+			Assert.Empty(his.connonList.GetComponentsInChildren<Connon>());
+		}
+
+		[Fact]
+		public void TheSettlementCountsTheCatchesAndTheConfirmedExitGoesBackToTheHall()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			Fish fish = ShootAt(5, mine);
+			RunUntil(() => mine.moneyLabel.text == "10050");
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			GameListAdapter.isWithHall = true;
+
+			FishGameUI.instance.ReturnHall();
+			Transform panel = FishGameUI.instance.transform.Find("CalcPanel");
+			Assert.Equal("x1", panel.Find("FishList/fish (5)/num").GetComponent<Text>().text);
+			Assert.Equal("x0", panel.Find("FishList/fish (4)/num").GetComponent<Text>().text);
+			Assert.Equal(("60", "10050"), (panel.Find("killTotal").GetComponent<Text>().text, panel.Find("moneyTatal").GetComponent<Text>().text));
+			Assert.Equal("15", CalcPanel.instance.timeCount.GetComponent<Text>().text);
+			RunFor(2f);
+			Assert.Equal("13", CalcPanel.instance.timeCount.GetComponent<Text>().text);
+
+			CalcPanel.instance.QucikFishGame();
+			Assert.Equal("确定退出到大厅?", UIShowBox.Instance.transform.Find("Content").GetComponent<Text>().text);
+			Player.Command("click UIShowBox/SureButton");
+			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transitional" && !server.Desks[0].Users.Any());
+			Assert.Equal("Hall", HallUI.TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
+		}
+
+		[Fact]
+		public void TheSettlementClosesItselfWhenItsCountdownEnds()
+		{
+			Join();
+			FishGameUI.instance.ReturnHall();
+			CalcPanel panel = CalcPanel.instance;
+			RunFor(15.5f);
+			Assert.True(panel == null);
+		}
+
+		[Fact]
+		public void TheHelpAndTheSettingsOpenAndTheSettingsSetTheVolumes()
+		{
+			Join();
+			FishGameUI.instance.OpenHelpPanel();
+			Assert.True(FishGameUI.instance.helpObj.activeSelf);
+			FishGameUI.instance.CloseHelpPanel();
+			Assert.False(FishGameUI.instance.helpObj.activeSelf);
+
+			FishGameUI.instance.OpenSettingPanel();
+			Assert.True(FishGameUI.instance.settingPanel.activeSelf);
+			FishGameUI.instance.SetVoice(0.25f);
+			FishGameUI.instance.SetSound(0.5f);
+			Assert.Equal((0.25f, 0.5f), (HNAudioManager.Instance.SoundVolume, HNAudioManager.Instance.BackgroundVolume));
+			FishGameUI.instance.CloseSettingPanel();
+			Assert.False(FishGameUI.instance.settingPanel.activeSelf);
+		}
+
+		/// <summary>The texts of a list's rows (the copies of its hidden row) at a path in each row.</summary>
+		static string[] Rows(Transform demo, string path)
+		{
+			return demo.parent.Cast<Transform>().Where(t => t != demo && t.gameObject.activeSelf).Select(t => t.Find(path).GetComponent<Text>().text).ToArray();
+		}
+
+		[Fact]
+		public void TheSuperUsersPanelListsOnlineUsersAndOperatesStockControlsAndSpecialFish()
+		{
+			game.SuperUsers.Add(Me);
+			Sit(1);
+			Join();
+			Transform superBtn = FishGameUI.instance.transform.Find("superBtn");
+			RunUntil(() => superBtn.gameObject.activeSelf);
+			FishGameUI.instance.SuperAccount();
+			SuperPanel panel = FishGameUI.instance.superPanel.GetComponent<SuperPanel>();
+			RunUntil(() => Rows(panel.userInfoDemo, "id").Length == 2);
+			Assert.Equal(new[] { "1001", "1002" }, Rows(panel.userInfoDemo, "id").OrderBy(x => x));
+
+			panel.OtherControl();
+			panel.AddStock();
+			RunUntil(() => panel.stockText.text == "当前库存：110000");
+			panel.DelStock();
+			RunUntil(() => panel.stockText.text == "当前库存：0");
+
+			panel.WinControl();
+			panel.active.isOn = true;
+			panel.EnableWinControl();
+			RunUntil(() => panel.winControlAddBtn.interactable);
+			panel.ID.text = "1002";
+			panel.Score.text = "500";
+			panel.rate.text = "40";
+			panel.win.value = 1;
+			panel.AddWinControl();
+			RunUntil(() => Rows(panel.winControlDemo, "id").Length == 1);
+			Assert.Equal(new[] { "赢" }, Rows(panel.winControlDemo, "win"));
+			Assert.Equal((1002, true, 40, 500L), game.Controls.Single());
+
+			panel.FishControl();
+			panel.SpecalFishActive.isOn = true;
+			panel.EnablefishControl();
+			RunUntil(() => panel.fishControlAddBtn.interactable);
+			panel.fishID.text = "1001";
+			panel.fishNumber.text = "3";
+			panel.fishRate.text = "100";
+			panel.fishDrop.value = 2;
+			panel.AddFishControlItem();
+			RunUntil(() => Rows(panel.specialUserDemo, "id").Length == 1);
+			Assert.Equal((1001, (byte)20, 3), (game.Specials[0].UserID, game.Specials[0].Kind, game.Specials[0].Left));
+		}
+
+		[Fact]
+		public void AnOrdinaryUserHasNoSuperButtonAndTheServerIgnoresItsSuperRequests()
+		{
+			Join();
+			RunFor(0.3f);
+			Assert.False(FishGameUI.instance.transform.Find("superBtn").gameObject.activeSelf);
+			FishGameUI.instance.SuperAccount();
+			Assert.False(FishGameUI.instance.superPanel.activeSelf);
+			GameLogicTable.Instance.UpdateStock(new CMD_C_StockOperate { operate_code = 1 });
+			RunFor(0.3f);
+			Assert.Equal(100000, game.Stock);
+		}
+	}
+}
