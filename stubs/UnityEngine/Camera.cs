@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Camera and EventSystems.PhysicsRaycaster: settings holders; nothing is rendered or ray-cast.
+// Stands in for UnityEngine.Camera and EventSystems.PhysicsRaycaster: settings holders; nothing is rendered.
 // The camera maps between the screen and the world with Unity's projection math (orthographic or perspective).
 namespace UnityEngine
 {

@@ -422,10 +422,11 @@ namespace Server
             long score = (long)Multiple(fish.Kind) * multiple;
             Pay(user, score);
             Stock -= score;
+            // The energy cannon is the catcher's: only the catcher's copy says so (the clients power their own cannon).
             bool ion = random.NextDouble() < IonChance;
-            Msg caught = New("CMD_S_CatchFish", ("chair_id", user.Seat), ("fish_id", fish.Id), ("fish_kind", fish.Kind), ("bullet_ion", ion ? 1 : 0),
-                ("fish_score", score), ("i64UserFishScore_", user.User.i64Money));
-            SendDesk(room, desk, "SUB_S_CATCH_FISH", caught);
+            foreach (RoomServer.Session s in desk.Users.ToArray())
+                Send(room, s, "SUB_S_CATCH_FISH", New("CMD_S_CatchFish", ("chair_id", user.Seat), ("fish_id", fish.Id), ("fish_kind", fish.Kind),
+                    ("bullet_ion", ion && s == user ? 1 : 0), ("fish_score", score), ("i64UserFishScore_", user.User.i64Money)));
             if (ion) Later(room, IonSeconds, () => Send(room, user, "SUB_S_BULLET_ION_TIMEOUT", null));
             if (fish.Kind == FreezeKind) Later(room, LockSeconds, () => SendDesk(room, desk, "SUB_S_LOCK_TIMEOUT", null));
         }
