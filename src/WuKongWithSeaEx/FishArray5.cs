@@ -45,7 +45,7 @@ namespace WuKongWithSeaEx
 			parent.localEulerAngles = Vector3.zero;
 			if (fKind == 24)
 			{
-				// Kind 30 fish are tinted red.
+				// Kind 24 fish are tinted red.
 				instance.transform.FindChild("obj").GetComponent<SpriteRenderer>().color = Color.red;
 			}
 			instance.transform.parent = parent;

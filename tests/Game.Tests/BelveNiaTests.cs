@@ -62,26 +62,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FishSwimOnTheirTracesAndAFormationComesWithTheSceneSwitch()
+		public void FishSwimOnTheirTracesAndEachFormationComesWithASceneSwitch()
 		{
-			game.SceneSeconds = 1f;
-			game.ArraySeconds = 6f;
+			game.SceneSeconds = 0.2f;
+			game.ArraySeconds = 3.5f;
 			Join();
 			Fish fish = AFish();
 			Vector3 start = fish.transform.position;
-			RunFor(0.5f);
+			RunFor(0.2f);
 			Assert.NotEqual(start, fish.transform.position);
 
-			int scene = FishGameScene.sceneKind;
-			RunUntil(() => FishGameScene.sceneKind != scene);
-			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Any());
-			int[] formation = game.FishIds(0);
-			Assert.Contains(formation, id => FishManager.instance.GetFishById(id) != null);
-			Assert.Equal("bg" + (FishGameScene.sceneKind + 1), FishGameScene.instance.bg.GetChild(0).name);
-			Assert.Equal(1, FishGameScene.instance.bg.childCount);
-			// The formation ends: its fish go.
-			RunUntil(() => FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().Length == 0);
-			Assert.DoesNotContain(formation, id => FishManager.instance.GetFishById(id) != null);
+			System.Collections.Generic.HashSet<string> formations = new System.Collections.Generic.HashSet<string>();
+			while (formations.Count < 5)
+			{
+				FishArrayBase array = null;
+				RunUntil(() => (array = FishGameScene.instance.fishList.GetComponentsInChildren<FishArrayBase>().FirstOrDefault(a => !formations.Contains(a.name))) != null);
+				formations.Add(array.name);
+				int[] drawn = game.FishIds(0);
+				Assert.Contains(drawn, id => FishManager.instance.GetFishById(id) != null);
+				// The scene switched: the new background only.
+				Assert.Equal("bg" + (FishGameScene.sceneKind + 1), FishGameScene.instance.bg.GetChild(0).name);
+				Assert.Equal(1, FishGameScene.instance.bg.childCount);
+				// The formation ends: its fish go.
+				RunUntil(() => !drawn.Any(id => FishManager.instance.GetFishById(id) != null));
+			}
 			Assert.Empty(Player.Errors);
 		}
 

@@ -29,7 +29,7 @@ namespace Server
             public bool Running, InArray;
             /// <summary>Counts the runs, so the timers of a run that ended stop.</summary>
             public int Run;
-            public int SceneStyle;
+            public int SceneStyle, Formation = -1;
             /// <summary>The living fish by id (tests look at it from their own thread).</summary>
             public readonly ConcurrentDictionary<int, Fish> Fish = new ConcurrentDictionary<int, Fish>();
             /// <summary>Bullets fired and not yet spent, per user: bullet id to multiple.</summary>
@@ -334,7 +334,7 @@ namespace Server
             return fish;
         }
 
-        /// <summary>A new background and one of five formations; the formation ends after ArraySeconds.</summary>
+        /// <summary>A new background and the next of the five formations; the formation ends after ArraySeconds.</summary>
         void SwitchScene(RoomServer room, RoomServer.Desk desk, int run)
         {
             Table table = TableOf(desk);
@@ -342,7 +342,8 @@ namespace Server
             table.InArray = true;
             table.Fish.Clear();
             table.SceneStyle = (table.SceneStyle + 1) % 5;
-            int formation = random.Next(5);
+            // The five formations in turn, from a drawn one.
+            int formation = table.Formation = table.Formation < 0 ? random.Next(5) : (table.Formation + 1) % 5;
             int count = 245;
             int[] ids = new int[count], kinds = new int[count];
             for (int i = 0; i < count; i++)
