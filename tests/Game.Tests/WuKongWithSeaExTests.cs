@@ -186,6 +186,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheRingBombBurstsARingOfNewFishWhereItWasCaught()
+		{
+			game.OnlyKind = 23;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			ShootAt(23, mine);
+			Fish bomb = null;
+			RunUntil(() => (bomb = FishGameScene.instance.fishList.GetComponentsInChildren<Fish>().FirstOrDefault(f => f.isDead && f.kind == 23)) != null);
+			Vector3 at = bomb.transform.position;
+			// From now on the traces carry kind 9; the ring's fish are of kinds 0-7.
+			game.OnlyKind = 9;
+			Fish[] ring = null;
+			RunUntil(() => (ring = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).Where(f => f != null && f.kind < 8).ToArray()).Length == 12);
+			Assert.All(ring, f => Assert.True(Vector3.Distance(new Vector3(at.x, at.y, 0f), new Vector3(f.transform.position.x, f.transform.position.y, 0f)) < 3f));
+			Assert.Empty(Player.Errors);
+		}
+
+		[Fact]
 		public void LockingATappedFishAimsTheCannonAndTheBulletsAtIt()
 		{
 			game.OnlyKind = 5;
