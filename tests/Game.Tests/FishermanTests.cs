@@ -404,6 +404,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASwitchedOnSpecialFishIsCaughtAtItsRateUntilItsCountIsUsed()
+		{
+			game.OnlyKind = 5;
+			game.SpecialSwitch = true;
+			game.Specials.Add(new FishGame.Special { UserID = Me, Kind = 5, Left = 1, Rate = 100 });
+			ShootPlatform mine = Join();
+			ShootAt(5, mine);
+			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
+			Assert.Equal(0, game.Specials.Single().Left);
+		}
+
+		[Fact]
 		public void AnOrdinaryUserHasNoSuperButtonAndTheServerIgnoresItsSuperRequests()
 		{
 			Join();
