@@ -26,6 +26,9 @@ namespace Server
                 if (info.uNameID == HorseRaceGame.NameID) server.Game = new HorseRaceGame();
                 if (info.uNameID == ZalnevelGame.NameID) server.Game = new ZalnevelGame();
                 if (info.uNameID == (uint)GameList.百人牛牛) server.Game = new HundredBeefGame();
+                if (info.uNameID == (uint)GameList.渔夫码头) server.Game = new FishermanGame();
+                if (info.uNameID == (uint)GameList.悟空闹海) server.Game = new WuKongWithSeaExGame();
+                if (info.uNameID == (uint)GameList.摇钱树) server.Game = new BelveNiaGame();
                 rooms.Add(server);
             }
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");

@@ -485,9 +485,20 @@ namespace UnityEngine
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
-                Object value = Make(type, f.Name, c.gameObject);
+                // A field of a script type that an ancestor holds refers to the ancestor's, as a
+                // prefab's reference back up its hierarchy does.
+                Object value = Ancestor(c.transform.parent, type) ?? Make(type, f.Name, c.gameObject);
                 if (value is not null) f.SetValue(c, value);
             }
+        }
+
+        static Component Ancestor(Transform t, Type type)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return null;
+            for (; t is not null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
         }
 
         internal static Object Make(Type type, string name, GameObject parent)
