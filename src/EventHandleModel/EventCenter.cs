@@ -60,6 +60,11 @@ namespace EventHandleModel
 			}
 		}
 
+		public void TriggerEvent<T>(T evt) where T : IEvent
+		{
+			TriggerEvent((IEvent)evt);
+		}
+
 		/// <summary>
 		/// Hands every queued event to its listeners, permanent ones first.
 		/// </summary>

@@ -5,6 +5,7 @@ using Tools;
 using ClientPlat;
 using HallEvent;
 using EventHandleModel;
+using HNPlugin;
 
 namespace GameAdapter
 {
@@ -68,6 +69,7 @@ namespace GameAdapter
             {
                 socketSevice.SetConsumercs(this);
             }
+            UpdateDeskSeat();
             dealPlayerDataSelf(myInfo);
         }
 
@@ -337,9 +339,149 @@ namespace GameAdapter
             }
         }
 
-        void PushEvent(IEvent evt)
+        protected void PushEvent(IEvent evt)
         {
             HNBehaviourSingleton<EventCenter>.Instance.TriggerEvent(evt);
         }
+
+        #region 桌子、昵称、vip局数、请求（斗地主用）
+        /// <summary>
+        /// 自己的桌号和座位，UpdateDeskSeat 时从自己的信息更新
+        /// </summary>
+        public int deskNo;
+        int mySeatNo;
+
+        /// <summary>
+        /// vip桌子：剩余局数和当前第几局（收到剩余局数时更新）
+        /// </summary>
+        public int RemainCount;
+        public int CurrentCount;
+
+        public void UpdateDeskSeat()
+        {
+            deskNo = myInfo.DeskNo;
+            mySeatNo = myInfo.LogicSeat;
+        }
+
+        public int GetMySeatNo()
+        {
+            return mySeatNo;
+        }
+
+        /// <summary>
+        /// 座位上玩家的id，没有返回-1
+        /// </summary>
+        public int GetUserID(int seat)
+        {
+            IUserInfo user = GetUserByDeskStation(seat);
+            return user == null ? -1 : user.UserID;
+        }
+
+        /// <summary>
+        /// 本桌玩家的座位，没有返回-1
+        /// </summary>
+        public int GetLogicSeatByUserID(int userId)
+        {
+            for (int i = 0; i < maxPlayers; i++)
+            {
+                if (GetUserID(i) == userId)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        public string GetNickNamebyLogicSeat(int seat)
+        {
+            IUserInfo user = GetUserByDeskStation(seat);
+            return user == null ? string.Empty : user.NickName;
+        }
+
+        public string GetNickNameByUid(int userId)
+        {
+            IUserInfo user = GetUserByUserID(userId);
+            return user == null ? string.Empty : user.NickName;
+        }
+
+        public bool IsNoCheat
+        {
+            get { return socketSevice != null && socketSevice.IsNoCheat; }
+        }
+
+        public bool IsQueueGame
+        {
+            get { return socketSevice != null && socketSevice.IsQueueGame; }
+        }
+
+        public bool IsMaskter
+        {
+            get { return MaskterId == myInfo.UserID; }
+        }
+
+        /// <summary>
+        /// vip桌子已开始第一局
+        /// </summary>
+        public bool VipStart
+        {
+            get { return CurrentCount > 0; }
+        }
+
+        public bool IsFullPeople
+        {
+            get { return GetExistPlayer().TrueForAll(exist => exist); }
+        }
+
+        public bool GameIsPlaying()
+        {
+            return myInfo.UserState == UserState.USER_PLAY_GAME;
+        }
+
+        public void UpdateRemainCount(int remainCount)
+        {
+            RemainCount = remainCount;
+            CurrentCount = PlayCount - remainCount;
+            HNGameUpdateVipRemainCountEvent evt = new HNGameUpdateVipRemainCountEvent();
+            evt.RemainCount = remainCount;
+            PushEvent(evt);
+        }
+
+        /// <summary>
+        /// vip桌子打完所有局：不再有剩余局数
+        /// </summary>
+        public void OnVipEnd()
+        {
+            RemainCount = 0;
+        }
+
+        public void SendChatMessage(string msg, int defaultIndex, int targetId)
+        {
+            socketSevice.SendChatMessage(msg, targetId, defaultIndex);
+        }
+
+        public void RequestDissolve()
+        {
+            socketSevice.RequestDissolve(myInfo.DeskNo, myInfo.UserID);
+        }
+
+        public void RequestAgreeDissolve(bool isAgree)
+        {
+            socketSevice.RequestAgreeDissolve(isAgree);
+        }
+
+        public void RequestNextGame()
+        {
+            socketSevice.RequestAgreeGame();
+        }
+
+        /// <summary>
+        /// 邀请好友：分享vip桌子的房间密码
+        /// </summary>
+        public void InviteJoinGame()
+        {
+            string content = string.Format("{0} 房间密码:{1}", HNSingleton<FeatureConfig>.Instance.ShareContent, passWord);
+            HNBehaviourSingleton<HNSocialManager>.Instance.OpenShare(content, HNSingleton<FeatureConfig>.Instance.ShareUrl);
+        }
+        #endregion
     }
 }

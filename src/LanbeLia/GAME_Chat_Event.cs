@@ -2,6 +2,7 @@ using LanbeLia.DataDef;
 using System;
 using Common;
 using EventHandleModel;
+using ClientPlat;
 
 namespace LanbeLia
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using LanbeLia;
 using ShareData;
 using UnityEngine;
+using Tools;
 using UnityEngine.UI;
 
 namespace LanbeLia

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Tools;
 using HallEvent;
 
 using EventHandleModel;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Tools;
 using UnityEngine;
 using EventHandleModel;
+using ClientPlat;
 using System.Net;
 using GameAdapter;
 

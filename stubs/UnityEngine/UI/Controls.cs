@@ -63,12 +63,16 @@ namespace UnityEngine.UI
         /// <summary>The old name of onValueChanged.</summary>
         public OnChangeEvent onValueChange { get { return onValueChanged; } set { onValueChanged = value; } }
 
+        /// <summary>Longest text the field holds; 0 is no limit.</summary>
+        public int characterLimit { get; set; }
+
         public string text
         {
             get { return textField; }
             set
             {
                 value ??= "";
+                if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
                 if (textField == value) return;
                 textField = value;
                 onValueChanged.Invoke(value);

@@ -18,6 +18,7 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
         public override Texture mainTexture => sprite?.texture;
 
         public override void SetNativeSize()

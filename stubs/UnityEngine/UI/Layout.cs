@@ -12,6 +12,8 @@ namespace UnityEngine.UI
         public RectTransform content { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
         public float horizontalNormalizedPosition { get; set; }
+        /// <summary>Set in the Inspector: a field, so a placeholder gets one.</summary>
+        public Scrollbar verticalScrollbar;
     }
 
     public abstract class LayoutGroup : UnityEngine.EventSystems.UIBehaviour { }
