@@ -14,11 +14,14 @@ public static class Scenes
 		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
 		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		{ "login", () => Player.Root("Canvas") },
+		// 斗地主 (LanbeLia): HNGameStart loads the 3D table and the game UI (see LanbeLiaPrefabs).
+		{ "10100003", () => Player.Root("HNGame", typeof(LanbeLia.HNStaticData), typeof(LanbeLia.HNGame), typeof(LanbeLia.HNGameStart)) },
 	};
 
 	/// <summary>Registers the scene list with the player loop.</summary>
 	public static void Register()
 	{
 		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
+		LanbeLiaPrefabs.Register();
 	}
 }

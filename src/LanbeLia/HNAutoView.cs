@@ -89,9 +89,9 @@ namespace LanbeLia
                     {
                         int viewStation = HNSingletonMono<HNGame>.GetInstance.GetViewSeat(ocm.bDeskStation);
 
-                        // m_byHandCardCount is indexed by view seat, not logical seat, and is read
-                        // as it stands when this event arrives.
-                        int handCardCount = HNSingletonMono<HNGame>.GetInstance.m_byHandCardCount[viewStation];
+                        // The hand count (by logical seat) is read before the hand view removes the
+                        // cards just played, so they are taken off here.
+                        int handCardCount = HNSingletonMono<HNGame>.GetInstance.m_byHandCardCount[ocm.bDeskStation] - ocm.iCardCount;
                         switch (viewStation)
                         {
                             case 0:

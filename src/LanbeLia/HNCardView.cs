@@ -214,7 +214,7 @@ namespace LanbeLia
                     break;
                 }
             }
-            HNSingletonMono<HNGame>.GetInstance.SortCard(HNSingletonMono<HNGame>.GetInstance.m_byUpCardList, null, (byte)HNSingletonMono<HNGame>.GetInstance.GetUpCardListCount(), false);
+            HNSingletonMono<HNGame>.GetInstance.SortCard(HNSingletonMono<HNGame>.GetInstance.m_byUpCardList, null, (byte)(HNSingletonMono<HNGame>.GetInstance.GetUpCardListCount() + 1), true);
         }
     }
 }

@@ -46,6 +46,9 @@ namespace LanbeLia
             AttationEvents.Add("R_CallZhuang_DownMenuView");
             AttationEvents.Add("R_CallDouble_DownMenuView");
             AttationEvents.Add("R_ClearData_DownMenuView");
+            AttationEvents.Add("R_AddDouble_DownMenuView");
+            AttationEvents.Add("R_GameContinueEndStruct_DownMenuView");
+            AttationEvents.Add("R_GameNoContinueEndStruct_DownMenuView");
         }
 
         /// <summary>

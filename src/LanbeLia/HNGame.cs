@@ -439,6 +439,7 @@ namespace LanbeLia
             Tools.HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.GameStateFive, GameStateFiveFun);
             Tools.HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.GameBegin, GameBeginFun);
             Tools.HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.SendAllCard, SendAllCardFun);
+            Tools.HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.SendCardFinish, SendCardFinishFun);
             Tools.HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.RobNt, RobNtFun);
             Tools.HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.RobNtResult, RobNtResultFun);
             Tools.HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.RobNtFinish, RobNtFinishFun);
@@ -581,16 +582,44 @@ namespace LanbeLia
 
             m_byStation = data.data.iGameFlag;
             m_byOperatePerson = (byte)data.data.iCurOperator;
-            // Every branch is empty. Only the stored m_byStation and m_byOperatePerson are used
-            // from this point on.
+            // The bids (or doubles) made so far come back as results, then the current player's
+            // turn (or this player's double) as a new prompt.
             switch (data.data.iGameFlag)
             {
                 case 2://抢庄状态
                     {
+                        SendRelation("R_SendAllCardFinish_CallZhuangView");
+                        RobNTStruct rob = new RobNTStruct();
+                        for (int i = 0; i < 3; i++)
+                        {
+                            if (data.data.iRobNT[i] < 0)
+                                continue;
+                            rob.byDeskStation = (byte)i;
+                            rob.byRobCount = m_MutipleGather.sRobNtMutiple[i];
+                            rob.iValue = data.data.iRobNT[i];
+                            SendRelation("R_RobNtResult_CallZhuangTurnView", rob);
+                        }
+                        // A call made so far turns the prompt into a rob.
+                        rob.iValue = Array.IndexOf(data.data.iRobNT, 1) >= 0 ? 1 : 0;
+                        rob.byDeskStation = m_byOperatePerson;
+                        SendRelation("R_RobNt_CallZhuangTurnView", rob);
                         break;
                     }
                 case 3://加倍状态
                     {
+                        m_byNtPeople = (byte)data.data.iUpGradePeople;
+                        SendRelation("V_IsLandLordView");
+                        SendRelation("V_DoubleTurnView");
+                        AddDoubleStruct add = new AddDoubleStruct();
+                        for (int i = 0; i < 3; i++)
+                        {
+                            add.bDeskStation = (byte)i;
+                            add.iValue = data.data.iUserDoubleValue[i];
+                            if (add.iValue >= 0)
+                                SendRelation("R_AddDoubleResult_DoubleTurnView", add);
+                            else if (i == HNGameLogicTable.Instance.myInfo.LogicSeat)
+                                SendRelation("R_AddDouble_DoubleTurnView", add);
+                        }
                         break;
                     }
                 case 4:
@@ -629,7 +658,7 @@ namespace LanbeLia
                 Array.ConstrainedCopy(data.data.iUserCardList, j, m_byHandCardList[i], 0, m_byHandCardCount[i]);
                 m_byDeskCardCount[i] = data.data.iDeskCardCount[i];
                 m_byDeskCardList[i] = new byte[HNSingletonMono<HNGame>.GetInstance.byBigPaiCountMax];
-                Array.ConstrainedCopy(data.data.iDeskCardList, j, m_byDeskCardList[i], 0, m_byDeskCardCount[i]);
+                Array.ConstrainedCopy(data.data.iDeskCardList, i * 45, m_byDeskCardList[i], 0, m_byDeskCardCount[i]);
                 j += m_byHandCardCount[i];
                 SortCard(m_byHandCardList[i], null, m_byHandCardCount[i]);
             }
@@ -1257,7 +1286,7 @@ namespace LanbeLia
             // On a pass iCardList stays unset and only iCardCount = 0 is sent.
             if (iOutCount > 0)
             {
-                OutCardInfo.iCardList = new byte[iOutCount];
+                OutCardInfo.iCardList = new byte[45];
                 for (int i = 0; i < iOutCount; i++)
                 {
                     OutCardInfo.iCardList[i] = byOutCardTemp[i];

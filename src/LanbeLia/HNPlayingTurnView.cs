@@ -203,13 +203,11 @@ namespace LanbeLia
                     {
                         CheckOutBtnShow(false);
                         CheckPassBtnShow(false);
+                        // Recorded before the automatic choice so later timeout handling
+                        // compares against the seat that now holds the turn.
+                        HNGame.GetInstance.m_byOutCardPeople = pBeginPlay.iOutDeskStation;
                         if (HNGame.GetInstance.m_bAutoFlag[pBeginPlay.iOutDeskStation] != 0)
                         {
-
-
-                            // Recorded before the automatic choice so later timeout handling
-                            // compares against the seat that now holds the turn.
-                            HNGame.GetInstance.m_byOutCardPeople = pBeginPlay.iOutDeskStation;
                             // 45 bytes is the result buffer size used by every AutoOutCard call in
                             // this class.
                             byte[] pOutCardResult = new byte[45];
@@ -685,16 +683,15 @@ namespace LanbeLia
             yield return new WaitForSeconds(s);
             if (HNGameLogicTable.Instance.myInfo.LogicSeat != HNGame.GetInstance.m_byOutCardPeople)
             {
-                yield return null;
+                yield break;
             }
             if (HNGame.GetInstance.m_bAutoCard)
             {
                 HNGame.GetInstance.OnAutoOutCard();
-                yield return null;
+                yield break;
             }
             // m_bAutoOutTime counts timeouts. Starting at 0, the first two timeouts only raise it
             // to 1 and 2; the third reaches the else branch, becomes 3 and requests autoplay.
-            // While m_bAutoCard is set, every timeout takes the else branch.
             if (!HNGame.GetInstance.m_bAutoCard && HNGame.GetInstance.m_bAutoOutTime < 2)
             {
                 HNGame.GetInstance.m_bAutoOutTime++;

@@ -21,8 +21,7 @@ namespace LanbeLia
         public override string Name { get { return "V_StartUIView"; } }
 
         /// <summary>
-        /// Only events added here reach Execute; cases for the reconnect, safe-cut and early-end
-        /// events are never triggered unless their names are also registered.
+        /// Only events added here reach Execute.
         /// </summary>
         public override void RegisterEvents()
         {
@@ -38,6 +37,9 @@ namespace LanbeLia
             AttationEvents.Add("R_AddDoubleFinish_StartUIView");
             AttationEvents.Add("R_GameStateThree_StartUIView");
             AttationEvents.Add("R_GameStateFour_StartUIView");
+            AttationEvents.Add("R_GameCutStruct_StartUIView");
+            AttationEvents.Add("R_GameSafeCutStruct_StartUIView");
+            AttationEvents.Add("R_GameAheadCutStruct_StartUIView");
         }
 
         Transform selfZhunbei, leftZhunbei, rightZhunbei;

@@ -68,7 +68,7 @@ namespace LanbeLia
             // Both the first start and a continued round switch the dissolve button to the request
             // mode.
             HNBehaviourSingleton<EventCenter>.Instance.AddEventListener(DataEventID.GameBegin, HandlerGameStartEvent);
-            HNBehaviourSingleton<EventCenter>.Instance.AddEventListener(DataEventID.GameContinueEnd, HandlerGameStartEvent);
+            HNBehaviourSingleton<EventCenter>.Instance.AddEventListener(DataEventID.GameContinueEnd, HandlerGameEndEvent);
             HNBehaviourSingleton<EventCenter>.Instance.AddEventListener(HNHallEventID.Room_User_Up_Event, HandlerUserUpEvent);
             HNBehaviourSingleton<EventCenter>.Instance.AddEventListener(HNHallEventID.Room_UserSit_Event, HandlerUserSitEvent);
         }

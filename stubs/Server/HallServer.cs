@@ -218,7 +218,9 @@ namespace Server
             info.uNameID = room.NameID;
             info.uRoomID = room.RoomID;
             info.uPeopleCount = room.People;
-            info.uDeskPeople = 4;
+            // 斗地主 is three to a desk, and a hand begins only at a full desk.
+            info.uDeskPeople = room.NameID == (uint)ClientPlat.GameList.斗地主 ? 3u : 4u;
+            if (room.NameID == (uint)ClientPlat.GameList.斗地主) info.dwRoomRule = HNRoomRuleUtis.RULE_FULL_BEGIN;
             info.uDeskCount = 10;
             info.uMaxPeople = 40;
             info.uServicePort = (uint)(roomPort + room.RoomID - 1);

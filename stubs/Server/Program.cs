@@ -21,6 +21,7 @@ namespace Server
                 DataModel.ComRoomInfo info = hall.RoomInfo(room);
                 rooms.Add(new RoomServer(info, hall, (int)info.uServicePort));
             }
+            foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.斗地主) room.Game = new LanbeLiaGame();
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();
             foreach (RoomServer room in rooms) room.Dispose();

@@ -196,7 +196,12 @@ namespace Server
             }
             else if (main == MainId.MDM_GM_GAME_NOTIFY && desk != null)
             {
-                if (ass == Cmd.ASS_GM_AGREE_GAME) Agree(s, desk);
+                if (ass == Cmd.ASS_GM_AGREE_GAME)
+                {
+                    // An agree may carry the game's own body (an open-hand start): the game sees it first.
+                    if (data.Length > 0) Game.OnGameMessage(this, s, ass, data);
+                    Agree(s, desk);
+                }
                 else if (ass == Cmd.ASS_SC_VOICE) SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Cmd.ASS_SC_VOICE, 0, data);
                 else Game.OnGameMessage(this, s, ass, data);
             }

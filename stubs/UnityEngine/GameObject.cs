@@ -62,8 +62,9 @@ namespace UnityEngine
         {
             if (activeSelfField == value || destroyed) return;
             bool was = activeInHierarchy;
-            if (!value && was) Deactivate();
             activeSelfField = value;
+            // As in Unity, OnDisable sees the object inactive and its coroutines end.
+            if (!value && was) Deactivate();
             if (value && activeInHierarchy) Activate();
         }
 

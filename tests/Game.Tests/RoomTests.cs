@@ -344,7 +344,7 @@ namespace Game.Tests
 			readonly List<HNPackage> received = new List<HNPackage>();
 			readonly uint checkCode;
 
-			public RawUser(int port, int id)
+			public RawUser(int port, int id, uint nameID = 11100200)
 			{
 				Tcp = new TcpClient("127.0.0.1", port);
 				// The handshake's check code goes back in every package, as the client's socket does.
@@ -355,7 +355,7 @@ namespace Game.Tests
 				checkCode = (uint)((((MSG_S_ConnectSuccess)HNNetToolKit.Instance.BytesToStruct(body, typeof(MSG_S_ConnectSuccess))).i64CheckCode - PlatFormConfig.Instance.SecretKey) / 23);
 				new System.Threading.Thread(Read) { IsBackground = true }.Start();
 				MSG_GR_S_RoomLogon logon = new MSG_GR_S_RoomLogon();
-				logon.uNameID = 11100200;
+				logon.uNameID = nameID;
 				logon.dwUserID = id;
 				sbyte[] pass = HNNetToolKit.Instance.StringToSbyteArray(Pass);
 				Array.Copy(pass, logon.szMD5Pass, pass.Length);
