@@ -10,10 +10,12 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, Action> List = new Dictionary<string, Action>
 	{
-		// The first scene: version check, bundle download and loading, then NextLevelName. It comes
-		// back when HallUI.TransitionalSence is in the build (it waits for UIQuitGameControl):
-		// { "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
-		{ "login", () => Player.Root("Canvas") },
+		// The first scene: version check, bundle download and loading, then NextLevelName.
+		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
+		// The login screen: the form, its buttons and effects under the controller's object.
+		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
+		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
+		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// 斗地主 (LanbeLia): HNGameStart loads the 3D table and the game UI (see LanbeLiaPrefabs).
 		{ "10100003", () => Player.Root("HNGame", typeof(LanbeLia.HNStaticData), typeof(LanbeLia.HNGame), typeof(LanbeLia.HNGameStart)) },
 	};
