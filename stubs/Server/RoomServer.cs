@@ -609,7 +609,8 @@ namespace Server
                 u.User.i64Money += award.iAward;
                 u.Account.Money = u.User.i64Money;
                 u.ContestApplied = false;
-                SendDesk(desk, MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_OVER, 0, award);
+                // Each player hears of its own award only (a game's match view takes it as its own).
+                Send(u, MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_OVER, 0, award);
             }
             foreach (Session u in players) StandUp(u, true);
         }

@@ -21,7 +21,7 @@ namespace Server
         /// <summary>The shapes allowed (the client's GetCardShape flags): all of them.</summary>
         public long CardShape = 0x1FFFFF;
         /// <summary>Seconds from the deal to the bidding (the client's deal animation).</summary>
-        public float DealSeconds = 7f;
+        public float DealSeconds = 8f;
         /// <summary>Seconds past a countdown before the server answers for a player.</summary>
         public float GraceSeconds = 3f;
         /// <summary>Seconds before a robot is answered for.</summary>
@@ -402,7 +402,7 @@ namespace Server
         {
             Table t = Get(desk);
             if (cards.Count == 0 && t.Base.Count == 0) return;
-            if (cards.Any(c => !t.Hands[seat].Contains(c))) return;
+            if (cards.Distinct().Count() != cards.Count || cards.Any(c => !t.Hands[seat].Contains(c))) return;
             t.Step++;
             foreach (byte c in cards) t.Hands[seat].Remove(c);
             t.DeskCards[seat] = cards;
@@ -441,15 +441,10 @@ namespace Server
                 });
                 return;
             }
-            SendDesk(room, desk, ASS_OUT_CARD, NextMsg(next));
+            OutCardMsg nextMsg = HallServer.New<OutCardMsg>();
+            nextMsg.iNextDeskStation = next;
+            SendDesk(room, desk, ASS_OUT_CARD, nextMsg);
             Turn(room, desk, next);
-        }
-
-        static OutCardMsg NextMsg(int next)
-        {
-            OutCardMsg msg = HallServer.New<OutCardMsg>();
-            msg.iNextDeskStation = next;
-            return msg;
         }
 
         void NewTurn(RoomServer room, RoomServer.Desk desk)
@@ -458,7 +453,6 @@ namespace Server
             t.Base = new List<byte>();
             t.Passes = 0;
             foreach (List<byte> cards in t.DeskCards) cards.Clear();
-            SendDesk(room, desk, ASS_OUT_CARD, NextMsg(t.LastPlayer));
             SendDesk(room, desk, ASS_ONE_TURN_OVER, null);
             SendDesk(room, desk, ASS_NEW_TURN, new NewTurnStruct { bDeskStation = (byte)t.LastPlayer });
             Turn(room, desk, t.LastPlayer);
