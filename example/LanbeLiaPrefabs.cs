@@ -4,37 +4,37 @@ using UnityEngine.UI;
 using LanbeLia;
 
 /// <summary>
-/// What LanbeLia's prefab files hold (Unity's prefabs are not here): the views on the 3D table and
-/// on the game UI, the objects hidden until the game shows them, the card sprite lists set on
-/// HNStaticView, the vote rows of the dissolve panel and the settings' volume sliders.
+/// What LanbeLia's prefabs hold (Unity's prefabs are not here; see Scenes.Prefabs): the views on the
+/// 3D table and on the game UI, the objects hidden until the game shows them, the card sprite lists
+/// set on HNStaticView, the vote rows of the dissolve panel and the settings' volume sliders.
 /// </summary>
 public static class LanbeLiaPrefabs
 {
-	public static void Register()
+	/// <summary>The 3D table: the characters' view, the deal and the table-card slots hidden.</summary>
+	public static void GameScene(GameObject scene)
 	{
-		Player.Prefabs["10100003/GameScene"] = scene =>
-		{
-			scene.AddComponent<HNCharaterView>();
-			Hide(scene, "fapai/pai");
-			for (int i = 0; i < 20; i++)
-				foreach (string side in new[] { "Left", "Right", "self" }) Hide(scene, "cards_ontable/cards_ontable_" + side + "/card_" + i);
-		};
-		Player.Prefabs["10100003/GameUI"] = GameUI;
-		Player.Prefabs["10100003/VipDeskInfo"] = vip =>
-		{
-			vip.AddComponent<HNVipDeskInfoView>();
-			vip.transform.Find("dissolveButton/Text");
-			vip.transform.Find("dissolvePanel/AgreePanel/item0");
-			vip.transform.Find("dissolvePanel/AgreePanel/item1");
-		};
-		Player.Prefabs["10100003/MatchInfo"] = match =>
-		{
-			match.AddComponent<HNMatchInfoView>();
-			Hide(match, "LosePanel", "WinPanel");
-		};
+		scene.AddComponent<HNCharaterView>();
+		Hide(scene, "fapai/pai");
+		for (int i = 0; i < 20; i++)
+			foreach (string side in new[] { "Left", "Right", "self" }) Hide(scene, "cards_ontable/cards_ontable_" + side + "/card_" + i);
 	}
 
-	static void GameUI(GameObject ui)
+	/// <summary>A VIP desk's info: the dissolve button's label and the two vote rows.</summary>
+	public static void VipDeskInfo(GameObject vip)
+	{
+		vip.AddComponent<HNVipDeskInfoView>();
+		vip.transform.Find("dissolveButton/Text");
+		vip.transform.Find("dissolvePanel/AgreePanel/item0");
+		vip.transform.Find("dissolvePanel/AgreePanel/item1");
+	}
+
+	public static void MatchInfo(GameObject match)
+	{
+		match.AddComponent<HNMatchInfoView>();
+		Hide(match, "LosePanel", "WinPanel");
+	}
+
+	public static void GameUI(GameObject ui)
 	{
 		HNStaticView sprites = ui.AddComponent<HNStaticView>();
 		sprites.BigPais = Sprites("pai_", 80);

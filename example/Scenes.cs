@@ -14,16 +14,74 @@ public static class Scenes
 		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
 		// The login screen: the form, its buttons and effects under the controller's object.
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
+		// The hall: game list, rooms, desks and the window manager under the controller's object.
+		{ "Hall", () => Player.Root("Canvas", typeof(HallUI.HallUIControl)) },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
+		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
+		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
+		// 百家乐: the table starts from GameManager, which loads the game's UI and 3D scene.
+		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },
 		// 斗地主 (LanbeLia): HNGameStart loads the 3D table and the game UI (see LanbeLiaPrefabs).
 		{ "10100003", () => Player.Root("HNGame", typeof(LanbeLia.HNStaticData), typeof(LanbeLia.HNGame), typeof(LanbeLia.HNGameStart)) },
 	};
+
+	/// <summary>
+	/// What the game prefabs hold ("scene/asset"): their scripts, the lists set on them and their
+	/// buttons' listeners. The rest of a prefab is a blank placeholder.
+	/// </summary>
+	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
+	{
+		{ "11100600/GameUI", HorseRaceUI },
+		{ "10100003/GameScene", LanbeLiaPrefabs.GameScene },
+		{ "10100003/GameUI", LanbeLiaPrefabs.GameUI },
+		{ "10100003/VipDeskInfo", LanbeLiaPrefabs.VipDeskInfo },
+		{ "10100003/MatchInfo", LanbeLiaPrefabs.MatchInfo },
+	};
+
+	static void HorseRaceUI(GameObject ui)
+	{
+		ui.AddComponent<HorseRace.HorseRaceAudioManager>();
+		HorseRace.GameUIControl main = ui.AddComponent<HorseRace.GameUIControl>();
+		HorseRace.GameControl game = Holds<HorseRace.GameControl>(ui, "GameControl");
+		HorseRace.BetPanelUIControl bet = Holds<HorseRace.BetPanelUIControl>(ui, "UI/BetPanel");
+		bet.betBaseBtns = Many<UnityEngine.UI.Button>(bet.gameObject, "Bg/BaseButtons/Button{0}", 5);
+		bet.totalBetNums = Many<UnityEngine.UI.Text>(bet.gameObject, "Bg/BetButtons/Button{0}/total", 15);
+		bet.myBetNums = Many<UnityEngine.UI.Text>(bet.gameObject, "Bg/BetButtons/Button{0}/mine", 15);
+		Holds<HorseRace.BetPanelControl>(ui, "UI/BetPanel");
+		Holds<HorseRace.BottomUIControl>(ui, "UI/BottomPanel").transform.Find("BetDetail").gameObject.SetActive(false);
+		HorseRace.SetPanelControl set = Holds<HorseRace.SetPanelControl>(ui, "UI/SetPanel");
+		main.setPanel = set.gameObject;
+		Holds<HorseRace.ResultManager>(ui, "UI/ResultPanel").resultPanel.SetActive(false);
+		Holds<HorseRace.BgControl>(ui, "Bg");
+		Holds<HorseRace.HorseUIControl>(ui, "Horses");
+		Holds<HorseRace.MajiuControl>(ui, "Bg/Majiu");
+		Holds<UnityEngine.UI.Button>(ui, "UI/SetButton").onClick.AddListener(game.OpenSetBtnFun);
+		Holds<UnityEngine.UI.Button>(ui, "UI/BackButton").onClick.AddListener(game.BackToHallBtnFun);
+		Holds<UnityEngine.UI.Button>(ui, "UI/BackPanel/SureButton").onClick.AddListener(game.BackPanelSureFun);
+		set.openMusicBtn.onClick.AddListener(game.OpenMusicBtnFun);
+		set.closeMusicBtn.onClick.AddListener(game.CloseMusicBtnFun);
+		set.openSoundBtn.onClick.AddListener(game.OpenSoundBtnFun);
+		set.closeSoundBtn.onClick.AddListener(game.CloseSoundBtnFun);
+		foreach (GameObject hidden in new[] { set.gameObject, main.superUser, ui.transform.Find("UI/BackPanel").gameObject }) hidden.SetActive(false);
+	}
+
+	static T Holds<T>(GameObject root, string path) where T : Component
+	{
+		return root.transform.Find(path).GetComponent<T>();
+	}
+
+	static T[] Many<T>(GameObject root, string path, int count) where T : Component
+	{
+		T[] items = new T[count];
+		for (int i = 0; i < count; i++) items[i] = Holds<T>(root, string.Format(path, i + 1));
+		return items;
+	}
 
 	/// <summary>Registers the scene list with the player loop.</summary>
 	public static void Register()
 	{
 		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
-		LanbeLiaPrefabs.Register();
+		foreach (KeyValuePair<string, Action<GameObject>> prefab in Prefabs) Player.Prefabs[prefab.Key] = prefab.Value;
 	}
 }

@@ -122,6 +122,18 @@ namespace GameAdapter
 
         #region 用户和座位
         /// <summary>
+        /// 进桌时的桌子号和自己的座位
+        /// </summary>
+        public int deskNo;
+        public int mySeatNo;
+
+        public void UpdateDeskSeat(int deskNo, int seat)
+        {
+            this.deskNo = deskNo;
+            mySeatNo = seat;
+        }
+
+        /// <summary>
         /// 自己桌子上某座位的用户，没有返回null
         /// </summary>
         public IUserInfo GetUserByDeskStation(int seat)
@@ -346,21 +358,17 @@ namespace GameAdapter
 
         #region 桌子、昵称、vip局数、请求（斗地主用）
         /// <summary>
-        /// 自己的桌号和座位，UpdateDeskSeat 时从自己的信息更新
-        /// </summary>
-        public int deskNo;
-        int mySeatNo;
-
-        /// <summary>
         /// vip桌子：剩余局数和当前第几局（收到剩余局数时更新）
         /// </summary>
         public int RemainCount;
         public int CurrentCount;
 
+        /// <summary>
+        /// 从自己的信息更新桌号和座位
+        /// </summary>
         public void UpdateDeskSeat()
         {
-            deskNo = myInfo.DeskNo;
-            mySeatNo = myInfo.LogicSeat;
+            UpdateDeskSeat(myInfo.DeskNo, myInfo.LogicSeat);
         }
 
         public int GetMySeatNo()

@@ -20,9 +20,12 @@ namespace Server
             foreach (RoomEntry room in hall.Rooms)
             {
                 DataModel.ComRoomInfo info = hall.RoomInfo(room);
-                rooms.Add(new RoomServer(info, hall, (int)info.uServicePort));
+                RoomServer server = new RoomServer(info, hall, (int)info.uServicePort);
+                if (info.uNameID == (uint)GameList.百家乐) server.Game = new BaccaratGame();
+                rooms.Add(server);
             }
             foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.水浒传) room.Game = new WaterMarginGame();
+            foreach (RoomServer room in rooms) if (room.Room.uNameID == HorseRaceGame.NameID) room.Game = new HorseRaceGame();
             foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.斗地主) room.Game = new LanbeLiaGame();
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();
