@@ -32,6 +32,8 @@ public static class Scenes
 		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },
 		// Zalnevel (NameID 41000206): Roulette loads the table, camera and UI prefabs of the bundle.
 		{ "41000206", () => new GameObject("Roulette", typeof(Zalnevel.Roulette), typeof(Zalnevel.RouletteSoundStore)) },
+		// 斗地主 (LanbeLia): HNGameStart loads the 3D table and the game UI (see LanbeLiaPrefabs).
+		{ "10100003", () => Player.Root("HNGame", typeof(LanbeLia.HNStaticData), typeof(LanbeLia.HNGame), typeof(LanbeLia.HNGameStart)) },
 	};
 
 	/// <summary>
@@ -45,6 +47,10 @@ public static class Scenes
 		{ "41000206/Tablo", ZalnevelTablo },
 		{ "41000206/GUICameraRoulette", camera => Holds<Zalnevel.GUICameraRoulette>(camera, "Camera") },
 		{ "41000206/GUIPlayerInfo", ZalnevelPlayerInfo },
+		{ "10100003/GameScene", LanbeLiaPrefabs.GameScene },
+		{ "10100003/GameUI", LanbeLiaPrefabs.GameUI },
+		{ "10100003/VipDeskInfo", LanbeLiaPrefabs.VipDeskInfo },
+		{ "10100003/MatchInfo", LanbeLiaPrefabs.MatchInfo },
 	};
 
 	static Scenes()

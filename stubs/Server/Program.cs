@@ -29,6 +29,7 @@ namespace Server
                 if (info.uNameID == (uint)GameList.渔夫码头) server.Game = new FishermanGame();
                 if (info.uNameID == (uint)GameList.悟空闹海) server.Game = new WuKongWithSeaExGame();
                 if (info.uNameID == (uint)GameList.摇钱树) server.Game = new BelveNiaGame();
+                if (info.uNameID == (uint)GameList.斗地主) server.Game = new LanbeLiaGame();
                 rooms.Add(server);
             }
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
