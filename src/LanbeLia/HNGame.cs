@@ -582,8 +582,8 @@ namespace LanbeLia
 
             m_byStation = data.data.iGameFlag;
             m_byOperatePerson = (byte)data.data.iCurOperator;
-            // The bids (or doubles) made so far come back as results, then the current player's
-            // turn (or this player's double) as a new prompt.
+            // The bids made so far come back as each seat's turn and its result, then the current
+            // player's turn; the doubles as this player's turn and the results.
             switch (data.data.iGameFlag)
             {
                 case 2://抢庄状态
@@ -596,6 +596,7 @@ namespace LanbeLia
                                 continue;
                             rob.byDeskStation = (byte)i;
                             rob.byRobCount = m_MutipleGather.sRobNtMutiple[i];
+                            SendRelation("R_RobNt_CallZhuangTurnView", rob);
                             rob.iValue = data.data.iRobNT[i];
                             SendRelation("R_RobNtResult_CallZhuangTurnView", rob);
                         }
@@ -611,14 +612,14 @@ namespace LanbeLia
                         SendRelation("V_IsLandLordView");
                         SendRelation("V_DoubleTurnView");
                         AddDoubleStruct add = new AddDoubleStruct();
+                        add.bDeskStation = (byte)HNGameLogicTable.Instance.myInfo.LogicSeat;
+                        SendRelation("R_AddDouble_DoubleTurnView", add);
                         for (int i = 0; i < 3; i++)
                         {
                             add.bDeskStation = (byte)i;
                             add.iValue = data.data.iUserDoubleValue[i];
                             if (add.iValue >= 0)
                                 SendRelation("R_AddDoubleResult_DoubleTurnView", add);
-                            else if (i == HNGameLogicTable.Instance.myInfo.LogicSeat)
-                                SendRelation("R_AddDouble_DoubleTurnView", add);
                         }
                         break;
                     }

@@ -74,6 +74,8 @@ namespace Server
         }
 
         readonly Dictionary<RoomServer.Desk, Table> tables = new Dictionary<RoomServer.Desk, Table>();
+        /// <summary>Connections that asked for the game info: the game's messages go to players in the game only.</summary>
+        readonly HashSet<Connection> inGame = new HashSet<Connection>();
 
         public Table Get(RoomServer.Desk desk)
         {
@@ -111,6 +113,7 @@ namespace Server
         public byte[] StationData(RoomServer room, RoomServer.Desk desk, RoomServer.Session user)
         {
             Table t = Get(desk);
+            inGame.Add(user.Connection);
             if (desk.PassWord != null) SendVipInfo(room, desk, user);
             if (SuperUsers.Contains(user.UserID)) room.SendGame(user, ASS_SUPER_USER, new SuperUserMsg { bIsSuper = 1 });
             if (!desk.Playing)
@@ -254,10 +257,10 @@ namespace Server
             if (desk.PassWord != null) SendDesk(room, desk, ASS_REMAIN_JUSHU, BigEndian(desk.PlayCount - desk.Played - 1));
             foreach (RoomServer.Session s in desk.Users.ToArray())
             {
-                if (SuperUsers.Contains(s.UserID)) room.SendGame(s, ASS_SUPER_USER, new SuperUserMsg { bIsSuper = 1 });
+                if (SuperUsers.Contains(s.UserID)) Send(room, s, ASS_SUPER_USER, new SuperUserMsg { bIsSuper = 1 });
                 SendAllStruct all = HallServer.New<SendAllStruct>();
                 Hands(t, s, all.iUserCardCount, all.iUserCardList, false);
-                room.SendGame(s, ASS_SEND_ALL_CARD, all);
+                Send(room, s, ASS_SEND_ALL_CARD, all);
             }
             room.After(DealSeconds, () =>
             {
@@ -266,7 +269,7 @@ namespace Server
                 {
                     SendCardFinishStruct finish = HallServer.New<SendCardFinishStruct>();
                     Hands(t, s, finish.byUserCardCount, finish.byUserCard, true);
-                    room.SendGame(s, ASS_SEND_FINISH, finish);
+                    Send(room, s, ASS_SEND_FINISH, finish);
                 }
                 foreach (int seat in t.MingStart) ShowCard(room, desk, seat, MING_START);
                 t.MingStart.Clear();
@@ -353,7 +356,7 @@ namespace Server
             foreach (RoomServer.Session s in desk.Users.ToArray())
             {
                 int seat = s.Seat;
-                room.SendGame(s, ASS_ADD_DOUBLE, new AddDoubleStruct { bDeskStation = (byte)seat, iValue = 0 });
+                Send(room, s, ASS_ADD_DOUBLE, new AddDoubleStruct { bDeskStation = (byte)seat, iValue = 0 });
                 Timeout(room, desk, seat, AddDoubleTime, () => AddDouble(room, desk, seat, 0), false);
             }
         }
@@ -567,9 +570,14 @@ namespace Server
 
         static byte[] BigEndian(int value) { return BitConverter.GetBytes(IPAddress.HostToNetworkOrder(value)); }
 
-        static void SendDesk(RoomServer room, RoomServer.Desk desk, uint ass, object body)
+        void Send(RoomServer room, RoomServer.Session s, uint ass, object body)
         {
-            room.SendDesk(desk, ClientPlat.MainId.MDM_GM_GAME_NOTIFY, ass, 0, body);
+            if (inGame.Contains(s.Connection)) room.SendGame(s, ass, body);
+        }
+
+        void SendDesk(RoomServer room, RoomServer.Desk desk, uint ass, object body)
+        {
+            foreach (RoomServer.Session s in desk.Users.ToArray()) Send(room, s, ass, body);
         }
 
         static T Read<T>(byte[] body) { return (T)HNNetToolKit.Instance.BytesToStruct(body, typeof(T)); }
