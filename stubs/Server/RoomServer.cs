@@ -202,7 +202,12 @@ namespace Server
             }
             else if (main == MainId.MDM_GM_GAME_NOTIFY && desk != null)
             {
-                if (ass == Cmd.ASS_GM_AGREE_GAME) Agree(s, desk);
+                if (ass == Cmd.ASS_GM_AGREE_GAME)
+                {
+                    // An agree may carry the game's own body (an open-hand start): the game sees it first.
+                    if (data.Length > 0) Game.OnGameMessage(this, s, ass, data);
+                    Agree(s, desk);
+                }
                 else if (ass == Cmd.ASS_SC_VOICE) SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Cmd.ASS_SC_VOICE, 0, data);
                 else Game.OnGameMessage(this, s, ass, data);
             }
@@ -614,7 +619,8 @@ namespace Server
                 u.User.i64Money += award.iAward;
                 u.Account.Money = u.User.i64Money;
                 u.ContestApplied = false;
-                SendDesk(desk, MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_OVER, 0, award);
+                // Each player hears of its own award only (a game's match view takes it as its own).
+                Send(u, MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_OVER, 0, award);
             }
             foreach (Session u in players) StandUp(u, true);
         }
