@@ -11,6 +11,7 @@ namespace ForestPartyGame
 		void Awake()
 		{
             Instance = this;
+            FindChild();
 		}
 
         void FindChild()

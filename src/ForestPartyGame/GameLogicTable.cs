@@ -91,7 +91,7 @@ namespace ForestPartyGame
             HNSingleton<ReceiveData>.Instance.ClearResultQueue();
             if (SystemControl.Instance != null)
             {
-                SystemControl.Instance.ClearResult();
+                SystemControl.Instance.ClearChipResult();
                 SystemControl.Instance.ClearResult();
             }
 
