@@ -241,6 +241,11 @@ namespace ForestPartyGame
         /// </summary>
         public void ReportResult(int pointerPosition)
         {
+            // 中途重新进入时本局结果已被清除
+            if (rotateResult == null)
+            {
+                return;
+            }
             THistory h = new THistory();
             h.byHistoryPic = (byte)HNSingleton<Toolkit>.Instance.ToAreaCode(AnimalItemControl.Instance.GetSpecifyAnimal(pointerPosition).GetAnimalType(), ColorItemControl.Instance.GetSpecifyColor(pointerPosition).GetColorType());
             h.byMultiple = rotateResult.byMultiple;

@@ -19,7 +19,9 @@ namespace Server
             foreach (RoomEntry room in hall.Rooms)
             {
                 DataModel.ComRoomInfo info = hall.RoomInfo(room);
-                rooms.Add(new RoomServer(info, hall, (int)info.uServicePort));
+                RoomServer server = new RoomServer(info, hall, (int)info.uServicePort);
+                if (info.uNameID == (uint)GameList.六狮王朝) server.Game = new ForestPartyRoomGame();
+                rooms.Add(server);
             }
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();

@@ -136,6 +136,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component c && pair.Key is not Transform)
                     CopyFields(c, (Component)pair.Value, map);
+            if (source.open && Player.Prefabs.TryGetValue(SceneManagement.SceneManager.GetActiveScene().name + "/" + source.name, out Action<GameObject> fill)) fill(clone);
             clone.asset = false;
             foreach (Transform t in clone.GetComponentsInChildren<Transform>(true)) t.gameObject.asset = false;
             foreach (KeyValuePair<Object, Object> pair in map)

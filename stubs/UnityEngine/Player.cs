@@ -21,6 +21,12 @@ namespace UnityEngine
         public static float FrameTime = 0.02f;
         /// <summary>The host's scene list: scene name to the code that builds its roots.</summary>
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+        /// <summary>
+        /// The host's prefab list: "scene/asset name" to what the prefab file holds (its scripts, the
+        /// lists set on them, its buttons' listeners), put on each copy of that blank placeholder
+        /// before the copy wakes.
+        /// </summary>
+        public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
         /// <summary>Where the screen dump and Debug output go.</summary>
         public static TextWriter Out = Console.Out;
         /// <summary>Exceptions thrown by the game's code, as Unity logs them and goes on.</summary>
