@@ -25,7 +25,7 @@ namespace Game.Tests
 
 		readonly HallServer hall = new HallServer(0, 0, 60f);
 		readonly RoomServer server;
-		readonly ForestPartyRoomGame game = new ForestPartyRoomGame { TimeScale = 0.05f, BetTime = 10, ResultTime = 2, BeginTime = 1, Grace = 100000 };
+		readonly ForestPartyRoomGame game = new ForestPartyRoomGame { TimeScale = 0.05f, BetTime = 10, ResultTime = 5, BeginTime = 1, Grace = 100000 };
 		readonly List<IEvent> events = new List<IEvent>();
 
 		public ForestPartyGameTests()
