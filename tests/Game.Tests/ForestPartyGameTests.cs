@@ -27,6 +27,8 @@ namespace Game.Tests
 		readonly RoomServer server;
 		readonly ForestPartyRoomGame game = new ForestPartyRoomGame { TimeScale = 0.05f, BetTime = 10, ResultTime = 5, BeginTime = 1, Grace = 100000 };
 		readonly List<IEvent> events = new List<IEvent>();
+		readonly HallUI.GameRunState runState = UIQuitGameControl.RunState;
+		readonly bool withHall = GameListAdapter.isWithHall;
 
 		public ForestPartyGameTests()
 		{
@@ -49,6 +51,8 @@ namespace Game.Tests
 			hall.Dispose();
 			Player.Reset();
 			Player.FrameTime = 0.02f;
+			UIQuitGameControl.RunState = runState;
+			GameListAdapter.isWithHall = withHall;
 		}
 
 		static void Wait(Func<bool> condition)
@@ -59,7 +63,10 @@ namespace Game.Tests
 		/// <summary>Logs into the room, sits, and loads the game's scene with its bundle cached, as the hall does.</summary>
 		void Enter()
 		{
+			// The hall's part: the global windows, and the run state the hall sets when it loads a game.
 			Loom.Init();
+			GloblePropWindow.CheckLoad();
+			UIQuitGameControl.RunState = HallUI.GameRunState.InGame;
 			ComRoomInfo info = server.Room;
 			info.uServicePort = (uint)server.Port;
 			RoomSocket.Instance.OpenRoom(new RoomInfo(info));
@@ -93,6 +100,28 @@ namespace Game.Tests
 		}
 
 		static void Result() { Wait(() => UI("GameResult").gameObject.activeSelf); }
+
+		static string Tip() { return GloblePropWindow.Instance.transform.Find("TextTip/Content/Text").GetComponent<Text>().text; }
+
+		/// <summary>The area of the animal and lamp under the pointer.</summary>
+		static int AreaAt(int pointer)
+		{
+			return Toolkit.Instance.ToAreaCode(AnimalItemControl.Instance.GetSpecifyAnimal(pointer).GetAnimalType(), ColorItemControl.Instance.GetSpecifyColor(pointer).GetColorType());
+		}
+
+		/// <summary>Opens the operator panel, picks a step (0 normal, 1 big three, 2 big four, 3 lamps) and its options, and sends it.</summary>
+		void Preset(int type, string[] options, int banker = -1)
+		{
+			if (!UI("ChaoDuan").gameObject.activeSelf) Click("BetPanel/ChaoDuanButton");
+			Click("ChaoDuan/SelectType/Type" + type);
+			foreach (string option in options) Click("ChaoDuan/SelectType/Content/" + option);
+			if (banker >= 0) Click("ChaoDuan/Banker/Banker" + banker);
+			GloblePropWindow.Instance.transform.Find("TextTip/Content/Text").GetComponent<Text>().text = "";
+			Click("ChaoDuan/ButtonPanel/SureButton");
+			Wait(() => Tip().StartsWith("超端设置"));
+		}
+
+		static string Scene(string path) { return GameObject.Find("senceObject").transform.Find(path).GetComponent<Text>().text; }
 
 		static Transform UI(string path) { return GameObject.Find("GameUI").transform.Find(path); }
 
@@ -200,6 +229,186 @@ namespace Game.Tests
 			Player.Command("key F1");
 			Player.RunFrames(2);
 			Assert.Equal("50", Text("BetPanel/Areas/Area7/Bet"));
+		}
+
+		[Fact]
+		public void TheDrawTurnsRingPointerAndCameraToTheResultAndShowsTheMarker()
+		{
+			Enter();
+			Wait(() => ForestPartyGame.HNT.MakerManager.Instance.isChange);
+			Result();
+			RotateResult r = SystemControl.Instance.GetRotateResult();
+			AssertRingAtResult();
+			Assert.Equal(new[] { "庄", "和", "闲" }[r.byBankerEquAndFreeHome], Scene("Maker"));
+			// A stage round swings the camera rig round to the animal; the round goes into the record.
+			int pointer = r.byFinger[0];
+			if (SystemControl.Instance.AppearOnTheStage())
+				Assert.Equal((360 - MainCaremaControl.Instance.GetRotateAngle(pointer)) % 360, GameObject.Find("senceObject").transform.Find("CameraRig").eulerAngles.y, 0);
+			Assert.NotEqual("", GameObject.Find("GameUI").transform.Find("Record/Item0").GetComponent<Text>().text);
+		}
+
+		[Fact]
+		public void SettlementShowsChipsAndGoldThenTheNextBettingPhase()
+		{
+			Enter();
+			Exchange(1000);
+			Click("BetPanel/Chips/item2");
+			Player.Command("key Space");
+			Player.RunFrames(2);
+			Result();
+			GameEndResult end = SystemControl.Instance.GetFinishedResult();
+			Assert.Equal("150", Text("GameResult/Bet"));
+			Assert.Equal(end.i64dWinMoney.ToString(), Text("GameResult/Win"));
+			Assert.Equal((850 + end.i64dWinMoney).ToString(), Text("GameResult/Chip"));
+			Assert.Equal("9000", Text("GameResult/Gold"));
+			Player.Frame();
+			Assert.Equal((850 + end.i64dWinMoney).ToString(), Text("Top/Chip"));
+			NextBet();
+			Assert.False(UI("GameResult").gameObject.activeSelf);
+			Assert.Equal("0", Text("BetPanel/Areas/Area0/Bet"));
+		}
+
+		[Fact]
+		public void ExchangeChipsAndGoldAndTheOddsChangeAtTheNextBetPhase()
+		{
+			Enter();
+			Exchange(1000);
+			Player.Frame();
+			Assert.Equal("9000", Text("Top/Gold"));
+			Exchange(-400);
+			Player.Frame();
+			Assert.Equal(("600", "9400"), (Text("Top/Chip"), Text("Top/Gold")));
+			// More than the gold buys nothing.
+			Player.Command("type GameUI/Exchange/Amount 100000");
+			Click("Exchange/In");
+			Exchange(1);
+			Assert.Equal(601, PlayerData.Instance.Chip);
+			// The new odds come after the result and show when betting starts again.
+			Assert.Equal("x12", Text("BetPanel/Areas/Area0/Odds"));
+			Result();
+			Assert.Equal("x12", Text("BetPanel/Areas/Area0/Odds"));
+			NextBet();
+			Assert.Equal("x10", Text("BetPanel/Areas/Area0/Odds"));
+		}
+
+		[Fact]
+		public void OperatorPresetsTheResultSetsTheJackpotFiltersBetsAndGetsErrorTips()
+		{
+			game.SuperUsers.Add(Me);
+			Enter();
+			Exchange(1000);
+			Click("BetPanel/Chips/item2");
+			Click("BetPanel/Areas/Area7");
+			Click("BetPanel/Areas/Area13");
+			Click("BetPanel/Areas/Area0");
+			// The entry shows while betting; the panel opens with the jackpot stock and decay.
+			Click("BetPanel/ChaoDuanButton");
+			Wait(() => ReceiveData.Instance.StoreValue == 0 && UI("ChaoDuan/TopPanel/StoreValue/InputField").GetComponent<InputField>().text == "0");
+			Player.Command("type GameUI/ChaoDuan/TopPanel/StoreValue/InputField 5000");
+			Player.Command("type GameUI/ChaoDuan/TopPanel/DampingValue/InputField 100");
+			Click("ChaoDuan/TopPanel/SetStoreButton");
+			Wait(() => Tip() == "设置成功!");
+			Assert.Equal((5000L, 100), (game.Jackpot, game.Attenuation));
+			// The next result: panda on green (area 7) and 和; it pays its odds, the other bet is lost.
+			Preset(0, new[] { "oneAnimalOneColor/Item7" }, 1);
+			Assert.Equal("超端设置成功", Tip());
+			Result();
+			RotateResult r = SystemControl.Instance.GetRotateResult();
+			Assert.Equal((7, 1), (AreaAt(r.byFinger[0]), (int)r.byBankerEquAndFreeHome));
+			Assert.Equal((10 * 17 + 10 * 8).ToString(), Text("GameResult/Win"));
+			// Out of betting a preset is refused with the reason.
+			Preset(0, new[] { "oneAnimalOneColor/Item1" });
+			Assert.Equal("超端设置失败!错误信息:当前不在下注状态", Tip());
+			// The bets of one player (by nickname) or all; the refresh brings the stock after its decay.
+			Dropdown users = UI("ChaoDuan/OtherBetPanel/title/SelectUser").GetComponent<Dropdown>();
+			Wait(() => users.options.Count == 2);
+			users.value = 1;
+			Wait(() => ReceiveData.Instance.OtherBet[7] == 10);
+			Wait(() => Text("ChaoDuan/OtherBetPanel/BetRecord/Item08/value/Text") == "10");
+			Click("ChaoDuan/TopPanel/RefreshButton");
+			Wait(() => UI("ChaoDuan/TopPanel/StoreValue/InputField").GetComponent<InputField>().text == "4900");
+		}
+
+		[Fact]
+		public void BigThreeBigFourAndLampRoundsTakeTheirPathsAndPayEachWinningArea()
+		{
+			game.SuperUsers.Add(Me);
+			Enter();
+			Exchange(1000);
+			// Big three: the panda wins in all three colours.
+			Click("BetPanel/Areas/Area6");
+			Click("BetPanel/Areas/Area8");
+			Click("BetPanel/Areas/Area9");
+			Preset(1, new[] { "oneAnimalMultColor/Item2" });
+			Wait(() => SystemControl.Instance.GetGameType() == GameType.GS_CHILD_BIG_THREE && ForestPartyGame.HNT.MakerManager.Instance.isChange);
+			Result();
+			Assert.True(GameObject.Find("senceObject").transform.Find("BigThree/Panda").gameObject.activeSelf);
+			Assert.Equal("37", Text("GameResult/Win"));
+
+			// Big four: green wins on all four animals, the particles turn green.
+			NextBet();
+			Click("BetPanel/Areas/Area1");
+			Click("BetPanel/Areas/Area10");
+			Click("BetPanel/Areas/Area2");
+			Preset(2, new[] { "MultAnimalOneColor/Item1" });
+			Result();
+			Assert.Equal(GameType.GS_CHILD_BIG_FOUR, SystemControl.Instance.GetGameType());
+			Assert.Equal(Color.green, GameObject.Find("senceObject").transform.Find("Partical").GetComponent<Renderer>().material.color);
+			Assert.Equal((7 + 27).ToString(), Text("GameResult/Win"));
+
+			// Lamps: one spin a chosen area, each recorded and paid.
+			NextBet();
+			Click("BetPanel/Areas/Area0");
+			Click("BetPanel/Areas/Area11");
+			Preset(3, new[] { "MultAnimalMultColor/Item0", "MultAnimalMultColor/Item11" });
+			Result();
+			RotateResult r = SystemControl.Instance.GetRotateResult();
+			Assert.Equal((GameType.GS_CHILD_SEND_LAMP, 2), (SystemControl.Instance.GetGameType(), (int)r.bySelectNum));
+			Assert.Equal(new[] { "红兔子", "黄狮子" }, new[] { Text("Record/Item0"), Text("Record/Item1") }.Select(t => t.Split(' ')[0]).OrderBy(t => t).ToArray());
+			Assert.Equal("1", Text("RotateNum"));
+			Assert.Equal((12 + 23).ToString(), Text("GameResult/Win"));
+		}
+
+		[Fact]
+		public void BetsStayWithinTheChipsTheAreaLimitAndTheBettingPhase()
+		{
+			game.AreaLimit = 100;
+			Enter();
+			Exchange(120);
+			Click("BetPanel/Chips/item3");
+			Click("BetPanel/Areas/Area0");
+			Click("BetPanel/Areas/Area0");
+			Click("BetPanel/Areas/Area0");
+			Assert.Equal("100", Text("BetPanel/Areas/Area0/Bet"));
+			Click("BetPanel/Chips/item5");
+			Click("BetPanel/Areas/Area1");
+			Assert.Equal(("0", 20L), (Text("BetPanel/Areas/Area1/Bet"), PlayerData.Instance.Chip));
+			// Once betting has ended the areas take nothing.
+			Wait(() => !SystemControl.Instance.BetAllowable);
+			Click("BetPanel/Chips/item1");
+			UI("BetPanel").gameObject.SetActive(true);
+			Click("BetPanel/Areas/Area2");
+			Assert.Equal(("0", 20L), (Text("BetPanel/Areas/Area2/Bet"), PlayerData.Instance.Chip));
+		}
+
+		[Fact]
+		public void LeavingGoesBackToTheHallAndClearsTheGame()
+		{
+			Enter();
+			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
+			GameListAdapter.isWithHall = true;
+			// Esc opens the quit window (once its tween is done), 返回大厅 asks, yes goes through Transitional.
+			Player.Command("key Escape");
+			Player.RunFor(1f);
+			Player.Command("click GloblePropWindow/QuitGameControl/Content/GameQuitContent/ReturnHall");
+			Player.RunFor(1f);
+			Assert.Contains("您确认要退出游戏吗?", Player.Dump("GloblePropWindow/ShowBox"));
+			Player.Command("click GloblePropWindow/ShowBox/SureButton");
+			Wait(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transitional" && !Desk.Users.Any());
+			Assert.Equal("Hall", HallUI.TransitionalSence.NextLevelName);
+			Assert.Null(RoomSocket.Instance.GetConsumercs());
+			Assert.Null(SystemControl.Instance);
+			Assert.False(Datacinfig.Instance.InitFinished);
 		}
 	}
 }

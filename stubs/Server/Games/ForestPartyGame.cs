@@ -26,7 +26,7 @@ namespace Server
         public long Jackpot;
         public int Attenuation;
 
-        /// <summary>Odds per area (rabbit, monkey, panda, lion; red, green, yellow each; then 庄, 和, 闲), one table a round.</summary>
+        /// <summary>Odds per area (rabbit, monkey, panda, lion; red, green, yellow each; then 庄, 和, 闲): the tables take turns, one a round.</summary>
         public static readonly int[][] Odds =
         {
             new[] { 12, 8, 6, 15, 10, 8, 25, 17, 12, 46, 30, 23, 2, 8, 2 },
@@ -111,12 +111,9 @@ namespace Server
         public byte[] StationData(RoomServer room, RoomServer.Desk desk, RoomServer.Session user)
         {
             Table t = Get(desk);
-            // after the station: the super flag, then the user's chips and gold
-            room.After(0f, () =>
-            {
-                if (SuperUsers.Contains(user.UserID)) room.SendGame(user, (uint)MsgID.S_C_IS_SUPERCLIENT, new T_S_C_IsSuper { bFlag = 1 });
-                room.SendGame(user, (uint)MsgID.S_C_EXCHANGE_RESULT, new T_CSC_Exchange_Result { CurruntChip = Chips(user), CurruntGold = user.User.i64Money });
-            });
+            // before the station (after the game info): the super flag, which the bet phase reads, and the user's chips and gold
+            if (SuperUsers.Contains(user.UserID)) room.SendGame(user, (uint)MsgID.S_C_IS_SUPERCLIENT, new T_S_C_IsSuper { bFlag = 1 });
+            room.SendGame(user, (uint)MsgID.S_C_EXCHANGE_RESULT, new T_CSC_Exchange_Result { CurruntChip = Chips(user), CurruntGold = user.User.i64Money });
             int remain = Math.Max(0, (int)Math.Ceiling((t.PhaseEnd - DateTime.Now).TotalSeconds / TimeScale));
             // a user who (re)joins before the draw bets again: the round waits for that package
             t.Submitted.Remove(user);
@@ -204,24 +201,24 @@ namespace Server
         void StartBet(RoomServer room, RoomServer.Desk desk, bool notify)
         {
             Table t = Get(desk);
-            if (!desk.Users.Any())
-            {
-                t.Running = false;
-                return;
-            }
             foreach (int id in chips.Keys.ToArray())
             {
                 RoomServer.Session s = owners[id];
-                if (chips[id] > 0 && !desk.Users.Contains(s))
+                if (chips[id] > 0 && !room.Desks.Any(d => d.Users.Contains(s)))
                 {
                     room.AddMoney(s, chips[id] * Rate);
                     chips[id] = 0;
                 }
             }
+            if (!desk.Users.Any())
+            {
+                t.Running = false;
+                return;
+            }
             t.Round++;
             t.Bets.Clear();
             t.Submitted.Clear();
-            int[] multiply = Odds[t.Random.Next(Odds.Length)];
+            int[] multiply = Odds[(t.Round - 1) % Odds.Length];
             if (notify && multiply != t.Multiply) room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, (uint)MsgID.C_S_Rate, 0, new S_C_The_Multiply { iMultiply = multiply });
             t.Multiply = multiply;
             if (notify) room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, (uint)MsgID.S_C_DROP_BET_MONEY_MSG, 0, new T_SC_NoticBetMsg { byDesk = (byte)desk.Index });
@@ -275,13 +272,13 @@ namespace Server
             int k = r.byStopRunAinamalNum[rotations - 1];
             t.Animals = Enumerable.Range(0, 24).Select(p => AnimalAt(t, p, k)).ToArray();
             t.Colors = Shuffle(t.Random);
+            foreach (KeyValuePair<RoomServer.Session, long> win in wins) SetChips(win.Key, Chips(win.Key) + win.Value);
             foreach (RoomServer.Session s in desk.Users.ToArray())
             {
                 int[] bets;
                 long win;
                 t.Bets.TryGetValue(s, out bets);
                 wins.TryGetValue(s, out win);
-                SetChips(s, Chips(s) + win);
                 T_SC_GameFinishResult finish = new T_SC_GameFinishResult { byColor = t.Colors, byAnimal = t.Animals, Point = r.byFinger[rotations - 1], i64dWinMoney = win, i64dNoteMoney = bets == null ? 0 : bets.Sum(), iOwerNote = Chips(s), iOwerMoney = s.User.i64Money };
                 room.SendGame(s, (uint)MsgID.S_C_GAME_FINISH_RESULT, finish);
             }
@@ -361,13 +358,13 @@ namespace Server
             return new S_C_SuperControlRes { bSuccess = (byte)(error == 0 ? 1 : 0), byError = error };
         }
 
-        /// <summary>Other players' bets by area: mode 0 virtual users (none here), 1 real and 2 all (the same here), 3 the one seat.</summary>
+        /// <summary>The players' bets by area: mode 0 virtual users (none here), 1 real and 2 all (the same here), 3 the one seat.</summary>
         long[] OtherBets(Table t, RoomServer.Session me, byte mode, byte seat)
         {
             long[] money = new long[15];
             foreach (KeyValuePair<RoomServer.Session, int[]> b in t.Bets)
             {
-                if (b.Key == me || mode == 0 || (mode == 3 && b.Key.Seat != seat)) continue;
+                if (mode == 0 || (mode == 3 && b.Key.Seat != seat)) continue;
                 for (int i = 0; i < 15; i++) money[i] += b.Value[i];
             }
             return money;
