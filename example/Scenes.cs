@@ -20,6 +20,10 @@ public static class Scenes
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
 		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
+		// 百家乐: the table starts from GameManager, which loads the game's UI and 3D scene.
+		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },
+		// Zalnevel (NameID 41000206): Roulette loads the table, camera and UI prefabs of the bundle.
+		{ "41000206", () => new GameObject("Roulette", typeof(Zalnevel.Roulette), typeof(Zalnevel.RouletteSoundStore)) },
 		// 六狮王朝 (森林舞会, GameList 41000100): the loading scene asks for the game info and waits for
 		// it; MainGame is built by GameResourceSixLion from the game's prefabs (see Prefabs).
 		{ "41000100", () => Player.Root("Loading", typeof(ForestPartyGame.LoadingManager), typeof(ForestPartyGame.GameStart)) },
@@ -33,9 +37,13 @@ public static class Scenes
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
 		{ "11100600/GameUI", HorseRaceUI },
-		{ "MainGame/GameSences", ForestPartyPrefabs.Sences },
-		{ "MainGame/GameUI", ForestPartyPrefabs.UI },
-		{ "MainGame/GameControl", go => go.AddComponent<ForestPartyGame.SystemControl>() },
+		{ "41000206/Desk", ZalnevelDesk },
+		{ "41000206/Tablo", ZalnevelTablo },
+		{ "41000206/GUICameraRoulette", camera => Holds<Zalnevel.GUICameraRoulette>(camera, "Camera") },
+		{ "41000206/GUIPlayerInfo", ZalnevelPlayerInfo },
+		{ "MainGame/GameSences", ForestPartySences },
+		{ "MainGame/GameUI", ForestPartyUI },
+		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
 	};
 
 	static void HorseRaceUI(GameObject ui)
@@ -63,6 +71,81 @@ public static class Scenes
 		set.openSoundBtn.onClick.AddListener(game.OpenSoundBtnFun);
 		set.closeSoundBtn.onClick.AddListener(game.CloseSoundBtnFun);
 		foreach (GameObject hidden in new[] { set.gameObject, main.superUser, ui.transform.Find("UI/BackPanel").gameObject }) hidden.SetActive(false);
+	}
+
+	/// <summary>The roulette desk: the wheel, the ball and the six seats (0 is the player's).</summary>
+	static void ZalnevelDesk(GameObject desk)
+	{
+		Holds<Zalnevel.Wheel>(desk, "Wheel");
+		Holds<Zalnevel.Ball>(desk, "Ball");
+		for (int seat = 0; seat < Zalnevel.GameConst.PlayerCount; seat++) desk.transform.Find("Players/" + seat);
+	}
+
+	/// <summary>The bet table: a cell per area, named after it, with its collision area (the cells get their script at run time).</summary>
+	static void ZalnevelTablo(GameObject tablo)
+	{
+		Transform cells = tablo.transform.Find("Cells");
+		for (Zalnevel.CellType type = Zalnevel.CellType.Number0; type < Zalnevel.CellType.CellCount; type++)
+		{
+			GameObject cell = new GameObject(type.ToString());
+			cell.transform.SetParent(cells, false);
+			new GameObject("CollisionArea", typeof(MeshRenderer)).transform.SetParent(cell.transform, false);
+		}
+	}
+
+	/// <summary>The other players' seats, view seats 1 to 5.</summary>
+	static void ZalnevelPlayerInfo(GameObject info)
+	{
+		for (int seat = 1; seat < Zalnevel.GameConst.PlayerCount; seat++) Holds<Zalnevel.GUIPlayerItem>(info, "Player" + seat).viewSeat = seat;
+	}
+
+	/// <summary>森林舞会's scene: the wheel, lamps, pointer and stage, the effects, the big-three models and the camera rig.</summary>
+	static void ForestPartySences(GameObject sences)
+	{
+		foreach (Type script in new[] { typeof(ForestPartyGame.AnimalItemControl), typeof(ForestPartyGame.ColorItemControl), typeof(ForestPartyGame.TurnTableControl),
+			typeof(ForestPartyGame.HNT.MakerManager), typeof(ForestPartyGame.HNT.ChangeParticalColor), typeof(ForestPartyGame.SenceFireControl), typeof(ForestPartyGame.BigFourControl) })
+			sences.AddComponent(script);
+		Holds<ForestPartyGame.BigThreeAnimalManager>(sences, "BigThree");
+		Holds<ForestPartyGame.MainCaremaControl>(sences, "CameraRig/Main Camera");
+	}
+
+	/// <summary>森林舞会's UI: the game UI and chips, and the operator panel (ChaoDuan) with its options and listeners.</summary>
+	static void ForestPartyUI(GameObject ui)
+	{
+		foreach (Type script in new[] { typeof(ForestPartyGame.GameUIControl), typeof(ForestPartyGame.UIShowAndHideManager), typeof(ForestPartyGame.ShowAwardRecord), typeof(ForestPartyGame.ShowRotateNum) })
+			ui.AddComponent(script);
+		Holds<ForestPartyGame.ChipItemInit>(ui, "BetPanel/Chips");
+		ForestPartyGame.ChaoDuan panel = Holds<ForestPartyGame.ChaoDuan>(ui, "ChaoDuan");
+		panel.BankersToggles = new UnityEngine.UI.Toggle[3];
+		for (int i = 0; i < 3; i++) panel.BankersToggles[i] = Holds<UnityEngine.UI.Toggle>(panel.gameObject, "Banker/Banker" + i);
+		for (int i = 0; i < 4; i++)
+		{
+			int type = i;
+			Holds<UnityEngine.UI.Toggle>(panel.gameObject, "SelectType/Type" + i).onValueChanged.AddListener(on => { if (on) panel.SelectGameType(type); });
+		}
+		ForestPartyGame.ColorType[] colors = { ForestPartyGame.ColorType.red, ForestPartyGame.ColorType.green, ForestPartyGame.ColorType.yellow };
+		for (int i = 0; i < 12; i++)
+		{
+			ForestPartyOption(panel, "oneAnimalOneColor/Item" + i, (ForestPartyGame.Animal)(i / 3 + 1), colors[i % 3]);
+			ForestPartyOption(panel, "MultAnimalMultColor/Item" + i, (ForestPartyGame.Animal)(i / 3 + 1), colors[i % 3]);
+		}
+		for (int i = 0; i < 4; i++) ForestPartyOption(panel, "oneAnimalMultColor/Item" + i, (ForestPartyGame.Animal)(i + 1), ForestPartyGame.ColorType.none);
+		for (int i = 0; i < 3; i++) ForestPartyOption(panel, "MultAnimalOneColor/Item" + i, ForestPartyGame.Animal.none, colors[i]);
+		Holds<UnityEngine.UI.InputField>(panel.gameObject, "TopPanel/StoreValue/InputField").onEndEdit.AddListener(panel.SaveStoreValue);
+		Holds<UnityEngine.UI.InputField>(panel.gameObject, "TopPanel/DampingValue/InputField").onEndEdit.AddListener(panel.SaveDamplingValue);
+		Holds<UnityEngine.UI.Button>(panel.gameObject, "TopPanel/SetStoreButton").onClick.AddListener(panel.UpdateStore);
+		Holds<UnityEngine.UI.Button>(panel.gameObject, "TopPanel/RefreshButton").onClick.AddListener(panel.UpdateAllInfo);
+		Holds<UnityEngine.UI.Dropdown>(panel.gameObject, "OtherBetPanel/title/SelectUser").onValueChanged.AddListener(panel.UpdateSelectModel);
+		Holds<UnityEngine.UI.Button>(panel.gameObject, "ButtonPanel/CloseButton").onClick.AddListener(panel.Close);
+	}
+
+	/// <summary>An operator option: a toggle with the animal and colour it stands for.</summary>
+	static void ForestPartyOption(ForestPartyGame.ChaoDuan panel, string path, ForestPartyGame.Animal animal, ForestPartyGame.ColorType color)
+	{
+		ForestPartyGame.SelectResultItem1 item = Holds<ForestPartyGame.SelectResultItem1>(panel.gameObject, "SelectType/Content/" + path);
+		item.animal = animal;
+		item.colortype = color;
+		item.GetComponent<UnityEngine.UI.Toggle>();
 	}
 
 	static T Holds<T>(GameObject root, string path) where T : Component

@@ -80,7 +80,7 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;
-            SceneManager.SetActive("");
+            SceneManager.Reset();
             Input.Reset();
             Time.Reset();
         }
@@ -141,11 +141,13 @@ namespace UnityEngine
             public float resumeAt;
             public bool endOfFrame;
             public string methodName;
+            /// <summary>The frame it started in: a yield null started there goes on the next frame, as in Unity.</summary>
+            public int frame;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
         {
-            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName };
+            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName, frame = Time.frameCount };
             r.stack.Push(routine);
             routines.Add(r);
             Step(r);
@@ -211,6 +213,7 @@ namespace UnityEngine
             {
                 if (!routines.Contains(r) || r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) continue;
                 if (r.endOfFrame != endOfFrame || Waiting(r, endOfFrame)) continue;
+                if (r.waitFor is null && r.frame == Time.frameCount) continue;
                 r.waitFor = null;
                 r.endOfFrame = false;
                 Step(r);
@@ -455,6 +458,9 @@ namespace UnityEngine
     /// <summary>Stand-in only: fills the serialized fields of components on open placeholders.</summary>
     internal static class Placeholders
     {
+        /// <summary>How many entries a serialized list on a placeholder holds: enough for the indexes the code uses.</summary>
+        internal const int ListLength = 8;
+
         internal static void Fill(Component c)
         {
             int depth = 0;
@@ -466,7 +472,13 @@ namespace UnityEngine
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {
-                    if (f.GetValue(c) is null) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    // A prefab's list, set in the Inspector: ListLength blank entries named field + index.
+                    if (f.GetValue(c) is null)
+                    {
+                        Array list = Array.CreateInstance(type.GetElementType(), ListLength);
+                        for (int i = 0; i < ListLength; i++) list.SetValue(Make(type.GetElementType(), f.Name + i, c.gameObject), i);
+                        f.SetValue(c, list);
+                    }
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
