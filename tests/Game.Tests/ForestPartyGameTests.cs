@@ -27,6 +27,7 @@ namespace Game.Tests
 		readonly RoomServer server;
 		readonly ForestPartyRoomGame game = new ForestPartyRoomGame { TimeScale = 0.05f, BetTime = 10, ResultTime = 5, BeginTime = 1, Grace = 100000 };
 		readonly List<IEvent> events = new List<IEvent>();
+		HeldStation held;
 		readonly HallUI.GameRunState runState = UIQuitGameControl.RunState;
 		readonly bool withHall = GameListAdapter.isWithHall;
 
@@ -44,6 +45,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			if (held != null) held.Go.Set();
 			GameLogicTable.Instance.DestroySelf();
 			RoomSocket.Free();
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
@@ -61,7 +63,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Logs into the room, sits, and loads the game's scene with its bundle cached, as the hall does.</summary>
-		void Enter()
+		void Enter(bool started = true)
 		{
 			// The hall's part: the global windows, and the run state the hall sets when it loads a game.
 			Loom.Init();
@@ -78,7 +80,19 @@ namespace Game.Tests
 			if (!AssetManager.Instance.AssetIsCached(bundle)) AssetManager.Instance.AddLoadedAsset(new AssetInfo(bundle) { Bundle = AssetBundle.LoadFromMemory(new byte[0]) });
 			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName((int)GameList.六狮王朝);
 			UnityEngine.SceneManagement.SceneManager.LoadScene(((int)GameList.六狮王朝).ToString());
-			Wait(() => SystemControl.Instance != null && SystemControl.Instance.BetAllowable);
+			if (started) Wait(() => SystemControl.Instance != null && SystemControl.Instance.BetAllowable);
+		}
+
+		/// <summary>The room's game with the station held back until Go is set.</summary>
+		class HeldStation : IRoomGame
+		{
+			readonly IRoomGame game;
+			public readonly System.Threading.ManualResetEventSlim Go = new System.Threading.ManualResetEventSlim(false);
+			public HeldStation(IRoomGame game) { this.game = game; }
+			public byte Station(RoomServer room, RoomServer.Desk desk) { return game.Station(room, desk); }
+			public byte[] StationData(RoomServer room, RoomServer.Desk desk, RoomServer.Session user) { Go.Wait(); return game.StationData(room, desk, user); }
+			public void OnGameMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body) { game.OnGameMessage(room, user, assID, body); }
+			public void OnGameBegin(RoomServer room, RoomServer.Desk desk) { game.OnGameBegin(room, desk); }
 		}
 
 		RoomServer.Desk Desk { get { return server.Desks[0]; } }
@@ -132,7 +146,15 @@ namespace Game.Tests
 		[Fact]
 		public void JoinLoadsMainGameOnceTheStationArrivesAndStartsBetting()
 		{
-			Enter();
+			held = new HeldStation(game);
+			server.Game = held;
+			Enter(false);
+			// The loading scene shows its dots while the station is on its way.
+			Player.RunFor(3f);
+			Assert.Equal("41000100", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.NotEqual("", Player.Target("Loading/WaitingInfo").GetComponent<Text>().text);
+			held.Go.Set();
+			Wait(() => SystemControl.Instance != null && SystemControl.Instance.BetAllowable);
 			Assert.Equal("MainGame", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.NotNull(GameObject.Find("senceObject"));
 			Assert.NotNull(GameObject.Find("GameControl"));
