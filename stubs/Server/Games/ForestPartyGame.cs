@@ -171,12 +171,12 @@ namespace Server
                 case (uint)ProtocolDefine.C_S_GET_USER_BET_MONEY:
                     if (!SuperUsers.Contains(user.UserID)) break;
                     C_S_SuperGetAllUserMoney get = Read<C_S_SuperGetAllUserMoney>(body);
-                    room.SendGame(user, (uint)MsgID.S_C_GET_USER_BET_MONEY_RESULT, new S_C_SuperGetAllUserMoneyResult { i64Money = OtherBets(t, user, get.byGetMode, get.byDeskStation) });
+                    room.SendGame(user, (uint)MsgID.S_C_GET_USER_BET_MONEY_RESULT, new S_C_SuperGetAllUserMoneyResult { i64Money = OtherBets(t, get.byGetMode, get.byDeskStation) });
                     break;
                 case ProtocolDefine.C_S_GET_ALL_INFOR:
                     C_S_GetAllInfor info = Read<C_S_GetAllInfor>(body);
                     if (!SuperUsers.Contains(user.UserID) || info.bOpenSuperFlag != 1) break;
-                    room.SendGame(user, (uint)MsgID.S_C_GET_INFO_RESULT, new S_C_GetAllInforResult { i64Money = OtherBets(t, user, info.byGetMode, 255), i64Jackpots = Jackpot, iAttenuation = Attenuation });
+                    room.SendGame(user, (uint)MsgID.S_C_GET_INFO_RESULT, new S_C_GetAllInforResult { i64Money = OtherBets(t, info.byGetMode, 255), i64Jackpots = Jackpot, iAttenuation = Attenuation });
                     break;
             }
         }
@@ -359,7 +359,7 @@ namespace Server
         }
 
         /// <summary>The players' bets by area: mode 0 virtual users (none here), 1 real and 2 all (the same here), 3 the one seat.</summary>
-        long[] OtherBets(Table t, RoomServer.Session me, byte mode, byte seat)
+        long[] OtherBets(Table t, byte mode, byte seat)
         {
             long[] money = new long[15];
             foreach (KeyValuePair<RoomServer.Session, int[]> b in t.Bets)
