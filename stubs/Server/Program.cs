@@ -25,6 +25,11 @@ namespace Server
                 if (info.uNameID == (uint)GameList.水浒传) server.Game = new WaterMarginGame();
                 if (info.uNameID == HorseRaceGame.NameID) server.Game = new HorseRaceGame();
                 if (info.uNameID == ZalnevelGame.NameID) server.Game = new ZalnevelGame();
+                if (info.uNameID == (uint)GameList.百人牛牛) server.Game = new HundredBeefGame();
+                if (info.uNameID == (uint)GameList.渔夫码头) server.Game = new FishermanGame();
+                if (info.uNameID == (uint)GameList.悟空闹海) server.Game = new WuKongWithSeaExGame();
+                if (info.uNameID == (uint)GameList.摇钱树) server.Game = new BelveNiaGame();
+                if (info.uNameID == (uint)GameList.斗地主) server.Game = new LanbeLiaGame();
                 if (info.uNameID == (uint)GameList.六狮王朝) server.Game = new ForestPartyRoomGame();
                 rooms.Add(server);
             }
