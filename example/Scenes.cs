@@ -34,6 +34,10 @@ public static class Scenes
 		{ "41000206", () => new GameObject("Roulette", typeof(Zalnevel.Roulette), typeof(Zalnevel.RouletteSoundStore)) },
 		// 斗地主 (LanbeLia): HNGameStart loads the 3D table and the game UI (see LanbeLiaPrefabs).
 		{ "10100003", () => Player.Root("HNGame", typeof(LanbeLia.HNStaticData), typeof(LanbeLia.HNGame), typeof(LanbeLia.HNGameStart)) },
+		// 六狮王朝 (森林舞会, GameList 41000100): the loading scene asks for the game info and waits for
+		// it; MainGame is built by GameResourceSixLion from the game's prefabs (see Prefabs).
+		{ "41000100", () => Player.Root("Loading", typeof(ForestPartyGame.LoadingManager), typeof(ForestPartyGame.GameStart)) },
+		{ "MainGame", () => Player.Root("GameResource", typeof(ForestPartyGame.GameResourceSixLion)) },
 	};
 
 	/// <summary>
@@ -51,6 +55,9 @@ public static class Scenes
 		{ "10100003/GameUI", LanbeLiaPrefabs.GameUI },
 		{ "10100003/VipDeskInfo", LanbeLiaPrefabs.VipDeskInfo },
 		{ "10100003/MatchInfo", LanbeLiaPrefabs.MatchInfo },
+		{ "MainGame/GameSences", ForestPartySences },
+		{ "MainGame/GameUI", ForestPartyUI },
+		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
 	};
 
 	static Scenes()
@@ -223,6 +230,55 @@ public static class Scenes
 	static void ZalnevelPlayerInfo(GameObject info)
 	{
 		for (int seat = 1; seat < Zalnevel.GameConst.PlayerCount; seat++) Holds<Zalnevel.GUIPlayerItem>(info, "Player" + seat).viewSeat = seat;
+	}
+
+	/// <summary>森林舞会's scene: the wheel, lamps, pointer and stage, the effects, the big-three models and the camera rig.</summary>
+	static void ForestPartySences(GameObject sences)
+	{
+		foreach (Type script in new[] { typeof(ForestPartyGame.AnimalItemControl), typeof(ForestPartyGame.ColorItemControl), typeof(ForestPartyGame.TurnTableControl),
+			typeof(ForestPartyGame.HNT.MakerManager), typeof(ForestPartyGame.HNT.ChangeParticalColor), typeof(ForestPartyGame.SenceFireControl), typeof(ForestPartyGame.BigFourControl) })
+			sences.AddComponent(script);
+		Holds<ForestPartyGame.BigThreeAnimalManager>(sences, "BigThree");
+		Holds<ForestPartyGame.MainCaremaControl>(sences, "CameraRig/Main Camera");
+	}
+
+	/// <summary>森林舞会's UI: the game UI and chips, and the operator panel (ChaoDuan) with its options and listeners.</summary>
+	static void ForestPartyUI(GameObject ui)
+	{
+		foreach (Type script in new[] { typeof(ForestPartyGame.GameUIControl), typeof(ForestPartyGame.UIShowAndHideManager), typeof(ForestPartyGame.ShowAwardRecord), typeof(ForestPartyGame.ShowRotateNum) })
+			ui.AddComponent(script);
+		Holds<ForestPartyGame.ChipItemInit>(ui, "BetPanel/Chips");
+		ForestPartyGame.ChaoDuan panel = Holds<ForestPartyGame.ChaoDuan>(ui, "ChaoDuan");
+		panel.BankersToggles = new UnityEngine.UI.Toggle[3];
+		for (int i = 0; i < 3; i++) panel.BankersToggles[i] = Holds<UnityEngine.UI.Toggle>(panel.gameObject, "Banker/Banker" + i);
+		for (int i = 0; i < 4; i++)
+		{
+			int type = i;
+			Holds<UnityEngine.UI.Toggle>(panel.gameObject, "SelectType/Type" + i).onValueChanged.AddListener(on => { if (on) panel.SelectGameType(type); });
+		}
+		ForestPartyGame.ColorType[] colors = { ForestPartyGame.ColorType.red, ForestPartyGame.ColorType.green, ForestPartyGame.ColorType.yellow };
+		for (int i = 0; i < 12; i++)
+		{
+			ForestPartyOption(panel, "oneAnimalOneColor/Item" + i, (ForestPartyGame.Animal)(i / 3 + 1), colors[i % 3]);
+			ForestPartyOption(panel, "MultAnimalMultColor/Item" + i, (ForestPartyGame.Animal)(i / 3 + 1), colors[i % 3]);
+		}
+		for (int i = 0; i < 4; i++) ForestPartyOption(panel, "oneAnimalMultColor/Item" + i, (ForestPartyGame.Animal)(i + 1), ForestPartyGame.ColorType.none);
+		for (int i = 0; i < 3; i++) ForestPartyOption(panel, "MultAnimalOneColor/Item" + i, ForestPartyGame.Animal.none, colors[i]);
+		Holds<UnityEngine.UI.InputField>(panel.gameObject, "TopPanel/StoreValue/InputField").onEndEdit.AddListener(panel.SaveStoreValue);
+		Holds<UnityEngine.UI.InputField>(panel.gameObject, "TopPanel/DampingValue/InputField").onEndEdit.AddListener(panel.SaveDamplingValue);
+		Holds<UnityEngine.UI.Button>(panel.gameObject, "TopPanel/SetStoreButton").onClick.AddListener(panel.UpdateStore);
+		Holds<UnityEngine.UI.Button>(panel.gameObject, "TopPanel/RefreshButton").onClick.AddListener(panel.UpdateAllInfo);
+		Holds<UnityEngine.UI.Dropdown>(panel.gameObject, "OtherBetPanel/title/SelectUser").onValueChanged.AddListener(panel.UpdateSelectModel);
+		Holds<UnityEngine.UI.Button>(panel.gameObject, "ButtonPanel/CloseButton").onClick.AddListener(panel.Close);
+	}
+
+	/// <summary>An operator option: a toggle with the animal and colour it stands for.</summary>
+	static void ForestPartyOption(ForestPartyGame.ChaoDuan panel, string path, ForestPartyGame.Animal animal, ForestPartyGame.ColorType color)
+	{
+		ForestPartyGame.SelectResultItem1 item = Holds<ForestPartyGame.SelectResultItem1>(panel.gameObject, "SelectType/Content/" + path);
+		item.animal = animal;
+		item.colortype = color;
+		item.GetComponent<UnityEngine.UI.Toggle>();
 	}
 
 	static T Holds<T>(GameObject root, string path) where T : Component
