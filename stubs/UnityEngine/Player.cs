@@ -425,6 +425,9 @@ namespace UnityEngine
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((UnityEngine.EventSystems.PointerEventData)d));
+            // A pressed mouse over a 3D object's collider sends OnMouseDown to its scripts.
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                if (mb.isActiveAndEnabled) Call(mb, "OnMouseDown");
         }
 
         public static void TypeText(GameObject go, string text)
@@ -476,8 +479,6 @@ namespace UnityEngine
 
         internal static void Fill(Component c)
         {
-            // An engine component's serialized state (an Image's sprite) is its own, not prefab content.
-            if (c.GetType().Assembly == typeof(Placeholders).Assembly) return;
             int depth = 0;
             for (Transform t = c.transform; t is not null; t = t.parent) depth++;
             if (depth > 10) return;
@@ -497,9 +498,20 @@ namespace UnityEngine
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
-                Object value = Make(type, f.Name, c.gameObject);
+                // A field of a script type that an ancestor holds refers to the ancestor's, as a
+                // prefab's reference back up its hierarchy does.
+                Object value = Ancestor(c.transform.parent, type) ?? Make(type, f.Name, c.gameObject);
                 if (value is not null) f.SetValue(c, value);
             }
+        }
+
+        static Component Ancestor(Transform t, Type type)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return null;
+            for (; t is not null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
         }
 
         internal static Object Make(Type type, string name, GameObject parent)

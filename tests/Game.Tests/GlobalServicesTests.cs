@@ -60,6 +60,7 @@ namespace Game.Tests
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
 			GameListAdapter.isWithHall = false;
 			UIQuitGameControl.IsQuitGame = false;
+			UIQuitGameControl.RunState = default(GameRunState);
 			typeof(UIQuitGameControl).GetField("isQuiting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			AssetsManager.AssetAutoDown.Instance.StopAutoDown();
@@ -354,8 +355,9 @@ namespace Game.Tests
 		[Fact]
 		public void LogoCopyFitsTheScreenUserIconDownloadsOnceAndTheCardViewShowsAndPutsTheCardBack()
 		{
+			// The logo prefab's image holds a wide picture.
+			Player.Prefabs["/logoSprite"] = logo => logo.GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(new Texture2D(3840, 540), new Rect(0, 0, 3840, 540), Vector2.zero);
 			GameObject holder = Player.Root("Logo", typeof(LogoSwitch));
-			holder.GetComponent<LogoSwitch>().logoSprite.GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(new Texture2D(3840, 540), new Rect(0, 0, 3840, 540), Vector2.zero);
 			GameObject noLogo = Player.Root("NoLogo");
 			noLogo.AddComponent<LogoSwitch>().logoSprite = null;
 			Player.Frame();

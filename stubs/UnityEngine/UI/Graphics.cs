@@ -17,9 +17,10 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        [SerializeField] Sprite m_Sprite;
-        /// <summary>Serialized as in Unity, so a copy of the object shows the same sprite.</summary>
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public Sprite overrideSprite { get { return overrideSpriteField ?? sprite; } set { overrideSpriteField = value; } }
+        Sprite overrideSpriteField;
         public override Texture mainTexture => sprite?.texture;
 
         public override void SetNativeSize()
