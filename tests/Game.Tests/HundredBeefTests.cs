@@ -67,6 +67,8 @@ namespace Game.Tests
 			server.Dispose();
 			hall.Dispose();
 			Player.FrameTime = 0.02f;
+			// No exception from the game's code on the way.
+			Assert.Empty(Player.Errors);
 		}
 
 		/// <summary>
