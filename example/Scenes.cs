@@ -15,7 +15,7 @@ public static class Scenes
 		// The login screen: the form, its buttons and effects under the controller's object.
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
 		// The hall: game list, rooms, desks and the window manager under the controller's object.
-		{ "Hall", () => Player.Root("Canvas", typeof(HallUI.HallUIControl)) },
+		{ "Hall", Hall },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
@@ -30,6 +30,15 @@ public static class Scenes
 	{
 		{ "11100600/GameUI", HorseRaceUI },
 	};
+
+	/// <summary>The lobby: the carousel's five slots, the room, desk and match views hidden, then HallUIControl.</summary>
+	static void Hall()
+	{
+		GameObject hall = Player.Root("Canvas");
+		for (int i = 0; i < 5; i++) hall.transform.Find("Middle/Center/GameList/ItemPositions/pos_" + i);
+		foreach (string view in new[] { "Room", "Desk", "Match" }) hall.transform.Find("Middle/Center/" + view).gameObject.SetActive(false);
+		hall.AddComponent<HallUI.HallUIControl>();
+	}
 
 	static void HorseRaceUI(GameObject ui)
 	{

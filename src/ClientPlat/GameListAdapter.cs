@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GameAdapter;
 using ShareData;
 using Tools;
@@ -39,7 +40,8 @@ namespace ClientPlat
 
         public bool IsInstalledGame(int nameId)
         {
-            return AssetsManager.GameManager.Instance.IsFinishedGame(nameId);
+            // 进入游戏要用的资源包（加载图标、房间、桌子、游戏资源）都已下载完成
+            return GameBundles(nameId).TrueForAll(b => AssetsManager.AssetManager.Instance.CheckLocalAssetExits(b) && AssetsManager.AssetManager.Instance.isWritingFinished(b));
         }
 
         /// <summary>
@@ -47,7 +49,14 @@ namespace ClientPlat
         /// </summary>
         public bool isUpdateGameAvailable(int nameId)
         {
-            return false;
+            return GameBundles(nameId).Exists(AssetsManager.AssetManager.Instance.CheckLatestAssetAvailbale);
+        }
+
+        private static List<string> GameBundles(int nameId)
+        {
+            List<string> bundles = new List<string> { AssetBundleStr.GetGameLoadingIconBundle(nameId), AssetBundleStr.GetRoomBundle(nameId), AssetBundleStr.GetDeskBundle(nameId) };
+            bundles.AddRange(AssetBundleStr.GetGameResourceBundles(nameId));
+            return bundles;
         }
 
         /// <summary>

@@ -225,8 +225,6 @@ namespace HallUI
             CreateRoom.gameObject.SetActive(true);
             ShowConsumeNum();
             this.gameObject.SetActive(true);
-            // Sent with -1 rather than a cost, before the player has picked a round count.
-            PlatFormSocket.Instance.RequestCreateRoom(-1, Game.NameID);
 
         }
 

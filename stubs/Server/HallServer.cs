@@ -24,12 +24,16 @@ namespace Server
         public long Bank;
         public int Jewels;
         public string Agent;
+        /// <summary>The social sign-in's union id (WeChat, QQ) of an account made by one.</summary>
+        public string UnionID;
     }
 
     public class RoomEntry
     {
         public uint RoomID, KindID, NameID, People;
         public string Name;
+        /// <summary>A VIP room: its desks are bought (create room) and joined by password.</summary>
+        public bool IsBuyRoom;
     }
 
     public partial class HallServer : TcpStandIn
@@ -40,6 +44,8 @@ namespace Server
         public readonly List<RoomEntry> Rooms = new List<RoomEntry>();
         /// <summary>A game the server lists that the client does not hold.</summary>
         public const uint UnknownGame = 99999999;
+        /// <summary>The game whose second room is a VIP room.</summary>
+        public const uint VipGame = (uint)ClientPlat.GameList.百人牛牛;
         public int HeartbeatReplies;
         readonly int roomPort;
         readonly Random random = new Random();
@@ -52,7 +58,7 @@ namespace Server
             uint roomID = 1;
             foreach (uint nameID in GameNames().Keys)
                 for (int i = 1; i <= 2; i++)
-                    Rooms.Add(new RoomEntry { RoomID = roomID++, KindID = KindID, NameID = nameID, People = (uint)(10 * i), Name = "房间" + i });
+                    Rooms.Add(new RoomEntry { RoomID = roomID++, KindID = KindID, NameID = nameID, People = (uint)(10 * i), Name = "房间" + i, IsBuyRoom = nameID == VipGame && i == 2 });
             new Thread(() =>
             {
                 while (true)
@@ -96,6 +102,8 @@ namespace Server
                 case PLATFORM_TYPES.MAIN_GP_REGISTER: Register(c, Read<MSG_GP_S_Register>(p)); break;
                 case PLATFORM_TYPES.MAIN_GP_LOGON: Login(c, Read<MSG_GP_S_LogonByNameStruct>(p)); break;
                 case PLATFORM_TYPES.MAIN_AGENT: Agent(c, p, Read<MSG_GP_SC_Agent>(p)); break;
+                // The SMS code is also asked for before login, by the register form.
+                case 117: PersonalCentre(c, p, c.User as Account); break;
                 case PLATFORM_TYPES.MAIN_GP_LIST:
                     if (p.AssID == PLATFORM_TYPES.ASS_GP_LIST_KIND) GameList(c);
                     else if (p.AssID == PLATFORM_TYPES.ASS_GP_LIST_SERVER) RoomList(c, Read<MSG_GP_SR_GetRoomStruct>(p));
@@ -131,13 +139,27 @@ namespace Server
                 if (name.Length == 0) name = "guest" + (nextUserID + 1);
                 if (pass.Length == 0) pass = HNEnctryptTools.MD5Encrypt(name + random.Next());
             }
+            // A social sign-in (WeChat, QQ) names no account: its union id does, and a known one answers with that account.
+            string union = Text(r.szUionID);
+            Account social = r.byFastRegister == (byte)RegisterType.WEIXIN && union.Length > 0 ? Accounts.Find(a => a.UnionID == union) : null;
+            if (r.byFastRegister == (byte)RegisterType.WEIXIN && union.Length > 0)
+            {
+                name = social?.Name ?? "wx" + (nextUserID + 1);
+                pass = social?.MD5Pass ?? HNEnctryptTools.MD5Encrypt(union + random.Next());
+            }
             if (name.Length == 0 || pass.Length == 0) code = RegisterCode.rs_hall_register_error;
-            else if (Accounts.Exists(a => a.Name == name)) code = RegisterCode.rs_hall_register_name_exist;
+            else if (social == null && Accounts.Exists(a => a.Name == name)) code = RegisterCode.rs_hall_register_name_exist;
             else if (agent.Length > 0 && !Agents.Contains(agent)) code = RegisterCode.res_hall_register_agency_error;
             else if (r.iTGUserID > 0 && !Accounts.Exists(a => a.UserID == r.iTGUserID)) code = RegisterCode.res_hall_register_promoter_error;
             else code = RegisterCode.rs_hall_register_ok;
             if (code != RegisterCode.rs_hall_register_ok) { c.Send(PLATFORM_TYPES.MAIN_GP_REGISTER, PLATFORM_TYPES.ASS_GP_REGISTER_ACCOUNTS, (uint)code); return; }
-            AddAccount(name, pass).Agent = agent.Length > 0 ? agent : null;
+            if (social == null)
+            {
+                Account added = AddAccount(name, pass);
+                added.Agent = agent.Length > 0 ? agent : null;
+                added.Phone = Text(r.szMobileNo).Length > 0 ? Text(r.szMobileNo) : null;
+                if (union.Length > 0) { added.UnionID = union; added.NickName = Text(r.szWeiXinName); }
+            }
             Array.Clear(r.szUserName);
             Array.Clear(r.szPass);
             CenterServer.Copy(name, r.szUserName);
@@ -162,6 +184,8 @@ namespace Server
             res.i64Bank = a.Bank;
             res.iJewels = a.Jewels;
             res.iCutRoomID = -1;
+            CenterServer.Copy(a.Phone ?? "", res.szMobileNo);
+            res.iBindMobile = a.Phone != null ? 1 : 0;
             c.Send(PLATFORM_TYPES.MAIN_GP_LOGON, PLATFORM_TYPES.ASS_GP_LOGON_SUCCESS, PLATFORM_TYPES.HC_GP_LOGON_SUCCESS, res);
         }
 
@@ -194,6 +218,7 @@ namespace Server
                 CenterServer.Copy(game.Value, n.szGameName);
                 CenterServer.Copy("1.0.0", n.szVersion);
                 foreach (RoomEntry room in Rooms) if (room.NameID == game.Key) n.uOnLineCount += room.People;
+                n.bIsBuyRoom = (byte)(Rooms.Exists(room => room.NameID == game.Key && room.IsBuyRoom) ? 1 : 0);
                 names.Add(n);
             }
             c.Send(PLATFORM_TYPES.MAIN_GP_LIST, PLATFORM_TYPES.ASS_GP_LIST_NAME, ProtocalID.ERR_GP_LIST_FINISH, names.ToArray());
@@ -224,6 +249,7 @@ namespace Server
             info.uServicePort = (uint)(roomPort + room.RoomID - 1);
             CenterServer.Copy("127.0.0.1", info.szServiceIP);
             CenterServer.Copy(room.Name, info.szGameRoomName);
+            info.bIsBuyRoom = (byte)(room.IsBuyRoom ? 1 : 0);
             return info;
         }
 

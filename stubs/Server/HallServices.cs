@@ -243,7 +243,7 @@ namespace Server
             res.iUserID = me.UserID;
             string gameName = Text(r.szGameName);
             KeyValuePair<uint, string> game = GameNames().FirstOrDefault(g => g.Value == gameName);
-            RoomEntry room = Rooms.Find(x => x.NameID == game.Key);
+            RoomEntry room = Rooms.Find(x => x.NameID == game.Key && x.IsBuyRoom) ?? Rooms.Find(x => x.NameID == game.Key);
             VipDesk desk = VipDesks.Find(d => d.Owner == me.UserID);
             if (desk != null) res.iResult = (int)BuyVipDeskCode.AlreadyCreate;
             else if (room == null || r.iJewels <= 0 || Array.IndexOf(VipJewels, r.iJewels) < 0) res.iResult = (int)BuyVipDeskCode.NoMoreDesk;
@@ -458,7 +458,9 @@ namespace Server
                     MSG_GP_SmsVCode sms = Read<MSG_GP_SmsVCode>(p);
                     string code = random.Next(100000, 1000000).ToString();
                     SmsCodes[Text(sms.szMobileNo)] = code;
-                    CenterServer.Copy(code, sms.szVCode);
+                    // The text goes to the phone (here the console); the reply carries its MD5, which the client checks the typed code against.
+                    Console.WriteLine("SMS to " + Text(sms.szMobileNo) + ": " + code);
+                    CenterServer.Copy(HNEnctryptTools.MD5Encrypt(code), sms.szVCode);
                     c.Send(p.MainID, p.AssID, 0, sms);
                     break;
                 case 11301:

@@ -326,6 +326,14 @@ namespace Server
                 SitError(s, (uint)UserSitError.ERR_GR_ALREAD_USER);
                 return;
             }
+            // A desk the hall sold (buy desk) is this room's VIP desk from its first sit on.
+            VipDesk sold = desk.PassWord == null ? hall.VipDesks.Find(v => v.RoomID == Room.uRoomID && v.DeskID == deskNo) : null;
+            if (sold != null)
+            {
+                desk.MasterID = sold.Owner;
+                desk.PassWord = sold.Password;
+                desk.PlayCount = hall.VipGameCounts[Math.Max(0, Array.IndexOf(hall.VipJewels, sold.Jewels))];
+            }
             if (desk.PassWord != null && desk.PassWord != password)
             {
                 SitError(s, (uint)UserSitError.ERR_GR_PASS_ERROR);

@@ -462,7 +462,8 @@ namespace UnityEngine
             if (depth > 10) return;
             foreach (FieldInfo f in Object.Fields(c.GetType()))
             {
-                if (!Object.IsSerialized(f)) continue;
+                // A field hidden from the inspector holds what the code sets at run time, not prefab content.
+                if (!Object.IsSerialized(f) || f.IsDefined(typeof(HideInInspector))) continue;
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {

@@ -312,7 +312,7 @@ namespace Game.Tests
 			centre.AddVerifyCodeCallback(c => code = c);
 			centre.RequestSmsVerifyCode("13800000000", "player1");
 			Wait(() => code != null);
-			Assert.Equal(hall.SmsCodes["13800000000"], code);
+			Assert.Equal(HNEnctryptTools.MD5Encrypt(hall.SmsCodes["13800000000"]), code);
 			bool? bound = null;
 			centre.AddBingCallback(b => bound = b);
 			centre.BindPhone(true, "13800000000");
