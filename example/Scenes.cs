@@ -40,6 +40,12 @@ public static class Scenes
 		hall.AddComponent<HallUI.HallUIControl>();
 	}
 
+	/// <summary>A game's desk in the hall's desk list ("Desk_NameID" of its desk bundle): four seats.</summary>
+	static void HallDesk(GameObject desk)
+	{
+		desk.AddComponent<HallUI.UIDeskItem>().UIDeskSeatArrays = Many<HallUI.UIDeskSeat>(desk, "Seat{0}", 4);
+	}
+
 	static void HorseRaceUI(GameObject ui)
 	{
 		ui.AddComponent<HorseRace.HorseRaceAudioManager>();
@@ -84,5 +90,6 @@ public static class Scenes
 	{
 		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
 		foreach (KeyValuePair<string, Action<GameObject>> prefab in Prefabs) Player.Prefabs[prefab.Key] = prefab.Value;
+		foreach (uint game in Enum.GetValues(typeof(ClientPlat.GameList))) Player.Prefabs["Hall/Desk_" + game] = HallDesk;
 	}
 }

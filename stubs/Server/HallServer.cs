@@ -34,6 +34,9 @@ namespace Server
         public string Name;
         /// <summary>A VIP room: its desks are bought (create room) and joined by password.</summary>
         public bool IsBuyRoom;
+        /// <summary>A match room: its rule (RULE_CONTEST) and contest.</summary>
+        public uint Rule;
+        public int ContestID;
     }
 
     public partial class HallServer : TcpStandIn
@@ -44,7 +47,7 @@ namespace Server
         public readonly List<RoomEntry> Rooms = new List<RoomEntry>();
         /// <summary>A game the server lists that the client does not hold.</summary>
         public const uint UnknownGame = 99999999;
-        /// <summary>The game whose second room is a VIP room.</summary>
+        /// <summary>The game whose second room is a VIP room and which has a match room.</summary>
         public const uint VipGame = (uint)ClientPlat.GameList.百人牛牛;
         public int HeartbeatReplies;
         readonly int roomPort;
@@ -59,6 +62,9 @@ namespace Server
             foreach (uint nameID in GameNames().Keys)
                 for (int i = 1; i <= 2; i++)
                     Rooms.Add(new RoomEntry { RoomID = roomID++, KindID = KindID, NameID = nameID, People = (uint)(10 * i), Name = "房间" + i, IsBuyRoom = nameID == VipGame && i == 2 });
+            // The same game's match room: a contest that begins when four have applied.
+            Rooms.Add(new RoomEntry { RoomID = roomID, KindID = KindID, NameID = VipGame, Name = "比赛场", Rule = ShareData.HNRoomRuleUtis.RULE_CONTEST, ContestID = 1 });
+            Contests.Add(new Contest { ContestID = 1, RoomID = (int)roomID, NameID = VipGame, EntryFee = 100, RankAward = { [0] = 1000, [1] = 500, [2] = 200 } });
             new Thread(() =>
             {
                 while (true)
@@ -250,6 +256,9 @@ namespace Server
             CenterServer.Copy("127.0.0.1", info.szServiceIP);
             CenterServer.Copy(room.Name, info.szGameRoomName);
             info.bIsBuyRoom = (byte)(room.IsBuyRoom ? 1 : 0);
+            info.dwRoomRule = room.Rule;
+            info.iContestID = room.ContestID;
+            info.uUpPeople = room.ContestID > 0 ? info.uDeskPeople : 0;
             return info;
         }
 

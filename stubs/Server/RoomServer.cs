@@ -561,12 +561,13 @@ namespace Server
             Send(s, MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_CONTEST_APPLY, 0, result);
 
             // The contest begins when the room's start count has applied: one round at a desk.
+            // Every change of the applicants is pushed to the room.
             int upPeople = (int)Math.Max(Room.uUpPeople, Room.uDeskPeople);
-            if (applied.Count < upPeople) return;
             MSG_GR_I_ContestInfo info = new MSG_GR_I_ContestInfo();
-            info.iContestBegin = 1;
+            info.iContestBegin = applied.Count < upPeople ? 0 : 1;
             info.iContestNum = applied.Count;
             SendAll(MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_INFO, 0, info);
+            if (applied.Count < upPeople) return;
             foreach (Session x in applied) x.User.i64ContestScore = 0;
             TrySeatQueue(applied, true);
             foreach (Desk d in Desks.Where(d => d.Users.Any() && d.Users.All(u => u.ContestApplied)).ToArray())

@@ -8,6 +8,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -388,18 +389,30 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Finds an object by its path from a root, as the dump prints it.</summary>
+        /// <summary>Finds an object by its path from a root, as the dump prints it; "name#N" is the N-th shown child of that name.</summary>
         public static GameObject Target(string path)
         {
             string[] parts = path.Split('/', 2);
             foreach (GameObject root in roots)
                 if (root.name == parts[0] && root.activeInHierarchy)
                 {
-                    Transform t = parts.Length == 1 ? root.transform : root.transform.FindExisting(parts[1]);
+                    Transform t = parts.Length == 1 ? root.transform : Child(root.transform, parts[1]);
                     if (t is not null) return t.gameObject;
                 }
             Out.WriteLine("no object at " + path);
             return null;
+        }
+
+        static Transform Child(Transform t, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                int hash = part.LastIndexOf('#');
+                if (t is null || hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) { t = t?.FindExisting(part); continue; }
+                string name = part.Substring(0, hash);
+                t = t.children.FindAll(c => c.name == name && !c.destroyed && c.gameObject.activeSelfField).ElementAtOrDefault(n - 1);
+            }
+            return t;
         }
 
         /// <summary>Clicks an object as a pointer would: down, up, click on its handlers.</summary>

@@ -321,7 +321,7 @@ namespace Game.Tests
 			MSG_GR_ContestApply apply = new MSG_GR_ContestApply();
 			apply.iUserID = Other;
 			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_CONTEST_APPLY, apply);
-			Assert.True(Wait<HNRoomMatchInfoBroadcastEvent>().isBegin);
+			Assert.Equal(2, Wait<HNRoomMatchInfoBroadcastEvent>(e => e.isBegin).PeopleNum);
 			HNRoomMatchUserInfoEvent mine = Wait<HNRoomMatchUserInfoEvent>(e => e.UserId == Me);
 			Assert.Equal(2, mine.MatchRemainPeople);
 			HNRoomMatchOverEvent over = Wait<HNRoomMatchOverEvent>(e => e.UserId == Me);
