@@ -37,6 +37,9 @@ namespace Server
         /// <summary>A match room: its rule (RULE_CONTEST) and contest.</summary>
         public uint Rule;
         public int ContestID;
+        /// <summary>The money needed to enter; the room server's port when not the hall's room port + RoomID - 1.</summary>
+        public uint LessPoint;
+        public int Port;
     }
 
     public partial class HallServer : TcpStandIn
@@ -252,7 +255,8 @@ namespace Server
             info.uDeskPeople = 4;
             info.uDeskCount = 10;
             info.uMaxPeople = 40;
-            info.uServicePort = (uint)(roomPort + room.RoomID - 1);
+            info.uServicePort = (uint)(room.Port != 0 ? room.Port : roomPort + room.RoomID - 1);
+            info.uLessPoint = room.LessPoint;
             CenterServer.Copy("127.0.0.1", info.szServiceIP);
             CenterServer.Copy(room.Name, info.szGameRoomName);
             info.bIsBuyRoom = (byte)(room.IsBuyRoom ? 1 : 0);

@@ -535,27 +535,29 @@ namespace Server
             MSG_GR_ContestApplyResult result = new MSG_GR_ContestApplyResult();
             List<Session> applied = sessions.Where(x => x.Logged && x.ContestApplied).ToList();
             bool begun = Desks.Any(d => d.Playing);
+            // One table of codes for both, as the hall's match room reads them (HNMatchRoom): 1 applied,
+            // 2 withdrawn, 3 already applied, 4 begun, 5 not applied, 6 begun (withdraw), 8 too little money.
             if (apply.iTypeID == 0)
             {
-                if (begun) result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_contest_begin;
-                else if (s.ContestApplied) result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_already_apply;
-                else if (s.User.i64Money < Room.uLessPoint) result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_nomoney;
+                if (begun) result.iApplyResult = 4;
+                else if (s.ContestApplied) result.iApplyResult = 3;
+                else if (s.User.i64Money < Room.uLessPoint) result.iApplyResult = 8;
                 else
                 {
                     s.ContestApplied = true;
                     applied.Add(s);
-                    result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_ok;
+                    result.iApplyResult = 1;
                 }
             }
             else
             {
-                if (!s.ContestApplied) result.iApplyResult = (int)E_CONTEST_CANCEL_RESULT.rs_contest_cancel_noapply;
-                else if (begun) result.iApplyResult = (int)E_CONTEST_CANCEL_RESULT.rs_contest_cancel_contest_begin;
+                if (!s.ContestApplied) result.iApplyResult = 5;
+                else if (begun) result.iApplyResult = 6;
                 else
                 {
                     s.ContestApplied = false;
                     applied.Remove(s);
-                    result.iApplyResult = (int)E_CONTEST_CANCEL_RESULT.rs_contest_cancel_ok;
+                    result.iApplyResult = 2;
                 }
             }
             Send(s, MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_CONTEST_APPLY, 0, result);

@@ -313,7 +313,7 @@ namespace Game.Tests
 			RoomSocket.Instance.RequestJoinMatch();
 			Assert.Equal((int)E_CONTEST_APPLY_RESULT.rs_contest_apply_already_apply, Wait<HNRoomJoinMatchEvent>().res.iApplyResult);
 			RoomSocket.Instance.RequestCancleMatch();
-			Assert.Equal((int)E_CONTEST_CANCEL_RESULT.rs_contest_cancel_ok, Wait<HNRoomJoinMatchEvent>().res.iApplyResult);
+			Assert.Equal(2, Wait<HNRoomJoinMatchEvent>().res.iApplyResult);
 			RoomSocket.Instance.RequestJoinMatch();
 			Wait<HNRoomJoinMatchEvent>();
 
