@@ -18,8 +18,22 @@ public static class Scenes
 		{ "Hall", Hall },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
+		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
+		{ "33000606", () => FishScene(typeof(Fisherman.FishGameManager)) },
+		// 悟空闹海 (GameList 33003606): as 渔夫码头.
+		{ "33003606", () => FishScene(typeof(WuKongWithSeaEx.FishGameManager)) },
+		// 摇钱树 (GameList 33005106): as 渔夫码头.
+		{ "33005106", () => FishScene(typeof(BelveNia.FishGameManager)) },
 		// HorseRace (NameID 11100600): GameStart instantiates the bundle's "GameUI" (see Prefabs).
 		{ "11100600", () => Player.Root("GameStart", typeof(HorseRace.GameStart)) },
+		// 百人牛牛 (NameID 11100500): the table's UI and 3D areas under GameUI, which asks for the game once they listen.
+		{ "11100500", () => { Player.Root("EventSystem", typeof(UnityEngine.EventSystems.EventSystem)); Player.Root("GameUI", typeof(HundredBeef.GameUI)); } },
+		// 百家乐: the table starts from GameManager, which loads the game's UI and 3D scene.
+		{ "11100200", () => Player.Root("GameManager", typeof(Baccarat.GameManager)) },
+		// Zalnevel (NameID 41000206): Roulette loads the table, camera and UI prefabs of the bundle.
+		{ "41000206", () => new GameObject("Roulette", typeof(Zalnevel.Roulette), typeof(Zalnevel.RouletteSoundStore)) },
+		// 斗地主 (LanbeLia): HNGameStart loads the 3D table and the game UI (see LanbeLiaPrefabs).
+		{ "10100003", () => Player.Root("HNGame", typeof(LanbeLia.HNStaticData), typeof(LanbeLia.HNGame), typeof(LanbeLia.HNGameStart)) },
 	};
 
 	/// <summary>
@@ -29,6 +43,14 @@ public static class Scenes
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
 		{ "11100600/GameUI", HorseRaceUI },
+		{ "41000206/Desk", ZalnevelDesk },
+		{ "41000206/Tablo", ZalnevelTablo },
+		{ "41000206/GUICameraRoulette", camera => Holds<Zalnevel.GUICameraRoulette>(camera, "Camera") },
+		{ "41000206/GUIPlayerInfo", ZalnevelPlayerInfo },
+		{ "10100003/GameScene", LanbeLiaPrefabs.GameScene },
+		{ "10100003/GameUI", LanbeLiaPrefabs.GameUI },
+		{ "10100003/VipDeskInfo", LanbeLiaPrefabs.VipDeskInfo },
+		{ "10100003/MatchInfo", LanbeLiaPrefabs.MatchInfo },
 	};
 
 	/// <summary>The lobby: the carousel's five slots, the room, desk and match views hidden, then HallUIControl.</summary>
@@ -44,6 +66,125 @@ public static class Scenes
 	static void HallDesk(GameObject desk)
 	{
 		desk.AddComponent<HallUI.UIDeskItem>().UIDeskSeatArrays = Many<HallUI.UIDeskSeat>(desk, "Seat{0}", 4);
+	}
+
+	static Scenes()
+	{
+		FishPrefabs("33000606", typeof(Fisherman.FishGameUI), typeof(Fisherman.FishGameScene), typeof(Fisherman.Connon), typeof(Fisherman.Bullect),
+			ui => { Multiples<Fisherman.UIFishKindMultiple>(ui, 32); SuperPanel<Fisherman.SuperPanel>(ui); });
+		FishPrefabs("33003606", typeof(WuKongWithSeaEx.FishGameUI), typeof(WuKongWithSeaEx.FishGameScene), typeof(WuKongWithSeaEx.Connon), typeof(WuKongWithSeaEx.Bullect),
+			ui => { MultipleTexts<WuKongWithSeaEx.FishMultiple>(ui, 25); SuperPanel<WuKongWithSeaEx.SuperPanel>(ui); });
+		FishPrefabs("33005106", typeof(BelveNia.FishGameUI), typeof(BelveNia.FishGameScene), typeof(BelveNia.Connon), typeof(BelveNia.Bullect),
+			ui => SuperPanel<BelveNia.SuperPanel>(ui));
+	}
+
+	/// <summary>
+	/// A fish game's prefabs (the three fish games are copies of one design): the table UI (with the
+	/// game's own help and super panel), the sea, the cannon and the bullets, whose run-time fields
+	/// are empty.
+	/// </summary>
+	static void FishPrefabs(string scene, Type ui, Type sea, Type connon, Type bullet, Action<GameObject> panels)
+	{
+		Prefabs[scene + "/FishGameUI"] = go => { FishGameUI(go, ui); panels(go); };
+		Prefabs[scene + "/FishGameScene"] = go => FishGameScene(go, sea);
+		Prefabs[scene + "/connon_3"] = go => Unset(go.AddComponent(connon), "platform", "lockFish");
+		foreach (int kind in new[] { 1, 3, 5, 7 }) Prefabs[scene + "/bullet_" + kind] = go => Unset(go.AddComponent(bullet), "myConnon", "lockFish");
+	}
+
+	/// <summary>A fish game's scene: its start component (whose cannon is set at run time) and the event system.</summary>
+	static void FishScene(Type manager)
+	{
+		Player.Root("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
+		Unset(Player.Root("FishGame", manager).GetComponent(manager), "myConnon");
+	}
+
+	/// <summary>Fields of a prefab's script that the code sets at run time: empty in the prefab.</summary>
+	static void Unset(Component script, params string[] fields)
+	{
+		foreach (string name in fields)
+		{
+			System.Reflection.FieldInfo field = script.GetType().GetField(name);
+			if (field.GetValue(script) is Component placeholder && placeholder) UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+			field.SetValue(script, null);
+		}
+	}
+
+	/// <summary>
+	/// A fish game's table UI: its script, the scene camera (orthographic, 10 units back, with its
+	/// shaker), six hidden platforms without cannons (view seats 0-2 along the bottom, 3-5 along the
+	/// top; their power mark, locked fish and multiple buttons hidden), the hidden panels and marks,
+	/// and the digit sprites 0-9 of the score.
+	/// </summary>
+	static void FishGameUI(GameObject ui, Type script)
+	{
+		Component c = ui.AddComponent(script);
+		Camera camera = (Camera)script.GetField("sceneCamera").GetValue(c);
+		camera.orthographic = true;
+		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
+		camera.gameObject.AddComponent<CameraShake>();
+		Array platforms = (Array)script.GetField("platforms").GetValue(c);
+		for (int i = 0; i < platforms.Length; i++)
+		{
+			Transform platform = ui.transform.Find("platform" + i);
+			platform.localPosition = i < 3 ? new Vector3(-5f + 5f * i, -4.5f, 0f) : new Vector3(5f - 5f * (i - 3), 4.5f, 0f);
+			platform.gameObject.SetActive(false);
+			foreach (string hidden in new[] { "superPower", "lockFish", "mulripleBut" }) platform.Find(hidden).gameObject.SetActive(false);
+			Component seat = platform.GetComponent(platforms.GetType().GetElementType());
+			Unset(seat, "connon");
+			platforms.SetValue(seat, i);
+		}
+		// Hidden until used: the panels, the super user's button, the banner and the toggles' marks.
+		foreach (string name in new[] { "settingPanel", "superPanel", "helpObj", "superBtn", "global", "lockedBg", "lockEffect", "LockFishEff", "lockFishTip", "SpeedAttackedBg", "SpeedAttackEff", "AutoAttackedBg", "AutoAttackEff" })
+		{
+			System.Reflection.FieldInfo field = script.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			object value = field?.GetValue(c);
+			(value as GameObject ?? (value as Component)?.gameObject)?.SetActive(false);
+		}
+		Sprite[] digits = new Sprite[10];
+		for (int i = 0; i < digits.Length; i++) digits[i] = Sprite.Create(new Texture2D(1, 1) { name = "num" + i }, new Rect(), Vector2.zero);
+		script.GetField("coins").SetValue(c, digits);
+	}
+
+	/// <summary>
+	/// The super user's panel on its object: each list's row to copy, hidden in a list of its own, the
+	/// win/lose choice (输, 赢) and the four special fish.
+	/// </summary>
+	static void SuperPanel<T>(GameObject ui) where T : Component
+	{
+		T panel = ui.transform.Find("superPanel").gameObject.AddComponent<T>();
+		foreach (string demo in new[] { "userInfoDemo", "winControlDemo", "specialUserDemo", "fishDemo" })
+		{
+			Transform row = (Transform)typeof(T).GetField(demo).GetValue(panel);
+			row.SetParent(panel.transform.Find(demo.Replace("Demo", "List")), false);
+			row.gameObject.SetActive(false);
+		}
+		((UnityEngine.UI.Dropdown)typeof(T).GetField("win").GetValue(panel)).options = new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("输"), new UnityEngine.UI.Dropdown.OptionData("赢") };
+		UnityEngine.UI.Dropdown fish = (UnityEngine.UI.Dropdown)typeof(T).GetField("fishDrop").GetValue(panel);
+		for (int i = 1; i <= 4; i++) fish.options.Add(new UnityEngine.UI.Dropdown.OptionData("特殊鱼" + i));
+	}
+
+	/// <summary>The help page's multiples: a text for each kind.</summary>
+	static void MultipleTexts<T>(GameObject ui, int kinds) where T : Component
+	{
+		T page = ui.transform.Find("helpObj").gameObject.AddComponent<T>();
+		List<UnityEngine.UI.Text> list = (List<UnityEngine.UI.Text>)typeof(T).GetField("list").GetValue(page);
+		for (int kind = 0; kind < kinds; kind++) list.Add(page.transform.Find("num(" + kind + ")").GetComponent<UnityEngine.UI.Text>());
+	}
+
+	/// <summary>The help page's fish: one multiple of each kind, named with the kind in brackets.</summary>
+	static void Multiples<T>(GameObject ui, int kinds) where T : Component
+	{
+		for (int kind = 0; kind < kinds; kind++) ui.transform.Find("helpObj/item(" + kind + ")").gameObject.AddComponent<T>();
+	}
+
+	/// <summary>A fish game's sea: its script, the five background tunes and the backdrop's collider that taps hit.</summary>
+	static void FishGameScene(GameObject sea, Type script)
+	{
+		Component c = sea.AddComponent(script);
+		AudioClip[] music = new AudioClip[5];
+		for (int i = 0; i < music.Length; i++) music[i] = AudioClip.Create("sbg" + i, 44100 * 60, 1, 44100, false);
+		script.GetField("sbg").SetValue(c, music);
+		sea.transform.Find("bg").gameObject.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 0.1f);
 	}
 
 	static void HorseRaceUI(GameObject ui)
@@ -71,6 +212,32 @@ public static class Scenes
 		set.openSoundBtn.onClick.AddListener(game.OpenSoundBtnFun);
 		set.closeSoundBtn.onClick.AddListener(game.CloseSoundBtnFun);
 		foreach (GameObject hidden in new[] { set.gameObject, main.superUser, ui.transform.Find("UI/BackPanel").gameObject }) hidden.SetActive(false);
+	}
+
+	/// <summary>The roulette desk: the wheel, the ball and the six seats (0 is the player's).</summary>
+	static void ZalnevelDesk(GameObject desk)
+	{
+		Holds<Zalnevel.Wheel>(desk, "Wheel");
+		Holds<Zalnevel.Ball>(desk, "Ball");
+		for (int seat = 0; seat < Zalnevel.GameConst.PlayerCount; seat++) desk.transform.Find("Players/" + seat);
+	}
+
+	/// <summary>The bet table: a cell per area, named after it, with its collision area (the cells get their script at run time).</summary>
+	static void ZalnevelTablo(GameObject tablo)
+	{
+		Transform cells = tablo.transform.Find("Cells");
+		for (Zalnevel.CellType type = Zalnevel.CellType.Number0; type < Zalnevel.CellType.CellCount; type++)
+		{
+			GameObject cell = new GameObject(type.ToString());
+			cell.transform.SetParent(cells, false);
+			new GameObject("CollisionArea", typeof(MeshRenderer)).transform.SetParent(cell.transform, false);
+		}
+	}
+
+	/// <summary>The other players' seats, view seats 1 to 5.</summary>
+	static void ZalnevelPlayerInfo(GameObject info)
+	{
+		for (int seat = 1; seat < Zalnevel.GameConst.PlayerCount; seat++) Holds<Zalnevel.GUIPlayerItem>(info, "Player" + seat).viewSeat = seat;
 	}
 
 	static T Holds<T>(GameObject root, string path) where T : Component

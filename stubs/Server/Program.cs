@@ -20,10 +20,18 @@ namespace Server
             foreach (RoomEntry room in hall.Rooms)
             {
                 DataModel.ComRoomInfo info = hall.RoomInfo(room);
-                rooms.Add(new RoomServer(info, hall, (int)info.uServicePort));
+                RoomServer server = new RoomServer(info, hall, (int)info.uServicePort);
+                if (info.uNameID == (uint)GameList.百家乐) server.Game = new BaccaratGame();
+                if (info.uNameID == (uint)GameList.水浒传) server.Game = new WaterMarginGame();
+                if (info.uNameID == HorseRaceGame.NameID) server.Game = new HorseRaceGame();
+                if (info.uNameID == ZalnevelGame.NameID) server.Game = new ZalnevelGame();
+                if (info.uNameID == (uint)GameList.百人牛牛) server.Game = new HundredBeefGame();
+                if (info.uNameID == (uint)GameList.渔夫码头) server.Game = new FishermanGame();
+                if (info.uNameID == (uint)GameList.悟空闹海) server.Game = new WuKongWithSeaExGame();
+                if (info.uNameID == (uint)GameList.摇钱树) server.Game = new BelveNiaGame();
+                if (info.uNameID == (uint)GameList.斗地主) server.Game = new LanbeLiaGame();
+                rooms.Add(server);
             }
-            foreach (RoomServer room in rooms) if (room.Room.uNameID == (uint)GameList.水浒传) room.Game = new WaterMarginGame();
-            foreach (RoomServer room in rooms) if (room.Room.uNameID == HorseRaceGame.NameID) room.Game = new HorseRaceGame();
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();
             foreach (RoomServer room in rooms) room.Dispose();

@@ -25,6 +25,12 @@ namespace Server
         void OnGameBegin(RoomServer room, RoomServer.Desk desk);
     }
 
+    /// <summary>A game with its own in-game bank: the bank messages (main id MDM_BANK) of a player at a desk.</summary>
+    public interface IRoomBank
+    {
+        void OnBankMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body);
+    }
+
     /// <summary>The game of a room without a game hook: a round that lasts RoundSeconds and moves no money.</summary>
     public class PlainRoomGame : IRoomGame
     {
@@ -196,9 +202,18 @@ namespace Server
             }
             else if (main == MainId.MDM_GM_GAME_NOTIFY && desk != null)
             {
-                if (ass == Cmd.ASS_GM_AGREE_GAME) Agree(s, desk);
+                if (ass == Cmd.ASS_GM_AGREE_GAME)
+                {
+                    // An agree may carry the game's own body (an open-hand start): the game sees it first.
+                    if (data.Length > 0) Game.OnGameMessage(this, s, ass, data);
+                    Agree(s, desk);
+                }
                 else if (ass == Cmd.ASS_SC_VOICE) SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, Cmd.ASS_SC_VOICE, 0, data);
                 else Game.OnGameMessage(this, s, ass, data);
+            }
+            else if (main == MainId.MDM_BANK && desk != null && Game is IRoomBank)
+            {
+                ((IRoomBank)Game).OnBankMessage(this, s, ass, data);
             }
             else if (main == MainId.MDM_GM_GAME_VIDEO)
             {
@@ -615,7 +630,8 @@ namespace Server
                 u.User.i64Money += award.iAward;
                 u.Account.Money = u.User.i64Money;
                 u.ContestApplied = false;
-                SendDesk(desk, MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_OVER, 0, award);
+                // Each player hears of its own award only (a game's match view takes it as its own).
+                Send(u, MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_OVER, 0, award);
             }
             foreach (Session u in players) StandUp(u, true);
         }

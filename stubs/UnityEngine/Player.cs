@@ -81,7 +81,7 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;
-            SceneManager.SetActive("");
+            SceneManager.Reset();
             Input.Reset();
             Time.Reset();
         }
@@ -142,11 +142,13 @@ namespace UnityEngine
             public float resumeAt;
             public bool endOfFrame;
             public string methodName;
+            /// <summary>The frame it started in: a yield null started there goes on the next frame, as in Unity.</summary>
+            public int frame;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
         {
-            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName };
+            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName, frame = Time.frameCount };
             r.stack.Push(routine);
             routines.Add(r);
             Step(r);
@@ -212,6 +214,7 @@ namespace UnityEngine
             {
                 if (!routines.Contains(r) || r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) continue;
                 if (r.endOfFrame != endOfFrame || Waiting(r, endOfFrame)) continue;
+                if (r.waitFor is null && r.frame == Time.frameCount) continue;
                 r.waitFor = null;
                 r.endOfFrame = false;
                 Step(r);
@@ -423,6 +426,9 @@ namespace UnityEngine
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((UnityEngine.EventSystems.PointerEventData)d));
+            // A pressed mouse over a 3D object's collider sends OnMouseDown to its scripts.
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                if (mb.isActiveAndEnabled) Call(mb, "OnMouseDown");
         }
 
         public static void TypeText(GameObject go, string text)
@@ -468,6 +474,9 @@ namespace UnityEngine
     /// <summary>Stand-in only: fills the serialized fields of components on open placeholders.</summary>
     internal static class Placeholders
     {
+        /// <summary>How many entries a serialized list on a placeholder holds: enough for the indexes the code uses.</summary>
+        internal const int ListLength = 8;
+
         internal static void Fill(Component c)
         {
             int depth = 0;
@@ -480,13 +489,30 @@ namespace UnityEngine
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {
-                    if (f.GetValue(c) is null) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    // A prefab's list, set in the Inspector: ListLength blank entries named field + index.
+                    if (f.GetValue(c) is null)
+                    {
+                        Array list = Array.CreateInstance(type.GetElementType(), ListLength);
+                        for (int i = 0; i < ListLength; i++) list.SetValue(Make(type.GetElementType(), f.Name + i, c.gameObject), i);
+                        f.SetValue(c, list);
+                    }
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
-                Object value = Make(type, f.Name, c.gameObject);
+                // A field of a script type that an ancestor holds refers to the ancestor's, as a
+                // prefab's reference back up its hierarchy does.
+                Object value = Ancestor(c.transform.parent, type) ?? Make(type, f.Name, c.gameObject);
                 if (value is not null) f.SetValue(c, value);
             }
+        }
+
+        static Component Ancestor(Transform t, Type type)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return null;
+            for (; t is not null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
         }
 
         internal static Object Make(Type type, string name, GameObject parent)

@@ -18,6 +18,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public Sprite overrideSprite { get { return overrideSpriteField ?? sprite; } set { overrideSpriteField = value; } }
+        Sprite overrideSpriteField;
         public override Texture mainTexture => sprite?.texture;
 
         public override void SetNativeSize()
@@ -34,6 +37,7 @@ namespace UnityEngine.UI
         public virtual string text { get { return textField; } set { textField = value ?? ""; } }
         public Font font { get; set; } = new Font();
         public int fontSize { get; set; } = 14;
+        public bool resizeTextForBestFit { get; set; }
         public FontStyle fontStyle { get; set; }
 
         /// <summary>The one-line width of the text at fontSize (see Font).</summary>
