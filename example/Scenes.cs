@@ -62,10 +62,12 @@ public static class Scenes
 		hall.AddComponent<HallUI.HallUIControl>();
 	}
 
-	/// <summary>A game's desk in the hall's desk list ("Desk_NameID" of its desk bundle): four seats.</summary>
+	/// <summary>A game's desk in the hall's desk list ("Desk_NameID" of its desk bundle): four seats, in place of the blank list.</summary>
 	static void HallDesk(GameObject desk)
 	{
-		desk.AddComponent<HallUI.UIDeskItem>().UIDeskSeatArrays = Many<HallUI.UIDeskSeat>(desk, "Seat{0}", 4);
+		HallUI.UIDeskItem item = desk.AddComponent<HallUI.UIDeskItem>();
+		foreach (HallUI.UIDeskSeat blank in item.UIDeskSeatArrays) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+		item.UIDeskSeatArrays = Many<HallUI.UIDeskSeat>(desk, "Seat{0}", 4);
 	}
 
 	static Scenes()

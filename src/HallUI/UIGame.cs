@@ -560,18 +560,18 @@ namespace HallUI
             if (Input.GetMouseButtonUp(0))
             {
                 float MouseEnd = (transform.InverseTransformPoint(Input.mousePosition).x - MouseClick.x);
-                // Swipe distance is scaled by 0.002 and must exceed 50 after scaling, i.e. 25000
-                // local units, to count.
+                // Swipe distance is scaled by 0.002 and must exceed 0.5 after scaling, i.e. 250
+                // local units, as in the room view.
                 float ra = MouseEnd * 0.002f;
                 if (IsOnClick)
                 {
                     IsOnClick = false;
                     // A drag to the right shows earlier games, matching the left button.
-                    if (ra > 50)       //往左移动
+                    if (ra > 0.5f)       //往左移动
                     {
                         OnBtnMoveLeft();
                     }
-                    else if (ra < -50)  //往右移动
+                    else if (ra < -0.5f)  //往右移动
                     {
                         OnBtnMoveRight();
                     }

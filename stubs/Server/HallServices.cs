@@ -161,7 +161,8 @@ namespace Server
             if (contest != null)
             {
                 res.iRoomID = contest.RoomID;
-                res.iConstestNum = (int)r.iUpPeople;
+                // The applicants so far, as the hall's match room shows them ("已有N名玩家报名").
+                res.iConstestNum = contest.Joined.Count;
                 res.iChampionCount = contest.Champions;
                 res.iBestRank = contest.BestRank;
                 res.iJoinCount = contest.Joined.Count;
@@ -258,6 +259,8 @@ namespace Server
                 VipDesks.Add(desk);
                 me.Jewels -= r.iJewels;
                 res.iResult = (int)BuyVipDeskCode.Success;
+                // The owner passes the password on to the players it invites (here the console shows it).
+                Console.WriteLine("VIP desk of " + me.Name + ": room " + desk.RoomID + " desk " + desk.DeskID + ", password " + password);
             }
             if (desk == null) return res;
             res.iRoomID = desk.RoomID;

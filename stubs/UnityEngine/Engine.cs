@@ -123,8 +123,10 @@ namespace UnityEngine
         /// <summary>A key pressed this frame and released the next.</summary>
         internal static void PressKey(KeyCode key) { down.Add(key); }
 
-        /// <summary>The mouse goes down at the point this frame and up the next.</summary>
-        internal static void Tap(Vector3 position) { mousePosition = position; mouseDownFrames = 2; }
+        static Vector3 release;
+
+        /// <summary>The mouse goes down at the point this frame and up the next, at the release point (a drag) if given.</summary>
+        internal static void Tap(Vector3 position, Vector3? releasePoint = null) { mousePosition = position; release = releasePoint ?? position; mouseDownFrames = 2; }
 
         internal static void EndFrame()
         {
@@ -132,6 +134,7 @@ namespace UnityEngine
             foreach (KeyCode k in down) up.Add(k);
             down.Clear();
             mouseUp = mouseDownFrames == 1;
+            if (mouseDownFrames == 2) mousePosition = release;
             if (mouseDownFrames > 0) mouseDownFrames--;
         }
 

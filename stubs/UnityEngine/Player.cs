@@ -8,7 +8,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -367,7 +366,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, dump [PATH], quit.</summary>
+        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y [X2 Y2] (a drag to X2 Y2), wait SECONDS, dump [PATH], quit.</summary>
         public static void Command(string line)
         {
             string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -382,8 +381,8 @@ namespace UnityEngine
                     break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                 case "tap":
-                    string[] xy = arg.Split(' ');
-                    Input.Tap(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f));
+                    float[] xy = Array.ConvertAll(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), v => float.Parse(v, CultureInfo.InvariantCulture));
+                    Input.Tap(new Vector3(xy[0], xy[1], 0f), xy.Length >= 4 ? new Vector3(xy[2], xy[3], 0f) : null);
                     break;
                 case "wait": waitUntil = Time.time + float.Parse(arg, CultureInfo.InvariantCulture); break;
                 case "dump": Out.Write(Dump(arg.Length == 0 ? null : arg)); break;
@@ -392,30 +391,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Finds an object by its path from a root, as the dump prints it; "name#N" is the N-th shown child of that name.</summary>
+        /// <summary>Finds an object by its path from a root, as the dump prints it.</summary>
         public static GameObject Target(string path)
         {
             string[] parts = path.Split('/', 2);
             foreach (GameObject root in roots)
                 if (root.name == parts[0] && root.activeInHierarchy)
                 {
-                    Transform t = parts.Length == 1 ? root.transform : Child(root.transform, parts[1]);
+                    Transform t = parts.Length == 1 ? root.transform : root.transform.FindExisting(parts[1]);
                     if (t is not null) return t.gameObject;
                 }
             Out.WriteLine("no object at " + path);
             return null;
-        }
-
-        static Transform Child(Transform t, string path)
-        {
-            foreach (string part in path.Split('/'))
-            {
-                int hash = part.LastIndexOf('#');
-                if (t is null || hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) { t = t?.FindExisting(part); continue; }
-                string name = part.Substring(0, hash);
-                t = t.children.FindAll(c => c.name == name && !c.destroyed && c.gameObject.activeSelfField).ElementAtOrDefault(n - 1);
-            }
-            return t;
         }
 
         /// <summary>Clicks an object as a pointer would: down, up, click on its handlers.</summary>

@@ -50,6 +50,8 @@ namespace Game.Tests
 			RoomInfoModule.Instance.Clear();
 			me = hall.Accounts[0];
 			me.Phone = "13800000000";
+			// Signed in today: the daily sign-in wheel does not open over the hall.
+			me.LastSign = DateTime.Now;
 			StartToLogin();
 		}
 
@@ -274,7 +276,13 @@ namespace Game.Tests
 			LogIn();
 			Assert.Equal(new[] { "item1", "item0" }, Player.Target(Items).transform.Cast<Transform>().Select(t => t.name));
 			Assert.Equal(0, HallUIControl.Instance.Gamelist.UIGameItem_GameList.Single(i => i.Index == HallUIControl.Instance.Gamelist.MiddleIndex).GameInfo.SortIndex);
-			Click(Center + "/GameList/Right/RightMoveButton");
+			Player.Command("tap 900 300 100 300");
+			Pass(0.5f);
+			Assert.Equal("item1", Player.Target(Items).transform.GetChild(1).name);
+			Click(Center + "/GameList/Left/LeftMoveButton");
+			Pass(0.5f);
+			Assert.Equal("item0", Player.Target(Items).transform.GetChild(1).name);
+			Click(Items + "/item1");
 			Pass(0.5f);
 			Assert.Equal("item1", Player.Target(Items).transform.GetChild(1).name);
 
@@ -361,7 +369,7 @@ namespace Game.Tests
 			const string Match = Center + "/Match";
 			Assert.Equal(("1000金币", "500金币", "200金币", "100"), (TextAt(Match + "/Info/AwardPanel/Award/First/Text"),
 				TextAt(Match + "/Info/AwardPanel/Award/Second/Text"), TextAt(Match + "/Info/AwardPanel/Award/Third/Text"), TextAt(Match + "/Info/AwardPanel/Award/Tax/Text")));
-			Assert.Equal("参赛", TextAt(Match + "/JoinPanel/JoinButton/Text"));
+			Assert.Equal(("参赛", "已有0名玩家报名,"), (TextAt(Match + "/JoinPanel/JoinButton/Text"), TextAt(Match + "/JoinPanel/TipPanel/oneLine")));
 
 			Click(Match + "/JoinPanel/JoinButton");
 			Wait(() => TextAt(Match + "/JoinPanel/JoinButton/Text") == "退赛");

@@ -130,7 +130,7 @@ namespace Game.Tests
 			HNRoomMatchInitEvent init = Expect<HNRoomMatchInitEvent>(HNHallEventID.Room_MatchInit_Event, () => Plat.RequestMatchInit(room));
 			Assert.Equal(3, init.iRoomID);
 			Assert.Equal(50, init.iEntryFee);
-			Assert.Equal(30, init.iConstestNum);
+			Assert.Equal(1, init.iConstestNum);
 			Assert.Equal(1, init.iJoinCount);
 			Assert.Equal(new[] { 1000, 500, 200 }, init.iRankAward);
 			HNRoomTimingMatchBeginTimeResEvent time = Expect<HNRoomTimingMatchBeginTimeResEvent>(HNHallEventID.Room_TimingMatchBeginTimeRes_Event, () => Plat.RequestTimingMatchBeginTime(room));
