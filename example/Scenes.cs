@@ -15,7 +15,7 @@ public static class Scenes
 		// The login screen: the form, its buttons and effects under the controller's object.
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
 		// The hall: game list, rooms, desks and the window manager under the controller's object.
-		{ "Hall", () => Player.Root("Canvas", typeof(HallUI.HallUIControl)) },
+		{ "Hall", Hall },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
@@ -59,6 +59,23 @@ public static class Scenes
 		{ "MainGame/GameUI", ForestPartyUI },
 		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
 	};
+
+	/// <summary>The lobby: the carousel's five slots, the room, desk and match views hidden, then HallUIControl.</summary>
+	static void Hall()
+	{
+		GameObject hall = Player.Root("Canvas");
+		for (int i = 0; i < 5; i++) hall.transform.Find("Middle/Center/GameList/ItemPositions/pos_" + i);
+		foreach (string view in new[] { "Room", "Desk", "Match" }) hall.transform.Find("Middle/Center/" + view).gameObject.SetActive(false);
+		hall.AddComponent<HallUI.HallUIControl>();
+	}
+
+	/// <summary>A game's desk in the hall's desk list ("Desk_NameID" of its desk bundle): four seats, in place of the blank list.</summary>
+	static void HallDesk(GameObject desk)
+	{
+		HallUI.UIDeskItem item = desk.AddComponent<HallUI.UIDeskItem>();
+		foreach (HallUI.UIDeskSeat blank in item.UIDeskSeatArrays) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+		item.UIDeskSeatArrays = Many<HallUI.UIDeskSeat>(desk, "Seat{0}", 4);
+	}
 
 	static Scenes()
 	{
@@ -298,5 +315,6 @@ public static class Scenes
 	{
 		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
 		foreach (KeyValuePair<string, Action<GameObject>> prefab in Prefabs) Player.Prefabs[prefab.Key] = prefab.Value;
+		foreach (uint game in Enum.GetValues(typeof(ClientPlat.GameList))) Player.Prefabs["Hall/Desk_" + game] = HallDesk;
 	}
 }

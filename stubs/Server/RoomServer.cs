@@ -341,6 +341,14 @@ namespace Server
                 SitError(s, (uint)UserSitError.ERR_GR_ALREAD_USER);
                 return;
             }
+            // A desk the hall sold (buy desk) is this room's VIP desk from its first sit on.
+            VipDesk sold = desk.PassWord == null ? hall.VipDesks.Find(v => v.RoomID == Room.uRoomID && v.DeskID == deskNo) : null;
+            if (sold != null)
+            {
+                desk.MasterID = sold.Owner;
+                desk.PassWord = sold.Password;
+                desk.PlayCount = hall.VipGameCounts[Math.Max(0, Array.IndexOf(hall.VipJewels, sold.Jewels))];
+            }
             if (desk.PassWord != null && desk.PassWord != password)
             {
                 SitError(s, (uint)UserSitError.ERR_GR_PASS_ERROR);
@@ -542,38 +550,41 @@ namespace Server
             MSG_GR_ContestApplyResult result = new MSG_GR_ContestApplyResult();
             List<Session> applied = sessions.Where(x => x.Logged && x.ContestApplied).ToList();
             bool begun = Desks.Any(d => d.Playing);
+            // One table of codes for both, as the hall's match room reads them (HNMatchRoom): 1 applied,
+            // 2 withdrawn, 3 already applied, 4 begun, 5 not applied, 6 begun (withdraw), 8 too little money.
             if (apply.iTypeID == 0)
             {
-                if (begun) result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_contest_begin;
-                else if (s.ContestApplied) result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_already_apply;
-                else if (s.User.i64Money < Room.uLessPoint) result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_nomoney;
+                if (begun) result.iApplyResult = 4;
+                else if (s.ContestApplied) result.iApplyResult = 3;
+                else if (s.User.i64Money < Room.uLessPoint) result.iApplyResult = 8;
                 else
                 {
                     s.ContestApplied = true;
                     applied.Add(s);
-                    result.iApplyResult = (int)E_CONTEST_APPLY_RESULT.rs_contest_apply_ok;
+                    result.iApplyResult = 1;
                 }
             }
             else
             {
-                if (!s.ContestApplied) result.iApplyResult = (int)E_CONTEST_CANCEL_RESULT.rs_contest_cancel_noapply;
-                else if (begun) result.iApplyResult = (int)E_CONTEST_CANCEL_RESULT.rs_contest_cancel_contest_begin;
+                if (!s.ContestApplied) result.iApplyResult = 5;
+                else if (begun) result.iApplyResult = 6;
                 else
                 {
                     s.ContestApplied = false;
                     applied.Remove(s);
-                    result.iApplyResult = (int)E_CONTEST_CANCEL_RESULT.rs_contest_cancel_ok;
+                    result.iApplyResult = 2;
                 }
             }
             Send(s, MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_CONTEST_APPLY, 0, result);
 
             // The contest begins when the room's start count has applied: one round at a desk.
+            // Every change of the applicants is pushed to the room.
             int upPeople = (int)Math.Max(Room.uUpPeople, Room.uDeskPeople);
-            if (applied.Count < upPeople) return;
             MSG_GR_I_ContestInfo info = new MSG_GR_I_ContestInfo();
-            info.iContestBegin = 1;
+            info.iContestBegin = applied.Count < upPeople ? 0 : 1;
             info.iContestNum = applied.Count;
             SendAll(MainId.MDM_GR_ROOM, Cmd.ASS_GR_CONTEST_INFO, 0, info);
+            if (applied.Count < upPeople) return;
             foreach (Session x in applied) x.User.i64ContestScore = 0;
             TrySeatQueue(applied, true);
             foreach (Desk d in Desks.Where(d => d.Users.Any() && d.Users.All(u => u.ContestApplied)).ToArray())

@@ -366,7 +366,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, dump [PATH], quit.</summary>
+        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y [X2 Y2] (a drag to X2 Y2), wait SECONDS, dump [PATH], quit.</summary>
         public static void Command(string line)
         {
             string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -381,8 +381,8 @@ namespace UnityEngine
                     break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                 case "tap":
-                    string[] xy = arg.Split(' ');
-                    Input.Tap(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f));
+                    float[] xy = Array.ConvertAll(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), v => float.Parse(v, CultureInfo.InvariantCulture));
+                    Input.Tap(new Vector3(xy[0], xy[1], 0f), xy.Length >= 4 ? new Vector3(xy[2], xy[3], 0f) : null);
                     break;
                 case "wait": waitUntil = Time.time + float.Parse(arg, CultureInfo.InvariantCulture); break;
                 case "dump": Out.Write(Dump(arg.Length == 0 ? null : arg)); break;
@@ -471,7 +471,8 @@ namespace UnityEngine
             if (depth > 10) return;
             foreach (FieldInfo f in Object.Fields(c.GetType()))
             {
-                if (!Object.IsSerialized(f)) continue;
+                // A field hidden from the inspector holds what the code sets at run time, not prefab content.
+                if (!Object.IsSerialized(f) || f.IsDefined(typeof(HideInInspector))) continue;
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {

@@ -130,7 +130,7 @@ namespace Game.Tests
 			HNRoomMatchInitEvent init = Expect<HNRoomMatchInitEvent>(HNHallEventID.Room_MatchInit_Event, () => Plat.RequestMatchInit(room));
 			Assert.Equal(3, init.iRoomID);
 			Assert.Equal(50, init.iEntryFee);
-			Assert.Equal(30, init.iConstestNum);
+			Assert.Equal(1, init.iConstestNum);
 			Assert.Equal(1, init.iJoinCount);
 			Assert.Equal(new[] { 1000, 500, 200 }, init.iRankAward);
 			HNRoomTimingMatchBeginTimeResEvent time = Expect<HNRoomTimingMatchBeginTimeResEvent>(HNHallEventID.Room_TimingMatchBeginTimeRes_Event, () => Plat.RequestTimingMatchBeginTime(room));
@@ -312,7 +312,7 @@ namespace Game.Tests
 			centre.AddVerifyCodeCallback(c => code = c);
 			centre.RequestSmsVerifyCode("13800000000", "player1");
 			Wait(() => code != null);
-			Assert.Equal(hall.SmsCodes["13800000000"], code);
+			Assert.Equal(HNEnctryptTools.MD5Encrypt(hall.SmsCodes["13800000000"]), code);
 			bool? bound = null;
 			centre.AddBingCallback(b => bound = b);
 			centre.BindPhone(true, "13800000000");
