@@ -31,6 +31,8 @@ public static class Scenes
 	public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
 	{
 		{ "11100600/GameUI", HorseRaceUI },
+		// The hall's sign-in wheel: its eight segment labels.
+		{ "Hall/HallRotate", wheel => { for (int i = 0; i < 8; i++) wheel.transform.Find("Rotate/Odds/" + i); } },
 	};
 
 	/// <summary>The lobby: the carousel's five slots, the room, desk and match views hidden, then HallUIControl.</summary>

@@ -269,10 +269,8 @@ namespace HallUI
                 UGUITools.ResetRectTransform((RectTransform)winMgr.transform);
                 BankWindow = winMgr.AddComponent<HNUIBankControl>();
             }
-            else
-            {
-                BankWindow.gameObject.SetActive(true);
-            }
+            // HNUIBankControl.Awake hides the new window, so it is shown here on every call.
+            BankWindow.gameObject.SetActive(true);
         }
         //绑定手机界面
         public void ShowBindPhoneWindow(bool showCloseBtn)

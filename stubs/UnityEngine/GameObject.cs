@@ -124,7 +124,8 @@ namespace UnityEngine
             if (activeInHierarchy)
             {
                 if (c is MonoBehaviour m) m.Wake();
-                if (c is Behaviour b && b.enabledField && !c.destroyed) b.DoEnable();
+                // An Awake that deactivates its object leaves OnEnable for the next activation, as in Unity.
+                if (c is Behaviour b && b.enabledField && !c.destroyed && activeInHierarchy) b.DoEnable();
             }
             return c;
         }

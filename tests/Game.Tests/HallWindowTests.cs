@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+using System.Threading;
+using ClientPlat;
+using HallUI;
+using Server;
+using Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>[F8] The hall's windows, driven as a player from the start scene against the stand-in servers.</summary>
+	public class HallWindowTests : GameTest, IDisposable
+	{
+		const string Windows = "Canvas/PropWindow/", Bar = "Canvas/Middle/Bottom/", Top = "Canvas/Middle/Top/SwitchPanel/", Box = "GloblePropWindow/ShowBox/";
+
+		readonly HallServer hall = new HallServer(0, 0, 60f);
+		readonly WebServer web = new WebServer(0);
+		readonly DownloadServer download;
+		readonly CenterServer center;
+		readonly Account me, other;
+		readonly string data = Path.Combine(Path.GetTempPath(), "hall-window-test-" + Guid.NewGuid().ToString("N"));
+		readonly DateTime start = DateTime.Now;
+
+		public HallWindowTests()
+		{
+			PlatFormSocket.Free();
+			download = new DownloadServer(web.Port).Start();
+			center = new CenterServer(0, hall.Port, web.Port);
+			PlatFormConfig.Instance.CenterPort = center.Port;
+			Application.persistentDataPath = data;
+			Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+			TransitionalSence.NextLevelName = "login";
+			TransitionalSence.IsGame = false;
+			// The server's clock follows the game's, so timed awards come due as the game runs.
+			hall.Now = () => start.AddSeconds(Time.time);
+			me = hall.Accounts[0];
+			// A bound phone and today's sign-in keep the forced bind box and the wheel away unless a test wants them.
+			me.Phone = "13800000000";
+			me.LastSign = start;
+			other = hall.AddAccount("player2", HNEnctryptTools.MD5Encrypt("pw2"));
+			// A bind box left open by an earlier run would hold the wheel back.
+			BindPhoneWindow.IsOpen = false;
+		}
+
+		public void Dispose()
+		{
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			AssetsManager.AssetAutoDown.Instance.StopAutoDown();
+			PlatFormSocket.Free();
+			download.Dispose();
+			center.Dispose();
+			web.Dispose();
+			hall.Dispose();
+			Player.Reset();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		/// <summary>Runs frames paced in real time (sockets and HTTP are real) until the condition holds.</summary>
+		static void Wait(Func<bool> condition, float seconds = 30f)
+		{
+			RunUntil(() => { Thread.Sleep(5); return condition(); }, seconds);
+		}
+
+		/// <summary>Clicks as a player does, a frame after the last step (a window's Start has wired its buttons).</summary>
+		static void Click(string path)
+		{
+			Player.Frame();
+			Player.Command("click " + path);
+		}
+
+		static void Type(string path, string text) { Player.Command("type " + path + " " + text); }
+
+		static string Text(string path) { return Player.Target(path).GetComponent<Text>().text; }
+
+		static bool Shows(string text) { return Player.Dump().Contains("\"" + text + "\""); }
+
+		/// <summary>Counts the events of that id from now on.</summary>
+		static Func<int> Count(HallEvent.HNHallEventID id)
+		{
+			int count = 0;
+			EventHandleModel.EventCenter.Instance.AddEventListener(id, e => count++, true);
+			return () => count;
+		}
+
+		/// <summary>Starts the program, types the account on the login screen and waits for the hall's bar.</summary>
+		void EnterHall()
+		{
+			SceneManager.LoadScene("Transitional");
+			Wait(() => SceneManager.GetActiveScene().name == "login" && TransitionalSence.Instance == null);
+			Type("Canvas/login_front/interaction/login/AccountInputField", "player1");
+			Type("Canvas/login_front/interaction/login/PassInputField", "123456");
+			Click("Canvas/login_front/Buttons/login/loginButton");
+			Wait(() => SceneManager.GetActiveScene().name == "Hall" && PersonInfoWindow.Instance != null && Shows("player1"));
+		}
+
+		[Fact]
+		public void BankStoresWithdrawsAndTransfersAndTheBarFollows()
+		{
+			me.Bank = 5000;
+			me.BankPass = HNEnctryptTools.MD5Encrypt("bankpw");
+			EnterHall();
+			const string bank = Windows + "BankWindow(Clone)/BG/", tab = bank + "content/Tab/";
+			Func<int> opened = Count(HallEvent.HNHallEventID.Bank_Open_Event);
+			Click(Bar + "SwitchPanel/Bank");
+			Wait(() => opened() > 0);
+			Assert.Equal("5000", Text(tab + "InfoPanel/bank/BankNum"));
+
+			Click(bank + "ButtonTab/BankButton");
+			Click(tab + "BankPanel/Operate/TogglePanel/SelecStore");
+			Type(tab + "BankPanel/StorePanel/StoreNum/InputField", "1000");
+			Click(tab + "BankPanel/StorePanel/Button/sure");
+			Wait(() => Shows("存款成功"));
+			Assert.Equal("9000", Text(Bar + "PersionInfo/Gold/GoldNum"));
+			Click(Box + "SureButton");
+			Assert.Equal("6000", Text(tab + "InfoPanel/bank/BankNum"));
+
+			Click(bank + "ButtonTab/BankButton");
+			Type(tab + "BankPanel/DrawPanel/DrawNum/InputField", "500");
+			Type(tab + "BankPanel/DrawPanel/PassWord/InputField", "bad");
+			Click(tab + "BankPanel/DrawPanel/Button/sure");
+			Wait(() => Shows("错误密码"));
+			Click(Box + "SureButton");
+			Click(bank + "ButtonTab/BankButton");
+			Type(tab + "BankPanel/DrawPanel/DrawNum/InputField", "500");
+			Type(tab + "BankPanel/DrawPanel/PassWord/InputField", "bankpw");
+			Click(tab + "BankPanel/DrawPanel/Button/sure");
+			Wait(() => Shows("取款成功"));
+			Assert.Equal("9500", Text(Bar + "PersionInfo/Gold/GoldNum"));
+			Click(Box + "SureButton");
+
+			Click(bank + "ButtonTab/DonateButton");
+			Type(tab + "DonatePanel/Target/InputField", other.UserID.ToString());
+			Wait(() => Shows("昵称:(player2)"));
+			Type(tab + "DonatePanel/DonateNum/InputField", "300");
+			Type(tab + "DonatePanel/Password/InputField", "bankpw");
+			Click(tab + "DonatePanel/Button/sure");
+			Assert.Contains("目标用户:昵称:player2(ID:" + other.UserID + ")", Text(Box + "Content"));
+			Click(Box + "SureButton");
+			Wait(() => Text(tab + "InfoPanel/bank/BankNum") == "5200");
+			Assert.StartsWith("到账通知,您已经给用户player2", Text(Box + "Content"));
+			Assert.Equal(300, other.Bank);
+		}
+
+		[Fact]
+		public void TheSignInWheelStopsOnTheServersRewardAndTheMoneyFollowsOncePerDay()
+		{
+			me.LastSign = default;
+			EnterHall();
+			const string wheel = Windows + "HallRotate(Clone)/";
+			Wait(() => Player.Target(wheel + "BarPanel/ball/StartButton") != null);
+			Func<int> signed = Count(HallEvent.HNHallEventID.Hall_SignResult_Event);
+			Click(wheel + "BarPanel/ball/StartButton");
+			// A slow last turn of the wheel can take a couple of minutes of game time.
+			RunUntil(() => signed() > 0, 300f);
+			Wait(() => Shows("恭喜您中了" + HallServer.SignMoney + "游戏币"));
+			// The pointer's slot (30 slots of 12 degrees) lies in the segment whose label is the reward.
+			int[] weights = { 1, 6, 2, 4, 3, 4, 6, 4 };
+			int slot = ((int)((360f - Player.Target(wheel + "Rotate").transform.localEulerAngles.z) % 360f / 12f) + 1) % 30, segment = 0;
+			for (int sum = weights[0]; slot >= sum; sum += weights[++segment]) { }
+			Assert.Equal(HallServer.SignMoney.ToString(), Text(wheel + "Rotate/Odds/" + segment));
+			Wait(() => Text(Bar + "PersionInfo/Gold/GoldNum") == (10000 + HallServer.SignMoney).ToString());
+			Assert.Equal(10000 + HallServer.SignMoney, me.Money);
+
+			// Back in the hall the same day the check finds the sign done: no wheel.
+			Func<int> checks = Count(HallEvent.HNHallEventID.Hall_SignCheckResult_Event);
+			SceneManager.LoadScene("Hall");
+			Wait(() => checks() > 0);
+			Player.Frame();
+			Assert.Null(GameObject.Find("HallRotate(Clone)"));
+		}
+	}
+}
