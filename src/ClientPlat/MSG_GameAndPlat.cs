@@ -222,9 +222,11 @@ namespace ClientPlat
 		卡五星 = 20100603,
 		宝石风暴 = 31000601,
 		水浒传 = 33000401,
+		渔夫码头 = 33000606,
 		悟空闹海 = 33003606,
 		摇钱树 = 33005106,
 		四川麻将 = 40100004,
+		轮盘 = 41000206,
 		六狮王朝 = 41000100
 	}
 	[StructLayout(LayoutKind.Sequential, Pack = 1), Serializable]

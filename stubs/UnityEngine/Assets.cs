@@ -56,6 +56,8 @@ namespace UnityEngine
         public Vector4 border => new Vector4();
         public Texture2D texture { get; private set; }
         public Vector2 pivot { get; private set; }
+        /// <summary>The sprite's box in world units (100 pixels a unit), around its pivot.</summary>
+        public Bounds bounds => new Bounds(new Vector3((0.5f - pivot.x) * rect.width, (0.5f - pivot.y) * rect.height, 0f) / 100f, new Vector3(rect.width, rect.height, 0f) / 100f);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
@@ -79,6 +81,10 @@ namespace UnityEngine
         readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+
+        public int renderQueue { get; set; } = -1;
+        readonly System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
+        public void SetColor(string name, Color value) { colors[name] = value; if (name == "_Color") color = value; }
     }
 
     public class Renderer : Component
@@ -87,6 +93,7 @@ namespace UnityEngine
         bool instanced;
 
         public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
         public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
 
         /// <summary>Reading it gives this renderer its own copy, as Unity does.</summary>

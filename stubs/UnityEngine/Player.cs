@@ -80,7 +80,7 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             Errors.Clear();
             QuitRequested = false;
-            SceneManager.SetActive("");
+            SceneManager.Reset();
             Input.Reset();
             Time.Reset();
         }
@@ -141,11 +141,13 @@ namespace UnityEngine
             public float resumeAt;
             public bool endOfFrame;
             public string methodName;
+            /// <summary>The frame it started in: a yield null started there goes on the next frame, as in Unity.</summary>
+            public int frame;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
         {
-            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName };
+            Routine r = new Routine { owner = owner, handle = new Coroutine(), methodName = methodName, frame = Time.frameCount };
             r.stack.Push(routine);
             routines.Add(r);
             Step(r);
@@ -211,6 +213,7 @@ namespace UnityEngine
             {
                 if (!routines.Contains(r) || r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) continue;
                 if (r.endOfFrame != endOfFrame || Waiting(r, endOfFrame)) continue;
+                if (r.waitFor is null && r.frame == Time.frameCount) continue;
                 r.waitFor = null;
                 r.endOfFrame = false;
                 Step(r);
@@ -410,6 +413,9 @@ namespace UnityEngine
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((UnityEngine.EventSystems.PointerEventData)d));
             UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((UnityEngine.EventSystems.PointerEventData)d));
+            // A pressed mouse over a 3D object's collider sends OnMouseDown to its scripts.
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                if (mb.isActiveAndEnabled) Call(mb, "OnMouseDown");
         }
 
         public static void TypeText(GameObject go, string text)
@@ -480,9 +486,20 @@ namespace UnityEngine
                     continue;
                 }
                 if (!typeof(Object).IsAssignableFrom(type) || f.GetValue(c) is Object existing && existing) continue;
-                Object value = Make(type, f.Name, c.gameObject);
+                // A field of a script type that an ancestor holds refers to the ancestor's, as a
+                // prefab's reference back up its hierarchy does.
+                Object value = Ancestor(c.transform.parent, type) ?? Make(type, f.Name, c.gameObject);
                 if (value is not null) f.SetValue(c, value);
             }
+        }
+
+        static Component Ancestor(Transform t, Type type)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return null;
+            for (; t is not null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
         }
 
         internal static Object Make(Type type, string name, GameObject parent)
