@@ -1,3 +1,4 @@
+using EventHandleModel;
 using ShareData;
 using Tools;
 using UnityEngine;
@@ -23,6 +24,13 @@ namespace HallUI
             NickNameText = transform.FindChild("NickName").GetComponent<Text>();
             GoldNumText = transform.FindChild("Gold/GoldNum").GetComponent<Text>();
             IconImage.gameObject.GetComponent<Button>().onClick.AddListener(OpenPersonalCenter);
+            // 银行打开的结果带回钱包金币（领奖、充值后 HallUIControl.OpenBank 用它刷新）
+            EventCenter.Instance.AddEventListener(HallEvent.HNHallEventID.Bank_Open_Event, OnBankOpen);
+        }
+
+        private void OnBankOpen(IEvent evt)
+        {
+            UpdateMoneyShow();
         }
 
         void Start()
@@ -38,6 +46,10 @@ namespace HallUI
             if (Instance == this)
             {
                 Instance = null;
+            }
+            if (EventCenter.Instance != null)
+            {
+                EventCenter.Instance.RemoveEventListener(HallEvent.HNHallEventID.Bank_Open_Event, OnBankOpen);
             }
         }
 

@@ -24,6 +24,7 @@ namespace HallUI
             slider_music.value = HNAudioManager.Instance.BackgroundVolume;
             slider_music.onValueChanged.AddListener(SetSystemMusicVolume);
             slider_sound.onValueChanged.AddListener(SetSystemSoundVolum);
+            ShowSelectMusic();
         }
 
         /// <summary>
@@ -47,6 +48,10 @@ namespace HallUI
             slider_music = transform.FindChild("Content/music/Slider").GetComponent<Slider>();
             slider_sound = transform.FindChild("Content/Sound/Slider").GetComponent<Slider>();
             Group = transform.FindChild("Content/Select").GetComponent<ButtonToggleGroup>();
+            // 背景音乐的三个开关以保存的键（BGM1..BGM3）命名
+            Group.transform.FindChild("BGM1").GetComponent<Toggle>().onValueChanged.AddListener(Select1);
+            Group.transform.FindChild("BGM2").GetComponent<Toggle>().onValueChanged.AddListener(Select2);
+            Group.transform.FindChild("BGM3").GetComponent<Toggle>().onValueChanged.AddListener(Select3);
         }
 
         private void SetOnPropWindow()

@@ -230,7 +230,8 @@ namespace Server
                             Array.Copy(name, 0, res.szNickName, i * 50, Math.Min(name.Length, 49));
                             res.iScore[i] = r.Scores[i];
                         }
-                        res.i64PlayTime = new DateTimeOffset(r.Time).ToUnixTimeSeconds();
+                        // The client reads the time as a Windows file time (DateTime.FromFileTimeUtc).
+                        res.i64PlayTime = r.Time.ToFileTimeUtc();
                         c.Send(p.MainID, p.AssID, 0, res);
                     }
                     break;

@@ -366,7 +366,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, dump [PATH], quit.</summary>
+        /// <summary>One typed command: click PATH, type PATH TEXT (an input field's text or a slider's value), key NAME, tap X Y, wait SECONDS, dump [PATH], quit.</summary>
         public static void Command(string line)
         {
             string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -420,6 +420,12 @@ namespace UnityEngine
 
         public static void TypeText(GameObject go, string text)
         {
+            // A slider takes the typed number as the value it is dragged to.
+            if (go is not null && go.GetComponents<UnityEngine.UI.Slider>().Length > 0)
+            {
+                go.GetComponent<UnityEngine.UI.Slider>().value = float.Parse(text, CultureInfo.InvariantCulture);
+                return;
+            }
             UnityEngine.UI.InputField field = go?.GetComponent<UnityEngine.UI.InputField>();
             if (field is null) { Out.WriteLine("no input field"); return; }
             field.text = text;

@@ -172,5 +172,90 @@ namespace Game.Tests
 			Player.Frame();
 			Assert.Null(GameObject.Find("HallRotate(Clone)"));
 		}
+
+		[Fact]
+		public void RankShowsTheTopTwentyAndTheOwnRow()
+		{
+			for (int i = 0; i < 25; i++) hall.AddAccount("rich" + i, "x").Bank = 20000 + i * 1000;
+			EnterHall();
+			const string rank = Windows + "RankWindow(Clone)/bg/";
+			Click(Bar + "SwitchPanel/Rank");
+			Wait(() => Shows("rich5"));
+			RankItem[] rows = Player.Target(rank + "RankPanel/ScrollView/Viewport/Content").GetComponentsInChildren<RankItem>();
+			Assert.Equal(20, rows.Length);
+			Assert.Equal(new[] { "rich24", "54000", "1" }, new[] { rows[0].NickNameText.text, rows[0].GoldNumText.text, rows[0].RankIdText.text });
+			Assert.Equal("rich5", rows[19].NickNameText.text);
+			Assert.Equal(new[] { "player1", "10000", "20+" }, new[] { Text(rank + "MyRankItem/NickName"), Text(rank + "MyRankItem/GoldNum"), Text(rank + "MyRankItem/RankId") });
+		}
+
+		[Fact]
+		public void TheOnlineAwardCountsDownThenPaysWithFlyingCoins()
+		{
+			EnterHall();
+			const string online = Windows + "OnLineWindow(Clone)/WindowPanel/";
+			Click(Top + "Task");
+			Wait(() => Text(online + "Content/WaitingPanel/GoldNum") == HallServer.OnlineMoney.ToString());
+			Player.RunFor(2f);
+			Assert.StartsWith("00:09:5", Text(online + "Content/WaitingPanel/TimeCount"));
+			RunUntil(() => Player.Target(online + "Content/GetButton").activeInHierarchy, HallServer.OnlineSeconds + 60);
+			Click(online + "Content/GetButton");
+			Wait(() => Player.Dump().Contains("Ani_Coin9"));
+			Wait(() => Text(Bar + "PersionInfo/Gold/GoldNum") == (10000 + HallServer.OnlineMoney).ToString());
+			Assert.Equal(10000 + HallServer.OnlineMoney, me.Money);
+			// The next award counts down again.
+			Assert.StartsWith("00:09:", Text(online + "Content/WaitingPanel/TimeCount"));
+		}
+
+		[Fact]
+		public void SettingsKeepTheVolumesAndTheBackgroundTuneOverARestart()
+		{
+			const string set = Windows + "SoundSettingWindow(Clone)/Content/";
+			EnterHall();
+			Click(Top + "Settings");
+			Player.Frame();
+			Assert.True(Player.Target(set + "Select/BGM3").GetComponent<Toggle>().isOn);
+			Type(set + "music/Slider", "0.3");
+			Type(set + "Sound/Slider", "0.6");
+			Click(set + "Select/BGM1");
+			AudioSource music = HNAudioManager.Instance.GetComponent<AudioSource>();
+			Assert.Equal(0.3f, music.volume);
+			Assert.Equal("BGM1", music.clip.name);
+
+			// A new run of the program: every object goes, the saved settings stay.
+			PlatFormSocket.Free();
+			Player.Reset();
+			EnterHall();
+			Click(Top + "Settings");
+			Player.Frame();
+			Assert.Equal(0.3f, Player.Target(set + "music/Slider").GetComponent<Slider>().value);
+			Assert.Equal(0.6f, Player.Target(set + "Sound/Slider").GetComponent<Slider>().value);
+			Assert.True(Player.Target(set + "Select/BGM1").GetComponent<Toggle>().isOn);
+			Assert.False(Player.Target(set + "Select/BGM3").GetComponent<Toggle>().isOn);
+		}
+
+		[Fact]
+		public void PlayRecordsCustomerServiceAndShareReachTheServerAndTheDevice()
+		{
+			hall.Records.Add(new PlayRecord { NameID = (uint)GameList.百人牛牛, Password = "654321", Users = new[] { me.UserID, other.UserID }, Scores = new[] { 30, -30 }, Time = start });
+			web.ShareInfo["ShareUrl"] = "http://127.0.0.1/share";
+			web.ShareInfo["ShareContent"] = "一起来玩";
+			HNPlugin.HNSocialManager.Shares.Clear();
+			AndroidJavaObject.Calls.Clear();
+			EnterHall();
+			const string item = Windows + "Record(Clone)/bg/recordListPanel/Scroll View/Viewport/Content/RecordItem(Clone)/";
+			Click(Bar + "SwitchPanel/RecordBtn");
+			Wait(() => Shows("654321"));
+			Assert.Equal(new[] { "player1", "30", ((int)GameList.百人牛牛).ToString(), DateTime.FromFileTimeUtc(start.ToFileTimeUtc()).ToString() },
+				new[] { Text(item + "bg/NickName"), Text(item + "bg/Score"), Text(item + "bg/NameID"), Text(item + "bg/Time") });
+			Click(item.TrimEnd('/'));
+			Assert.Equal(new[] { "player2", "-30" }, new[] { Text(item + "RecordDetailPanel/DetailItem1/Name"), Text(item + "RecordDetailPanel/DetailItem1/Score") });
+
+			Click(Top + "Customer");
+			Click(Windows + "CustomerWindow(Clone)/TipWindow/Phone");
+			Assert.Contains("callUtil 0 " + FeatureConfig.Instance.CustomTel + "  ", AndroidJavaObject.Calls);
+
+			Click(Bar + "SwitchPanel/share");
+			Assert.Equal(new[] { "一起来玩|http://127.0.0.1/share" }, HNPlugin.HNSocialManager.Shares);
+		}
 	}
 }
