@@ -53,6 +53,8 @@ public static class Scenes
 		{ "10100003/MatchInfo", LanbeLiaPrefabs.MatchInfo },
 		// The hall's sign-in wheel: its eight segment labels.
 		{ "Hall/HallRotate", wheel => { for (int i = 0; i < 8; i++) wheel.transform.Find("Rotate/Odds/" + i); } },
+		// The shop's pay-method items, each a PayItem of its type.
+		{ "Hall/payWindow", PayWindow },
 	};
 
 	static Scenes()
@@ -181,6 +183,18 @@ public static class Scenes
 		for (int i = 0; i < 5; i++) hall.transform.Find("Middle/Center/GameList/ItemPositions/pos_" + i);
 		foreach (string view in new[] { "Room", "Desk", "Match" }) hall.transform.Find("Middle/Center/" + view).gameObject.SetActive(false);
 		hall.AddComponent<HallUI.HallUIControl>();
+	}
+
+	static void PayWindow(GameObject window)
+	{
+		foreach (HallUI.PayType type in new[] { HallUI.PayType.weiXinPay, HallUI.PayType.aliPay, HallUI.PayType.cardPay })
+		{
+			// Its type is set before it wakes, as a prefab's field is.
+			GameObject item = window.transform.Find("bg/payTypeSelect/" + type).gameObject;
+			item.SetActive(false);
+			item.AddComponent<HallUI.PayItem>().type = type;
+			item.SetActive(true);
+		}
 	}
 
 	static void HorseRaceUI(GameObject ui)

@@ -183,6 +183,8 @@ namespace Server
             res.i64Money = a.Money;
             res.i64Bank = a.Bank;
             res.iJewels = a.Jewels;
+            res.iLotteries = a.Tickets;
+            res.bLogoID = (uint)a.LogoID;
             res.iCutRoomID = -1;
             CenterServer.Copy(a.Phone ?? "", res.szMobileNo);
             res.iBindMobile = a.Phone != null ? 1 : 0;

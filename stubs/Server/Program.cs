@@ -13,7 +13,7 @@ namespace Server
         {
             int center = PlatFormConfig.Instance.CenterPort;
             using HallServer hall = new HallServer(center + 1, center + 2, 5f);
-            using WebServer web = new WebServer(center + 65);
+            using WebServer web = new WebServer(center + 65) { Hall = hall };
             using DownloadServer download = new DownloadServer(center + 65).Start();
             using CenterServer centerServer = new CenterServer(center, hall.Port, center + 65);
             List<RoomServer> rooms = new List<RoomServer>();

@@ -1,6 +1,7 @@
 // Stand-in only: the web server under WebConfig.WebRootAddress, for the web API paths:
 // public/auditconfig.ashx (POST action=GetConfigByKey | GetServiceInfo | GetShareInfo), answered
-// as JSON from the feature switches and service parameters below.
+// as JSON from the feature switches and service parameters below; the hall windows' paths are in
+// WebServices.cs. Parameters come from the query string or the posted form.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +14,7 @@ using System.Threading;
 
 namespace Server
 {
-    public class WebServer : IDisposable
+    public partial class WebServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
         /// <summary>Feature switches by FeatureType name (AttrKey -> AdrOpen).</summary>
@@ -54,8 +55,11 @@ namespace Server
             string path = context.Request.Url.AbsolutePath.TrimStart('/').ToLowerInvariant();
             string body = new StreamReader(context.Request.InputStream).ReadToEnd();
             Dictionary<string, string> form = body.Split('&', StringSplitOptions.RemoveEmptyEntries)
-                .Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "");
+                .Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "", StringComparer.OrdinalIgnoreCase);
+            foreach (string key in context.Request.QueryString.AllKeys)
+                if (key != null && !form.ContainsKey(key)) form[key] = context.Request.QueryString[key];
             string reply = null;
+            byte[] image = null;
             if (path == "public/auditconfig.ashx")
             {
                 lock (Features)
@@ -68,9 +72,11 @@ namespace Server
                     }
                 }
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "");
-            context.Response.StatusCode = reply == null ? 404 : 200;
-            context.Response.ContentType = "application/json";
+            else if (path.StartsWith("image/")) lock (Images) Images.TryGetValue(path.Substring(6), out image);
+            else reply = Service(path, form);
+            byte[] bytes = image ?? Encoding.UTF8.GetBytes(reply ?? "");
+            context.Response.StatusCode = reply == null && image == null ? 404 : 200;
+            context.Response.ContentType = image != null ? "image/png" : "application/json";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
         }

@@ -56,6 +56,9 @@ namespace UnityEngine
         public Vector4 border => new Vector4();
         public Texture2D texture { get; private set; }
         public Vector2 pivot { get; private set; }
+
+        /// <summary>A blank sprite (a placeholder asset) still has a texture, as every Unity sprite has.</summary>
+        Sprite() { texture = new Texture2D(2, 2); rect = new Rect(0, 0, 2, 2); }
         /// <summary>The sprite's box in world units (100 pixels a unit), around its pivot.</summary>
         public Bounds bounds => new Bounds(new Vector3((0.5f - pivot.x) * rect.width, (0.5f - pivot.y) * rect.height, 0f) / 100f, new Vector3(rect.width, rect.height, 0f) / 100f);
 

@@ -45,6 +45,8 @@ namespace Game.Tests
 			MissionLogic.Instance.DestroySelf();
 			OnlineAwardLogic.Instance.DestroySelf();
 			FeatureConfig.Instance.DestroySelf();
+			PropManager.Instance.DestroySelf();
+			((HNSingleton<UserInfoModule>)UserInfoModule.Instance).DestroySelf();
 		}
 
 		static void Wait(Func<bool> condition)
@@ -347,6 +349,61 @@ namespace Game.Tests
 			Assert.True(config.FeatureIsOpen(FeatureType.signin));
 			Assert.True(config.FeatureIsOpen(FeatureType.task));
 			Assert.Equal("400000", config.CustomSms);
+		}
+
+		[Fact]
+		public void PropsOpenBuyBuyAndUseAndTheBigTrumpetBroadcast()
+		{
+			me.Bank = 2000;
+			Login();
+			PropLogic props = PropLogic.Instance;
+			PropManager held = PropManager.Instance;
+			props.OpenProp();
+			Wait(() => held.GetPropPrice(PropType.BigTrumpet) == 500);
+			Assert.Equal("大喇叭", held.GetPropName(PropType.BigTrumpet));
+			HNPropBuyResEvent bought = Expect<HNPropBuyResEvent>(HNHallEventID.Prop_BuyRes_Event, () => props.BuyProp(PropType.BigTrumpet, 2));
+			Assert.True(bought.IsSuccess);
+			Assert.Equal(2, held.GetPropCount(PropType.BigTrumpet));
+			Assert.Equal(1000, me.Bank);
+			HNPropBuyResEvent tooDear = Expect<HNPropBuyResEvent>(HNHallEventID.Prop_BuyRes_Event, () => props.BuyProp(PropType.BigTrumpet, 3));
+			Assert.False(tooDear.IsSuccess);
+			Assert.Contains("金币不足", tooDear.Tip);
+
+			// Buy-and-use pays the shop's price for a prop not held and uses it at once.
+			props.BuyAndUserProp(PropType.SmallTrumpet, false);
+			Wait(() => held.GetPropPrice(PropType.SmallTrumpet) == 100);
+			Assert.Equal(900, me.Bank);
+			Assert.Equal(0, held.GetPropCount(PropType.SmallTrumpet));
+
+			HNBigTrumpetChatEvent said = Expect<HNBigTrumpetChatEvent>(HNHallEventID.Prop_BigTrumpetChat_Event, () => props.SendBoardCast("大家好", null, TrumpetType.Big));
+			Assert.True(said.IsSuccess);
+			Assert.Equal(new[] { "player1", "大家好" }, new[] { said.UserName, said.Content });
+			Assert.Equal(1, held.GetPropCount(PropType.BigTrumpet));
+		}
+
+		[Fact]
+		public void HeadIconComesFromTheWebServersImageThenFromTheCachedFile()
+		{
+			string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "head-test-" + Guid.NewGuid().ToString("N"));
+			UnityEngine.Application.persistentDataPath = data;
+			me.LogoID = 3;
+			string file = me.UserID + "_3.png";
+			web.Images["users/" + file] = new UnityEngine.Texture2D(30, 40).EncodeToPNG();
+			Login();
+			UserHeadBaseInfo head = null;
+			UserInfoModule.Instance.LoadUserHeadIcon(me.UserID, h => head = h);
+			Wait(() => head != null);
+			Assert.Equal((30, 40), (head.sprite.texture.width, head.sprite.texture.height));
+			Assert.Equal(web.Images["users/" + file], System.IO.File.ReadAllBytes(System.IO.Path.Combine(data, file)));
+
+			// A new run finds the file: the web server no longer has the image.
+			web.Images.Clear();
+			((HNSingleton<UserInfoModule>)UserInfoModule.Instance).DestroySelf();
+			head = null;
+			UserInfoModule.Instance.LoadUserHeadIcon(me.UserID, h => head = h);
+			Wait(() => head != null);
+			Assert.Equal(40, head.sprite.texture.height);
+			System.IO.Directory.Delete(data, true);
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace Game.Tests
 			download = new DownloadServer(web.Port).Start();
 			center = new CenterServer(0, hall.Port, web.Port);
 			PlatFormConfig.Instance.CenterPort = center.Port;
+			web.Hall = hall;
 			Application.persistentDataPath = data;
 			Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
 			TransitionalSence.NextLevelName = "login";
@@ -42,8 +43,14 @@ namespace Game.Tests
 			me.Phone = "13800000000";
 			me.LastSign = start;
 			other = hall.AddAccount("player2", HNEnctryptTools.MD5Encrypt("pw2"));
-			// A bind box left open by an earlier run would hold the wheel back.
+			// A bind box left open by an earlier run would hold the wheel back; the logic singletons listen on the socket they were made with.
 			BindPhoneWindow.IsOpen = false;
+			((HNSingleton<PersonalCenter>)PersonalCenter.Instance).DestroySelf();
+			((HNSingleton<BankLogic>)BankLogic.Instance).DestroySelf();
+			MissionLogic.Instance.DestroySelf();
+			OnlineAwardLogic.Instance.DestroySelf();
+			FeatureConfig.Instance.DestroySelf();
+			((HNSingleton<ShareData.UserInfoModule>)ShareData.UserInfoModule.Instance).DestroySelf();
 		}
 
 		public void Dispose()
@@ -65,14 +72,18 @@ namespace Game.Tests
 			RunUntil(() => { Thread.Sleep(5); return condition(); }, seconds);
 		}
 
-		/// <summary>Clicks as a player does, a frame after the last step (a window's Start has wired its buttons).</summary>
+		/// <summary>Clicks as a player does, a frame after the last step (a window's Start has wired its controls).</summary>
 		static void Click(string path)
 		{
 			Player.Frame();
 			Player.Command("click " + path);
 		}
 
-		static void Type(string path, string text) { Player.Command("type " + path + " " + text); }
+		static void Type(string path, string text)
+		{
+			Player.Frame();
+			Player.Command("type " + path + " " + text);
+		}
 
 		static string Text(string path) { return Player.Target(path).GetComponent<Text>().text; }
 
@@ -256,6 +267,83 @@ namespace Game.Tests
 
 			Click(Bar + "SwitchPanel/share");
 			Assert.Equal(new[] { "一起来玩|http://127.0.0.1/share" }, HNPlugin.HNSocialManager.Shares);
+		}
+
+		[Fact]
+		public void TheShopCreatesAnOrderThatStaysUnpaidAndTheRechargeCardIsRefused()
+		{
+			AndroidJavaObject.Calls.Clear();
+			EnterHall();
+			const string pay = Windows + "payWindow(Clone)/bg/";
+			Click(Bar + "SwitchPanel/Recharge");
+			Click(pay + "payTypeSelect/weiXinPay");
+			Wait(() => Shows("60000 金币"));
+			Assert.Contains("\"6 钻石\"", Player.Dump(pay + "shopPanel"));
+			Click(pay + "shopPanel/ScrollView/Viewport/Content/GoldShopItem(Clone)/BuyButton");
+			Wait(() => AndroidJavaObject.Calls.Exists(c => c.StartsWith("weiXinPay ")));
+			PayOrder order = Assert.Single(web.Orders);
+			Assert.Equal(new[] { "player1", "微信支付" }, new[] { order.UserName, order.PayType });
+			Assert.Equal(1, order.Good.ID);
+			Assert.Equal("weiXinPay " + order.OrderID + " 6 " + WebConfig.Instance.WebRootAddress + "Manage/Pay/WePay/WxPay_Mobile.aspx ", AndroidJavaObject.Calls.Find(c => c.StartsWith("weiXinPay ")));
+			// The device answered unpaid: nothing asks for the order and no money comes.
+			Player.RunFor(6f);
+			Assert.False(order.Paid);
+			Assert.Equal(10000, me.Money);
+
+			Click(pay + "ReturnButton");
+			Click(pay + "payTypeSelect/cardPay");
+			const string card = pay + "CardPayPanel/InputPanel/";
+			Type(card + "Account/InputField", "player1");
+			Type(card + "SureAccount/InputField", "player1");
+			Type(card + "CardNo/InputField", "88880001");
+			Type(card + "CardPsd/InputField", "123456");
+			Click(pay + "CardPayPanel/SureButton");
+			Wait(() => Shows("充值卡未支付，充值失败"));
+			Assert.Equal(new[] { "player1 88880001 123456" }, web.CardPays);
+			Assert.Equal("10000", Text(pay + "money"));
+			Assert.Equal(10000, me.Money);
+		}
+
+		[Fact]
+		public void PersonalCentreShowsTheProfileChangesAvatarAndPasswordAndUnbindsAndBindsThePhone()
+		{
+			me.Jewels = 7;
+			EnterHall();
+			const string centre = Windows + "PersonalCenterWindow(Clone)/bg/", right = centre + "RightPanel/";
+			Click(Bar + "PersionInfo/Icon");
+			Assert.Equal(new[] { me.UserID.ToString(), "player1", "player1", "10000", "7", "13800000000" },
+				new[] { Text(centre + "LeftPanel/UserId"), Text(right + "loginName/loginName"), Text(right + "nick/NickName"), Text(right + "Gold/GoldNum"), Text(right + "Diamonds/Diamonds"), Text(right + "phone/phoneNum") });
+
+			// A preset head is uploaded; the server gives it a new logo id and the file is kept.
+			Click(centre + "userHeadList/Viewport/Content/userHeadTemplate(Clone)");
+			Wait(() => Shows("上传成功!"));
+			Assert.Equal(2, me.LogoID);
+			Assert.Equal(2, ShareData.PersonalData.Instance.UserInfo.LogoID);
+			Assert.Equal(web.Images["users/" + me.UserID + "_2.png"], File.ReadAllBytes(Path.Combine(data, me.UserID + "_2.png")));
+
+			Click(right + "password/ModifyButton");
+			const string modify = Windows + "ModifyPassWindow(Clone)/bg/";
+			Type(modify + "InputPanel/OldPassInputField", "123456");
+			Type(modify + "InputPanel/NewPassInputField", "654321");
+			Type(modify + "InputPanel/SurePassInputField", "654321");
+			Click(modify + "SureButton");
+			Wait(() => Shows("修改密码成功"));
+			Assert.Equal(HNEnctryptTools.MD5Encrypt("654321"), me.MD5Pass);
+
+			Click(Bar + "PersionInfo/Icon");
+			Click(right + "phone/CancelBindButton");
+			Wait(() => Shows("解绑成功"));
+			Assert.Null(me.Phone);
+			Assert.Equal("未绑定", Text(right + "phone/phoneNum"));
+			Click(right + "phone/BindButton");
+			const string bind = Windows + "BindPhoneWindow(Clone)/bg/";
+			Type(bind + "InputPanel/PhoneInputField", "13912345678");
+			Click(bind + "InputPanel/GetCodeButton");
+			Wait(() => hall.SmsCodes.ContainsKey("13912345678"));
+			Type(bind + "InputPanel/VerifyCodeInputField", hall.SmsCodes["13912345678"]);
+			Click(bind + "SureButton");
+			Wait(() => Shows("绑定成功"));
+			Assert.Equal("13912345678", me.Phone);
 		}
 	}
 }
