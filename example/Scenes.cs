@@ -58,6 +58,10 @@ public static class Scenes
 		{ "MainGame/GameSences", ForestPartySences },
 		{ "MainGame/GameUI", ForestPartyUI },
 		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
+		// The hall's sign-in wheel: its eight segment labels.
+		{ "Hall/HallRotate", wheel => { for (int i = 0; i < 8; i++) wheel.transform.Find("Rotate/Odds/" + i); } },
+		// The shop's pay-method items, each a PayItem of its type.
+		{ "Hall/payWindow", PayWindow },
 	};
 
 	/// <summary>The lobby: the carousel's five slots, the room, desk and match views hidden, then HallUIControl.</summary>
@@ -194,6 +198,18 @@ public static class Scenes
 		for (int i = 0; i < music.Length; i++) music[i] = AudioClip.Create("sbg" + i, 44100 * 60, 1, 44100, false);
 		script.GetField("sbg").SetValue(c, music);
 		sea.transform.Find("bg").gameObject.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 0.1f);
+	}
+
+	static void PayWindow(GameObject window)
+	{
+		foreach (HallUI.PayType type in new[] { HallUI.PayType.weiXinPay, HallUI.PayType.aliPay, HallUI.PayType.cardPay })
+		{
+			// Its type is set before it wakes, as a prefab's field is.
+			GameObject item = window.transform.Find("bg/payTypeSelect/" + type).gameObject;
+			item.SetActive(false);
+			item.AddComponent<HallUI.PayItem>().type = type;
+			item.SetActive(true);
+		}
 	}
 
 	static void HorseRaceUI(GameObject ui)
