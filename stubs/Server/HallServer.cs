@@ -194,7 +194,9 @@ namespace Server
             res.iJewels = a.Jewels;
             res.iLotteries = a.Tickets;
             res.bLogoID = (uint)a.LogoID;
-            res.iCutRoomID = -1;
+            // The VIP room left on a disconnect is told once, at the next login.
+            res.iCutRoomID = a.CutRoomID;
+            a.CutRoomID = -1;
             CenterServer.Copy(a.Phone ?? "", res.szMobileNo);
             res.iBindMobile = a.Phone != null ? 1 : 0;
             c.Send(PLATFORM_TYPES.MAIN_GP_LOGON, PLATFORM_TYPES.ASS_GP_LOGON_SUCCESS, PLATFORM_TYPES.HC_GP_LOGON_SUCCESS, res);

@@ -290,6 +290,7 @@ namespace Server
             if (!s.Logged) return;
             s.Logged = false;
             queue.Remove(s);
+            if (s.DeskNo < Desks.Length && Desks[s.DeskNo].PassWord != null) s.Account.CutRoomID = (int)Room.uRoomID;
             if (s.DeskNo < Desks.Length && Desks[s.DeskNo].Playing)
             {
                 // The seat and record stay with the user until the round ends.
@@ -321,6 +322,16 @@ namespace Server
             }
         }
         #endregion
+
+        /// <summary>Raises a user from the desk (the server's own decision, as for a player it sends away).</summary>
+        public void StandUp(int userID)
+        {
+            lock (state)
+            {
+                Session s = sessions.FirstOrDefault(x => x.Logged && x.UserID == userID);
+                if (s != null) StandUp(s, true);
+            }
+        }
 
         #region sit, up, queue
         void Sit(Session s, int deskNo, int seat, string password, uint sitAss)

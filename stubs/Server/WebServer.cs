@@ -1,7 +1,8 @@
 // Stand-in only: the web server under WebConfig.WebRootAddress, for the web API paths:
 // public/auditconfig.ashx (POST action=GetConfigByKey | GetServiceInfo | GetShareInfo), answered
-// as JSON from the feature switches and service parameters below; the hall windows' paths are in
-// WebServices.cs. Parameters come from the query string or the posted form.
+// as JSON from the feature switches and service parameters below; public/BaseInfo.ashx (POST
+// action=SaveAudio keeps a voice message and answers its id, GetAudio gives it back); the hall
+// windows' paths are in WebServices.cs. Parameters come from the query string or the posted form.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +23,8 @@ namespace Server
         /// <summary>Service and share parameters (ParaName -> ParaValue).</summary>
         public readonly Dictionary<string, string> ServiceInfo = new Dictionary<string, string>();
         public readonly Dictionary<string, string> ShareInfo = new Dictionary<string, string>();
+        /// <summary>The voice messages kept by SaveAudio: id -> (user id, the audio as base64).</summary>
+        public readonly Dictionary<int, (string UserID, string Audio)> Voices = new Dictionary<int, (string, string)>();
 
         public int Port { get; }
 
@@ -60,6 +63,11 @@ namespace Server
                 if (key != null && !form.ContainsKey(key)) form[key] = context.Request.QueryString[key];
             string reply = null;
             byte[] image = null;
+            if (path == "public/baseinfo.ashx" && form.GetValueOrDefault("action") is "SaveAudio" or "GetAudio")
+            {
+                lock (Voices) reply = Voice(form);
+            }
+            else
             if (path == "public/auditconfig.ashx")
             {
                 lock (Features)
@@ -79,6 +87,25 @@ namespace Server
             context.Response.ContentType = image != null ? "image/png" : "application/json";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        /// <summary>SaveAudio answers {"info":[{"id","userid"}]}, GetAudio {"info":[{"ID","UserID","Audio"}]}; a failure has a "status".</summary>
+        string Voice(Dictionary<string, string> form)
+        {
+            switch (form.GetValueOrDefault("action"))
+            {
+                case "SaveAudio":
+                    // The client escapes '+' in the base64 text itself (as %2B) before the form encoding.
+                    string audio = form.GetValueOrDefault("audio", "").Replace("%2B", "+");
+                    if (audio.Length == 0) return JsonSerializer.Serialize(new { status = 0 });
+                    int id = Voices.Count + 1;
+                    Voices[id] = (form.GetValueOrDefault("userid"), audio);
+                    return JsonSerializer.Serialize(new { info = new[] { new { id, userid = Voices[id].UserID } } });
+                case "GetAudio":
+                    if (!int.TryParse(form.GetValueOrDefault("id"), out int voice) || !Voices.ContainsKey(voice)) return JsonSerializer.Serialize(new { status = 0 });
+                    return JsonSerializer.Serialize(new { info = new[] { new { ID = voice, UserID = Voices[voice].UserID, Audio = Voices[voice].Audio } } });
+            }
+            return null;
         }
 
         static string Json(IEnumerable<object> content)
