@@ -15,7 +15,7 @@ public static class Scenes
 		// The login screen: the form, its buttons and effects under the controller's object.
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
 		// The hall: game list, rooms, desks and the window manager under the controller's object.
-		{ "Hall", () => Player.Root("Canvas", typeof(HallUI.HallUIControl)) },
+		{ "Hall", Hall },
 		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
 		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
 		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
@@ -60,7 +60,28 @@ public static class Scenes
 		{ "MainGame/GameSences", ForestPartySences },
 		{ "MainGame/GameUI", ForestPartyUI },
 		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
+		// The hall's sign-in wheel: its eight segment labels.
+		{ "Hall/HallRotate", wheel => { for (int i = 0; i < 8; i++) wheel.transform.Find("Rotate/Odds/" + i); } },
+		// The shop's pay-method items, each a PayItem of its type.
+		{ "Hall/payWindow", PayWindow },
 	};
+
+	/// <summary>The lobby: the carousel's five slots, the room, desk and match views hidden, then HallUIControl.</summary>
+	static void Hall()
+	{
+		GameObject hall = Player.Root("Canvas");
+		for (int i = 0; i < 5; i++) hall.transform.Find("Middle/Center/GameList/ItemPositions/pos_" + i);
+		foreach (string view in new[] { "Room", "Desk", "Match" }) hall.transform.Find("Middle/Center/" + view).gameObject.SetActive(false);
+		hall.AddComponent<HallUI.HallUIControl>();
+	}
+
+	/// <summary>A game's desk in the hall's desk list ("Desk_NameID" of its desk bundle): four seats, in place of the blank list.</summary>
+	static void HallDesk(GameObject desk)
+	{
+		HallUI.UIDeskItem item = desk.AddComponent<HallUI.UIDeskItem>();
+		foreach (HallUI.UIDeskSeat blank in item.UIDeskSeatArrays) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+		item.UIDeskSeatArrays = Many<HallUI.UIDeskSeat>(desk, "Seat{0}", 4);
+	}
 
 	static Scenes()
 	{
@@ -179,6 +200,18 @@ public static class Scenes
 		for (int i = 0; i < music.Length; i++) music[i] = AudioClip.Create("sbg" + i, 44100 * 60, 1, 44100, false);
 		script.GetField("sbg").SetValue(c, music);
 		sea.transform.Find("bg").gameObject.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 0.1f);
+	}
+
+	static void PayWindow(GameObject window)
+	{
+		foreach (HallUI.PayType type in new[] { HallUI.PayType.weiXinPay, HallUI.PayType.aliPay, HallUI.PayType.cardPay })
+		{
+			// Its type is set before it wakes, as a prefab's field is.
+			GameObject item = window.transform.Find("bg/payTypeSelect/" + type).gameObject;
+			item.SetActive(false);
+			item.AddComponent<HallUI.PayItem>().type = type;
+			item.SetActive(true);
+		}
 	}
 
 	static void HorseRaceUI(GameObject ui)
@@ -300,5 +333,6 @@ public static class Scenes
 	{
 		foreach (KeyValuePair<string, Action> scene in List) Player.Scenes[scene.Key] = scene.Value;
 		foreach (KeyValuePair<string, Action<GameObject>> prefab in Prefabs) Player.Prefabs[prefab.Key] = prefab.Value;
+		foreach (uint game in Enum.GetValues(typeof(ClientPlat.GameList))) Player.Prefabs["Hall/Desk_" + game] = HallDesk;
 	}
 }

@@ -163,7 +163,8 @@ namespace Server
             if (contest != null)
             {
                 res.iRoomID = contest.RoomID;
-                res.iConstestNum = (int)r.iUpPeople;
+                // The applicants so far, as the hall's match room shows them ("已有N名玩家报名").
+                res.iConstestNum = contest.Joined.Count;
                 res.iChampionCount = contest.Champions;
                 res.iBestRank = contest.BestRank;
                 res.iJoinCount = contest.Joined.Count;
@@ -232,7 +233,8 @@ namespace Server
                             Array.Copy(name, 0, res.szNickName, i * 50, Math.Min(name.Length, 49));
                             res.iScore[i] = r.Scores[i];
                         }
-                        res.i64PlayTime = new DateTimeOffset(r.Time).ToUnixTimeSeconds();
+                        // The client reads the time as a Windows file time (DateTime.FromFileTimeUtc).
+                        res.i64PlayTime = r.Time.ToFileTimeUtc();
                         c.Send(p.MainID, p.AssID, 0, res);
                     }
                     break;
@@ -245,7 +247,7 @@ namespace Server
             res.iUserID = me.UserID;
             string gameName = Text(r.szGameName);
             KeyValuePair<uint, string> game = GameNames().FirstOrDefault(g => g.Value == gameName);
-            RoomEntry room = Rooms.Find(x => x.NameID == game.Key);
+            RoomEntry room = Rooms.Find(x => x.NameID == game.Key && x.IsBuyRoom) ?? Rooms.Find(x => x.NameID == game.Key);
             VipDesk desk = VipDesks.Find(d => d.Owner == me.UserID);
             if (desk != null) res.iResult = (int)BuyVipDeskCode.AlreadyCreate;
             else if (room == null || r.iJewels <= 0 || Array.IndexOf(VipJewels, r.iJewels) < 0) res.iResult = (int)BuyVipDeskCode.NoMoreDesk;
@@ -260,6 +262,8 @@ namespace Server
                 VipDesks.Add(desk);
                 me.Jewels -= r.iJewels;
                 res.iResult = (int)BuyVipDeskCode.Success;
+                // The owner passes the password on to the players it invites (here the console shows it).
+                Console.WriteLine("VIP desk of " + me.Name + ": room " + desk.RoomID + " desk " + desk.DeskID + ", password " + password);
             }
             if (desk == null) return res;
             res.iRoomID = desk.RoomID;
@@ -460,7 +464,9 @@ namespace Server
                     MSG_GP_SmsVCode sms = Read<MSG_GP_SmsVCode>(p);
                     string code = random.Next(100000, 1000000).ToString();
                     SmsCodes[Text(sms.szMobileNo)] = code;
-                    CenterServer.Copy(code, sms.szVCode);
+                    // The text goes to the phone (here the console); the reply carries its MD5, which the client checks the typed code against.
+                    Console.WriteLine("SMS to " + Text(sms.szMobileNo) + ": " + code);
+                    CenterServer.Copy(HNEnctryptTools.MD5Encrypt(code), sms.szVCode);
                     c.Send(p.MainID, p.AssID, 0, sms);
                     break;
                 case 11301:

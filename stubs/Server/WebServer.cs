@@ -1,8 +1,8 @@
 // Stand-in only: the web server under WebConfig.WebRootAddress, for the web API paths:
 // public/auditconfig.ashx (POST action=GetConfigByKey | GetServiceInfo | GetShareInfo), answered
 // as JSON from the feature switches and service parameters below; public/BaseInfo.ashx (POST
-// action=SaveAudio keeps a voice message and answers its id, GetAudio gives it back); and the users'
-// pictures under Image/users/ (GET, from Images).
+// action=SaveAudio keeps a voice message and answers its id, GetAudio gives it back); the hall
+// windows' paths are in WebServices.cs. Parameters come from the query string or the posted form.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ using System.Threading;
 
 namespace Server
 {
-    public class WebServer : IDisposable
+    public partial class WebServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
         /// <summary>Feature switches by FeatureType name (AttrKey -> AdrOpen).</summary>
@@ -25,8 +25,6 @@ namespace Server
         public readonly Dictionary<string, string> ShareInfo = new Dictionary<string, string>();
         /// <summary>The voice messages kept by SaveAudio: id -> (user id, the audio as base64).</summary>
         public readonly Dictionary<int, (string UserID, string Audio)> Voices = new Dictionary<int, (string, string)>();
-        /// <summary>The users' pictures by file name ("{uid}_{logo}.png"), served under Image/users/.</summary>
-        public readonly Dictionary<string, byte[]> Images = new Dictionary<string, byte[]>();
 
         public int Port { get; }
 
@@ -60,22 +58,16 @@ namespace Server
             string path = context.Request.Url.AbsolutePath.TrimStart('/').ToLowerInvariant();
             string body = new StreamReader(context.Request.InputStream).ReadToEnd();
             Dictionary<string, string> form = body.Split('&', StringSplitOptions.RemoveEmptyEntries)
-                .Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "");
+                .Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "", StringComparer.OrdinalIgnoreCase);
+            foreach (string key in context.Request.QueryString.AllKeys)
+                if (key != null && !form.ContainsKey(key)) form[key] = context.Request.QueryString[key];
             string reply = null;
-            if (path.StartsWith("image/users/"))
-            {
-                byte[] image;
-                lock (Images) Images.TryGetValue(context.Request.Url.AbsolutePath.Substring(context.Request.Url.AbsolutePath.LastIndexOf('/') + 1), out image);
-                context.Response.StatusCode = image == null ? 404 : 200;
-                context.Response.ContentType = "image/png";
-                if (image != null) context.Response.OutputStream.Write(image, 0, image.Length);
-                context.Response.Close();
-                return;
-            }
-            if (path == "public/baseinfo.ashx")
+            byte[] image = null;
+            if (path == "public/baseinfo.ashx" && form.GetValueOrDefault("action") is "SaveAudio" or "GetAudio")
             {
                 lock (Voices) reply = Voice(form);
             }
+            else
             if (path == "public/auditconfig.ashx")
             {
                 lock (Features)
@@ -88,9 +80,11 @@ namespace Server
                     }
                 }
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "");
-            context.Response.StatusCode = reply == null ? 404 : 200;
-            context.Response.ContentType = "application/json";
+            else if (path.StartsWith("image/")) lock (Images) Images.TryGetValue(path.Substring(6), out image);
+            else reply = Service(path, form);
+            byte[] bytes = image ?? Encoding.UTF8.GetBytes(reply ?? "");
+            context.Response.StatusCode = reply == null && image == null ? 404 : 200;
+            context.Response.ContentType = image != null ? "image/png" : "application/json";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
         }

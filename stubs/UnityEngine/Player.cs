@@ -377,7 +377,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One typed command: click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, pause SECONDS, dump [PATH], quit.</summary>
+        /// <summary>One typed command: click PATH, type PATH TEXT (an input field's text or a slider's value), key NAME, tap X Y [X2 Y2] (a drag to X2 Y2), wait SECONDS, pause SECONDS, dump [PATH], quit.</summary>
         public static void Command(string line)
         {
             string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -392,8 +392,8 @@ namespace UnityEngine
                     break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                 case "tap":
-                    string[] xy = arg.Split(' ');
-                    Input.Tap(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f));
+                    float[] xy = Array.ConvertAll(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), v => float.Parse(v, CultureInfo.InvariantCulture));
+                    Input.Tap(new Vector3(xy[0], xy[1], 0f), xy.Length >= 4 ? new Vector3(xy[2], xy[3], 0f) : null);
                     break;
                 case "wait": waitUntil = Time.time + float.Parse(arg, CultureInfo.InvariantCulture); break;
                 case "pause": Pause(float.Parse(arg, CultureInfo.InvariantCulture)); break;
@@ -432,6 +432,12 @@ namespace UnityEngine
 
         public static void TypeText(GameObject go, string text)
         {
+            // A slider takes the typed number as the value it is dragged to.
+            if (go is not null && go.GetComponents<UnityEngine.UI.Slider>().Length > 0)
+            {
+                go.GetComponent<UnityEngine.UI.Slider>().value = float.Parse(text, CultureInfo.InvariantCulture);
+                return;
+            }
             UnityEngine.UI.InputField field = go?.GetComponent<UnityEngine.UI.InputField>();
             if (field is null) { Out.WriteLine("no input field"); return; }
             field.text = text;
@@ -484,7 +490,8 @@ namespace UnityEngine
             if (depth > 10) return;
             foreach (FieldInfo f in Object.Fields(c.GetType()))
             {
-                if (!Object.IsSerialized(f)) continue;
+                // A field hidden from the inspector holds what the code sets at run time, not prefab content.
+                if (!Object.IsSerialized(f) || f.IsDefined(typeof(HideInInspector))) continue;
                 Type type = f.FieldType;
                 if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
                 {

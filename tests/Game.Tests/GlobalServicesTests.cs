@@ -27,10 +27,12 @@ namespace Game.Tests
 		static readonly string Pass = HNEnctryptTools.MD5Encrypt("123456");
 		const string Quit = "GloblePropWindow/QuitGameControl/Content/";
 
-		readonly int roomPort = 0;
+		/// <summary>The hall's room servers listen from here on; the VIP room's port is a free one.</summary>
+		readonly int roomPort = FreePort() - (int)VipRoomID + 1;
 		HallServer hall;
 		readonly WebServer web = new WebServer(0);
 		readonly CenterServer center;
+		DownloadServer download;
 		RoomServer room;
 		RoomTests.TestTable table;
 		readonly List<RoomTests.RawUser> raws = new List<RoomTests.RawUser>();
@@ -64,12 +66,58 @@ namespace Game.Tests
 			typeof(UIQuitGameControl).GetField("isQuiting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			AssetsManager.AssetAutoDown.Instance.StopAutoDown();
+			download?.Dispose();
 			room?.Dispose();
 			hall.Dispose();
 			center.Dispose();
 			web.Dispose();
 			Player.Reset();
 			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		static int FreePort()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+
+		/// <summary>The room id of the hall's VIP room (百人牛牛's second room).</summary>
+		static readonly uint VipRoomID = new Func<uint>(() => { using HallServer probe = new HallServer(0, 0, 60f); return probe.Rooms.Find(r => r.IsBuyRoom).RoomID; })();
+
+		/// <summary>Runs frames in real time (the start's downloads, sockets) until the condition holds.</summary>
+		static void Live(Func<bool> condition, float seconds = 60f)
+		{
+			RunUntil(() => { Thread.Sleep((int)(Player.FrameTime * 1000)); return condition(); }, seconds);
+		}
+
+		/// <summary>Starts the program (scene Transitional: versions, the hall's bundles), then logs in on the login screen, to the hall.</summary>
+		void StartToHall()
+		{
+			download = new DownloadServer(web.Port).Start();
+			// On mobile data the background prefetch stays off.
+			Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+			TransitionalSence.NextLevelName = "login";
+			TransitionalSence.IsGame = false;
+			SceneManager.LoadScene("Transitional");
+			Live(() => SceneManager.GetActiveScene().name == "login" && TransitionalSence.Instance == null);
+			Player.Command("type Canvas/login_front/interaction/login/AccountInputField player1");
+			Player.Command("type Canvas/login_front/interaction/login/PassInputField 123456");
+			Player.Command("click Canvas/login_front/Buttons/login/loginButton");
+			Live(() => HallUIControl.Instance != null);
+		}
+
+		/// <summary>The hall's VIP room on its port, its desk 0 bought by another player with this password; the game's scene an empty stand-in.</summary>
+		RoomEntry VipRoom(string password)
+		{
+			hall.AddAccount("player2", Pass);
+			RoomEntry entry = hall.Rooms.Find(r => r.IsBuyRoom);
+			room = new RoomServer(hall.RoomInfo(entry), hall, roomPort + (int)entry.RoomID - 1);
+			hall.VipDesks.Add(new VipDesk { Owner = Other, RoomID = (int)entry.RoomID, DeskID = 0, NameID = entry.NameID, Password = password, Jewels = 1, Players = { Other } });
+			Player.Scenes[entry.NameID.ToString()] = () => Player.Root("GameRoot");
+			return entry;
 		}
 
 		/// <summary>Runs frames, a few real milliseconds each (sockets and HTTP are real), until the condition holds.</summary>
@@ -248,6 +296,92 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BackKeyInTheHallAsksThenQuitFreesTheSocketsAndQuits()
+		{
+			StartToHall();
+			Player.Command("key Escape");
+			Player.RunFor(1.1f);
+			string screen = Player.Dump(Quit.TrimEnd('/'));
+			Assert.Contains("HallQuitContent", screen);
+			Assert.DoesNotContain("GameQuitContent", screen);
+			Player.Command("click " + Quit + "HallQuitContent/QuitHallButton");
+			Assert.True(Player.QuitRequested);
+			Assert.Null(PlatFormSocket.Instance);
+		}
+
+		[Fact]
+		public void AfterTheOwnSitAtAVipDeskTheGamesSceneLoadsThroughTransitional()
+		{
+			RoomEntry vip = VipRoom("135790");
+			StartToHall();
+			// The game is on the phone (its icon's download), the room list known (the join window asks for it).
+			bool downloaded = false, listed = false;
+			new AssetsManager.AssetMultiDown().BeginDownGame((int)vip.NameID, () => downloaded = true);
+			EventCenter.Instance.AddEventListener(HNHallEventID.Hall_RequestRoomListFinished_Event, e => listed = true);
+			PlatFormSocket.Instance.RequestRoomListInfo(HallServer.KindID, vip.NameID);
+			Live(() => downloaded && listed);
+
+			UIQuitGameControl.Instance.StartEnterVipDesk(vip.RoomID, 0, "135790");
+			Live(() => Shows("正在启动游戏,请稍后..."));
+			Live(() => SceneManager.GetActiveScene().name == vip.NameID.ToString());
+			Assert.Equal(GameRunState.InGame, UIQuitGameControl.RunState);
+			Assert.Same(RoomSocket.Instance, HNSingleton<GameListAdapter>.Instance.GetSocketSevice());
+			Assert.Equal(Me, room.Desks[0].Seats[0].UserID);
+		}
+
+		[Fact]
+		public void AnInvitationOnThePhoneJoinsItsVipDeskAfterLogin()
+		{
+			Application.platform = RuntimePlatform.Android;
+			RoomEntry vip = VipRoom("246810");
+			AndroidJavaObject.Answers["GetInviteInfo"] = vip.NameID + ",246810";
+			StartToHall();
+			Live(() => SceneManager.GetActiveScene().name == vip.NameID.ToString());
+			Assert.Equal(Me, room.Desks[0].Seats[0].UserID);
+			Assert.Contains(Me, hall.VipDesks[0].Players);
+		}
+
+		[Fact]
+		public void AVipRoomLeftOnADisconnectIsEnteredAgainAfterLogin()
+		{
+			RoomEntry vip = VipRoom("112233");
+			hall.VipDesks[0].Players.Add(Me);
+			// An earlier run: the player sat at the VIP desk, then the phone lost the room.
+			PersonalData.Instance.UserInfo.UserID = Me;
+			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
+			bool entered = false;
+			EventCenter.Instance.AddEventListener(HNHallEventID.Room_Login_Event, e => entered |= ((HNRoomLoginEvent)e).IsFinished);
+			RoomSocket.Instance.OpenRoom(new RoomInfo(hall.RoomInfo(vip)));
+			Wait(() => entered);
+			RoomSocket.Instance.RequestSit(0, 2, "112233");
+			Wait(() => room.Desks[0].Seats[2] != null);
+			RoomSocket.Free();
+			Wait(() => hall.Accounts[0].CutRoomID == (int)vip.RoomID);
+			Player.Reset();
+
+			StartToHall();
+			Live(() => SceneManager.GetActiveScene().name == vip.NameID.ToString());
+			Assert.Equal(Me, room.Desks[0].Seats[0].UserID);
+		}
+
+		[Fact]
+		public void SwitchAccountClosesTheSocketsClearsTheModulesAndShowsTheLoginScreen()
+		{
+			StartToHall();
+			bool listed = false;
+			EventCenter.Instance.AddEventListener(HNHallEventID.Hall_RequestRoomListFinished_Event, e => listed = true);
+			PlatFormSocket.Instance.RequestRoomListInfo(HallServer.KindID, (uint)GameList.百家乐);
+			Live(() => listed);
+			Player.Command("key Escape");
+			Player.RunFor(1.1f);
+			Player.Command("click " + Quit + "HallQuitContent/SwitchAccount");
+			Live(() => SceneManager.GetActiveScene().name == "login" && PlatFormSocket.Instance.LoginState);
+			Assert.Equal(0, RoomInfoModule.Instance.RoomCount);
+			Assert.Null(UserInfoModule.Instance.FindUser(Me));
+			Assert.Contains("AccountInputField", Player.Dump());
+		}
+
+		[Fact]
 		public void APauseUnderTwoSecondsKeepsTheRoomAndAHallDropInAGameIsLeftAlone()
 		{
 			InGame(0, 0);
@@ -366,7 +500,7 @@ namespace Game.Tests
 			Assert.False(noLogo.activeSelf);
 
 			WebConfig.Instance.WebRootAddress = "http://127.0.0.1:" + web.Port + "/";
-			web.Images["1001_3.png"] = new Texture2D(64, 48).EncodeToPNG();
+			web.Images["users/1001_3.png"] = new Texture2D(64, 48).EncodeToPNG();
 			Sprite icon = null;
 			holder.GetComponent<LogoSwitch>().StartCoroutine(UGUITools.LoadUserIcon(Me, 3, s => icon = s));
 			Wait(() => icon != null);
