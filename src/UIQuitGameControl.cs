@@ -1006,9 +1006,9 @@ public class UIQuitGameControl : MonoBehaviour
             RoomReConnectTimeOut = true;
             TextTip.Instance.ShowTip("重连服务器超时,将自动返回大厅");
             yield return new WaitForSeconds(1.0f);
-            gameReturnHall();
-
             StopAllPorcess();
+
+            gameReturnHall();
         }
     }
 
@@ -1042,9 +1042,9 @@ public class UIQuitGameControl : MonoBehaviour
         else
         {
             TextTip.Instance.ShowTip("重连服务器失败,将自动返回大厅", 3f);
-            gameReturnHall();
-
             this.StopAllPorcess();
+
+            gameReturnHall();
         }
     }
 

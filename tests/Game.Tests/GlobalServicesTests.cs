@@ -411,6 +411,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARoomThatRefusesTheLoginAfterAPauseSendsBackToTheHallAndTheRoomIsClosed()
+		{
+			InGame(1, 1);
+			hall.Accounts[0].Money = 50;
+			Player.Pause(2.1f);
+			Wait(() => Shows("重连服务器失败,将自动返回大厅"));
+			Wait(() => SceneManager.GetActiveScene().name == "Transitional");
+			Player.RunFor(2.5f);
+			Assert.False(RoomSocket.Instance.isConnected);
+		}
+
+		[Fact]
 		public void AVoiceTheServerDoesNotHaveShowsTheDownloadFailure()
 		{
 			WebConfig.Instance.WebRootAddress = "http://127.0.0.1:" + web.Port + "/";
