@@ -50,7 +50,7 @@ namespace Server
         public readonly List<RoomEntry> Rooms = new List<RoomEntry>();
         /// <summary>A game the server lists that the client does not hold.</summary>
         public const uint UnknownGame = 99999999;
-        /// <summary>The game whose second room is a VIP room and which has a match room.</summary>
+        /// <summary>The game whose second room is a VIP room and which has match rooms.</summary>
         public const uint VipGame = (uint)ClientPlat.GameList.百人牛牛;
         public int HeartbeatReplies;
         readonly int roomPort;
@@ -65,9 +65,12 @@ namespace Server
             foreach (uint nameID in GameNames().Keys)
                 for (int i = 1; i <= 2; i++)
                     Rooms.Add(new RoomEntry { RoomID = roomID++, KindID = KindID, NameID = nameID, People = (uint)(10 * i), Name = "房间" + i, IsBuyRoom = nameID == VipGame && i == 2 });
-            // The same game's match room: a contest that begins when four have applied.
+            // The same game's match rooms: a contest that begins when four have applied, and one timed for the next 20:00.
             Rooms.Add(new RoomEntry { RoomID = roomID, KindID = KindID, NameID = VipGame, Name = "比赛场", Rule = ShareData.HNRoomRuleUtis.RULE_CONTEST, ContestID = 1 });
-            Contests.Add(new Contest { ContestID = 1, RoomID = (int)roomID, NameID = VipGame, EntryFee = 100, RankAward = { [0] = 1000, [1] = 500, [2] = 200 } });
+            Contests.Add(new Contest { ContestID = 1, RoomID = (int)roomID++, NameID = VipGame, EntryFee = 100, RankAward = { [0] = 1000, [1] = 500, [2] = 200 } });
+            Rooms.Add(new RoomEntry { RoomID = roomID, KindID = KindID, NameID = VipGame, Name = "定时赛", Rule = ShareData.HNRoomRuleUtis.RULE_TIMING_CONTEST, ContestID = 2 });
+            DateTime eight = DateTime.Today.AddHours(20);
+            Contests.Add(new Contest { ContestID = 2, RoomID = (int)roomID, NameID = VipGame, EntryFee = 200, BeginTime = eight > DateTime.Now ? eight : eight.AddDays(1), RankAward = { [0] = 5000, [1] = 2000, [2] = 1000 } });
             new Thread(() =>
             {
                 while (true)

@@ -37,6 +37,7 @@ namespace Game.Tests
 		public HallScreenTests()
 		{
 			PlatFormSocket.Free();
+			UIQuitGameControl.IsQuitGame = false;
 			download = new DownloadServer(web.Port).Start();
 			center = new CenterServer(0, hall.Port, web.Port);
 			PlatFormConfig.Instance.CenterPort = center.Port;
@@ -315,7 +316,7 @@ namespace Game.Tests
 			Assert.Equal("房间1", TextAt(Enter + "/RoomName"));
 			Click(Center + "/Room/Button/right");
 			Assert.Equal("比赛场", TextAt(Enter + "/RoomName"));
-			Click(Center + "/Room/Button/right");
+			Click(Center + "/Room/Button/left");
 			Assert.Equal("房间1", TextAt(Enter + "/RoomName"));
 
 			Click(Enter);
@@ -379,6 +380,36 @@ namespace Game.Tests
 			Wait(() => TextAt(Match + "/JoinPanel/JoinButton/Text") == "参赛");
 			Assert.Equal("退赛成功.", TextAt(Tip));
 			Assert.Equal("已有0名玩家报名,", TextAt(Match + "/JoinPanel/TipPanel/oneLine"));
+		}
+
+		[Fact]
+		public void ATimedMatchShowsItsStartAndCountsDownToIt()
+		{
+			Install(Beef);
+			OpenRoomServer(Beef, 3);
+			LogIn();
+			EnterGame(1);
+			Wait(() => Shown(Windows + "/EnterRoomWindow(Clone)/EnterRoom/Buttons/NormalRoomButton"));
+			Click(Windows + "/EnterRoomWindow(Clone)/EnterRoom/Buttons/NormalRoomButton");
+			Wait(() => Shown(Enter));
+			Click(Center + "/Room/Button/left");
+			Assert.Equal("定时赛", TextAt(Enter + "/RoomName"));
+			Pass(0.5f);
+			Click(Enter);
+			Wait(() => UIQuitGameControl.RunState == GameRunState.InMatchRoom);
+			Pass(0.3f);
+			const string Lines = Center + "/Match/JoinPanel/TipPanel";
+			DateTime begin = hall.Contests.Single(c => c.ContestID == 2).BeginTime;
+			Assert.Equal("比赛开始时间:" + begin.ToString("yyyy-MM-dd HH:mm:ss"), TextAt(Lines + "/ThreeLine"));
+			Assert.False(Shown(Lines + "/twoLine"));
+			string countdown = TextAt(Lines + "/ForeLine");
+			Assert.StartsWith("倒计时:", countdown);
+			Pass(1.1f);
+			Assert.NotEqual(countdown, TextAt(Lines + "/ForeLine"));
+
+			Click(Center + "/Match/JoinPanel/JoinButton");
+			Wait(() => TextAt(Center + "/Match/JoinPanel/JoinButton/Text") == "退赛");
+			Assert.Equal("报名成功,比赛开始时间为 " + begin.ToString("yyyy-MM-dd HH:mm:ss"), TextAt(Tip));
 		}
 
 		[Fact]
