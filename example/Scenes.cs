@@ -59,6 +59,8 @@ public static class Scenes
 		{ "Hall/HallRotate", wheel => { for (int i = 0; i < 8; i++) wheel.transform.Find("Rotate/Odds/" + i); } },
 		// The shop's pay-method items, each a PayItem of its type.
 		{ "Hall/payWindow", PayWindow },
+		// The bank: its store/draw/password and id/nickname toggles each in a group, the store and password panels hidden.
+		{ "Hall/BankWindow", BankWindow },
 		{ "MainGame/GameSences", ForestPartySences },
 		{ "MainGame/GameUI", ForestPartyUI },
 		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
@@ -190,6 +192,20 @@ public static class Scenes
 		for (int i = 0; i < 5; i++) hall.transform.Find("Middle/Center/GameList/ItemPositions/pos_" + i);
 		foreach (string view in new[] { "Room", "Desk", "Match" }) hall.transform.Find("Middle/Center/" + view).gameObject.SetActive(false);
 		hall.AddComponent<HallUI.HallUIControl>();
+	}
+
+	static void BankWindow(GameObject bank)
+	{
+		Group(bank, "BG/content/Tab/BankPanel/Operate/TogglePanel", "SelecStore", "SelectDraw", "SelecMotifyPsd");
+		Group(bank, "BG/content/Tab/DonatePanel/SelectType", "SelectID", "SelectNickName");
+		foreach (string panel in new[] { "StorePanel", "MotifyPsdPanel" }) bank.transform.Find("BG/content/Tab/BankPanel/" + panel).gameObject.SetActive(false);
+	}
+
+	static void Group(GameObject prefab, string path, params string[] toggles)
+	{
+		Transform panel = prefab.transform.Find(path);
+		UnityEngine.UI.ToggleGroup group = panel.GetComponent<UnityEngine.UI.ToggleGroup>();
+		foreach (string toggle in toggles) panel.Find(toggle).GetComponent<UnityEngine.UI.Toggle>().group = group;
 	}
 
 	static void PayWindow(GameObject window)

@@ -40,10 +40,8 @@ public class MobileUtil
 
     public void ChoosePicture(EVENT_ELEMENT callback, bool isCrop, int width, int height)
     {
-        if (Application.platform == RuntimePlatform.Android)
-        {
-            HNPlugin.AndroidPlatformUtil.instance.OpenPhotoCallAndroid(callback, isCrop, width, height);
-        }
+        // 与支付、客服一样经设备插件
+        HNPlugin.AndroidPlatformUtil.instance.OpenPhotoCallAndroid(callback, isCrop, width, height);
     }
 
     /// <summary>

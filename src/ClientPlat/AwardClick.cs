@@ -6,11 +6,11 @@ namespace ClientPlat
     public class AwardClick : MonoBehaviour, IPointerClickHandler
     {
         /// <summary>
-        /// Accepts pointer clicks and does nothing with them.
+        /// Opens the hall's awards window (share, first-register, bind-phone and online awards).
         /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
-            
+            HallUI.HallPrpWindowManager.Instance.ShowAllAwardWindow();
         }
     }
 }

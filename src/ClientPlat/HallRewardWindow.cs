@@ -174,8 +174,8 @@ namespace ClientPlat
         }
 
         /// <summary>
-        /// The share claim clears isGeting only in the online handlers or by the online timeout, so
-        /// until one of those runs, no other claim can start.
+        /// isGeting stays set until the claim's answer (or an online handler or timeout) clears it,
+        /// so until then no other claim can start.
         /// </summary>
         void DoGetSAward()
         {
@@ -189,8 +189,8 @@ namespace ClientPlat
         }
 
         /// <summary>
-        /// As with the share claim, no timeout is started here, so isGeting stays set until an
-        /// online reward event or timeout clears it.
+        /// As with the share claim, no timeout is started here, so isGeting stays set until the
+        /// claim's answer or an online reward event or timeout clears it.
         /// </summary>
         void DoGetFRAward()
         {
@@ -314,6 +314,8 @@ namespace ClientPlat
         void OtherAwardDoneHandler(EventHandleModel.IEvent evt)
         {
             OtherAwardCompletedEvent e = evt as OtherAwardCompletedEvent;
+            // The claim is answered, so another award may be claimed.
+            isGeting = false;
             if (e.bSucc == 1)
             {
                 TextTip.Instance.ShowTip("领取奖励完成", 3f);
@@ -327,6 +329,7 @@ namespace ClientPlat
         void SharedAwardDoneHandler(EventHandleModel.IEvent evt)
         {
             ShareAwardCompletedEvent e = evt as ShareAwardCompletedEvent;
+            isGeting = false;
             if (e.bSucc == 1)
             {
                 TextTip.Instance.ShowTip("领取奖励完成", 3f);

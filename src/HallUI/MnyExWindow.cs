@@ -29,14 +29,18 @@ namespace HallUI
         bool JewelToMoney = false;        //兑换方向：false->金币兑换钻石。。  true->钻石变金币
         long exchCount;
 
-        /// <summary>
-        /// The listener is registered before the children are looked up. It is removed only in
-        /// Close, so leaving this window some other way keeps the handler registered.
-        /// </summary>
         void Awake()
         {
-            AddListenterEvent();
             FindChild();
+        }
+
+        /// <summary>
+        /// The listeners are registered on every opening, since Close removes them; leaving this
+        /// window some other way keeps them registered.
+        /// </summary>
+        void OnEnable()
+        {
+            AddListenterEvent();
         }
 
         void RemoveListenerEvent()
@@ -44,6 +48,7 @@ namespace HallUI
             if (EventCenter.Instance != null)
             {
                 EventCenter.Instance.RemoveEventListener(HallEvent.HNHallEventID.JewelToMoney_Event, RefreshMoneyHandler);
+                EventCenter.Instance.RemoveEventListener(HallEvent.HNHallEventID.MoneyToJewel_Event, RefreshJewelHandler);
             }
         }
 
@@ -59,6 +64,7 @@ namespace HallUI
         void AddListenterEvent()
         {
             EventCenter.Instance.AddEventListener(HallEvent.HNHallEventID.JewelToMoney_Event, RefreshMoneyHandler, false);
+            EventCenter.Instance.AddEventListener(HallEvent.HNHallEventID.MoneyToJewel_Event, RefreshJewelHandler, false);
         }
 
         /// <summary>
@@ -71,6 +77,17 @@ namespace HallUI
             var received = evt as HallEvent.JewelToMoneyEvent;
             moneyCount.text = received.MoneyRes.i64MoneyEx.ToString();
             jewelCount.text = received.MoneyRes.i64Jewels.ToString();
+            moneyInput.text = 0.ToString();
+        }
+
+        /// <summary>
+        /// 金币兑换钻石（136/6）的回调：同样以服务器的结果刷新金币和钻石
+        /// </summary>
+        void RefreshJewelHandler(IEvent evt)
+        {
+            var received = evt as HallEvent.MoneyToJewelEvent;
+            moneyCount.text = received.MoneyRes.i64Money.ToString();
+            jewelCount.text = received.MoneyRes.iJewels.ToString();
             moneyInput.text = 0.ToString();
         }
 

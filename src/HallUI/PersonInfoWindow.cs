@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace HallUI
 {
     /// <summary>
-    /// 大厅右下角的玩家信息：头像、昵称、金币；点击头像打开个人中心
+    /// 大厅右下角的玩家信息：头像、昵称、金币；点击头像打开个人中心，金币打开金币钻石互换，旁边有奖励和家族公告的入口
     /// </summary>
     public class PersonInfoWindow : MonoBehaviour
     {
@@ -24,6 +24,10 @@ namespace HallUI
             NickNameText = transform.FindChild("NickName").GetComponent<Text>();
             GoldNumText = transform.FindChild("Gold/GoldNum").GetComponent<Text>();
             IconImage.gameObject.GetComponent<Button>().onClick.AddListener(OpenPersonalCenter);
+            // 金币处打开金币钻石互换；旁边是奖励和家族公告的入口
+            transform.FindChild("Gold").GetComponent<Button>().onClick.AddListener(OpenExchange);
+            transform.FindChild("Award").gameObject.AddComponent<ClientPlat.AwardClick>();
+            transform.FindChild("Family").GetComponent<Button>().onClick.AddListener(OpenFamily);
             // 银行打开的结果带回钱包金币（领奖、充值后 HallUIControl.OpenBank 用它刷新）
             EventCenter.Instance.AddEventListener(HallEvent.HNHallEventID.Bank_Open_Event, OnBankOpen);
         }
@@ -65,6 +69,16 @@ namespace HallUI
         {
             HNAudioResource.Instance.PlayUISelect();
             HallUIControl.Instance.PropWindow.ShowPersonalCenterWindow();
+        }
+
+        private void OpenExchange()
+        {
+            HallUIControl.Instance.PropWindow.MnyExWidnowShow();
+        }
+
+        private void OpenFamily()
+        {
+            HallUIControl.Instance.PropWindow.ShowFamilyWindow();
         }
 
         public void UpdateMoneyShow()

@@ -34,6 +34,16 @@ namespace HallUI
 		void Start()
 		{
 			RequestNotice();
+			// 服务器推送的系统公告进入滚动队列
+			PlatFormSocket.Instance.AddSysNoticeEvent(StoreNotice);
+		}
+
+		void OnDestroy()
+		{
+			if (PlatFormSocket.Instance != null)
+			{
+				PlatFormSocket.Instance.RemoveSysNoticeEvent(StoreNotice);
+			}
 		}
 		/// <summary>
 		/// 播放公告动画

@@ -430,8 +430,8 @@ namespace HallUI
                 FrontIDCardImg.gameObject.SetActive(false);
             }
 
-            var IDCardImgUrlVice = _spreadLogic.SpreaderInfo.IDCardImgUrlMain;
-            if (!String.IsNullOrEmpty(IDCardImgUrlVice) && !IDCardImgUrlMain.Contains("上传"))
+            var IDCardImgUrlVice = _spreadLogic.SpreaderInfo.IDCardImgUrlVice;
+            if (!String.IsNullOrEmpty(IDCardImgUrlVice) && !IDCardImgUrlVice.Contains("上传"))
             {
                 string imgUrl = HNSingleton<WebConfig>.Instance.WebRootAddress + IDCardImgUrlVice;
                 StartCoroutine(LoadReverseImg(imgUrl));

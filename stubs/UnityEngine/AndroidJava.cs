@@ -1,6 +1,8 @@
 // Stands in for Unity's Java bridge (AndroidJavaClass/AndroidJavaObject): a plain device that
 // records each call (Calls) and answers as a device would: Call<T> gives the answer a test set in
-// Answers (else default); a payment comes back unpaid ("UnPay") to AndroidPlatformUtil.PayResult.
+// Answers (else default); a payment comes back unpaid ("UnPay") to AndroidPlatformUtil.PayResult;
+// a photo asked for (TakePhoto) is the album's picture (Photo), written to
+// persistentDataPath/image.png before the device answers AndroidPlatformUtil.OpenPhotoCallback.
 // The device's callbacks go through GameObject.SendMessage, as Unity's UnitySendMessage does
 // (SendToUnity).
 using System;
@@ -22,11 +24,19 @@ namespace UnityEngine
         /// <summary>The activity's payment methods (one per pay channel).</summary>
         static readonly string[] payMethods = { "aliPay", "weiXinPay", "dinPay" };
 
+        /// <summary>Stand-in only: the picture (PNG bytes) the device's album gives; null is a cancelled choice.</summary>
+        public static byte[] Photo = new Texture2D(400, 300).EncodeToPNG();
+
         public void Call(string methodName, params object[] args)
         {
             Calls.Add(methodName + (args.Length > 0 ? " " + string.Join(" ", args) : ""));
             // No payment is made on this device: every order comes back unpaid.
             if (Array.IndexOf(payMethods, methodName) >= 0) SendToUnity("AndroidPlatformUtil", "PayResult", "UnPay");
+            if (methodName == "TakePhoto" && Photo != null)
+            {
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "image.png"), Photo);
+                SendToUnity("AndroidPlatformUtil", "OpenPhotoCallback", "image.png");
+            }
         }
 
         public T Call<T>(string methodName, params object[] args)

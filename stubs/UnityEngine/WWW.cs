@@ -1,5 +1,5 @@
-// Stands in for UnityEngine.WWW: a real HTTP GET (HttpClient) run in the background; a coroutine
-// that yields it resumes once the reply (or the error) is in.
+// Stands in for UnityEngine.WWW: a real HTTP GET (HttpClient) run in the background, or a local
+// file for a file:// url; a coroutine that yields it resumes once the reply (or the error) is in.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -37,6 +37,12 @@ namespace UnityEngine
             {
                 try
                 {
+                    if (url.StartsWith("file://"))
+                    {
+                        data = System.IO.File.ReadAllBytes(url.Substring("file://".Length));
+                        done = true;
+                        return;
+                    }
                     HttpResponseMessage reply = await client.GetAsync(url);
                     if (!reply.IsSuccessStatusCode) error = (int)reply.StatusCode + " " + reply.ReasonPhrase;
                     data = await reply.Content.ReadAsByteArrayAsync();

@@ -24,6 +24,7 @@ namespace Game.Tests
 		readonly Account me, other;
 		readonly string data = Path.Combine(Path.GetTempPath(), "hall-window-test-" + Guid.NewGuid().ToString("N"));
 		readonly DateTime start = DateTime.Now;
+		readonly byte[] photo = AndroidJavaObject.Photo;
 
 		public HallWindowTests()
 		{
@@ -56,6 +57,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			AndroidJavaObject.Photo = photo;
 			AssetsManager.AssetAutoDown.Instance.StopAutoDown();
 			PlatFormSocket.Free();
 			download.Dispose();
@@ -170,7 +172,7 @@ namespace Game.Tests
 			Wait(() => Shows("恭喜您中了" + HallServer.SignMoney + "游戏币"));
 			// The pointer's slot (30 slots of 12 degrees) lies in the segment whose label is the reward.
 			int[] weights = { 1, 6, 2, 4, 3, 4, 6, 4 };
-			int slot = ((int)((360f - Player.Target(wheel + "Rotate").transform.localEulerAngles.z) % 360f / 12f) + 1) % 30, segment = 0;
+			int slot = (int)((360f - Player.Target(wheel + "Rotate").transform.localEulerAngles.z) % 360f / 12f) % 30, segment = 0;
 			for (int sum = weights[0]; slot >= sum; sum += weights[++segment]) { }
 			Assert.Equal(HallServer.SignMoney.ToString(), Text(wheel + "Rotate/Odds/" + segment));
 			Wait(() => Text(Bar + "PersionInfo/Gold/GoldNum") == (10000 + HallServer.SignMoney).ToString());
@@ -344,6 +346,225 @@ namespace Game.Tests
 			Click(bind + "SureButton");
 			Wait(() => Shows("绑定成功"));
 			Assert.Equal("13912345678", me.Phone);
+		}
+
+		[Fact]
+		public void PrizesAreListedOneIsExchangedForTicketsAndTheHistoryShowsIt()
+		{
+			me.Tickets = 150;
+			EnterHall();
+			const string prizes = Windows + "ExchangeWindow(Clone)/";
+			Click(Top + "Exchange");
+			Wait(() => Shows("话费10元") && Shows("充电宝"));
+			Assert.Equal("150", Text(prizes + "Top/Ticket/bg/TicketNum"));
+			Click(prizes + "GoodListScrollView/Viewport/Content/PrizeItem");
+			Assert.Equal(new[] { "话费10元", "100" }, new[] { Text(prizes + "ExchangePanel/Name"), Text(prizes + "ExchangePanel/Cost") });
+			Click(prizes + "ExchangePanel/SureButton");
+			Wait(() => Shows("兑换成功"));
+			Assert.Equal("50", Text(prizes + "Top/Ticket/bg/TicketNum"));
+			Assert.Equal((50, 9L), (me.Tickets, web.Prizes[0].Num));
+
+			Click(prizes + "Top/ReturnButton");
+			Click(prizes + "TabPanel/HistoryButton");
+			Wait(() => Player.Dump(prizes + "HistoryScrollView").Contains("HistoryItem(Clone)"));
+			Assert.Equal("话费10元", Text(prizes + "HistoryScrollView/Viewport/Content/HistoryItem(Clone)/Name"));
+		}
+
+		[Fact]
+		public void ThePromoterFormChecksItsFieldsThenTheApplicationIsSubmittedAndShownAsUnderReview()
+		{
+			EnterHall();
+			const string spread = Windows + "SpeadWindow(Clone)/bg/", page = spread + "page1/", photos = spread + "page2/PhoneImage/";
+			Click(Top + "SpreadButton");
+			Wait(() => Shows("请您认真填写推广员信息"));
+			Type(page + "RealName/InputField", "张三");
+			Type(page + "IDCardNo/InputField", "11010119900307123");
+			Type(page + "phoneNum/InputField", "13912345678");
+			Type(page + "BankName/InputField", "工商银行");
+			Type(page + "BankNo/InputField", "622202123456789");
+			Type(page + "Address/InputField", "北京市");
+			Click(spread + "Bottom/SureButton");
+			Assert.True(Shows("身份证号码输入有误！"));
+			Type(page + "IDCardNo/InputField", "11010119900307123X");
+			Click(spread + "Bottom/SureButton");
+			Assert.True(Shows("银行卡号输入有误！"));
+			Type(page + "BankNo/InputField", "6222021234567890");
+			Click(spread + "Bottom/SureButton");
+			Assert.True(Shows("请上传身份证正面照！"));
+
+			// The device's album gives a different picture for each side.
+			Click(photos + "front/uploadingButton");
+			Wait(() => Shows("成功上传图片"));
+			AndroidJavaObject.Photo = new Texture2D(200, 100).EncodeToPNG();
+			Click(photos + "reverse/uploadingButton");
+			Wait(() => Player.Target(photos + "reverse/Image").GetComponent<Image>().sprite?.texture.height == 100);
+			Click(spread + "Bottom/SureButton");
+			Wait(() => Shows("申请已提交，请等待审核"));
+			Spreader applied = web.Spreaders[me.UserID];
+			Assert.Equal(new[] { "张三", "11010119900307123X", "6222021234567890" }, new[] { applied.RealName, applied.IDCard, applied.BankNo });
+
+			// Back in the hall the window shows the application under review with both photos from the server.
+			SceneManager.LoadScene("Hall");
+			Wait(() => PersonInfoWindow.Instance != null && Shows("player1"));
+			Click(Top + "SpreadButton");
+			Wait(() => Shows("正在审核中..."));
+			Assert.False(Player.Target(spread + "Bottom/SureButton").activeSelf);
+			Assert.Equal("张三", Player.Target(page + "RealName/InputField").GetComponent<InputField>().text);
+			Wait(() => Player.Target(photos + "reverse/Image").GetComponent<Image>().sprite?.texture.height == 100);
+			Wait(() => Player.Target(photos + "front/Image").GetComponent<Image>().sprite?.texture.height == 200);
+		}
+
+		[Fact]
+		public void TheCoinJewelWindowClampsTheAmountAndTheCountsFollowBothWays()
+		{
+			me.Jewels = 5;
+			EnterHall();
+			const string ex = Windows + "MnyExWidnow(Clone)/BG/";
+			Click(Bar + "PersionInfo/Gold");
+			Player.Frame();
+			Assert.Equal(new[] { "10000", "5" }, new[] { Text(ex + "MoneyAndJewel/Money/Count"), Text(ex + "MoneyAndJewel/Jewel/Count") });
+			Type(ex + "Exchange/MoneyInput/InputField", "50000");
+			Assert.Equal("10000", Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text);
+			Type(ex + "Exchange/MoneyInput/InputField", "1000");
+			Click(ex + "Exchange/exchBtn");
+			Wait(() => Text(ex + "MoneyAndJewel/Jewel/Count") == "15");
+			Assert.Equal("9000", Text(ex + "MoneyAndJewel/Money/Count"));
+
+			Click(ex + "Exchange/reverseBtn");
+			Type(ex + "Exchange/MoneyInput/InputField", "-3");
+			Assert.Equal("0", Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text);
+			Type(ex + "Exchange/MoneyInput/InputField", "5");
+			Click(ex + "Exchange/exchBtn");
+			Wait(() => Text(ex + "MoneyAndJewel/Jewel/Count") == "10");
+			Assert.Equal(new[] { "9500", "0" }, new[] { Text(ex + "MoneyAndJewel/Money/Count"), Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text });
+			Assert.Equal((9500L, 10), (me.Money, me.Jewels));
+		}
+
+		[Fact]
+		public void TheAwardsWindowShowsTheBoxRewardsAndEachIsClaimed()
+		{
+			EnterHall();
+			const string awards = Windows + "AllAwardWindow(Clone)/WindowPanel/Content/AwardPanel/";
+			Click(Bar + "PersionInfo/Award");
+			Wait(() => Shows(HallServer.FirstRegMoney.ToString()) && Shows(HallServer.BindPhoneMoney.ToString()) && Shows(HallServer.ShareMoney.ToString()));
+			Assert.Equal(HallServer.FirstRegMoney.ToString(), Text(awards + "FirstReg/Amount"));
+			Click(awards + "FirstReg/Hook");
+			Wait(() => Shows("领取奖励完成"));
+			Click(awards + "BindPhone/Hook");
+			Wait(() => me.Money == 10000 + HallServer.FirstRegMoney + HallServer.BindPhoneMoney);
+			Click(awards + "Shared/Hook");
+			Wait(() => me.Money == 10000 + HallServer.FirstRegMoney + HallServer.BindPhoneMoney + HallServer.ShareMoney);
+			// A reward already taken is refused.
+			Click(awards + "FirstReg/Hook");
+			Wait(() => Shows("领取奖励失败"));
+		}
+
+		[Fact]
+		public void NoticesTickTheListShowsOneFamilyNoticesOpenAndAPushedNoticeJoinsTheTicker()
+		{
+			web.AddFamily("家族公告", "本周家族赛周六晚八点开始。");
+			EnterHall();
+			const string ticker = "Canvas/Middle/SysNotice/notice";
+			Wait(() => Text(ticker) == web.Notices[0].Content);
+
+			const string list = Windows + "SysNoticePanel(Clone)/bg/noticePanel/";
+			Click(Top + "SysNoticeButton");
+			Assert.Equal(new[] { "欢迎", "2017-01-01" }, new[] { Text(list + "Viewport/ItemParent/NoticeItem(Clone)/Title"), Text(list + "Viewport/ItemParent/NoticeItem(Clone)/addTime") });
+			Click(list + "Viewport/ItemParent/NoticeItem(Clone)");
+			Assert.Equal(web.Notices[0].Content, Text(list + "NoticeContent/content"));
+
+			const string family = Windows + "HallFamilyWindow(Clone)/noticePanel/Viewport/ItemParent/FamilyNoticeItem(Clone)";
+			Click(Bar + "PersionInfo/Family");
+			Wait(() => Shows("家族公告"));
+			Wait(() => Player.Target(family + "/IconPanel/icon").GetComponent<RawImage>().texture?.width == 64);
+			Click(family);
+			Assert.Equal("本周家族赛周六晚八点开始。", Text(Box + "Content"));
+
+			// A notice the hall server pushes scrolls by once the one on show has passed.
+			RealSysNoticeControl notices = HallUIControl.Instance.realSysNotice;
+			hall.SendNotice("今晚十点停机维护");
+			Wait(() => notices.message.Count > 0);
+			RunUntil(() => Text(ticker) == "今晚十点停机维护", 120f);
+		}
+
+		[Fact]
+		public void TheBankRefusesTooMuchChangesItsPasswordAndTransfersByNickname()
+		{
+			me.Bank = 1000;
+			EnterHall();
+			const string bank = Windows + "BankWindow(Clone)/BG/", tab = bank + "content/Tab/";
+			Func<int> opened = Count(HallEvent.HNHallEventID.Bank_Open_Event);
+			Click(Bar + "SwitchPanel/Bank");
+			Wait(() => opened() > 0);
+			Click(bank + "ButtonTab/BankButton");
+			Click(tab + "BankPanel/Operate/TogglePanel/SelecStore");
+			Type(tab + "BankPanel/StorePanel/StoreNum/InputField", "20000");
+			Click(tab + "BankPanel/StorePanel/Button/sure");
+			Assert.True(Shows("金币不足!"));
+			Click(tab + "BankPanel/Operate/TogglePanel/SelectDraw");
+			Type(tab + "BankPanel/DrawPanel/DrawNum/InputField", "5000");
+			Type(tab + "BankPanel/DrawPanel/PassWord/InputField", "123456");
+			Click(tab + "BankPanel/DrawPanel/Button/sure");
+			Wait(() => Shows("余额不足"));
+			Click(Box + "SureButton");
+
+			// The bank password starts as the login password.
+			Click(bank + "ButtonTab/BankButton");
+			Click(tab + "BankPanel/Operate/TogglePanel/SelecMotifyPsd");
+			Type(tab + "BankPanel/MotifyPsdPanel/OldPsd/InputField", "bad");
+			Type(tab + "BankPanel/MotifyPsdPanel/newPsd/InputField", "safe99");
+			Click(tab + "BankPanel/MotifyPsdPanel/Button/sure");
+			Wait(() => Shows("修改银行密码失败，旧银行不正确！"));
+			Type(tab + "BankPanel/MotifyPsdPanel/OldPsd/InputField", "123456");
+			Type(tab + "BankPanel/MotifyPsdPanel/newPsd/InputField", "safe99");
+			Click(tab + "BankPanel/MotifyPsdPanel/Button/sure");
+			Wait(() => Shows("修改银行密码成功！请妥善保管新密码。"));
+			Assert.Equal(HNEnctryptTools.MD5Encrypt("safe99"), me.BankPass);
+
+			Click(bank + "ButtonTab/DonateButton");
+			Click(tab + "DonatePanel/SelectType/SelectNickName");
+			Assert.Equal("对方昵称:", Text(tab + "DonatePanel/Target/Title"));
+			Type(tab + "DonatePanel/Target/InputField", "player2");
+			Wait(() => Shows("Uid:(" + other.UserID + ")"));
+			Type(tab + "DonatePanel/DonateNum/InputField", "400");
+			Type(tab + "DonatePanel/Password/InputField", "safe99");
+			Click(tab + "DonatePanel/Button/sure");
+			Click(Box + "SureButton");
+			Wait(() => Text(tab + "InfoPanel/bank/BankNum") == "600");
+			Assert.Equal(400, other.Bank);
+		}
+
+		[Fact]
+		public void TheExchangeWindowStillFollowsAfterItWasClosedAndOpenedAgain()
+		{
+			EnterHall();
+			const string ex = Windows + "MnyExWidnow(Clone)/BG/";
+			Click(Bar + "PersionInfo/Gold");
+			Click(ex + "closeBtn");
+			Click(Bar + "PersionInfo/Gold");
+			Type(ex + "Exchange/MoneyInput/InputField", "300");
+			Click(ex + "Exchange/exchBtn");
+			Wait(() => Text(ex + "MoneyAndJewel/Jewel/Count") == "3");
+			Assert.Equal("9700", Text(ex + "MoneyAndJewel/Money/Count"));
+		}
+
+		[Fact]
+		public void AnOrderATestMarksPaidIsCreditedAfterTheDeviceReportsSuccess()
+		{
+			AndroidJavaObject.Calls.Clear();
+			EnterHall();
+			const string pay = Windows + "payWindow(Clone)/bg/";
+			Click(Bar + "SwitchPanel/Recharge");
+			Click(pay + "payTypeSelect/aliPay");
+			Wait(() => Shows("60000 金币"));
+			Click(pay + "shopPanel/ScrollView/Viewport/Content/GoldShopItem(Clone)/BuyButton");
+			Wait(() => AndroidJavaObject.Calls.Exists(c => c.StartsWith("aliPay ")));
+			web.Orders[0].Paid = true;
+			AndroidJavaObject.SendToUnity("AndroidPlatformUtil", "PayResult", "Success");
+			Wait(() => Shows("充值成功"));
+			Wait(() => Text(Bar + "PersionInfo/Gold/GoldNum") == "70000");
+			Assert.Equal("70000", Text(pay + "money"));
+			Assert.Equal(70000, me.Money);
 		}
 	}
 }

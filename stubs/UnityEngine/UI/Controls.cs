@@ -1,5 +1,6 @@
-// Stands in for UnityEngine.UI's controls: Button, Toggle and InputField hold their state and fire
-// their events as Unity fires them when clicked or typed into (Player's click and type commands).
+// Stands in for UnityEngine.UI's controls: Button, Toggle (in its ToggleGroup) and InputField hold
+// their state and fire their events as Unity fires them when clicked or typed into (Player's click
+// and type commands).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -31,7 +32,19 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         bool isOnField;
+        ToggleGroup groupField;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get { return groupField; }
+            set
+            {
+                groupField?.toggles.Remove(this);
+                groupField = value;
+                groupField?.toggles.Add(this);
+            }
+        }
 
         public bool isOn
         {
@@ -40,13 +53,15 @@ namespace UnityEngine.UI
             {
                 if (isOnField == value) return;
                 isOnField = value;
+                if (value) groupField?.NotifyToggleOn(this);
                 onValueChanged.Invoke(value);
             }
         }
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsInteractable()) isOn = !isOn;
+            if (!IsInteractable() || isOn && groupField != null && !groupField.allowSwitchOff) return;
+            isOn = !isOn;
         }
 
         string IDumpable.Describe() { return isOnField ? "[on]" : "[off]"; }
