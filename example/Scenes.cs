@@ -61,6 +61,8 @@ public static class Scenes
 		{ "Hall/payWindow", PayWindow },
 		// The bank: its store/draw/password and id/nickname toggles each in a group, the store and password panels hidden.
 		{ "Hall/BankWindow", BankWindow },
+		// The settings' background tunes, one toggle each in a group.
+		{ "Hall/SoundSettingWindow", settings => Group(settings, "Content/Select", "BGM1", "BGM2", "BGM3") },
 		{ "MainGame/GameSences", ForestPartySences },
 		{ "MainGame/GameUI", ForestPartyUI },
 		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
