@@ -13,6 +13,7 @@ namespace HallUI
     {
         public static PersonInfoWindow Instance;
 
+        [HideInInspector]
         public Text GoldNumText;
         private Text NickNameText;
         private Image IconImage;
