@@ -57,13 +57,17 @@ public static class Scenes
 		{ "10100003/GameUI", LanbeLiaPrefabs.GameUI },
 		{ "10100003/VipDeskInfo", LanbeLiaPrefabs.VipDeskInfo },
 		{ "10100003/MatchInfo", LanbeLiaPrefabs.MatchInfo },
-		{ "MainGame/GameSences", ForestPartySences },
-		{ "MainGame/GameUI", ForestPartyUI },
-		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
 		// The hall's sign-in wheel: its eight segment labels.
 		{ "Hall/HallRotate", wheel => { for (int i = 0; i < 8; i++) wheel.transform.Find("Rotate/Odds/" + i); } },
 		// The shop's pay-method items, each a PayItem of its type.
 		{ "Hall/payWindow", PayWindow },
+		// The bank: its store/draw/password and id/nickname toggles each in a group, the store and password panels hidden.
+		{ "Hall/BankWindow", BankWindow },
+		// The settings' background tunes, one toggle each in a group.
+		{ "Hall/SoundSettingWindow", settings => Group(settings, "Content/Select", "BGM1", "BGM2", "BGM3") },
+		{ "MainGame/GameSences", ForestPartySences },
+		{ "MainGame/GameUI", ForestPartyUI },
+		{ "MainGame/GameControl", control => control.AddComponent<ForestPartyGame.SystemControl>() },
 	};
 
 	/// <summary>The lobby: the carousel's five slots, the room, desk and match views hidden, then HallUIControl.</summary>
@@ -200,6 +204,20 @@ public static class Scenes
 		for (int i = 0; i < music.Length; i++) music[i] = AudioClip.Create("sbg" + i, 44100 * 60, 1, 44100, false);
 		script.GetField("sbg").SetValue(c, music);
 		sea.transform.Find("bg").gameObject.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 0.1f);
+	}
+
+	static void BankWindow(GameObject bank)
+	{
+		Group(bank, "BG/content/Tab/BankPanel/Operate/TogglePanel", "SelecStore", "SelectDraw", "SelecMotifyPsd");
+		Group(bank, "BG/content/Tab/DonatePanel/SelectType", "SelectID", "SelectNickName");
+		foreach (string panel in new[] { "StorePanel", "MotifyPsdPanel" }) bank.transform.Find("BG/content/Tab/BankPanel/" + panel).gameObject.SetActive(false);
+	}
+
+	static void Group(GameObject prefab, string path, params string[] toggles)
+	{
+		Transform panel = prefab.transform.Find(path);
+		UnityEngine.UI.ToggleGroup group = panel.GetComponent<UnityEngine.UI.ToggleGroup>();
+		foreach (string toggle in toggles) panel.Find(toggle).GetComponent<UnityEngine.UI.Toggle>().group = group;
 	}
 
 	static void PayWindow(GameObject window)

@@ -491,9 +491,7 @@ namespace Game.Tests
 
 			Assert.Equal(new[] { "callUtil 1 4008001234  ", "share 2 game-client 来玩", "TakePhoto False 120 80", "SetTextToClipboard 1001", "GetInviteInfo" }, AndroidJavaObject.Calls);
 			Assert.Equal(Path.Combine(Application.persistentDataPath, "image.png"), picked);
-			Texture2D photo = new Texture2D(2, 2);
-			photo.LoadImage(File.ReadAllBytes((string)picked));
-			Assert.Equal((120, 80), (photo.width, photo.height));
+			Assert.Equal(AndroidJavaObject.Photo, File.ReadAllBytes((string)picked));
 			Assert.True(copied);
 			Assert.Equal((11100200, "135790"), (nameId, password));
 		}
