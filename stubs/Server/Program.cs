@@ -21,21 +21,28 @@ namespace Server
             {
                 DataModel.ComRoomInfo info = hall.RoomInfo(room);
                 RoomServer server = new RoomServer(info, hall, (int)info.uServicePort);
-                if (info.uNameID == (uint)GameList.百家乐) server.Game = new BaccaratGame();
-                if (info.uNameID == (uint)GameList.水浒传) server.Game = new WaterMarginGame();
-                if (info.uNameID == HorseRaceGame.NameID) server.Game = new HorseRaceGame();
-                if (info.uNameID == ZalnevelGame.NameID) server.Game = new ZalnevelGame();
-                if (info.uNameID == (uint)GameList.百人牛牛) server.Game = new HundredBeefGame();
-                if (info.uNameID == (uint)GameList.渔夫码头) server.Game = new FishermanGame();
-                if (info.uNameID == (uint)GameList.悟空闹海) server.Game = new WuKongWithSeaExGame();
-                if (info.uNameID == (uint)GameList.摇钱树) server.Game = new BelveNiaGame();
-                if (info.uNameID == (uint)GameList.斗地主) server.Game = new LanbeLiaGame();
-                if (info.uNameID == (uint)GameList.六狮王朝) server.Game = new ForestPartyRoomGame();
+                server.Game = GameOf(info.uNameID) ?? server.Game;
                 rooms.Add(server);
             }
             Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
             Console.ReadLine();
             foreach (RoomServer room in rooms) room.Dispose();
+        }
+
+        /// <summary>The room game of a game's rooms; null for a game without one (a plain round).</summary>
+        public static IRoomGame GameOf(uint nameID)
+        {
+            if (nameID == (uint)GameList.百家乐) return new BaccaratGame();
+            if (nameID == (uint)GameList.水浒传) return new WaterMarginGame();
+            if (nameID == HorseRaceGame.NameID) return new HorseRaceGame();
+            if (nameID == ZalnevelGame.NameID) return new ZalnevelGame();
+            if (nameID == (uint)GameList.百人牛牛) return new HundredBeefGame();
+            if (nameID == (uint)GameList.渔夫码头) return new FishermanGame();
+            if (nameID == (uint)GameList.悟空闹海) return new WuKongWithSeaExGame();
+            if (nameID == (uint)GameList.摇钱树) return new BelveNiaGame();
+            if (nameID == (uint)GameList.斗地主) return new LanbeLiaGame();
+            if (nameID == (uint)GameList.六狮王朝) return new ForestPartyRoomGame();
+            return null;
         }
     }
 }

@@ -476,6 +476,7 @@ namespace Game.Tests
 		public void AndroidBridgeCallsReachTheDeviceWithTheCodesArgumentsAndItsAnswersComeBack()
 		{
 			Application.platform = RuntimePlatform.Android;
+			AndroidJavaObject.Calls.Clear();
 			AndroidPlatformUtil.instance.Service(1, "4008001234", "", "");
 			AndroidPlatformUtil.instance.Share(2, "来玩");
 			object picked = null;

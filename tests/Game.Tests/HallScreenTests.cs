@@ -525,6 +525,62 @@ namespace Game.Tests
 			Assert.Equal(GameRunState.InRoomList, UIQuitGameControl.RunState);
 		}
 
+		/// <summary>The room's game as the stand-in server runs it, telling when the client has its station.</summary>
+		class Watched : IRoomGame
+		{
+			public IRoomGame Game;
+			public volatile bool StationSent;
+			public byte Station(RoomServer room, RoomServer.Desk desk) { return Game.Station(room, desk); }
+			public byte[] StationData(RoomServer room, RoomServer.Desk desk, RoomServer.Session user) { StationSent = true; return Game.StationData(room, desk, user); }
+			public void OnGameMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body) { Game.OnGameMessage(room, user, assID, body); }
+			public void OnGameBegin(RoomServer room, RoomServer.Desk desk) { Game.OnGameBegin(room, desk); }
+		}
+
+		/// <summary>[G1-G8] Each game from the hall: its room, a seat, its scene from the host's list with its start, which asks for the game info and gets its station.</summary>
+		[Theory]
+		[InlineData(GameList.百家乐)]
+		[InlineData(GameList.百人牛牛)]
+		[InlineData(GameList.斗地主)]
+		[InlineData(GameList.渔夫码头)]
+		[InlineData(GameList.悟空闹海)]
+		[InlineData(GameList.摇钱树)]
+		[InlineData(GameList.六狮王朝)]
+		[InlineData(GameList.赛马)]
+		[InlineData(GameList.水浒传)]
+		[InlineData(GameList.轮盘)]
+		public void EachGameRunsFromTheHallThroughItsSceneAndGetsItsStation(GameList game)
+		{
+			uint nameID = (uint)game;
+			bool done = false;
+			new AssetMultiDown().BeginDownGame((int)nameID, () => done = true);
+			Wait(() => done);
+			RoomServer server = OpenRoomServer(nameID, 0);
+			Watched watched = new Watched { Game = Server.Program.GameOf(nameID) };
+			server.Game = watched;
+			// The game ticked in the game manager: the next start shows it first in the carousel.
+			GameManager.Instance.ResetSelect(new List<int> { (int)nameID });
+			PlatFormSocket.Free();
+			Player.Reset();
+			StartToLogin();
+			LogIn();
+			Click(Items + "/item0");
+			if (nameID == Beef)
+			{
+				Wait(() => Shown(Windows + "/EnterRoomWindow(Clone)/EnterRoom/Buttons/NormalRoomButton"));
+				Click(Windows + "/EnterRoomWindow(Clone)/EnterRoom/Buttons/NormalRoomButton");
+			}
+			Wait(() => Shown(Enter));
+			Pass(0.2f);
+			Click(Enter);
+			Wait(() => UIQuitGameControl.RunState == GameRunState.InDeskList && Shown(Desks + "/item 00/Seat1/CollisionZone"));
+			Pass(0.2f);
+			Click(Desks + "/item 00/Seat1/CollisionZone");
+			Wait(() => Scene == nameID.ToString());
+			Wait(() => watched.StationSent);
+			Pass(1f);
+			Assert.Equal(GameRunState.InGame, UIQuitGameControl.RunState);
+		}
+
 		[Fact]
 		public void AnInstalledGameWhoseBundleIsNewerOnTheServerAsksToUpdateFirst()
 		{

@@ -384,13 +384,13 @@ namespace Game.Tests
 			Type(page + "BankNo/InputField", "622202123456789");
 			Type(page + "Address/InputField", "北京市");
 			Click(spread + "Bottom/SureButton");
-			Assert.True(Shows("身份证号码输入有误！"));
+			Wait(() => Shows("身份证号码输入有误！"));
 			Type(page + "IDCardNo/InputField", "11010119900307123X");
 			Click(spread + "Bottom/SureButton");
-			Assert.True(Shows("银行卡号输入有误！"));
+			Wait(() => Shows("银行卡号输入有误！"));
 			Type(page + "BankNo/InputField", "6222021234567890");
 			Click(spread + "Bottom/SureButton");
-			Assert.True(Shows("请上传身份证正面照！"));
+			Wait(() => Shows("请上传身份证正面照！"));
 
 			// The device's album gives a different picture for each side.
 			Click(photos + "front/uploadingButton");
@@ -500,7 +500,7 @@ namespace Game.Tests
 			Click(tab + "BankPanel/Operate/TogglePanel/SelecStore");
 			Type(tab + "BankPanel/StorePanel/StoreNum/InputField", "20000");
 			Click(tab + "BankPanel/StorePanel/Button/sure");
-			Assert.True(Shows("金币不足!"));
+			Wait(() => Shows("金币不足!"));
 			Click(tab + "BankPanel/Operate/TogglePanel/SelectDraw");
 			Type(tab + "BankPanel/DrawPanel/DrawNum/InputField", "5000");
 			Type(tab + "BankPanel/DrawPanel/PassWord/InputField", "123456");
