@@ -536,7 +536,7 @@ namespace Game.Tests
 			public void OnGameBegin(RoomServer room, RoomServer.Desk desk) { Game.OnGameBegin(room, desk); }
 		}
 
-		/// <summary>[G1-G8] Each game from the hall: its room, a seat, its scene from the host's list with its start, which asks for the game info and gets its station.</summary>
+		/// <summary>[G1-G8] Each game from the hall: its room, a seat, its scene from the host's list with its start, which asks for the game info and gets its station; then back to the hall.</summary>
 		[Theory]
 		[InlineData(GameList.百家乐)]
 		[InlineData(GameList.百人牛牛)]
@@ -579,6 +579,13 @@ namespace Game.Tests
 			Wait(() => watched.StationSent);
 			Pass(1f);
 			Assert.Equal(GameRunState.InGame, UIQuitGameControl.RunState);
+
+			// The back key's box leaves the game: its client torn down, the seat freed, the hall again.
+			Player.Command("key Escape");
+			Pass(1.1f);
+			Click("GloblePropWindow/QuitGameControl/Content/GameQuitContent/ReturnHall");
+			Click("GloblePropWindow/ShowBox/SureButton");
+			Wait(() => Scene == "Hall" && HallUIControl.Instance != null && server.Desks[0].Seats[0] == null);
 		}
 
 		[Fact]
