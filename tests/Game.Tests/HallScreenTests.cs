@@ -37,6 +37,8 @@ namespace Game.Tests
 		public HallScreenTests()
 		{
 			PlatFormSocket.Free();
+			// The logic singletons listen on the socket they were made with.
+			((HNSingleton<PersonalCenter>)PersonalCenter.Instance).DestroySelf();
 			UIQuitGameControl.IsQuitGame = false;
 			download = new DownloadServer(web.Port).Start();
 			center = new CenterServer(0, hall.Port, web.Port);
