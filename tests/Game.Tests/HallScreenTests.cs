@@ -37,12 +37,12 @@ namespace Game.Tests
 		public HallScreenTests()
 		{
 			PlatFormSocket.Free();
-			// The logic singletons listen on the socket they were made with.
-			((HNSingleton<PersonalCenter>)PersonalCenter.Instance).DestroySelf();
 			UIQuitGameControl.IsQuitGame = false;
 			download = new DownloadServer(web.Port).Start();
 			center = new CenterServer(0, hall.Port, web.Port);
 			PlatFormConfig.Instance.CenterPort = center.Port;
+			// The logic singletons listen on the socket they were made with.
+			((HNSingleton<PersonalCenter>)PersonalCenter.Instance).DestroySelf();
 			Application.persistentDataPath = data;
 			// On mobile data the background prefetch stays off: a game is installed only when the test says so.
 			Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
@@ -375,13 +375,13 @@ namespace Game.Tests
 			Assert.Equal(("参赛", "已有0名玩家报名,"), (TextAt(Match + "/JoinPanel/JoinButton/Text"), TextAt(Match + "/JoinPanel/TipPanel/oneLine")));
 
 			Click(Match + "/JoinPanel/JoinButton");
-			Wait(() => TextAt(Match + "/JoinPanel/JoinButton/Text") == "退赛");
+			// The applicant count comes with the server's push after the answer.
+			Wait(() => TextAt(Match + "/JoinPanel/JoinButton/Text") == "退赛" && TextAt(Match + "/JoinPanel/TipPanel/oneLine") == "已有1名玩家报名,");
 			Assert.Equal("报名成功,等待比赛开始", TextAt(Tip));
 			Assert.Equal(("已有1名玩家报名,", "还需3名玩家报名,比赛即可开始."), (TextAt(Match + "/JoinPanel/TipPanel/oneLine"), TextAt(Match + "/JoinPanel/TipPanel/twoLine")));
 			Click(Match + "/JoinPanel/JoinButton");
-			Wait(() => TextAt(Match + "/JoinPanel/JoinButton/Text") == "参赛");
+			Wait(() => TextAt(Match + "/JoinPanel/JoinButton/Text") == "参赛" && TextAt(Match + "/JoinPanel/TipPanel/oneLine") == "已有0名玩家报名,");
 			Assert.Equal("退赛成功.", TextAt(Tip));
-			Assert.Equal("已有0名玩家报名,", TextAt(Match + "/JoinPanel/TipPanel/oneLine"));
 		}
 
 		[Fact]
