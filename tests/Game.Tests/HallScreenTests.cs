@@ -131,13 +131,13 @@ namespace Game.Tests
 			return server;
 		}
 
-		/// <summary>The game's bundles are on disk, as after an earlier download; its scene is a blank root.</summary>
-		static void Install(uint game)
+		/// <summary>The game's bundles are on disk, as after an earlier download; its scene is a blank root unless the game's own is asked for.</summary>
+		static void Install(uint game, bool blankScene = true)
 		{
 			bool done = false;
 			new AssetMultiDown().BeginDownGame((int)game, () => done = true);
 			Wait(() => done);
-			Player.Scenes[game.ToString()] = () => Player.Root("GameRoot");
+			if (blankScene) Player.Scenes[game.ToString()] = () => Player.Root("GameRoot");
 		}
 
 		/// <summary>Centres the carousel item (a side click moves it) and clicks it.</summary>
@@ -553,9 +553,7 @@ namespace Game.Tests
 		public void EachGameRunsFromTheHallThroughItsSceneAndGetsItsStation(GameList game)
 		{
 			uint nameID = (uint)game;
-			bool done = false;
-			new AssetMultiDown().BeginDownGame((int)nameID, () => done = true);
-			Wait(() => done);
+			Install(nameID, false);
 			RoomServer server = OpenRoomServer(nameID, 0);
 			Watched watched = new Watched { Game = Server.Program.GameOf(nameID) };
 			server.Game = watched;
