@@ -296,6 +296,8 @@ namespace Game.Tests
 			OpenAndLogin();
 			RoomSocket.Instance.RequestQueueSit();
 			RawUser other = Join(Other);
+			// The other queues once its login is through, after the own request (another connection, another server thread).
+			RunUntil(() => other.Received().Any(p => p.MainID == RoomSocket.MDM_GR_LOGON && p.AssID == RoomSocket.ASS_GR_SEND_FINISH));
 			other.Send(MainId.ASS_GR_USER_ACTION, 11u, null);
 			HNRoomUserQueueSitEvent queued = Wait<HNRoomUserQueueSitEvent>();
 			Assert.True(queued.FindSelf);
