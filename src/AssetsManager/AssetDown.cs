@@ -202,6 +202,8 @@ namespace AssetsManager
             {
                 down.DestroySelf();
             }
+            // A destroyed thread no longer calls back, so nothing else would free its slot.
+            AssetDowning.Clear();
         }
         public float GetDownProcess(string AssetBundleName)
         {

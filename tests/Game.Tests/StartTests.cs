@@ -99,6 +99,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStartQuitDuringItsDownloadLeavesNothingInFlightForTheNextStart()
+		{
+			SceneManager.LoadScene("Transitional");
+			Wait(() => { lock (download.Requests) return download.Requests.Contains(AssetManager.AppVersion); });
+			lock (download.Requests)
+			{
+				// The server holds the bundle's answer, so the program quits with the download in flight.
+				Wait(() => AssetDown.Instance.AssetIsDowning("Linux"));
+				Restart();
+			}
+			StartToLogin();
+		}
+
+		[Fact]
 		public void ABundleNewerOnTheServerIsDownloadedAgain()
 		{
 			StartToLogin();
