@@ -16,8 +16,8 @@ public static class Scenes
 		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
 		// The hall: game list, rooms, desks and the window manager under the controller's object.
 		{ "Hall", Hall },
-		// 水浒传 (GameList 33000401): the game UI and its audio, which GameUIControl.Awake plays.
-		{ "33000401", () => Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl)) },
+		// 水浒传 (GameList 33000401): the game UI, its audio and its panels (see WaterMarginUI).
+		{ "33000401", WaterMarginUI },
 		// 渔夫码头 (GameList 33000606): FishGameManager loads the table UI and the sea; the scene's event system.
 		{ "33000606", () => FishScene(typeof(Fisherman.FishGameManager)) },
 		// 悟空闹海 (GameList 33003606): as 渔夫码头.
@@ -35,8 +35,9 @@ public static class Scenes
 		// 斗地主 (LanbeLia): HNGameStart loads the 3D table and the game UI (see LanbeLiaPrefabs).
 		{ "10100003", () => Player.Root("HNGame", typeof(LanbeLia.HNStaticData), typeof(LanbeLia.HNGame), typeof(LanbeLia.HNGameStart)) },
 		// 六狮王朝 (森林舞会, GameList 41000100): the loading scene asks for the game info and waits for
-		// it; MainGame is built by GameResourceSixLion from the game's prefabs (see Prefabs).
-		{ "41000100", () => Player.Root("Loading", typeof(ForestPartyGame.LoadingManager), typeof(ForestPartyGame.GameStart)) },
+		// it, with the game's resources, which play its music; MainGame is built by GameResourceSixLion
+		// from the game's prefabs (see Prefabs).
+		{ "41000100", () => { Player.Root("GameResource", typeof(ForestPartyGame.GameResourceSixLion)); Player.Root("Loading", typeof(ForestPartyGame.LoadingManager), typeof(ForestPartyGame.GameStart)); } },
 		{ "MainGame", () => Player.Root("GameResource", typeof(ForestPartyGame.GameResourceSixLion)) },
 	};
 
@@ -87,6 +88,32 @@ public static class Scenes
 		item.UIDeskSeatArrays = Many<HallUI.UIDeskSeat>(desk, "Seat{0}", 4);
 	}
 
+	/// <summary>
+	/// 水浒传's table: the game UI and its audio (which GameUIControl.Awake plays); the back, set, bank
+	/// and super panels and the super button hidden, and their buttons calling GameUIControl.
+	/// </summary>
+	static void WaterMarginUI()
+	{
+		GameObject root = Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl));
+		WaterMargin.GameUIControl ui = root.GetComponent<WaterMargin.GameUIControl>();
+		foreach (GameObject hidden in new[] { ui.backPanel, ui.setPanel, ui.bankPanel, ui.superPanel, ui.superBtn }) hidden.SetActive(false);
+		Calls(root, "BackButton", ui, "BackBtnFun");
+		Calls(ui.backPanel, "CloseButton", ui, "CloseBackFun");
+		Calls(ui.backPanel, "SureButton", ui, "SureBackFun");
+		Calls(root, "SetButton", ui, "SetBtnFun");
+		Calls(ui.setPanel, "CloseButton", ui, "CloseSetPanelFun");
+		Calls(root, "BankButton", ui, "OpenBankFun");
+		Calls(ui.bankPanel, "CloseButton", ui, "CloseBankFun");
+		Calls(root, "superBtn", ui, "SuperBtnFun");
+		Calls(ui.superPanel, "CloseButton", ui, "CloseSuperBtnFun");
+	}
+
+	/// <summary>A button at the path whose click calls the script's method, as a prefab's listener does.</summary>
+	static void Calls(GameObject root, string path, Component script, string method)
+	{
+		Holds<UnityEngine.UI.Button>(root, path).onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), script, method));
+	}
+
 	static Scenes()
 	{
 		FishPrefabs("33000606", typeof(Fisherman.FishGameUI), typeof(Fisherman.FishGameScene), typeof(Fisherman.Connon), typeof(Fisherman.Bullect),
@@ -106,6 +133,8 @@ public static class Scenes
 	{
 		Prefabs[scene + "/FishGameUI"] = go => { FishGameUI(go, ui); panels(go); };
 		Prefabs[scene + "/FishGameScene"] = go => FishGameScene(go, sea);
+		// A catch's coin: its fly to the money label, played when the code enables it.
+		Prefabs[scene + "/coin_1"] = go => { TweenPosition fly = go.AddComponent<TweenPosition>(); fly.playType = TweenPlayType.OnEnablePlay; fly.enabled = false; };
 		Prefabs[scene + "/connon_3"] = go => Unset(go.AddComponent(connon), "platform", "lockFish");
 		foreach (int kind in new[] { 1, 3, 5, 7 }) Prefabs[scene + "/bullet_" + kind] = go => Unset(go.AddComponent(bullet), "myConnon", "lockFish");
 	}
@@ -131,8 +160,8 @@ public static class Scenes
 	/// <summary>
 	/// A fish game's table UI: its script, the scene camera (orthographic, 10 units back, with its
 	/// shaker), six hidden platforms without cannons (view seats 0-2 along the bottom, 3-5 along the
-	/// top; their power mark, locked fish and multiple buttons hidden), the hidden panels and marks,
-	/// and the digit sprites 0-9 of the score.
+	/// top; their power mark, locked fish and multiple buttons hidden), the buttons and sliders and
+	/// what they call, the hidden panels and marks, and the digit sprites 0-9 of the score.
 	/// </summary>
 	static void FishGameUI(GameObject ui, Type script)
 	{
@@ -151,6 +180,20 @@ public static class Scenes
 			Component seat = platform.GetComponent(platforms.GetType().GetElementType());
 			Unset(seat, "connon");
 			platforms.SetValue(seat, i);
+			Calls(platform.gameObject, "mulripleBut/PlusButton", seat, "PlusBullet");
+			Calls(platform.gameObject, "mulripleBut/MinusButton", seat, "MinusBullet");
+		}
+		// The table's buttons (lock, rapid and auto fire, back to the hall, help, settings), the
+		// panels' close buttons and the settings' volume sliders.
+		foreach (string method in new[] { "LockFish", "SpeedAttackFish", "AutoAttackFish", "ReturnHall", "OpenHelpPanel", "OpenSettingPanel" }) Calls(ui, method + "Button", c, method);
+		Calls(ui, "helpObj/CloseButton", c, "CloseHelpPanel");
+		Calls(ui, "settingPanel/CloseButton", c, "CloseSettingPanel");
+		Transform settings = ui.transform.Find("settingPanel");
+		foreach ((string slider, string method) in new[] { ("soundVolumeSlider", "SetVoice"), ("backgroundVolumeSlider", "SetSound") })
+		{
+			UnityEngine.UI.Slider volume = script.GetField(slider)?.GetValue(c) as UnityEngine.UI.Slider ?? Holds<UnityEngine.UI.Slider>(settings.gameObject, slider);
+			volume.transform.SetParent(settings, false);
+			volume.onValueChanged.AddListener((UnityEngine.Events.UnityAction<float>)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<float>), c, method));
 		}
 		// Hidden until used: the panels, the super user's button, the banner and the toggles' marks.
 		foreach (string name in new[] { "settingPanel", "superPanel", "helpObj", "superBtn", "global", "lockedBg", "lockEffect", "LockFishEff", "lockFishTip", "SpeedAttackedBg", "SpeedAttackEff", "AutoAttackedBg", "AutoAttackEff" })

@@ -377,7 +377,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One typed command: click PATH, type PATH TEXT (an input field's text or a slider's value), key NAME, tap X Y [X2 Y2] (a drag to X2 Y2), wait SECONDS, pause SECONDS, dump [PATH], quit.</summary>
+        /// <summary>One typed command: click PATH, type PATH TEXT (an input field's text or a slider's value), key NAME, tap X Y [X2 Y2] (a drag to X2 Y2), drag PATH PATH... (across UI objects), wait SECONDS, pause SECONDS, dump [PATH], quit.</summary>
         public static void Command(string line)
         {
             string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -395,6 +395,7 @@ namespace UnityEngine
                     float[] xy = Array.ConvertAll(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), v => float.Parse(v, CultureInfo.InvariantCulture));
                     Input.Tap(new Vector3(xy[0], xy[1], 0f), xy.Length >= 4 ? new Vector3(xy[2], xy[3], 0f) : null);
                     break;
+                case "drag": Drag(Array.ConvertAll(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), Target)); break;
                 case "wait": waitUntil = Time.time + float.Parse(arg, CultureInfo.InvariantCulture); break;
                 case "pause": Pause(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "dump": Out.Write(Dump(arg.Length == 0 ? null : arg)); break;
@@ -410,11 +411,28 @@ namespace UnityEngine
             foreach (GameObject root in roots)
                 if (root.name == parts[0] && root.activeInHierarchy)
                 {
-                    Transform t = parts.Length == 1 ? root.transform : root.transform.FindExisting(parts[1]);
+                    Transform t = parts.Length == 1 ? root.transform : FindPath(root.transform, parts[1]);
                     if (t is not null) return t.gameObject;
                 }
             Out.WriteLine("no object at " + path);
             return null;
+        }
+
+        /// <summary>A path under t; NAME#N is the Nth child of that name (from 1), where siblings share a name.</summary>
+        static Transform FindPath(Transform t, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                int hash = part.LastIndexOf('#');
+                if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) t = t.FindExisting(part);
+                else
+                {
+                    List<Transform> named = t.children.FindAll(c => c.name == part.Substring(0, hash) && !c.destroyed);
+                    t = n >= 1 && n <= named.Count ? named[n - 1] : null;
+                }
+                if (t is null) return null;
+            }
+            return t;
         }
 
         /// <summary>Clicks an object as a pointer would: down, up, click on its handlers.</summary>
@@ -428,6 +446,26 @@ namespace UnityEngine
             // A pressed mouse over a 3D object's collider sends OnMouseDown to its scripts.
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
                 if (mb.isActiveAndEnabled) Call(mb, "OnMouseDown");
+        }
+
+        /// <summary>
+        /// A drag across UI objects: the pointer enters and presses the first, leaves each for the
+        /// next and is released over the last; as in Unity, the release goes to the pressed object
+        /// (a click too if it ends there).
+        /// </summary>
+        public static void Drag(GameObject[] path)
+        {
+            if (path.Length == 0 || Array.Exists(path, go => go is null || !go.activeInHierarchy)) return;
+            UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(null) { position = Input.mousePosition, pointerPress = path[0] };
+            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerEnterHandler>(path[0], data, (h, d) => h.OnPointerEnter((UnityEngine.EventSystems.PointerEventData)d));
+            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerDownHandler>(path[0], data, (h, d) => h.OnPointerDown((UnityEngine.EventSystems.PointerEventData)d));
+            for (int i = 1; i < path.Length; i++)
+            {
+                UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerExitHandler>(path[i - 1], data, (h, d) => h.OnPointerExit((UnityEngine.EventSystems.PointerEventData)d));
+                UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerEnterHandler>(path[i], data, (h, d) => h.OnPointerEnter((UnityEngine.EventSystems.PointerEventData)d));
+            }
+            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerUpHandler>(path[0], data, (h, d) => h.OnPointerUp((UnityEngine.EventSystems.PointerEventData)d));
+            if (path[path.Length - 1] == path[0]) UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(path[0], data, (h, d) => h.OnPointerClick((UnityEngine.EventSystems.PointerEventData)d));
         }
 
         public static void TypeText(GameObject go, string text)

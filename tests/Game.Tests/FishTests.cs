@@ -106,6 +106,12 @@ namespace Game.Tests
 			Player.Frame();
 		}
 
+		/// <summary>Clicks a control of the table UI.</summary>
+		protected static void Click(string path)
+		{
+			Player.Command("click FishGameUI/" + path);
+		}
+
 		/// <summary>A screen point (pixels) of a world point, through the game's scene camera.</summary>
 		protected static void Tap(Camera camera, Vector3 world)
 		{

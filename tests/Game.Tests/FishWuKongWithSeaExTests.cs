@@ -128,7 +128,7 @@ namespace Game.Tests
 			ShootPlatform mine = Join();
 			AFish();
 
-			for (int i = 0; i < 10; i++) mine.PlusBullet();
+			for (int i = 0; i < 10; i++) Click("platform0/mulripleBut/PlusButton");
 			Assert.Equal(11000, mine.bullet_mulriple);
 			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
 			RunFor(0.5f);
@@ -160,10 +160,12 @@ namespace Game.Tests
 			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
 			Fish caught = FishGameScene.instance.fishList.GetComponentsInChildren<Fish>().Single(f => f.isDead);
 			Assert.Null(FishManager.instance.GetFishById(caught.fishId));
-			RunUntil(() => mine.moneyLabel.transform.Find("coin_1") != null);
+			RunUntil(() => mine.moneyLabel.GetComponentsInChildren<Coin>().Any());
 			// Multiple 6 of kind 5 at bullet multiple 10, less the shot.
 			RunUntil(() => mine.moneyLabel.text == "10050");
 			Assert.Equal(10050, hall.Accounts.Find(a => a.UserID == Me).Money);
+			// The coins fly to the money label and go.
+			RunUntil(() => !mine.moneyLabel.GetComponentsInChildren<Coin>().Any());
 			Assert.Empty(Player.Errors);
 		}
 
@@ -208,7 +210,7 @@ namespace Game.Tests
 		{
 			game.OnlyKind = 5;
 			ShootPlatform mine = Join();
-			FishGameUI.instance.LockFish();
+			Click("LockFishButton");
 			Assert.True(FishGameUI.instance.lockedBg.activeSelf);
 			Fish fish = null;
 			RunUntil(() => (fish = game.FishIds(0).Select(id => FishManager.instance.GetFishById(id)).FirstOrDefault(f => f != null && Mathf.Abs(f.transform.position.x) < 5f)) != null);
@@ -218,7 +220,7 @@ namespace Game.Tests
 			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any());
 			Assert.Same(fish, FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().First().lockFish);
 
-			FishGameUI.instance.LockFish();
+			Click("LockFishButton");
 			Assert.Null(mine.connon.lockFish);
 			Assert.False(FishGameUI.instance.lockedBg.activeSelf);
 		}
@@ -228,14 +230,14 @@ namespace Game.Tests
 		{
 			ShootPlatform mine = Join();
 			AFish();
-			FishGameUI.instance.SpeedAttackFish();
+			Click("SpeedAttackFishButton");
 			Assert.Equal(0.15f, InputManager.instance.shootSpeed);
 			Assert.True(FishGameUI.instance.SpeedAttackEff.activeSelf);
-			FishGameUI.instance.AutoAttackFish();
+			Click("AutoAttackFishButton");
 			Assert.True(GameConfig.Instance.IsAutoAttack);
 			RunUntil(() => hall.Accounts.Find(a => a.UserID == Me).Money <= 10000 - 5 * 10);
-			FishGameUI.instance.AutoAttackFish();
-			FishGameUI.instance.SpeedAttackFish();
+			Click("AutoAttackFishButton");
+			Click("SpeedAttackFishButton");
 			RunFor(0.3f);
 			Assert.Equal(0.3f, InputManager.instance.shootSpeed);
 			long money = hall.Accounts.Find(a => a.UserID == Me).Money;
@@ -250,12 +252,12 @@ namespace Game.Tests
 			game.MaxMultiple = 30;
 			ShootPlatform mine = Join();
 			Assert.True(mine.transform.Find("mulripleBut").gameObject.activeSelf);
-			mine.PlusBullet();
-			mine.PlusBullet();
+			Click("platform0/mulripleBut/PlusButton");
+			Click("platform0/mulripleBut/PlusButton");
 			Assert.Equal(("30", 1), (mine.multipleText.text, mine.GetGunTypeByBullet(mine.bullet_mulriple)));
-			mine.PlusBullet();
+			Click("platform0/mulripleBut/PlusButton");
 			Assert.Equal("10", mine.multipleText.text);
-			mine.MinusBullet();
+			Click("platform0/mulripleBut/MinusButton");
 			Assert.Equal("30", mine.multipleText.text);
 			AFish();
 			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
@@ -306,7 +308,7 @@ namespace Game.Tests
 			Player.Scenes["Transitional"] = () => Player.Root("Canvas");
 			GameListAdapter.isWithHall = true;
 
-			FishGameUI.instance.ReturnHall();
+			Click("ReturnHallButton");
 			Transform panel = FishGameUI.instance.transform.Find("CalcPanel");
 			Assert.Equal("x1", panel.Find("FishList/fish (5)/num").GetComponent<Text>().text);
 			Assert.Equal("x0", panel.Find("FishList/fish (4)/num").GetComponent<Text>().text);
@@ -327,7 +329,7 @@ namespace Game.Tests
 		public void TheSettlementClosesItselfWhenItsCountdownEnds()
 		{
 			Join();
-			FishGameUI.instance.ReturnHall();
+			Click("ReturnHallButton");
 			CalcPanel panel = CalcPanel.instance;
 			RunFor(15.5f);
 			Assert.True(panel == null);
@@ -337,19 +339,19 @@ namespace Game.Tests
 		public void TheHelpShowsEachKindsMultipleAndTheSettingsSetTheVolumes()
 		{
 			Join();
-			FishGameUI.instance.OpenHelpPanel();
+			Click("OpenHelpPanelButton");
 			Player.Frame();
 			Assert.Equal("100-120倍", FishGameUI.instance.helpObj.transform.Find("num(18)").GetComponent<Text>().text);
 			Assert.Equal("6倍", FishGameUI.instance.helpObj.transform.Find("num(5)").GetComponent<Text>().text);
-			FishGameUI.instance.CloseHelpPanel();
+			Click("helpObj/CloseButton");
 			Assert.False(FishGameUI.instance.helpObj.activeSelf);
 
-			FishGameUI.instance.OpenSettingPanel();
+			Click("OpenSettingPanelButton");
 			Assert.True(FishGameUI.instance.settingPanel.activeSelf);
-			FishGameUI.instance.SetVoice(0.25f);
-			FishGameUI.instance.SetSound(0.5f);
+			Player.Command("type FishGameUI/settingPanel/soundVolumeSlider 0.25");
+			Player.Command("type FishGameUI/settingPanel/backgroundVolumeSlider 0.5");
 			Assert.Equal((0.25f, 0.5f), (HNAudioManager.Instance.SoundVolume, HNAudioManager.Instance.BackgroundVolume));
-			FishGameUI.instance.CloseSettingPanel();
+			Click("settingPanel/CloseButton");
 			Assert.False(FishGameUI.instance.settingPanel.activeSelf);
 		}
 

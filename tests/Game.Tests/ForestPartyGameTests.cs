@@ -153,6 +153,10 @@ namespace Game.Tests
 			Player.RunFor(3f);
 			Assert.Equal("41000100", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.NotEqual("", Player.Target("Loading/WaitingInfo").GetComponent<Text>().text);
+			// With its music.
+			AudioSource music = HNBehaviourSingleton<HNAudioManager>.Instance.GetComponent<AudioSource>();
+			Assert.True(music.isPlaying && music.clip.name == "Loading");
+			Assert.Empty(Player.Errors);
 			held.Go.Set();
 			Wait(() => SystemControl.Instance != null && SystemControl.Instance.BetAllowable);
 			Assert.Equal("MainGame", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

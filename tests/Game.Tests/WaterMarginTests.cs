@@ -70,14 +70,13 @@ namespace Game.Tests
 			GameTest.RunUntil(() => { System.Threading.Thread.Sleep(2); return condition(); });
 		}
 
-		/// <summary>Loads the game's scene and waits for the station; the super button starts hidden.</summary>
+		/// <summary>Loads the game's scene and waits for the station.</summary>
 		GameUIControl Join()
 		{
 			GameConfig.Instance.iMoney = 77;
 			SceneManager.LoadScene(Scene);
 			Player.Frame();
 			GameUIControl ui = GameUIControl.instance;
-			ui.superBtn.SetActive(false);
 			RunUntil(() => ui.LineCount.text == "9");
 			Assert.Empty(Player.Errors);
 			return ui;
@@ -116,27 +115,28 @@ namespace Game.Tests
 		[Fact]
 		public void MoneyShowsAndPanelsOpenAndClose()
 		{
+			game.SuperUsers.Add(Me);
 			GameUIControl ui = Join();
 			GameConfig.Instance.iMoney = 300;
 			GameConfig.Instance.iWinMoney = 45;
 			ui.SetMoney();
 			Assert.Equal(("300", "45"), (ui.myMoneyText.text, ui.winMoneyText.text));
 
-			ui.BackBtnFun();
-			ui.SetBtnFun();
-			ui.SuperBtnFun();
-			Assert.True(ui.backPanel.activeSelf && ui.setPanel.activeSelf && ui.superPanel.activeSelf);
-			ui.CloseBackFun();
-			ui.CloseSetPanelFun();
-			ui.CloseSuperBtnFun();
-			ui.CloseBankFun();
 			Assert.False(ui.backPanel.activeSelf || ui.setPanel.activeSelf || ui.superPanel.activeSelf || ui.bankPanel.activeSelf);
+			Player.Command("click GameUI/BackButton");
+			Player.Command("click GameUI/SetButton");
+			Player.Command("click GameUI/superBtn");
+			Assert.True(ui.backPanel.activeSelf && ui.setPanel.activeSelf && ui.superPanel.activeSelf);
+			Player.Command("click GameUI/backPanel/CloseButton");
+			Player.Command("click GameUI/setPanel/CloseButton");
+			Player.Command("click GameUI/superPanel/CloseButton");
+			Assert.False(ui.backPanel.activeSelf || ui.setPanel.activeSelf || ui.superPanel.activeSelf);
 		}
 
 		[Fact]
 		public void LeaveConfirmsThenGoesBackToTheHallAndTearsDownTheTableAndConfig()
 		{
-			GameUIControl ui = Join();
+			Join();
 			// The hall's confirm box and quit control outlive the game scene; the hall comes through Transitional.
 			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIShowBox", typeof(UIShowBox)));
 			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIQuitGameControl", typeof(UIQuitGameControl)));
@@ -144,7 +144,8 @@ namespace Game.Tests
 			GameListAdapter.isWithHall = true;
 			Player.Frame();
 
-			ui.SureBackFun();
+			Player.Command("click GameUI/BackButton");
+			Player.Command("click GameUI/backPanel/SureButton");
 			Assert.Equal("确定退出到大厅？", UIShowBox.Instance.transform.Find("Content").GetComponent<UnityEngine.UI.Text>().text);
 			Player.Command("click UIShowBox/SureButton");
 			RunUntil(() => SceneManager.GetActiveScene().name == "Transitional" && !server.Desks[1].Users.Any());
