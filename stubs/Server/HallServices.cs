@@ -348,7 +348,8 @@ namespace Server
             DateTime since = me.OnlineClaimed > me.LoginTime ? me.OnlineClaimed : me.LoginTime;
             int left = Math.Max(0, OnlineSeconds - (int)(Now() - since).TotalSeconds);
             if (p.AssID == 1) { c.Send(p.MainID, p.AssID, 0, new MSG_GP_ONLINE_AWARD_CHECK_RESULT { iLeftTime = left, iOnLineTimeMoney = OnlineMoney }); return; }
-            MSG_GP_S_ONLINE_AWARD_DO_RESULT res = new MSG_GP_S_ONLINE_AWARD_DO_RESULT();
+            // An early claim is answered with the time still to wait.
+            MSG_GP_S_ONLINE_AWARD_DO_RESULT res = new MSG_GP_S_ONLINE_AWARD_DO_RESULT { iNextTime = left, iNextMoney = OnlineMoney };
             if (left == 0)
             {
                 me.OnlineClaimed = Now();

@@ -31,6 +31,17 @@ namespace Server
         void OnBankMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body);
     }
 
+    /// <summary>A game told when a player leaves its desk by its own request (not when its connection drops).</summary>
+    public interface IRoomLeave
+    {
+        void OnLeave(RoomServer room, RoomServer.Desk desk, RoomServer.Session user);
+    }
+
+    /// <summary>A game whose desk takes a newcomer while a round runs (its station brings the newcomer in).</summary>
+    public interface IRoomOpenDesk
+    {
+    }
+
     /// <summary>The game of a room without a game hook: a round that lasts RoundSeconds and moves no money.</summary>
     public class PlainRoomGame : IRoomGame
     {
@@ -187,7 +198,7 @@ namespace Server
                 if (ass == Cmd.ASS_GR_USER_SIT) { MSG_GR_S_UserSit sit = Read<MSG_GR_S_UserSit>(data); Sit(s, sit.bDeskIndex, sit.bDeskStation, HNNetToolKit.Instance.SbyteArrayToString(sit.szPassword), Cmd.ASS_GR_USER_SIT); }
                 else if (ass == Cmd.ASS_GR_USER_QUICK_SIT) QuickSit(s);
                 else if (ass == 11u) QueueSit(s);
-                else if (ass == Cmd.ASS_GR_USER_UP) StandUp(s, false);
+                else if (ass == Cmd.ASS_GR_USER_UP) LeaveDesk(s, desk, false);
                 else if (ass == Cmd.ASS_GR_CONTEST_APPLY) ContestApply(s, Read<MSG_GR_ContestApply>(data));
             }
             else if (main == MainId.MDM_GR_ROOM && ass == Cmd.ASS_GR_ROOM_CHAT)
@@ -198,7 +209,7 @@ namespace Server
             {
                 if (ass == Cmd.ASS_GM_GAME_INFO) GameInfo(s, desk);
                 else if (ass == Cmd.ASS_GM_NORMAL_TALK) SendDesk(desk, MainId.MDM_GM_GAME_FRAME, Cmd.ASS_GM_NORMAL_TALK, 0, data);
-                else if (ass == Cmd.ASS_GM_FORCE_QUIT) StandUp(s, true);
+                else if (ass == Cmd.ASS_GM_FORCE_QUIT) LeaveDesk(s, desk, true);
             }
             else if (main == MainId.MDM_GM_GAME_NOTIFY && desk != null)
             {
@@ -342,7 +353,13 @@ namespace Server
                 return;
             }
             Desk desk = Desks[deskNo];
-            if (desk.Playing)
+            if (desk.Seats[seat] == s)
+            {
+                // The user's own seat (a sit again after a drop): it sits in the state it had.
+                SendSit(s, Cmd.ASS_GR_USER_SIT, (uint)UserSitError.ERR_GR_SIT_SUCCESS);
+                return;
+            }
+            if (desk.Playing && !(Game is IRoomOpenDesk))
             {
                 SitError(s, (uint)UserSitError.ERR_GR_BEGIN_GAME);
                 return;
@@ -446,6 +463,13 @@ namespace Server
             }
         }
 
+        /// <summary>A player's own stand-up: the game hears of it once the seat is left.</summary>
+        void LeaveDesk(Session s, Desk desk, bool force)
+        {
+            StandUp(s, force);
+            if (desk != null && s.DeskNo >= Desks.Length && Game is IRoomLeave) ((IRoomLeave)Game).OnLeave(this, desk, s);
+        }
+
         void StandUp(Session s, bool force)
         {
             if (s.DeskNo >= Desks.Length) return;
@@ -522,6 +546,9 @@ namespace Server
                 }
             }
             if (HNRoomRuleUtis.IsMatchRoom(Room.dwRoomRule)) ContestRound(desk, money);
+            // A sold VIP desk's game goes into its players' play records.
+            VipDesk sold = desk.PassWord != null ? hall.VipDesks.Find(v => v.RoomID == Room.uRoomID && v.DeskID == desk.Index) : null;
+            if (sold != null) hall.FinishVipGame(sold, sold.Players.Select(id => money.TryGetValue(id, out long delta) ? (int)delta : 0).ToArray());
             if (desk.PassWord != null && ++desk.Played >= desk.PlayCount) Dissolve(desk, desk.MasterID, true);
         }
 

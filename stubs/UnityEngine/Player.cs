@@ -19,6 +19,8 @@ namespace UnityEngine
     {
         /// <summary>Game seconds one frame lasts.</summary>
         public static float FrameTime = 0.02f;
+        /// <summary>The longest frame of the real-time loop in game seconds (Unity's Time.maximumDeltaTime).</summary>
+        public static float MaximumDeltaTime = 1f / 3f;
         /// <summary>The host's scene list: scene name to the code that builds its roots.</summary>
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         /// <summary>
@@ -298,8 +300,13 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void Frame()
         {
+            Frame(FrameTime);
+        }
+
+        static void Frame(float deltaTime)
+        {
             mainThread ??= Thread.CurrentThread;
-            Time.Advance(FrameTime);
+            Time.Advance(deltaTime);
             MonoBehaviour[] all = behaviours.ToArray();
             foreach (MonoBehaviour mb in all)
                 if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
@@ -367,13 +374,18 @@ namespace UnityEngine
                 commands.Enqueue("quit");
             }) { IsBackground = true };
             reader.Start();
+            // Game time follows the clock as Unity's does: a frame lasts the real time since the last
+            // one, at most MaximumDeltaTime (a pause or a slow frame advances it by no more).
+            DateTime last = DateTime.UtcNow;
             while (!QuitRequested)
             {
                 DateTime start = DateTime.UtcNow;
                 if (Time.time >= waitUntil && commands.TryDequeue(out string line)) Command(line);
-                Frame();
-                int left = (int)(FrameTime * 1000 - (DateTime.UtcNow - start).TotalMilliseconds);
-                if (left > 0) Thread.Sleep(left);
+                DateTime now = DateTime.UtcNow;
+                Frame(Math.Min((float)(now - last).TotalSeconds, MaximumDeltaTime));
+                last = now;
+                double left = FrameTime * 1000 - (DateTime.UtcNow - start).TotalMilliseconds;
+                if (left > 0) Thread.Sleep(TimeSpan.FromMilliseconds(left));
             }
         }
 

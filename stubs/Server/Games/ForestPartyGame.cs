@@ -10,7 +10,7 @@ using ForestPartyGame;
 
 namespace Server
 {
-    public class ForestPartyRoomGame : IRoomGame
+    public class ForestPartyRoomGame : IRoomGame, IRoomLeave
     {
         /// <summary>Real seconds per round second: tests shorten the round.</summary>
         public float TimeScale = 1f;
@@ -52,7 +52,7 @@ namespace Server
         }
 
         readonly Dictionary<RoomServer.Desk, Table> tables = new Dictionary<RoomServer.Desk, Table>();
-        /// <summary>Chips by user id, with the session that bought them (sold back when the user has left the desk).</summary>
+        /// <summary>Chips by user id, with the user's last session (sold back when the user leaves the desk, or at the next round when its connection dropped and it is not back).</summary>
         readonly Dictionary<int, long> chips = new Dictionary<int, long>();
         readonly Dictionary<int, RoomServer.Session> owners = new Dictionary<int, RoomServer.Session>();
 
@@ -115,8 +115,16 @@ namespace Server
             if (SuperUsers.Contains(user.UserID)) room.SendGame(user, (uint)MsgID.S_C_IS_SUPERCLIENT, new T_S_C_IsSuper { bFlag = 1 });
             room.SendGame(user, (uint)MsgID.S_C_EXCHANGE_RESULT, new T_CSC_Exchange_Result { CurruntChip = Chips(user), CurruntGold = user.User.i64Money });
             int remain = Math.Max(0, (int)Math.Ceiling((t.PhaseEnd - DateTime.Now).TotalSeconds / TimeScale));
+            // bets and chips belong to the user: one back on a new connection takes them over
+            RoomServer.Session old = t.Bets.Keys.FirstOrDefault(k => k.UserID == user.UserID && k != user);
+            if (old != null)
+            {
+                t.Bets[user] = t.Bets[old];
+                t.Bets.Remove(old);
+            }
+            if (owners.ContainsKey(user.UserID)) owners[user.UserID] = user;
             // a user who (re)joins before the draw bets again: the round waits for that package
-            t.Submitted.Remove(user);
+            t.Submitted.RemoveWhere(u => u.UserID == user.UserID);
             switch (t.State)
             {
                 case SeverGameState.GS_BET:
@@ -181,6 +189,14 @@ namespace Server
             }
         }
 
+        /// <summary>A player leaving the desk gets its chips back as room money.</summary>
+        public void OnLeave(RoomServer room, RoomServer.Desk desk, RoomServer.Session user)
+        {
+            if (Chips(user) <= 0) return;
+            room.AddMoney(user, Chips(user) * Rate);
+            SetChips(user, 0);
+        }
+
         /// <summary>The game runs its own rounds; the room's agree/begin is not used.</summary>
         public void OnGameBegin(RoomServer room, RoomServer.Desk desk)
         {
@@ -197,14 +213,14 @@ namespace Server
             room.After(seconds * TimeScale, () => { if (t.Round == round && t.State == state) next(); });
         }
 
-        //新的一局：离开的玩家筹码换回金币，换倍率，通知下注
+        //新的一局：掉线未回的玩家筹码换回金币，换倍率，通知下注
         void StartBet(RoomServer room, RoomServer.Desk desk, bool notify)
         {
             Table t = Get(desk);
             foreach (int id in chips.Keys.ToArray())
             {
                 RoomServer.Session s = owners[id];
-                if (chips[id] > 0 && !room.Desks.Any(d => d.Users.Contains(s)))
+                if (chips[id] > 0 && !room.Desks.Any(d => d.Users.Any(u => u.UserID == id)))
                 {
                     room.AddMoney(s, chips[id] * Rate);
                     chips[id] = 0;
@@ -300,8 +316,14 @@ namespace Server
         //下注：下注时间内，每个区域不超过限注，合计不超过筹码；再次提交（重新进入后）替换之前的下注
         void Bet(RoomServer room, RoomServer.Desk desk, Table t, RoomServer.Session s, T_CS_BetPackage package)
         {
-            if (t.State != SeverGameState.GS_BET && t.State != SeverGameState.GS_COLLECTION_BET) return;
-            t.Submitted.Add(s);
+            if (t.State != SeverGameState.GS_BET && t.State != SeverGameState.GS_COLLECTION_BET)
+            {
+                // after the draw: refused, nothing placed
+                room.SendGame(s, (uint)MsgID.S_C_BET_MONEY_RESULT, new T_SC_BetPackageResult { iBetArea = new int[16], iOwerRestBet = (int)Chips(s) });
+                return;
+            }
+            // a package well before the bet ends (a client's restart after a resume) is not its last: the round keeps its timer
+            if (t.State == SeverGameState.GS_COLLECTION_BET || (t.PhaseEnd - DateTime.Now).TotalSeconds < TimeScale) t.Submitted.Add(s);
             int[] old;
             if (t.Bets.TryGetValue(s, out old))
             {

@@ -391,7 +391,7 @@ namespace Server
             room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, (uint)GameCommonDefine.GAMEMESSAGE.SUB_S_USER_UP_LIST, 0, list);
         }
 
-        /// <summary>The in-game bank: open, deposit (check in), withdraw (check out), each answered with both balances.</summary>
+        /// <summary>The in-game bank: open, deposit (check in), withdraw (check out), each answered with both balances (unchanged when refused).</summary>
         public void OnBankMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body)
         {
             long count = 0;
@@ -399,11 +399,11 @@ namespace Server
             {
                 case GameCommonDefine.MDM_GM_Bank.ASS_GM_CHECK_IN:
                     count = Read<MSG_GR_CheckIn>(body).i64Count;
-                    if (count <= 0 || count > user.User.i64Money) return;
+                    if (count <= 0 || count > user.User.i64Money) count = 0;
                     break;
                 case GameCommonDefine.MDM_GM_Bank.ASS_GM_CHECK_OUT:
                     count = -Read<MSG_GR_CheckOut>(body).i64Count;
-                    if (count >= 0 || -count > user.User.i64Bank) return;
+                    if (count >= 0 || -count > user.User.i64Bank) count = 0;
                     break;
                 case GameCommonDefine.MDM_GM_Bank.ASS_GM_OPEN_BANK:
                     break;

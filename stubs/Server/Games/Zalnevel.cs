@@ -11,7 +11,7 @@ using Zalnevel;
 
 namespace Server
 {
-    public class ZalnevelGame : IRoomGame
+    public class ZalnevelGame : IRoomGame, IRoomOpenDesk
     {
         /// <summary>The room's NameID, which is also the name of the game's scene.</summary>
         public const uint NameID = (uint)ClientPlat.GameList.轮盘;
