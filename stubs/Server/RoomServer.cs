@@ -546,10 +546,15 @@ namespace Server
                 }
             }
             if (HNRoomRuleUtis.IsMatchRoom(Room.dwRoomRule)) ContestRound(desk, money);
-            // A sold VIP desk's game goes into its players' play records.
+            RecordVipGame(desk, money);
+            if (desk.PassWord != null && ++desk.Played >= desk.PlayCount) Dissolve(desk, desk.MasterID, true);
+        }
+
+        /// <summary>A game ended at a desk (money changes per user id): a sold VIP desk's game goes into its players' play records.</summary>
+        public void RecordVipGame(Desk desk, Dictionary<int, long> money)
+        {
             VipDesk sold = desk.PassWord != null ? hall.VipDesks.Find(v => v.RoomID == Room.uRoomID && v.DeskID == desk.Index) : null;
             if (sold != null) hall.FinishVipGame(sold, sold.Players.Select(id => money.TryGetValue(id, out long delta) ? (int)delta : 0).ToArray());
-            if (desk.PassWord != null && ++desk.Played >= desk.PlayCount) Dissolve(desk, desk.MasterID, true);
         }
 
         void GameInfo(Session s, Desk desk)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using ClientPlat;
 using DataModel;
@@ -182,7 +183,14 @@ namespace Game.Tests
 
 			VipDesk desk = hall.VipDesks[0];
 			desk.Players.Add(other.UserID);
-			hall.FinishVipGame(desk, 30, -30);
+			// The desk's game ends on its room server (where the sold desk took its password at the first sit).
+			using (RoomServer room = new RoomServer(hall.RoomInfo(hall.Rooms.Find(r => r.RoomID == created.RoomId)), hall, 0))
+			{
+				RoomServer.Desk played = room.Desks[desk.DeskID];
+				played.PassWord = desk.Password;
+				room.BeginGame(played);
+				room.EndGame(played, new Dictionary<int, long> { { me.UserID, 30 }, { other.UserID, -30 } });
+			}
 			HNRecordEvent record = Expect<HNRecordEvent>(HNHallEventID.Hall_RecordResult_Event, RecordControl.Instance.RequestRecordData);
 			Assert.Equal(created.PassWord, HNNetToolKit.Instance.SbyteArrayToString(record.result.szDeskPassWord));
 			Assert.Equal(new[] { 30, -30, 0, 0 }, record.result.iScore);

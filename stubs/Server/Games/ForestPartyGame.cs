@@ -45,6 +45,8 @@ namespace Server
             public int[] Multiply;
             public readonly Dictionary<RoomServer.Session, int[]> Bets = new Dictionary<RoomServer.Session, int[]>();
             public readonly HashSet<RoomServer.Session> Submitted = new HashSet<RoomServer.Session>();
+            /// <summary>User ids betting in this bet phase; those given its station again, whose restarted client first sends the bets it had.</summary>
+            public readonly HashSet<int> Betting = new HashSet<int>(), Restarted = new HashSet<int>();
             public T_SC_Result Result;
             public int[] WinAreas;
             public readonly List<THistory> History = new List<THistory>();
@@ -125,6 +127,7 @@ namespace Server
             if (owners.ContainsKey(user.UserID)) owners[user.UserID] = user;
             // a user who (re)joins before the draw bets again: the round waits for that package
             t.Submitted.RemoveWhere(u => u.UserID == user.UserID);
+            if (t.State == SeverGameState.GS_BET && !t.Betting.Add(user.UserID)) t.Restarted.Add(user.UserID);
             switch (t.State)
             {
                 case SeverGameState.GS_BET:
@@ -234,6 +237,9 @@ namespace Server
             t.Round++;
             t.Bets.Clear();
             t.Submitted.Clear();
+            t.Betting.Clear();
+            t.Restarted.Clear();
+            if (notify) t.Betting.UnionWith(desk.Users.Select(u => u.UserID));
             int[] multiply = Odds[(t.Round - 1) % Odds.Length];
             if (notify && multiply != t.Multiply) room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, (uint)MsgID.C_S_Rate, 0, new S_C_The_Multiply { iMultiply = multiply });
             t.Multiply = multiply;
@@ -322,8 +328,8 @@ namespace Server
                 room.SendGame(s, (uint)MsgID.S_C_BET_MONEY_RESULT, new T_SC_BetPackageResult { iBetArea = new int[16], iOwerRestBet = (int)Chips(s) });
                 return;
             }
-            // a package well before the bet ends (a client's restart after a resume) is not its last: the round keeps its timer
-            if (t.State == SeverGameState.GS_COLLECTION_BET || (t.PhaseEnd - DateTime.Now).TotalSeconds < TimeScale) t.Submitted.Add(s);
+            // a restarted client's first package is not its last: the round keeps its timer
+            if (!t.Restarted.Remove(s.UserID)) t.Submitted.Add(s);
             int[] old;
             if (t.Bets.TryGetValue(s, out old))
             {

@@ -298,6 +298,7 @@ namespace Server
             t.Road.Insert(0, road);
             if (t.Road.Count > GameConst.gameSaveCount) t.Road.RemoveAt(t.Road.Count - 1);
             foreach (KeyValuePair<RoomServer.Session, long> fen in t.Fen) if (fen.Value != 0) room.AddMoney(fen.Key, fen.Value);
+            if (t.Fen.Count > 0) room.RecordVipGame(desk, t.Fen.ToDictionary(f => f.Key.UserID, f => f.Value));
 
             byte[] noteInfo = new byte[288];
             for (int i = 0; i < 4; i++) noteInfo[i] = (byte)(t.Points[i] > 0 ? 1 : 0);
