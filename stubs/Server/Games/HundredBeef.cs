@@ -298,6 +298,7 @@ namespace Server
             t.Road.Insert(0, road);
             if (t.Road.Count > GameConst.gameSaveCount) t.Road.RemoveAt(t.Road.Count - 1);
             foreach (KeyValuePair<RoomServer.Session, long> fen in t.Fen) if (fen.Value != 0) room.AddMoney(fen.Key, fen.Value);
+            if (t.Fen.Count > 0) room.RecordVipGame(desk, t.Fen.ToDictionary(f => f.Key.UserID, f => f.Value));
 
             byte[] noteInfo = new byte[288];
             for (int i = 0; i < 4; i++) noteInfo[i] = (byte)(t.Points[i] > 0 ? 1 : 0);
@@ -391,7 +392,7 @@ namespace Server
             room.SendDesk(desk, MainId.MDM_GM_GAME_NOTIFY, (uint)GameCommonDefine.GAMEMESSAGE.SUB_S_USER_UP_LIST, 0, list);
         }
 
-        /// <summary>The in-game bank: open, deposit (check in), withdraw (check out), each answered with both balances.</summary>
+        /// <summary>The in-game bank: open, deposit (check in), withdraw (check out), each answered with both balances (unchanged when refused).</summary>
         public void OnBankMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body)
         {
             long count = 0;
@@ -399,11 +400,11 @@ namespace Server
             {
                 case GameCommonDefine.MDM_GM_Bank.ASS_GM_CHECK_IN:
                     count = Read<MSG_GR_CheckIn>(body).i64Count;
-                    if (count <= 0 || count > user.User.i64Money) return;
+                    if (count <= 0 || count > user.User.i64Money) count = 0;
                     break;
                 case GameCommonDefine.MDM_GM_Bank.ASS_GM_CHECK_OUT:
                     count = -Read<MSG_GR_CheckOut>(body).i64Count;
-                    if (count >= 0 || -count > user.User.i64Bank) return;
+                    if (count >= 0 || -count > user.User.i64Bank) count = 0;
                     break;
                 case GameCommonDefine.MDM_GM_Bank.ASS_GM_OPEN_BANK:
                     break;
