@@ -139,8 +139,9 @@ namespace AssetsManager
         {
             HNLogger.Log("自动下载完成回调", "AssetAutoDown", "OnDownComplete");
             base.OnDownComplete(down);
-            // Only the bundle this worker started is logged here; the base class has already
+            // The worker's own bundle done frees it for the next; the base class has already
             // raised the completion event and updated or deleted the local file.
+            if (down.AssetBundleName == this.CurrentAutoDowningBundle) isAutoDonwing = false;
             if (down.AssetBundleName == this.CurrentAutoDowningBundle && down.hasError)
             {
                 string str = string.Format("自动下载资源出现异常:" + down.threadException.ToString());
@@ -277,11 +278,11 @@ namespace AssetsManager
 
         private void SortAutoDownList()
         {
-            // Orders by descending priority value, so the item with the highest enum value ends up
+            // Orders by ascending priority value, so the item with the highest enum value ends up
             // last and is taken first.
             AutoDownList.Sort((AutoDownItem item1, AutoDownItem item2) =>
             {
-                if ((int)item1.priority > (int)item2.priority)
+                if ((int)item1.priority < (int)item2.priority)
                 {
                     return -1;
                 }
@@ -323,13 +324,9 @@ namespace AssetsManager
             }
         }
 
-        /// <summary>
-        /// Uses SelectedGames too, so these calls re-add the same bundles; AddAssetToDownList keeps
-        /// them once and leaves the UnSelect priority on them.
-        /// </summary>
         private void AddUnSelectedAsset()
         {
-            List<int> UnSelectedGames = Tools.HNSingleton<GameManager>.Instance.SelectedGames;
+            List<int> UnSelectedGames = Tools.HNSingleton<GameManager>.Instance.GetAllGames().FindAll(id => !Tools.HNSingleton<GameManager>.Instance.Avaiable(id));
             for (int i = 0; i < UnSelectedGames.Count; i++)
             {
                 int GameNameId = UnSelectedGames[i];

@@ -1242,6 +1242,11 @@ namespace ClientPlat
                 return;
             }
             jewel = (MSG_GP_S_MONEY_To_JEWEL_RES)HNNetToolKit.Instance.BytesToStruct(package.GetData(), jewel.GetType());
+            if (jewel.iResult == 1)
+            {
+                PersonalData.Instance.UserInfo.Money = jewel.i64Money;
+                PersonalData.Instance.UserInfo.Jewels = jewel.iJewels;
+            }
 
             HallEvent.MoneyToJewelEvent jeweEvent = new HallEvent.MoneyToJewelEvent();
             jeweEvent.MoneyRes = jewel;
@@ -1256,6 +1261,8 @@ namespace ClientPlat
                 return;
             }
             jewel = (MSG_GP_S_JEWEL_TO_MONEY_RES)HNNetToolKit.Instance.BytesToStruct(package.GetData(), jewel.GetType());
+            PersonalData.Instance.UserInfo.Money = jewel.i64MoneyEx;
+            PersonalData.Instance.UserInfo.Jewels = (int)jewel.i64Jewels;
 
             HallEvent.JewelToMoneyEvent jeweEvent = new HallEvent.JewelToMoneyEvent();
             jeweEvent.MoneyRes = jewel;

@@ -29,8 +29,10 @@ namespace HallUI
             transform.FindChild("Gold").GetComponent<Button>().onClick.AddListener(OpenExchange);
             transform.FindChild("Award").gameObject.AddComponent<ClientPlat.AwardClick>();
             transform.FindChild("Family").GetComponent<Button>().onClick.AddListener(OpenFamily);
-            // 银行打开的结果带回钱包金币（领奖、充值后 HallUIControl.OpenBank 用它刷新）
+            // 银行打开的结果带回钱包金币（领奖、充值后 HallUIControl.OpenBank 用它刷新），金币钻石互换的结果也是
             EventCenter.Instance.AddEventListener(HallEvent.HNHallEventID.Bank_Open_Event, OnBankOpen);
+            EventCenter.Instance.AddEventListener(HallEvent.HNHallEventID.MoneyToJewel_Event, OnBankOpen);
+            EventCenter.Instance.AddEventListener(HallEvent.HNHallEventID.JewelToMoney_Event, OnBankOpen);
         }
 
         private void OnBankOpen(IEvent evt)
@@ -55,6 +57,8 @@ namespace HallUI
             if (EventCenter.Instance != null)
             {
                 EventCenter.Instance.RemoveEventListener(HallEvent.HNHallEventID.Bank_Open_Event, OnBankOpen);
+                EventCenter.Instance.RemoveEventListener(HallEvent.HNHallEventID.MoneyToJewel_Event, OnBankOpen);
+                EventCenter.Instance.RemoveEventListener(HallEvent.HNHallEventID.JewelToMoney_Event, OnBankOpen);
             }
         }
 

@@ -269,9 +269,9 @@ namespace HorseRace
             if (a.data.byDeskStation == UserInfo.LogicSeat)
             {
                 HNSingleton<GameConfig>.Instance.iMyBetNums = a.data.i64UserBetCount;
-                // Local money drops by the currently selected base amount, not by a figure from
-                // the server. Other players' bets change only the area totals.
-                HNSingleton<GameConfig>.Instance.iMoney -= HNSingleton<GameConfig>.Instance.BetBaseNum;
+                // Local money drops by the answered bet's chip. Other players' bets change only
+                // the area totals.
+                HNSingleton<GameConfig>.Instance.iMoney -= HNSingleton<GameConfig>.Instance.BetBaseNums[a.data.byChouMaType];
                 ShowBetBaseBtns();
             }
             Beting();

@@ -417,27 +417,29 @@ namespace Game.Tests
 		[Fact]
 		public void TheCoinJewelWindowClampsTheAmountAndTheCountsFollowBothWays()
 		{
-			me.Jewels = 5;
 			EnterHall();
 			const string ex = Windows + "MnyExWidnow(Clone)/BG/";
 			Click(Bar + "PersionInfo/Gold");
 			Player.Frame();
-			Assert.Equal(new[] { "10000", "5" }, new[] { Text(ex + "MoneyAndJewel/Money/Count"), Text(ex + "MoneyAndJewel/Jewel/Count") });
+			Assert.Equal(new[] { "10000", "0" }, new[] { Text(ex + "MoneyAndJewel/Money/Count"), Text(ex + "MoneyAndJewel/Jewel/Count") });
 			Type(ex + "Exchange/MoneyInput/InputField", "50000");
 			Assert.Equal("10000", Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text);
-			Type(ex + "Exchange/MoneyInput/InputField", "1000");
+			Type(ex + "Exchange/MoneyInput/InputField", "1500");
 			Click(ex + "Exchange/exchBtn");
 			Wait(() => Text(ex + "MoneyAndJewel/Jewel/Count") == "15");
-			Assert.Equal("9000", Text(ex + "MoneyAndJewel/Money/Count"));
+			Assert.Equal(new[] { "8500", "8500" }, new[] { Text(ex + "MoneyAndJewel/Money/Count"), Text(Bar + "PersionInfo/Gold/GoldNum") });
 
+			// The jewels just bought are the limit the other way.
 			Click(ex + "Exchange/reverseBtn");
+			Type(ex + "Exchange/MoneyInput/InputField", "20");
+			Assert.Equal("15", Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text);
 			Type(ex + "Exchange/MoneyInput/InputField", "-3");
 			Assert.Equal("0", Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text);
 			Type(ex + "Exchange/MoneyInput/InputField", "5");
 			Click(ex + "Exchange/exchBtn");
 			Wait(() => Text(ex + "MoneyAndJewel/Jewel/Count") == "10");
-			Assert.Equal(new[] { "9500", "0" }, new[] { Text(ex + "MoneyAndJewel/Money/Count"), Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text });
-			Assert.Equal((9500L, 10), (me.Money, me.Jewels));
+			Assert.Equal(new[] { "9000", "0", "9000" }, new[] { Text(ex + "MoneyAndJewel/Money/Count"), Player.Target(ex + "Exchange/MoneyInput/InputField").GetComponent<InputField>().text, Text(Bar + "PersionInfo/Gold/GoldNum") });
+			Assert.Equal((9000L, 10), (me.Money, me.Jewels));
 		}
 
 		[Fact]

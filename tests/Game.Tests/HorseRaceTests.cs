@@ -124,14 +124,16 @@ namespace Game.Tests
 		[Fact]
 		public void BetOnAPairUpdatesTheAreaAndOwnBetsAndDeniedBetsShowTheTip()
 		{
-			game.AreaLimit = 1500;
+			game.AreaLimit = 1050;
 			Join();
 			BetOn(2, 3);
+			// The chip changed before the answer: the answered bet is still 1000.
+			Click("UI/BetPanel/Bg/BaseButtons/Button1");
 			Until(() => Config.iMyBetNums[2] == 1000);
 			Assert.Equal("1000", Text("UI/BetPanel/Bg/BetButtons/Button3/total"));
 			Assert.Equal("1000", Text("UI/BetPanel/Bg/BetButtons/Button3/mine"));
 			Assert.Equal(9000, Config.iMoney);
-			// A second 1000 goes past the area's limit.
+			// A further 100 goes past the area's limit.
 			Click("UI/BetPanel/Bg/BetButtons/Button3");
 			Until(() => Player.Dump().Contains("超出下注限制!"));
 			Assert.Equal(1000, Config.iMyBetNums[2]);

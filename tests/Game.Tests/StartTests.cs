@@ -41,6 +41,8 @@ namespace Game.Tests
 		{
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			AssetAutoDown.Instance.StopAutoDown();
+			// The stopped prefetch calls back before the program goes (a quit clears the thread under its callback).
+			Wait(() => !Downloads.Any);
 			UIQuitGameControl.IsQuitGame = false;
 			PlatFormSocket.Free();
 			download.Dispose();
@@ -50,6 +52,9 @@ namespace Game.Tests
 			Player.Reset();
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
+
+		/// <summary>Whether any bundle is downloading (the program's one list of downloads).</summary>
+		class Downloads : AssetDown { public static bool Any { get { return AssetDowning.Count > 0; } } }
 
 		/// <summary>Runs frames in real time (downloads and sockets are real) until the condition holds.</summary>
 		static void Wait(Func<bool> condition, float seconds = 60f)
@@ -139,12 +144,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AtLoginTheSelectedGamesBundlesArePrefetchedInTheBackground()
+		public void AtLoginTheSelectedGamesBundlesArePrefetchedInTheBackgroundThenTheOthers()
 		{
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			StartToLogin();
 			List<string> games = GameManager.Instance.SelectedGames.SelectMany(AssetBundleStr.GetGameResourceBundles).ToList();
-			Wait(() => games.Exists(b => File.Exists(AssetManager.Instance.GetWritePath(b))));
+			List<string> others = GameManager.Instance.GetAllGames().Where(g => !GameManager.Instance.Avaiable(g)).Select(AssetBundleStr.GetGameIconBundle).ToList();
+			Wait(() => others.Exists(b => File.Exists(AssetManager.Instance.GetWritePath(b))));
+			Assert.True(games.TrueForAll(b => File.Exists(AssetManager.Instance.GetWritePath(b))));
 		}
 
 		[Fact]
