@@ -199,7 +199,12 @@ namespace Baccarat
 
         void ApplyZhuangResultFun(IEvent e)
         {
-            HNSingleton<GameConfig>.Instance.isSelf_Z = (e as ApplyZhuangResult_Event).data.iNowNtStation == SelfSeat;
+            S_C_ApplyZhuangResult data = (e as ApplyZhuangResult_Event).data;
+            HNSingleton<GameConfig>.Instance.isSelf_Z = data.iNowNtStation == SelfSeat;
+            if (data.byDeskStation == SelfSeat && data.bSuccess == 0)
+            {
+                TextTip.Instance.ShowTip(data.bShangZhuang == 1 ? "申请上庄失败!" : "申请下庄失败!");
+            }
         }
 
         //下注结果

@@ -19,9 +19,12 @@ namespace ForestPartyGame
             Gold = gold;
         }
 
+        /// <summary>
+        /// 服务器的筹码总数；下注时间里还没提交的下注不在其中扣除，这里扣掉
+        /// </summary>
         public void SetChip(long chip)
         {
-            Chip = chip;
+            Chip = SystemControl.Instance != null && SystemControl.Instance.BetAllowable ? chip - BetTotal() : chip;
         }
 
         /// <summary>

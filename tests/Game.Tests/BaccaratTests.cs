@@ -113,6 +113,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARefusedBankerApplicationShowsTheTip()
+		{
+			game.ShangZhuangLimit = Money + 1;
+			GloblePropWindow.CheckLoad();
+			EnterTable();
+			Player.Command("click GameUI/ApplyZhuang_Btn");
+			Wait(() => Player.Dump().Contains("申请上庄失败!"));
+			Assert.False(Config.isSelf_Z);
+		}
+
+		[Fact]
 		public void BetDuringTheBettingPhaseLowersMoneyAndShowsTheAreaTotal()
 		{
 			EnterTable();

@@ -311,6 +311,14 @@ namespace Game.Tests
 			Assert.Equal("x12", Text("BetPanel/Areas/Area0/Odds"));
 			NextBet();
 			Assert.Equal("x10", Text("BetPanel/Areas/Area0/Odds"));
+			// Chips sold while bets wait to be sent: the server's total still holds the bets.
+			Click("BetPanel/Chips/item3");
+			Click("BetPanel/Areas/Area0");
+			Click("BetPanel/Areas/Area0");
+			Player.Command("type GameUI/Exchange/Amount 100");
+			Click("Exchange/Out");
+			Wait(() => PlayerData.Instance.Gold == 9499);
+			Assert.Equal(401, PlayerData.Instance.Chip);
 		}
 
 		[Fact]
