@@ -449,10 +449,10 @@ namespace HallUI
         /// <param name="value"></param>
         public void GetStorenum(string value)
         {
-            // An empty field leaves the previous amount untouched rather than resetting it to
-            // zero.
+            // An empty field is no amount, so SubmitStore shows its "enter an amount" prompt.
             if (string.IsNullOrEmpty(value))
             {
+                storeNm = 0;
                 return;
             }
 

@@ -124,6 +124,11 @@ namespace Game.Tests
 
 			Click(bank + "ButtonTab/BankButton");
 			Click(tab + "BankPanel/Operate/TogglePanel/SelecStore");
+			// An amount typed and cleared is no amount.
+			Type(tab + "BankPanel/StorePanel/StoreNum/InputField", "20000");
+			Type(tab + "BankPanel/StorePanel/StoreNum/InputField", "");
+			Click(tab + "BankPanel/StorePanel/Button/sure");
+			Wait(() => Shows("请输入存入金额!"));
 			Type(tab + "BankPanel/StorePanel/StoreNum/InputField", "1000");
 			Click(tab + "BankPanel/StorePanel/Button/sure");
 			Wait(() => Shows("存款成功"));
