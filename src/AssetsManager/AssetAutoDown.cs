@@ -85,9 +85,6 @@ namespace AssetsManager
                     }
                     SortAutoDownList();
                     isAdding = false;
-                    // Marks a task as running so the worker sleeps in 1-second steps until
-                    // StopCurrentAutoDownTask clears the flag.
-                    isAutoDonwing = true;
                 }
             }
         }
