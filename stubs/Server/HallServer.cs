@@ -52,6 +52,10 @@ namespace Server
         public const uint UnknownGame = 99999999;
         /// <summary>The game whose second room is a VIP room and which has match rooms.</summary>
         public const uint VipGame = (uint)ClientPlat.GameList.百人牛牛;
+        /// <summary>斗地主 also has a VIP room (its second) and a match room.</summary>
+        public const uint VipGame2 = (uint)ClientPlat.GameList.斗地主;
+        /// <summary>The account every room game treats as its super user (super1 / 123456).</summary>
+        public const int SuperUserID = 1000;
         public int HeartbeatReplies;
         readonly int roomPort;
         readonly Random random = new Random();
@@ -60,17 +64,21 @@ namespace Server
         public HallServer(int port, int roomPort, float heartbeatSeconds) : base(port)
         {
             this.roomPort = roomPort;
-            AddAccount("player1", HNEnctryptTools.MD5Encrypt("123456"));
+            AddAccount("player1", HNEnctryptTools.MD5Encrypt("123456")).Tickets = 200;
+            Accounts.Add(new Account { UserID = SuperUserID, Name = "super1", NickName = "super1", MD5Pass = HNEnctryptTools.MD5Encrypt("123456"), Money = 10000 });
             uint roomID = 1;
             foreach (uint nameID in GameNames().Keys)
                 for (int i = 1; i <= 2; i++)
-                    Rooms.Add(new RoomEntry { RoomID = roomID++, KindID = KindID, NameID = nameID, People = (uint)(10 * i), Name = "房间" + i, IsBuyRoom = nameID == VipGame && i == 2 });
+                    Rooms.Add(new RoomEntry { RoomID = roomID++, KindID = KindID, NameID = nameID, People = (uint)(10 * i), Name = "房间" + i, IsBuyRoom = (nameID == VipGame || nameID == VipGame2) && i == 2 });
             // The same game's match rooms: a contest that begins when four have applied, and one timed for the next 20:00.
             Rooms.Add(new RoomEntry { RoomID = roomID, KindID = KindID, NameID = VipGame, Name = "比赛场", Rule = ShareData.HNRoomRuleUtis.RULE_CONTEST, ContestID = 1 });
             Contests.Add(new Contest { ContestID = 1, RoomID = (int)roomID++, NameID = VipGame, EntryFee = 100, RankAward = { [0] = 1000, [1] = 500, [2] = 200 } });
             Rooms.Add(new RoomEntry { RoomID = roomID, KindID = KindID, NameID = VipGame, Name = "定时赛", Rule = ShareData.HNRoomRuleUtis.RULE_TIMING_CONTEST, ContestID = 2 });
             DateTime eight = DateTime.Today.AddHours(20);
-            Contests.Add(new Contest { ContestID = 2, RoomID = (int)roomID, NameID = VipGame, EntryFee = 200, BeginTime = eight > DateTime.Now ? eight : eight.AddDays(1), RankAward = { [0] = 5000, [1] = 2000, [2] = 1000 } });
+            Contests.Add(new Contest { ContestID = 2, RoomID = (int)roomID++, NameID = VipGame, EntryFee = 200, BeginTime = eight > DateTime.Now ? eight : eight.AddDays(1), RankAward = { [0] = 5000, [1] = 2000, [2] = 1000 } });
+            // 斗地主's match room: a contest that begins when a desk of three have applied.
+            Rooms.Add(new RoomEntry { RoomID = roomID, KindID = KindID, NameID = VipGame2, Name = "比赛场", Rule = ShareData.HNRoomRuleUtis.RULE_CONTEST, ContestID = 3 });
+            Contests.Add(new Contest { ContestID = 3, RoomID = (int)roomID, NameID = VipGame2, EntryFee = 100, RankAward = { [0] = 1000, [1] = 500, [2] = 200 } });
             new Thread(() =>
             {
                 while (true)
@@ -269,7 +277,7 @@ namespace Server
             CenterServer.Copy("127.0.0.1", info.szServiceIP);
             CenterServer.Copy(room.Name, info.szGameRoomName);
             info.bIsBuyRoom = (byte)(room.IsBuyRoom ? 1 : 0);
-            info.dwRoomRule = room.Rule;
+            info.dwRoomRule |= room.Rule;
             info.iContestID = room.ContestID;
             info.uUpPeople = room.ContestID > 0 ? info.uDeskPeople : 0;
             return info;

@@ -1,6 +1,7 @@
 // Stand-in only: starts the center, hall and web servers on 127.0.0.1 at the ports of
 // src/Resources/PlatFormConfig.json (center), the next one (hall) and center + 65 (web, with the
-// update downloads under /download/), and a room server at each room's service port, until Enter.
+// update downloads under /download/), and a room server at each room's service port, until an empty
+// line; the console's other lines are the operator's (see Operate).
 using System;
 using System.Collections.Generic;
 using ClientPlat;
@@ -24,9 +25,34 @@ namespace Server
                 server.Game = GameOf(info.uNameID) ?? server.Game;
                 rooms.Add(server);
             }
-            Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; Enter stops");
-            Console.ReadLine();
+            Console.WriteLine("center 127.0.0.1:" + centerServer.Port + ", hall 127.0.0.1:" + hall.Port + ", " + rooms.Count + " rooms; a line is a system notice, kick ID, bump BUNDLE, bump app; Enter stops");
+            for (string line = Console.ReadLine(); !string.IsNullOrEmpty(line); line = Console.ReadLine()) Operate(line, hall, rooms, download);
             foreach (RoomServer room in rooms) room.Dispose();
+        }
+
+        /// <summary>An operator's line: "kick ID" raises that user out of its room, "bump BUNDLE" raises a bundle's
+        /// version and "bump app" the app's (a forced update, its package under /download/package/); any other line is a system notice.</summary>
+        public static void Operate(string line, HallServer hall, IEnumerable<RoomServer> rooms, DownloadServer download)
+        {
+            string[] words = line.Split(' ', 2);
+            if (words[0] == "kick" && words.Length == 2 && int.TryParse(words[1], out int userID))
+            {
+                foreach (RoomServer room in rooms) room.Kick(userID);
+            }
+            else if (words[0] == "bump" && words.Length == 2)
+            {
+                lock (download.Versions)
+                {
+                    if (words[1] == "app")
+                    {
+                        download.Versions.AppVersion.CurrentVersion = Math.Round(download.Versions.AppVersion.CurrentVersion + 0.01, 2);
+                        download.Versions.UpdateUrl.CurrentUrl = download.Root + "package/client.apk";
+                    }
+                    else download.Versions.SetBundleVersion(words[1], download.Versions.GetBundleVersion(words[1]) + 1, false);
+                }
+                Console.WriteLine(words[1] + " now " + (words[1] == "app" ? download.Versions.AppVersion.CurrentVersion : download.Versions.GetBundleVersion(words[1])));
+            }
+            else hall.SendNotice(line);
         }
 
         /// <summary>The room game of a game's rooms; null for a game without one (a plain round).</summary>

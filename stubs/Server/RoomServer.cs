@@ -145,6 +145,13 @@ namespace Server
         {
             Session s = c.User as Session;
             if (s != null && s.Connection == c) Leave(s);
+            People();
+        }
+
+        /// <summary>The room's population (its logged users) goes to the hall, which pushes it to the clients.</summary>
+        void People()
+        {
+            if (hall.Rooms.Exists(r => r.RoomID == Room.uRoomID)) hall.SetRoomPeople(Room.uRoomID, (uint)sessions.Count(x => x.Logged));
         }
 
         public void Send(Session s, uint main, uint ass, uint handle, object body)
@@ -277,6 +284,7 @@ namespace Server
             MSG_GR_R_UserCome come = new MSG_GR_R_UserCome();
             come.pUserInfoStruct = s.User;
             foreach (Session x in sessions.Where(x => x.Logged && x != s).ToArray()) Send(x, MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_COME, 0, come);
+            People();
         }
 
         byte[] DeskStatus()

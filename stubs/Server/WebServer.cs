@@ -1,6 +1,7 @@
 // Stand-in only: the web server under WebConfig.WebRootAddress, for the web API paths:
 // public/auditconfig.ashx (POST action=GetConfigByKey | GetServiceInfo | GetShareInfo), answered
-// as JSON from the feature switches and service parameters below; public/BaseInfo.ashx (POST
+// as JSON from the feature switches and service parameters below (a plain set: every feature open,
+// a service phone, SMS and mail, a share link and text); public/BaseInfo.ashx (POST
 // action=SaveAudio keeps a voice message and answers its id, GetAudio gives it back); the hall
 // windows' paths are in WebServices.cs. Parameters come from the query string or the posted form.
 using System;
@@ -18,11 +19,13 @@ namespace Server
     public partial class WebServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
-        /// <summary>Feature switches by FeatureType name (AttrKey -> AdrOpen).</summary>
-        public readonly Dictionary<string, bool> Features = new Dictionary<string, bool>();
+        /// <summary>Feature switches by FeatureType name (AttrKey -> AdrOpen): every feature open.</summary>
+        public readonly Dictionary<string, bool> Features = Enum.GetNames(typeof(ClientPlat.FeatureType)).Where(n => n != "None").ToDictionary(n => n, n => true);
         /// <summary>Service and share parameters (ParaName -> ParaValue).</summary>
-        public readonly Dictionary<string, string> ServiceInfo = new Dictionary<string, string>();
-        public readonly Dictionary<string, string> ShareInfo = new Dictionary<string, string>();
+        public readonly Dictionary<string, string> ServiceInfo = new Dictionary<string, string>
+            { ["CustomTel"] = "4008001234", ["CustomSms"] = "4008001", ["CustomEmail"] = "service@127.0.0.1" };
+        public readonly Dictionary<string, string> ShareInfo = new Dictionary<string, string>
+            { ["ShareUrl"] = "http://127.0.0.1/share", ["ShareContent"] = "一起来玩" };
         /// <summary>The voice messages kept by SaveAudio: id -> (user id, the audio as base64).</summary>
         public readonly Dictionary<int, (string UserID, string Audio)> Voices = new Dictionary<int, (string, string)>();
 

@@ -13,12 +13,12 @@ namespace Server
     {
         /// <summary>Phase lengths in seconds.</summary>
         public float XiaZhuTime = 15, KaiPaiTime = 10, FreeTime = 10, ShowWinTime = 5;
-        public long ShangZhuangLimit = 100000;
+        public long ShangZhuangLimit = 5000;
         /// <summary>The area limit when the system is banker.</summary>
         public long SystemAreaLimit = 100000000;
         public int Seed = 1;
         /// <summary>User ids flagged as super users.</summary>
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
 
         /// <summary>Net odds per area: 庄, 庄天王, 庄对子, 闲, 闲天王, 闲对子, 和, 同点和.</summary>
         public static readonly long[] AreaRate = { 1, 2, 11, 1, 2, 11, 8, 32 };

@@ -69,7 +69,7 @@ namespace Server
         public int? OnlyKind;
         public long Stock = 100000;
         public long StockStep = 10000;
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
         public bool ControlSwitch, SpecialSwitch;
         public readonly List<(int user, bool win, int rate, long limit)> Controls = new List<(int, bool, int, long)>();
         public readonly List<Special> Specials = new List<Special>();

@@ -22,7 +22,7 @@ namespace Server
         public int[] NoteValue = { 1, 10, 50, 100, 500 };
         public int Seed = 1;
         /// <summary>User ids flagged as super users.</summary>
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
         public long Jackpot;
         public int Attenuation;
 

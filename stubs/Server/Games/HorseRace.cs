@@ -23,7 +23,7 @@ namespace Server
         public long AreaLimit = 1000000;
         public int ApplyNtLimit = 1000;
         /// <summary>User ids the server treats as super users.</summary>
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
         readonly Random random;
         readonly Dictionary<int, Table> tables = new Dictionary<int, Table>();
 

@@ -28,7 +28,7 @@ namespace Server
         public int AwardShape = (int)PaiShape.EBCT_TYPE_BULL_joker;
         public int Seed = 1;
         /// <summary>User ids flagged as super users.</summary>
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
 
         class Table
         {

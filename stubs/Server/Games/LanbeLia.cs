@@ -31,7 +31,7 @@ namespace Server
         public int Seed = 1;
         /// <summary>User ids the server plays for at once, and user ids that see every hand.</summary>
         public readonly HashSet<int> Robots = new HashSet<int>();
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
 
         public const uint ASS_GAME_BEGIN = 51, ASS_SEND_ALL_CARD = 55, ASS_SEND_FINISH = 56, ASS_ROB_NT = 61, ASS_ROB_NT_RESULT = 62,
             ASS_ROB_NT_FINISH = 65, ASS_BACK_CARD_EX = 67, ASS_ADD_DOUBLE = 68, ASS_ADD_DOUBLE_RESULT = 69, ASS_ADD_DOUBLE_FINISH = 71,

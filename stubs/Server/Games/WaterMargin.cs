@@ -11,7 +11,7 @@ namespace Server
     {
         public int LineCount = 9;
         /// <summary>Users the station flags as super users.</summary>
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
         /// <summary>Seconds from a join or a round's end to the next round, and a round's length.</summary>
         public float WaitSeconds = 1f;
         public float RoundSeconds = 5f;

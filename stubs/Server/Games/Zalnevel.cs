@@ -23,7 +23,7 @@ namespace Server
         /// <summary>A seat's limit on one area and on the whole round.</summary>
         public long AreaLimit = 5000, SumLimit = 20000;
         /// <summary>User ids the server treats as super users.</summary>
-        public readonly HashSet<int> SuperUsers = new HashSet<int>();
+        public readonly HashSet<int> SuperUsers = new HashSet<int> { HallServer.SuperUserID };
         readonly Random random;
         readonly Dictionary<int, Table> tables = new Dictionary<int, Table>();
 
