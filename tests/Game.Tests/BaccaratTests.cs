@@ -24,7 +24,7 @@ namespace Game.Tests
 		readonly HallServer hall = new HallServer(0, 0, 60f);
 		readonly RoomServer server;
 		readonly int Me;
-		readonly BaccaratGame game = new BaccaratGame { XiaZhuTime = 1f, KaiPaiTime = 0.5f, ShowWinTime = 0.3f, FreeTime = 0.5f, ShangZhuangLimit = 100000 };
+		readonly BaccaratGame game = new BaccaratGame { XiaZhuTime = 1f, KaiPaiTime = 0.5f, ShowWinTime = 0.3f, FreeTime = 0.5f };
 
 		public BaccaratTests()
 		{
@@ -36,7 +36,7 @@ namespace Game.Tests
 			room.uMaxPeople = 180;
 			room.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			room.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("百家乐").Concat(new sbyte[64]).Take(64).ToArray();
-			// The hall's player1 plays, with enough money to be banker.
+			// The hall's player1 plays, with money for the bets.
 			Account account = hall.Accounts[0];
 			account.Money = Money;
 			Me = account.UserID;
@@ -74,7 +74,7 @@ namespace Game.Tests
 			AssetsManager.AssetManager.Instance.AddLoadedAsset(new AssetsManager.AssetInfo(bundle) { Bundle = AssetBundle.LoadFromMemory(new byte[0]) });
 			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName(11100200);
 			UnityEngine.SceneManagement.SceneManager.LoadScene("11100200");
-			Wait(() => UserInfoUI.Instance != null && Text("GameUI/UserInfo/UserName_Text") == "player1");
+			Wait(() => UserInfoUI.Instance != null && Text("GameUI/UserInfo/UserName_Text") == hall.Accounts.Find(a => a.UserID == PersonalData.Instance.UserInfo.UserID).Name);
 		}
 
 		static string Text(string path) { return GameObject.Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1)).GetComponent<Text>().text; }
@@ -187,7 +187,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheSuperUserSetsTheResult()
 		{
-			game.SuperUsers.Add(Me);
+			// The hall's super user plays.
+			PersonalData.Instance.UserInfo.UserID = HallServer.SuperUserID;
 			EnterTable();
 			Wait(() => Active("GameUI/Super") && Config.IsXiaZhuTime);
 			Player.Command("click GameUI/Super/Xian_Btn");

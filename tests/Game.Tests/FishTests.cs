@@ -55,15 +55,8 @@ namespace Game.Tests
 			room.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("捕鱼场").Concat(new sbyte[64]).Take(64).ToArray();
 			server = new RoomServer(room, hall, 0);
 			server.Game = game;
-			room.uServicePort = (uint)server.Port;
-			PersonalData.Instance.UserInfo.UserID = Me;
-			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
 			EventCenter.Instance.AddEventListener(new HNRoomLoginEvent().EventType, e => loggedIn |= ((HNRoomLoginEvent)e).IsFinished);
-			RoomSocket.Instance.OpenRoom(new RoomInfo(room));
-			RunUntil(() => loggedIn);
-			RoomSocket.Instance.RequestSit(0, 0);
-			RunUntil(() => PersonalData.Instance.UserInfo.DeskNo == 0 && PersonalData.Instance.UserInfo.LogicSeat == 0);
-			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
+			Login(Me);
 			// The game's bundle, as Transitional loads it before the game's scene.
 			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName((int)nameID);
 			string bundle = AssetBundleStr.GetGameResourceBundle((int)nameID);
@@ -73,6 +66,29 @@ namespace Game.Tests
 			UnityEngine.Object.DontDestroyOnLoad(Player.Root("TextTip", typeof(TextTip)));
 			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIShowBox", typeof(UIShowBox)));
 			UnityEngine.Object.DontDestroyOnLoad(Player.Root("UIQuitGameControl", typeof(UIQuitGameControl)));
+		}
+
+		/// <summary>Logs the user into the room and sits it at seat 0, as the hall does before the game's scene.</summary>
+		protected void Login(int userID)
+		{
+			PersonalData.Instance.UserInfo.UserID = userID;
+			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
+			loggedIn = false;
+			ComRoomInfo room = server.Room;
+			room.uServicePort = (uint)server.Port;
+			RoomSocket.Instance.OpenRoom(new RoomInfo(room));
+			RunUntil(() => loggedIn);
+			RoomSocket.Instance.RequestSit(0, 0);
+			RunUntil(() => PersonalData.Instance.UserInfo.DeskNo == 0 && PersonalData.Instance.UserInfo.LogicSeat == 0 && server.Desks[0].Seats[0]?.UserID == userID);
+			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
+		}
+
+		/// <summary>The hall's super user takes the local player's place.</summary>
+		protected void LoginAsSuperUser()
+		{
+			RoomSocket.Free();
+			RunUntil(() => server.Desks[0].Seats[0] == null);
+			Login(HallServer.SuperUserID);
 		}
 
 		public virtual void Dispose()

@@ -362,7 +362,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheSuperUsersPanelListsOnlineUsersAndOperatesStockControlsAndSpecialFish()
 		{
-			game.SuperUsers.Add(Me);
+			LoginAsSuperUser();
 			Sit(1);
 			Join();
 			Transform superBtn = FishGameUI.instance.transform.Find("superBtn");
@@ -370,7 +370,7 @@ namespace Game.Tests
 			FishGameUI.instance.SuperAccount();
 			SuperPanel panel = FishGameUI.instance.superPanel.GetComponent<SuperPanel>();
 			RunUntil(() => Rows(panel.userInfoDemo, "id").Length == 2);
-			Assert.Equal(new[] { "1001", "1002" }, Rows(panel.userInfoDemo, "id").OrderBy(x => x));
+			Assert.Equal(new[] { "1000", "1002" }, Rows(panel.userInfoDemo, "id").OrderBy(x => x));
 
 			panel.OtherControl();
 			panel.AddStock();
@@ -395,13 +395,13 @@ namespace Game.Tests
 			panel.SpecalFishActive.isOn = true;
 			panel.EnablefishControl();
 			RunUntil(() => panel.fishControlAddBtn.interactable);
-			panel.fishID.text = "1001";
+			panel.fishID.text = "1000";
 			panel.fishNumber.text = "3";
 			panel.fishRate.text = "100";
 			panel.fishDrop.value = 2;
 			panel.AddFishControlItem();
 			RunUntil(() => Rows(panel.specialUserDemo, "id").Length == 1);
-			Assert.Equal((1001, (byte)20, 3), (game.Specials[0].UserID, game.Specials[0].Kind, game.Specials[0].Left));
+			Assert.Equal((HallServer.SuperUserID, (byte)20, 3), (game.Specials[0].UserID, game.Specials[0].Kind, game.Specials[0].Left));
 		}
 
 		[Fact]

@@ -316,7 +316,8 @@ namespace Game.Tests
 		[Fact]
 		public void OperatorPresetsTheResultSetsTheJackpotFiltersBetsAndGetsErrorTips()
 		{
-			game.SuperUsers.Add(Me);
+			// The hall's super user plays.
+			PersonalData.Instance.UserInfo.UserID = HallServer.SuperUserID;
 			Enter();
 			Exchange(1000);
 			Click("BetPanel/Chips/item2");
@@ -354,7 +355,8 @@ namespace Game.Tests
 		[Fact]
 		public void BigThreeBigFourAndLampRoundsTakeTheirPathsAndPayEachWinningArea()
 		{
-			game.SuperUsers.Add(Me);
+			// The hall's super user plays.
+			PersonalData.Instance.UserInfo.UserID = HallServer.SuperUserID;
 			Enter();
 			Exchange(1000);
 			// Big three: the panda wins in all three colours.

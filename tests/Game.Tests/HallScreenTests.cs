@@ -564,7 +564,7 @@ namespace Game.Tests
 			StartToLogin();
 			LogIn();
 			Click(Items + "/item0");
-			if (nameID == Beef)
+			if (hall.Rooms.Exists(r => r.NameID == nameID && r.IsBuyRoom))
 			{
 				Wait(() => Shown(Windows + "/EnterRoomWindow(Clone)/EnterRoom/Buttons/NormalRoomButton"));
 				Click(Windows + "/EnterRoomWindow(Clone)/EnterRoom/Buttons/NormalRoomButton");

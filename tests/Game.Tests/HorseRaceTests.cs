@@ -36,18 +36,25 @@ namespace Game.Tests
 			info.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			info.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("赛马").Concat(new sbyte[64]).Take(64).ToArray();
 			room = new RoomServer(info, hall, 0) { Game = game };
-			info.uServicePort = (uint)room.Port;
 			HNSingleton<GameConfig>.Instance.InitData();
-			PersonalData.Instance.UserInfo.UserID = Me;
-			PersonalData.Instance.UserInfo.NickName = "player1";
-			PersonalData.Instance.UserInfo.MD5PassWord = HNEnctryptTools.MD5Encrypt("123456");
 			// The event centre is made on the main thread, before the room's messages reach it.
 			Assert.NotNull(EventCenter.Instance);
 			GloblePropWindow.CheckLoad();
+			Login(Me, "player1");
+		}
+
+		/// <summary>Logs the user into the room and sits it at seat 0, as the hall does.</summary>
+		void Login(int userID, string name)
+		{
+			ComRoomInfo info = room.Room;
+			info.uServicePort = (uint)room.Port;
+			PersonalData.Instance.UserInfo.UserID = userID;
+			PersonalData.Instance.UserInfo.NickName = name;
+			PersonalData.Instance.UserInfo.MD5PassWord = HNEnctryptTools.MD5Encrypt("123456");
 			RoomSocket.Instance.OpenRoom(new RoomInfo(info));
 			Until(() => DeskInfoModule.Instance.DeskCount == 1);
 			RoomSocket.Instance.RequestSit(0, 0);
-			Until(() => PersonalData.Instance.UserInfo.DeskNo == 0);
+			Until(() => PersonalData.Instance.UserInfo.DeskNo == 0 && room.Desks[0].Seats[0]?.UserID == userID);
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
 		}
 
@@ -243,7 +250,10 @@ namespace Game.Tests
 		[Fact]
 		public void SuperUserSeesTheMark()
 		{
-			game.SuperUsers.Add(Me);
+			// The hall's super user takes the player's place.
+			RoomSocket.Free();
+			Until(() => room.Desks[0].Seats[0] == null);
+			Login(HallServer.SuperUserID, "super1");
 			Join();
 			Until(() => Config.isSuper);
 			Player.Frame();

@@ -95,7 +95,15 @@ namespace Game.Tests
 			Wait(() => sat);
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
 			UnityEngine.SceneManagement.SceneManager.LoadScene("11100500");
-			Wait(() => GameObject.Find("GameUI") != null && Text("UserInfo/UserName") == "player1");
+			Wait(() => GameObject.Find("GameUI") != null && Text("UserInfo/UserName") == PersonalData.Instance.UserInfo.NickName);
+		}
+
+		/// <summary>The hall's super user plays instead of player1, as the hall's login leaves it.</summary>
+		void AsSuperUser()
+		{
+			PersonalData.Instance.UserInfo.UserID = HallServer.SuperUserID;
+			PersonalData.Instance.UserInfo.NickName = "super1";
+			PersonalData.Instance.UserInfo.Money = hall.Accounts.Find(a => a.UserID == HallServer.SuperUserID).Money;
 		}
 
 		/// <summary>Another player at the table: logs in, sits at the seat and asks for the game.</summary>
@@ -300,7 +308,7 @@ namespace Game.Tests
 		[Fact]
 		public void SuperUserSetsAreaResultsAndShieldsRobots()
 		{
-			game.SuperUsers.Add(Me);
+			AsSuperUser();
 			EnterTable();
 			Raw robot = Join(Other, 1);
 			Wait(() => Active("SuperBtn"));
@@ -358,7 +366,7 @@ namespace Game.Tests
 		[Fact]
 		public void JackpotNoticeNamesTheWinner()
 		{
-			game.SuperUsers.Add(Me);
+			AsSuperUser();
 			game.AwardShape = (int)PaiShape.EBCT_TYPE_NO_POINT;
 			EnterTable();
 			Wait(() => Active("SuperBtn"));
@@ -370,7 +378,7 @@ namespace Game.Tests
 			Click("Scene/EastRect");
 			Wait(() => Text("BetMoney/BetArea0/SelfUI/Self") == "100");
 			Wait(() => Text("Note/NoteText").EndsWith("大奖！"));
-			Assert.StartsWith("player1中得", Text("Note/NoteText"));
+			Assert.StartsWith("super1中得", Text("Note/NoteText"));
 		}
 
 		[Fact]

@@ -41,14 +41,22 @@ namespace Game.Tests
 			room.szGameRoomName = new sbyte[64];
 			server = new RoomServer(room, hall, 0);
 			server.Game = game;
-			room.uServicePort = (uint)server.Port;
-			PersonalData.Instance.UserInfo.UserID = Me;
-			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
 			EventCenter.Instance.AddEventListener(new HNRoomLoginEvent().EventType, e => loggedIn |= ((HNRoomLoginEvent)e).IsFinished);
+			Login(Me);
+		}
+
+		/// <summary>Logs the user into the room and sits it at desk 1, as the hall does.</summary>
+		void Login(int userID)
+		{
+			ComRoomInfo room = server.Room;
+			room.uServicePort = (uint)server.Port;
+			PersonalData.Instance.UserInfo.UserID = userID;
+			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
+			loggedIn = false;
 			RoomSocket.Instance.OpenRoom(new RoomInfo(room));
 			RunUntil(() => loggedIn);
 			RoomSocket.Instance.RequestSit(1, 0);
-			RunUntil(() => PersonalData.Instance.UserInfo.DeskNo == 1);
+			RunUntil(() => PersonalData.Instance.UserInfo.DeskNo == 1 && server.Desks[1].Seats[0]?.UserID == userID);
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
 		}
 
@@ -86,7 +94,10 @@ namespace Game.Tests
 		[Fact]
 		public void JoinPlaysMusicAndTheStationShowsLinesAndTheSuperButton()
 		{
-			game.SuperUsers.Add(Me);
+			// The hall's super user takes the player's place.
+			RoomSocket.Free();
+			RunUntil(() => server.Desks[1].Seats[0] == null);
+			Login(HallServer.SuperUserID);
 			GameUIControl ui = Join();
 			Assert.Equal(0, GameConfig.Instance.iMoney);
 			Assert.Equal(9, GameConfig.Instance.BetLineNum);

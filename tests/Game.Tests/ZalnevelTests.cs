@@ -46,19 +46,34 @@ namespace Game.Tests
 			info.szServiceIP = HNNetToolKit.Instance.StringToSbyteArray("127.0.0.1").Concat(new sbyte[32]).Take(32).ToArray();
 			info.szGameRoomName = HNNetToolKit.Instance.StringToSbyteArray("轮盘").Concat(new sbyte[64]).Take(64).ToArray();
 			room = new RoomServer(info, hall, 0) { Game = game };
-			info.uServicePort = (uint)room.Port;
-			PersonalData.Instance.UserInfo.UserID = Me;
-			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
 			GloblePropWindow.CheckLoad();
 			// The game's bundle, as the Transitional scene leaves it loaded for the game.
 			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName((int)ZalnevelGame.NameID);
 			string bundle = AssetBundleStr.GetGameResourceBundle((int)ZalnevelGame.NameID);
 			AssetManager.Instance.AddLoadedAsset(new AssetInfo(bundle) { Bundle = AssetBundle.LoadFromMemory(new byte[0]) });
+			Login(Me);
+		}
+
+		/// <summary>Logs the user into the room and sits it at seat 0, as the hall does.</summary>
+		void Login(int userID)
+		{
+			ComRoomInfo info = room.Room;
+			info.uServicePort = (uint)room.Port;
+			PersonalData.Instance.UserInfo.UserID = userID;
+			PersonalData.Instance.UserInfo.MD5PassWord = Pass;
 			RoomSocket.Instance.OpenRoom(new RoomInfo(info));
-			Until(() => UserInfoModule.Instance.FindUser(Me) != null);
+			Until(() => UserInfoModule.Instance.FindUser(userID) != null);
 			RoomSocket.Instance.RequestSit(0, 0);
-			Until(() => PersonalData.Instance.UserInfo.DeskNo == 0);
+			Until(() => PersonalData.Instance.UserInfo.DeskNo == 0 && room.Desks[0].Seats[0]?.UserID == userID);
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
+		}
+
+		/// <summary>The hall's super user takes the player's place.</summary>
+		void LoginAsSuperUser()
+		{
+			RoomSocket.Free();
+			Until(() => room.Desks[0].Seats[0] == null);
+			Login(HallServer.SuperUserID);
 		}
 
 		public void Dispose()
@@ -162,7 +177,7 @@ namespace Game.Tests
 		[Fact]
 		public void JoiningMidSpinRestoresHistorySeatMoneyBetsAndTheSpin()
 		{
-			game.SuperUsers.Add(Me);
+			LoginAsSuperUser();
 			Join();
 			SetNextNumber("00");
 			RawUser other = Seat(Other, 1);
@@ -351,7 +366,7 @@ namespace Game.Tests
 		[Fact]
 		public void SpinLoopsThenLandsTheBallOnTheServersNumberAlongATrack()
 		{
-			game.SuperUsers.Add(Me);
+			LoginAsSuperUser();
 			Join();
 			SetNextNumber("23");
 			WaitFor(GameStateEnum.SpinState);
@@ -370,7 +385,7 @@ namespace Game.Tests
 		[Fact]
 		public void ResultShowsTheNumberAddsHistoryCollectsLosingChipsAndPaysTheWinners()
 		{
-			game.SuperUsers.Add(Me);
+			LoginAsSuperUser();
 			Join();
 			SetNextNumber("17");
 			RawUser other = Seat(Other, 1);
@@ -408,7 +423,7 @@ namespace Game.Tests
 			Until(() => UIManager.Instance.GUIControlBar.Player != null);
 			Player.RunFrames(5);
 			Assert.False(Player.Target("ZalnevelUI/Canvas/GUIControlBar/Super").activeSelf);
-			game.SuperUsers.Add(Me);
+			LoginAsSuperUser();
 			Rejoin();
 			Until(() => Me0.IsSuperUser);
 			SetNextNumber("5");
@@ -421,7 +436,7 @@ namespace Game.Tests
 		[Fact]
 		public void SoundsFollowTheRoundAndCallOutTheResult()
 		{
-			game.SuperUsers.Add(Me);
+			LoginAsSuperUser();
 			Join();
 			SetNextNumber("17");
 			listening = true;
