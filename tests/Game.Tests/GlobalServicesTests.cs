@@ -85,7 +85,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The room id of the hall's VIP room (百人牛牛's second room).</summary>
-		static readonly uint VipRoomID = new Func<uint>(() => { using HallServer probe = new HallServer(0, 0, 60f); return probe.Rooms.Find(r => r.IsBuyRoom).RoomID; })();
+		static readonly uint VipRoomID = new Func<uint>(() => { using HallServer probe = new HallServer(0, 0, 60f); return probe.Rooms.Find(r => r.IsBuyRoom && r.NameID == HallServer.VipGame).RoomID; })();
 
 		/// <summary>Runs frames in real time (the start's downloads, sockets) until the condition holds.</summary>
 		static void Live(Func<bool> condition, float seconds = 60f)
@@ -113,7 +113,7 @@ namespace Game.Tests
 		RoomEntry VipRoom(string password)
 		{
 			hall.AddAccount("player2", Pass);
-			RoomEntry entry = hall.Rooms.Find(r => r.IsBuyRoom);
+			RoomEntry entry = hall.Rooms.Find(r => r.IsBuyRoom && r.NameID == HallServer.VipGame);
 			room = new RoomServer(hall.RoomInfo(entry), hall, roomPort + (int)entry.RoomID - 1);
 			hall.VipDesks.Add(new VipDesk { Owner = Other, RoomID = (int)entry.RoomID, DeskID = 0, NameID = entry.NameID, Password = password, Jewels = 1, Players = { Other } });
 			Player.Scenes[entry.NameID.ToString()] = () => Player.Root("GameRoot");

@@ -220,7 +220,7 @@ namespace Game.Tests
 			Click(LoginButtons + "/OtherButton");
 			InHall();
 			Assert.StartsWith("guest", PersonalData.Instance.UserInfo.LoginName);
-			Assert.Equal(2, hall.Accounts.Count);
+			Assert.Equal(3, hall.Accounts.Count);
 		}
 
 		[Fact]
@@ -237,7 +237,7 @@ namespace Game.Tests
 			Click(LoginButtons + "/WeiXinBtn");
 			InHall();
 			Assert.Equal(social.UserID, PersonalData.Instance.UserInfo.UserID);
-			Assert.Equal(2, hall.Accounts.Count);
+			Assert.Equal(3, hall.Accounts.Count);
 		}
 
 		[Fact]
@@ -449,7 +449,7 @@ namespace Game.Tests
 			Install(Beef);
 			RoomServer server = OpenRoomServer(Beef, 1);
 			Account owner = hall.AddAccount("player2", HNEnctryptTools.MD5Encrypt("123456"));
-			hall.VipDesks.Add(new VipDesk { Owner = owner.UserID, NameID = Beef, RoomID = (int)hall.Rooms.Single(r => r.IsBuyRoom).RoomID, DeskID = 1, Jewels = 1, Password = "135790" });
+			hall.VipDesks.Add(new VipDesk { Owner = owner.UserID, NameID = Beef, RoomID = (int)hall.Rooms.Single(r => r.IsBuyRoom && r.NameID == Beef).RoomID, DeskID = 1, Jewels = 1, Password = "135790" });
 			LogIn();
 			EnterGame(1);
 			const string Window = Windows + "/EnterRoomWindow(Clone)";
@@ -592,7 +592,7 @@ namespace Game.Tests
 		public void AnInstalledGameWhoseBundleIsNewerOnTheServerAsksToUpdateFirst()
 		{
 			Install(Baccarat);
-			lock (download.Versions) download.Versions.SetBundleVersion(AssetBundleStr.GetRoomBundle((int)Baccarat), 2, false);
+			Server.Program.Operate("bump " + AssetBundleStr.GetRoomBundle((int)Baccarat), hall, new RoomServer[0], download);
 			PlatFormSocket.Free();
 			Player.Reset();
 			StartToLogin();

@@ -337,9 +337,6 @@ namespace Game.Tests
 		public void FeatureSwitchesAndServiceInfoFollowTheWebServer()
 		{
 			web.Features["mall"] = false;
-			web.Features["signin"] = true;
-			web.ServiceInfo["CustomTel"] = "4008001234";
-			web.ShareInfo["ShareUrl"] = "http://127.0.0.1/share";
 			Assert.True(Expect<HNHallLoginSeverEvent>(HNHallEventID.Hall_LoginSever_Event, Plat.StartConnectCenterSever).LoginState);
 			FeatureConfig config = FeatureConfig.Instance;
 			config.RequestFeatureConfig();
@@ -348,7 +345,7 @@ namespace Game.Tests
 			Wait(() => !config.FeatureIsOpen(FeatureType.mall) && config.CustomTel == "4008001234" && config.ShareUrl == "http://127.0.0.1/share");
 			Assert.True(config.FeatureIsOpen(FeatureType.signin));
 			Assert.True(config.FeatureIsOpen(FeatureType.task));
-			Assert.Equal("400000", config.CustomSms);
+			Assert.Equal("4008001", config.CustomSms);
 		}
 
 		[Fact]

@@ -141,9 +141,13 @@ namespace Game.Tests
 			Assert.Equal("127.0.0.1", room.ServiceIP);
 			uint changed = 0;
 			Plat.AddRoomPeopleChangeEvent((id, count) => changed = id == room.RoomID ? count : changed);
-			hall.SetRoomPeople(room.RoomID, 33);
-			Wait(() => changed == 33);
-			Assert.Equal(33u, room.OnlineCount);
+			// A user comes into the room: its server tells the hall, which pushes the count; leaving, the count follows.
+			using RoomServer server = new RoomServer(hall.RoomInfo(hall.Rooms.Find(r => r.RoomID == room.RoomID)), hall, 0);
+			RoomTests.RawUser user = new RoomTests.RawUser(server.Port, hall.Accounts[0].UserID);
+			Wait(() => changed == 1);
+			Assert.Equal(1u, room.OnlineCount);
+			user.Tcp.Close();
+			Wait(() => changed == 0 && room.OnlineCount == 0);
 		}
 
 		[Fact]
@@ -152,7 +156,8 @@ namespace Game.Tests
 			Connect();
 			string notice = null;
 			Plat.AddSysNoticeEvent(text => notice = text);
-			hall.SendNotice("今晚十点停机维护");
+			// The operator types it on the server's console.
+			Server.Program.Operate("今晚十点停机维护", hall, new RoomServer[0], null);
 			Wait(() => notice != null);
 			Assert.Equal("今晚十点停机维护", notice);
 		}

@@ -250,8 +250,6 @@ namespace Game.Tests
 		public void PlayRecordsCustomerServiceAndShareReachTheServerAndTheDevice()
 		{
 			hall.Records.Add(new PlayRecord { NameID = (uint)GameList.百人牛牛, Password = "654321", Users = new[] { me.UserID, other.UserID }, Scores = new[] { 30, -30 }, Time = start });
-			web.ShareInfo["ShareUrl"] = "http://127.0.0.1/share";
-			web.ShareInfo["ShareContent"] = "一起来玩";
 			HNPlugin.HNSocialManager.Shares.Clear();
 			AndroidJavaObject.Calls.Clear();
 			EnterHall();
@@ -351,18 +349,17 @@ namespace Game.Tests
 		[Fact]
 		public void PrizesAreListedOneIsExchangedForTicketsAndTheHistoryShowsIt()
 		{
-			me.Tickets = 150;
 			EnterHall();
 			const string prizes = Windows + "ExchangeWindow(Clone)/";
 			Click(Top + "Exchange");
 			Wait(() => Shows("话费10元") && Shows("充电宝"));
-			Assert.Equal("150", Text(prizes + "Top/Ticket/bg/TicketNum"));
+			Assert.Equal("200", Text(prizes + "Top/Ticket/bg/TicketNum"));
 			Click(prizes + "GoodListScrollView/Viewport/Content/PrizeItem");
 			Assert.Equal(new[] { "话费10元", "100" }, new[] { Text(prizes + "ExchangePanel/Name"), Text(prizes + "ExchangePanel/Cost") });
 			Click(prizes + "ExchangePanel/SureButton");
 			Wait(() => Shows("兑换成功"));
-			Assert.Equal("50", Text(prizes + "Top/Ticket/bg/TicketNum"));
-			Assert.Equal((50, 9L), (me.Tickets, web.Prizes[0].Num));
+			Assert.Equal("100", Text(prizes + "Top/Ticket/bg/TicketNum"));
+			Assert.Equal((100, 9L), (me.Tickets, web.Prizes[0].Num));
 
 			Click(prizes + "Top/ReturnButton");
 			Click(prizes + "TabPanel/HistoryButton");
@@ -482,7 +479,7 @@ namespace Game.Tests
 
 			// A notice the hall server pushes scrolls by once the one on show has passed.
 			RealSysNoticeControl notices = HallUIControl.Instance.realSysNotice;
-			hall.SendNotice("今晚十点停机维护");
+			Server.Program.Operate("今晚十点停机维护", hall, new RoomServer[0], null);
 			Wait(() => notices.message.Count > 0);
 			RunUntil(() => Text(ticker) == "今晚十点停机维护", 120f);
 		}

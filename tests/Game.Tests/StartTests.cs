@@ -102,7 +102,7 @@ namespace Game.Tests
 		public void ABundleNewerOnTheServerIsDownloadedAgain()
 		{
 			StartToLogin();
-			lock (download.Versions) download.Versions.SetBundleVersion("hall/others", 2, false);
+			Server.Program.Operate("bump hall/others", hall, new RoomServer[0], download);
 
 			Restart();
 			StartToLogin();
@@ -123,11 +123,7 @@ namespace Game.Tests
 		[Fact]
 		public void ANewerAppOnTheServerIsPromptedDownloadedWithProgressAndInstalled()
 		{
-			lock (download.Versions)
-			{
-				download.Versions.AppVersion.CurrentVersion = 3.2;
-				download.Versions.UpdateUrl.CurrentUrl = download.Root + "package/client.apk";
-			}
+			Server.Program.Operate("bump app", hall, new RoomServer[0], download);
 			SceneManager.LoadScene("Transitional");
 			Wait(() => Player.Dump().Contains("发现新版本"));
 			Player.Command("click Canvas/BoxTip/SureButton");
