@@ -1,5 +1,6 @@
 // Stand-in for the game room server: room login, users and desks, sit/up, agree, game rounds
-// (through a per-game hook), chat, voice, money, contests and VIP desks, on 127.0.0.1.
+// (through a per-game hook), chat, voice, money, contests and VIP desks, on 127.0.0.1; it tells the
+// hall its population as users come and go.
 using System;
 using System.Collections.Generic;
 using System.Linq;
