@@ -1,5 +1,6 @@
 // Stand-in for the game room server: room login, users and desks, sit/up, agree, game rounds
-// (through a per-game hook), chat, voice, money, contests and VIP desks, on 127.0.0.1.
+// (through a per-game hook), chat, voice, money, contests and VIP desks, on 127.0.0.1; it tells the
+// hall its population as users come and go.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -156,6 +157,13 @@ namespace Server
         {
             Session s = c.User as Session;
             if (s != null && s.Connection == c) Leave(s);
+            People();
+        }
+
+        /// <summary>The room's population (its logged users) goes to the hall, which pushes it to the clients.</summary>
+        void People()
+        {
+            if (hall.Rooms.Exists(r => r.RoomID == Room.uRoomID)) hall.SetRoomPeople(Room.uRoomID, (uint)sessions.Count(x => x.Logged));
         }
 
         public void Send(Session s, uint main, uint ass, uint handle, object body)
@@ -288,6 +296,7 @@ namespace Server
             MSG_GR_R_UserCome come = new MSG_GR_R_UserCome();
             come.pUserInfoStruct = s.User;
             foreach (Session x in sessions.Where(x => x.Logged && x != s).ToArray()) Send(x, MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_COME, 0, come);
+            People();
         }
 
         byte[] DeskStatus()
