@@ -459,7 +459,8 @@ namespace Game.Tests
 			Assert.True(music.isPlaying);
 			Wait(() => Shows("发送语音成功") && heard.Contains(1));
 			Assert.Equal(Me.ToString(), web.Voices[1].UserID);
-			Assert.Contains(other.Received(), p => p.MainID == MainId.MDM_GM_GAME_NOTIFY && p.AssID == Cmd.ASS_SC_VOICE);
+			// The room relays it to the other player on its own connection.
+			Wait(() => other.Received().Exists(p => p.MainID == MainId.MDM_GM_GAME_NOTIFY && p.AssID == Cmd.ASS_SC_VOICE));
 
 			// The other player's voice (the same second of sound): its id comes through the room, it downloads and plays.
 			lock (web.Voices) web.Voices[2] = (Other.ToString(), web.Voices[1].Audio);
