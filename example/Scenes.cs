@@ -97,18 +97,18 @@ public static class Scenes
 		GameObject root = Player.Root("GameUI", typeof(WaterMargin.WaterMarginAudioManager), typeof(WaterMargin.GameUIControl));
 		WaterMargin.GameUIControl ui = root.GetComponent<WaterMargin.GameUIControl>();
 		foreach (GameObject hidden in new[] { ui.backPanel, ui.setPanel, ui.bankPanel, ui.superPanel, ui.superBtn }) hidden.SetActive(false);
-		Calls(root, "BackButton", ui, "BackBtnFun");
-		Calls(ui.backPanel, "CloseButton", ui, "CloseBackFun");
-		Calls(ui.backPanel, "SureButton", ui, "SureBackFun");
-		Calls(root, "SetButton", ui, "SetBtnFun");
-		Calls(ui.setPanel, "CloseButton", ui, "CloseSetPanelFun");
-		Calls(root, "BankButton", ui, "OpenBankFun");
-		Calls(ui.bankPanel, "CloseButton", ui, "CloseBankFun");
-		Calls(root, "superBtn", ui, "SuperBtnFun");
-		Calls(ui.superPanel, "CloseButton", ui, "CloseSuperBtnFun");
+		Holds<UnityEngine.UI.Button>(root, "BackButton").onClick.AddListener(ui.BackBtnFun);
+		Holds<UnityEngine.UI.Button>(ui.backPanel, "CloseButton").onClick.AddListener(ui.CloseBackFun);
+		Holds<UnityEngine.UI.Button>(ui.backPanel, "SureButton").onClick.AddListener(ui.SureBackFun);
+		Holds<UnityEngine.UI.Button>(root, "SetButton").onClick.AddListener(ui.SetBtnFun);
+		Holds<UnityEngine.UI.Button>(ui.setPanel, "CloseButton").onClick.AddListener(ui.CloseSetPanelFun);
+		Holds<UnityEngine.UI.Button>(root, "BankButton").onClick.AddListener(ui.OpenBankFun);
+		Holds<UnityEngine.UI.Button>(ui.bankPanel, "CloseButton").onClick.AddListener(ui.CloseBankFun);
+		Holds<UnityEngine.UI.Button>(root, "superBtn").onClick.AddListener(ui.SuperBtnFun);
+		Holds<UnityEngine.UI.Button>(ui.superPanel, "CloseButton").onClick.AddListener(ui.CloseSuperBtnFun);
 	}
 
-	/// <summary>A button at the path whose click calls the script's method, as a prefab's listener does.</summary>
+	/// <summary>A button at the path whose click calls the script's method (by name: the fish games' scripts are given by type), as a prefab's listener does.</summary>
 	static void Calls(GameObject root, string path, Component script, string method)
 	{
 		Holds<UnityEngine.UI.Button>(root, path).onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), script, method));
