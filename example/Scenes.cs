@@ -12,8 +12,9 @@ public static class Scenes
 	{
 		// The first scene: version check, bundle download and loading, then NextLevelName.
 		{ "Transitional", () => Player.Root("Canvas", typeof(HallUI.TransitionalSence)) },
-		// The login screen: the form, its buttons and effects under the controller's object.
-		{ "login", () => Player.Root("Canvas", typeof(HallUI.UILoginHallControl)) },
+		// The login screen: the form, its buttons and effects under the controller's object; the
+		// client control, which asks for the service info when the scene ends.
+		{ "login", () => { Player.Root("Canvas", typeof(HallUI.UILoginHallControl)); new GameObject("clientControl", typeof(GameAdapter.ClientControl)); } },
 		// The hall: game list, rooms, desks and the window manager under the controller's object.
 		{ "Hall", Hall },
 		// 水浒传 (GameList 33000401): the game UI, its audio and its panels (see WaterMarginUI).

@@ -152,13 +152,9 @@ namespace AssetsManager
             // Off Wi-Fi nothing starts; this call also refreshes isOnWifi, which Waiting reads.
             if (!isWifi()) return;
 
-            // When the thread is already running, only the busy flag is set, so no second worker
+            // When the thread is already running it goes on with its queue, so no second worker
             // is ever created.
-            if (AutoDownFlag)
-            {
-                isAutoDonwing = true;
-            }
-            else
+            if (!AutoDownFlag)
             {
                 AutoDownThread = new Thread(AutoDown);
                 // Lowest priority and background, so it never holds up the main thread or keeps

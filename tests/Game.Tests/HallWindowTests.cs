@@ -266,9 +266,13 @@ namespace Game.Tests
 			Click(item.TrimEnd('/'));
 			Assert.Equal(new[] { "player2", "-30" }, new[] { Text(item + "RecordDetailPanel/DetailItem1/Name"), Text(item + "RecordDetailPanel/DetailItem1/Score") });
 
+			// The login scene's end asked the web server for the service numbers.
+			Wait(() => FeatureConfig.Instance.CustomTel != "400000000");
 			Click(Top + "Customer");
 			Click(Windows + "CustomerWindow(Clone)/TipWindow/Phone");
-			Assert.Contains("callUtil 0 " + FeatureConfig.Instance.CustomTel + "  ", AndroidJavaObject.Calls);
+			Click(Windows + "CustomerWindow(Clone)/TipWindow/Email");
+			Assert.Contains("callUtil 0 4008001234  ", AndroidJavaObject.Calls);
+			Assert.Contains("callUtil 2  service@127.0.0.1 ", AndroidJavaObject.Calls);
 
 			Click(Bar + "SwitchPanel/share");
 			Assert.Equal(new[] { "一起来玩|http://127.0.0.1/share" }, HNPlugin.HNSocialManager.Shares);

@@ -154,10 +154,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AtLoginTheSelectedGamesBundlesArePrefetchedInTheBackgroundThenTheOthers()
+		public void FromLoginTheSelectedGamesBundlesArePrefetchedInTheBackgroundThenTheOthersAlsoOnceTheHallIsOpen()
 		{
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			StartToLogin();
+			// The hall, opened while the selected games are still coming, asks for the prefetch again.
+			Player.Command("type Canvas/login_front/interaction/login/AccountInputField player1");
+			Player.Command("type Canvas/login_front/interaction/login/PassInputField 123456");
+			Player.Command("click Canvas/login_front/Buttons/login/loginButton");
+			Wait(() => SceneManager.GetActiveScene().name == "Hall");
 			List<string> games = GameManager.Instance.SelectedGames.SelectMany(AssetBundleStr.GetGameResourceBundles).ToList();
 			List<string> others = GameManager.Instance.GetAllGames().Where(g => !GameManager.Instance.Avaiable(g)).Select(AssetBundleStr.GetGameIconBundle).ToList();
 			Wait(() => others.Exists(b => File.Exists(AssetManager.Instance.GetWritePath(b))));
