@@ -89,6 +89,12 @@ namespace Server
             lock (state) Records.Add(new PlayRecord { NameID = desk.NameID, Password = desk.Password, Users = desk.Players.ToArray(), Scores = scores, Time = Now() });
         }
 
+        /// <summary>A VIP desk was dissolved (or played its last round): the hall forgets it.</summary>
+        public void DropVipDesk(int roomID, int deskID)
+        {
+            lock (state) VipDesks.RemoveAll(d => d.RoomID == roomID && d.DeskID == deskID);
+        }
+
         void Services(Connection c, HNPackage p)
         {
             Account me = c.User as Account;
@@ -257,7 +263,7 @@ namespace Server
                 string password;
                 do password = random.Next(100000, 1000000).ToString(); while (VipDesks.Exists(d => d.Password == password));
                 desk = new VipDesk { Owner = me.UserID, NameID = room.NameID, RoomID = (int)room.RoomID, Jewels = r.iJewels, Password = password,
-                    DeskID = VipDesks.Count(d => d.RoomID == room.RoomID) };
+                    DeskID = Enumerable.Range(0, VipDesks.Count + 1).First(i => !VipDesks.Exists(d => d.RoomID == room.RoomID && d.DeskID == i)) };
                 desk.Players.Add(me.UserID);
                 VipDesks.Add(desk);
                 me.Jewels -= r.iJewels;

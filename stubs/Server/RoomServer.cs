@@ -775,7 +775,9 @@ namespace Server
             SendDesk(desk, MainId.MDM_GM_GAME_VIDEO, Cmd.ASS_GR_REQ_VIDEO_FINISH, 0, result);
             if (!success) return;
             if (desk.Playing) EndGame(desk, new Dictionary<int, long>());
+            hall.DropVipDesk((int)Room.uRoomID, desk.Index);
             desk.PassWord = null;
+            desk.Played = 0;
             desk.Votes = null;
             foreach (Session u in desk.Users.ToArray()) StandUp(u, true);
         }
