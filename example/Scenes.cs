@@ -117,19 +117,19 @@ public static class Scenes
 	static Scenes()
 	{
 		FishPrefabs("33000606", typeof(Fisherman.FishGameUI), typeof(Fisherman.FishGameScene), typeof(Fisherman.Connon), typeof(Fisherman.Bullect),
-			ui => { Multiples<Fisherman.UIFishKindMultiple>(ui, 32); SuperPanel<Fisherman.SuperPanel>(ui); });
+			typeof(Fisherman.CalcPanel), ui => { Multiples<Fisherman.UIFishKindMultiple>(ui, 32); SuperPanel<Fisherman.SuperPanel>(ui); });
 		FishPrefabs("33003606", typeof(WuKongWithSeaEx.FishGameUI), typeof(WuKongWithSeaEx.FishGameScene), typeof(WuKongWithSeaEx.Connon), typeof(WuKongWithSeaEx.Bullect),
-			ui => { MultipleTexts<WuKongWithSeaEx.FishMultiple>(ui, 25); SuperPanel<WuKongWithSeaEx.SuperPanel>(ui); });
+			typeof(WuKongWithSeaEx.CalcPanel), ui => { MultipleTexts<WuKongWithSeaEx.FishMultiple>(ui, 25); SuperPanel<WuKongWithSeaEx.SuperPanel>(ui); });
 		FishPrefabs("33005106", typeof(BelveNia.FishGameUI), typeof(BelveNia.FishGameScene), typeof(BelveNia.Connon), typeof(BelveNia.Bullect),
-			ui => SuperPanel<BelveNia.SuperPanel>(ui));
+			typeof(BelveNia.CalcPanel), ui => SuperPanel<BelveNia.SuperPanel>(ui));
 	}
 
 	/// <summary>
 	/// A fish game's prefabs (the three fish games are copies of one design): the table UI (with the
 	/// game's own help and super panel), the sea, the cannon and the bullets, whose run-time fields
-	/// are empty.
+	/// are empty, and the settlement panel, whose button asks to leave for the hall.
 	/// </summary>
-	static void FishPrefabs(string scene, Type ui, Type sea, Type connon, Type bullet, Action<GameObject> panels)
+	static void FishPrefabs(string scene, Type ui, Type sea, Type connon, Type bullet, Type calc, Action<GameObject> panels)
 	{
 		Prefabs[scene + "/FishGameUI"] = go => { FishGameUI(go, ui); panels(go); };
 		Prefabs[scene + "/FishGameScene"] = go => FishGameScene(go, sea);
@@ -137,6 +137,7 @@ public static class Scenes
 		Prefabs[scene + "/coin_1"] = go => { TweenPosition fly = go.AddComponent<TweenPosition>(); fly.playType = TweenPlayType.OnEnablePlay; fly.enabled = false; };
 		Prefabs[scene + "/connon_3"] = go => Unset(go.AddComponent(connon), "platform", "lockFish");
 		foreach (int kind in new[] { 1, 3, 5, 7 }) Prefabs[scene + "/bullet_" + kind] = go => Unset(go.AddComponent(bullet), "myConnon", "lockFish");
+		Prefabs[scene + "/CalcPanel"] = go => Calls(go, "Button", go.AddComponent(calc), "QucikFishGame");
 	}
 
 	/// <summary>A fish game's scene: its start component (whose cannon is set at run time) and the event system.</summary>

@@ -321,7 +321,7 @@ namespace Game.Tests
 			RunFor(2f);
 			Assert.Equal("13", CalcPanel.instance.timeCount.GetComponent<Text>().text);
 
-			CalcPanel.instance.QucikFishGame();
+			Click("CalcPanel/Button");
 			Assert.Equal("确定退出到大厅?", UIShowBox.Instance.transform.Find("Content").GetComponent<Text>().text);
 			Player.Command("click UIShowBox/SureButton");
 			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transitional" && !server.Desks[0].Users.Any());
