@@ -63,6 +63,7 @@ namespace BelveNia
         /// <summary>  桌子退出时的清除   </summary>
         override public void DestroySelf()
         {
+            FishGameManager.instance.ClearData();
             base.DestroySelf();
             HNLogger.LogError("GameLogicTable 被销毁了", null);
             instance = null;

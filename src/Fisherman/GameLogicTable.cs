@@ -60,6 +60,7 @@ namespace Fisherman
 
         public override void DestroySelf()
         {
+            FishGameManager.instance.ClearData();
             base.DestroySelf();
             instance = null;
         }

@@ -15,11 +15,7 @@ namespace Game.Tests
 	/// <summary>BelveNia (摇钱树) at a desk of the stand-in room server.</summary>
 	public class BelveNiaTests : FishTest
 	{
-		public BelveNiaTests() : base((uint)GameList.摇钱树, new BelveNiaGame())
-		{
-			// The fish manager outlives the scene: a game left by the hall's back key keeps its fish.
-			FishManager.instance.ClearData();
-		}
+		public BelveNiaTests() : base((uint)GameList.摇钱树, new BelveNiaGame()) { }
 
 		public override void Dispose()
 		{

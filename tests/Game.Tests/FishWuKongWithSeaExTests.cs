@@ -15,11 +15,7 @@ namespace Game.Tests
 	/// <summary>WuKongWithSeaEx (悟空闹海) at a desk of the stand-in room server.</summary>
 	public class WuKongWithSeaExTests : FishTest
 	{
-		public WuKongWithSeaExTests() : base((uint)GameList.悟空闹海, new WuKongWithSeaExGame())
-		{
-			// The fish manager outlives the scene: a game left by the hall's back key keeps its fish.
-			FishManager.instance.ClearData();
-		}
+		public WuKongWithSeaExTests() : base((uint)GameList.悟空闹海, new WuKongWithSeaExGame()) { }
 
 		public override void Dispose()
 		{

@@ -15,11 +15,7 @@ namespace Game.Tests
 	/// <summary>Fisherman (渔夫码头) at a desk of the stand-in room server.</summary>
 	public class FishermanTests : FishTest
 	{
-		public FishermanTests() : base((uint)GameList.渔夫码头, new FishermanGame())
-		{
-			// The fish manager outlives the scene: a game left by the hall's back key keeps its fish.
-			FishManager.instance.ClearData();
-		}
+		public FishermanTests() : base((uint)GameList.渔夫码头, new FishermanGame()) { }
 
 		public override void Dispose()
 		{

@@ -588,6 +588,67 @@ namespace Game.Tests
 			Wait(() => Scene == "Hall" && HallUIControl.Instance != null && server.Desks[0].Seats[0] == null);
 		}
 
+		/// <summary>A fish game left by the back key after a catch: entered again, it has no fish (a tap gets the tip) and no catches.</summary>
+		[Theory]
+		[InlineData(GameList.渔夫码头)]
+		[InlineData(GameList.悟空闹海)]
+		[InlineData(GameList.摇钱树)]
+		public void AFishGameLeftByTheBackKeyStartsAgainWithNoFishNorCatches(GameList game)
+		{
+			uint nameID = (uint)game;
+			Install(nameID, false);
+			RoomServer server = OpenRoomServer(nameID, 0);
+			FishGame fish = (FishGame)Server.Program.GameOf(nameID);
+			fish.TraceSeconds = 0.3f;
+			fish.OnlyKind = 5;
+			fish.CatchChance = 1;
+			server.Game = fish;
+			GameManager.Instance.ResetSelect(new List<int> { (int)nameID });
+			PlatFormSocket.Free();
+			Player.Reset();
+			StartToLogin();
+			LogIn();
+			void Sit()
+			{
+				Click(Items + "/item0");
+				Wait(() => Shown(Enter));
+				Pass(0.2f);
+				Click(Enter);
+				Wait(() => UIQuitGameControl.RunState == GameRunState.InDeskList && Shown(Desks + "/item 00/Seat1/CollisionZone"));
+				Pass(0.2f);
+				Click(Desks + "/item 00/Seat1/CollisionZone");
+				Wait(() => Scene == nameID.ToString() && Shown("FishGameUI/platform0"));
+			}
+			void LeaveByTheBackKey()
+			{
+				Player.Command("key Escape");
+				Pass(1.1f);
+				Click("GloblePropWindow/QuitGameControl/Content/GameQuitContent/ReturnHall");
+				Click("GloblePropWindow/ShowBox/SureButton");
+				Wait(() => Scene == "Hall" && HallUIControl.Instance != null && server.Desks[0].Seats[0] == null);
+				// The quit closes its room connection two seconds after the leave.
+				Pass(2.5f);
+			}
+
+			Sit();
+			Wait(() => Player.Target("FishGameScene/fishList").transform.childCount > 3);
+			Pass(2f);
+			// One shot (10) and its catch (6 x 10): the money rises.
+			Player.Command("tap 960 500");
+			Wait(() => long.TryParse(TextAt("FishGameUI/platform0/moneyLabel"), out long money) && money > 10000);
+			// No new fish for the second visit.
+			fish.TraceSeconds = 30f;
+			LeaveByTheBackKey();
+
+			Sit();
+			Player.Command("tap 960 500");
+			Pass(0.3f);
+			Assert.Equal("鱼儿还没出来，别着急！", TextAt(Tip));
+			Click("FishGameUI/ReturnHallButton");
+			Assert.All(Player.Target("FishGameUI/CalcPanel/FishList").GetComponentsInChildren<Text>(), t => Assert.Equal("x0", t.text));
+			LeaveByTheBackKey();
+		}
+
 		[Fact]
 		public void AnInstalledGameWhoseBundleIsNewerOnTheServerAsksToUpdateFirst()
 		{
