@@ -15,11 +15,7 @@ namespace Game.Tests
 	/// <summary>BelveNia (摇钱树) at a desk of the stand-in room server.</summary>
 	public class BelveNiaTests : FishTest
 	{
-		public BelveNiaTests() : base((uint)GameList.摇钱树, new BelveNiaGame())
-		{
-			// The fish manager outlives the scene: a game left by the hall's back key keeps its fish.
-			FishManager.instance.ClearData();
-		}
+		public BelveNiaTests() : base((uint)GameList.摇钱树, new BelveNiaGame()) { }
 
 		public override void Dispose()
 		{
@@ -324,7 +320,7 @@ namespace Game.Tests
 			RunFor(2f);
 			Assert.Equal("13", CalcPanel.instance.timeCount.GetComponent<Text>().text);
 
-			CalcPanel.instance.QucikFishGame();
+			Click("CalcPanel/Button");
 			Assert.Equal("确定退出到大厅?", UIShowBox.Instance.transform.Find("Content").GetComponent<Text>().text);
 			Player.Command("click UIShowBox/SureButton");
 			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transitional" && !server.Desks[0].Users.Any());

@@ -15,11 +15,7 @@ namespace Game.Tests
 	/// <summary>Fisherman (渔夫码头) at a desk of the stand-in room server.</summary>
 	public class FishermanTests : FishTest
 	{
-		public FishermanTests() : base((uint)GameList.渔夫码头, new FishermanGame())
-		{
-			// The fish manager outlives the scene: a game left by the hall's back key keeps its fish.
-			FishManager.instance.ClearData();
-		}
+		public FishermanTests() : base((uint)GameList.渔夫码头, new FishermanGame()) { }
 
 		public override void Dispose()
 		{
@@ -321,7 +317,7 @@ namespace Game.Tests
 			RunFor(2f);
 			Assert.Equal("13", CalcPanel.instance.timeCount.GetComponent<Text>().text);
 
-			CalcPanel.instance.QucikFishGame();
+			Click("CalcPanel/Button");
 			Assert.Equal("确定退出到大厅?", UIShowBox.Instance.transform.Find("Content").GetComponent<Text>().text);
 			Player.Command("click UIShowBox/SureButton");
 			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transitional" && !server.Desks[0].Users.Any());
