@@ -563,6 +563,18 @@ namespace Game.Tests
 			Player.Reset();
 			StartToLogin();
 			LogIn();
+			SitFromTheHall(nameID);
+			Wait(() => watched.StationSent);
+			Pass(1f);
+			Assert.Equal(GameRunState.InGame, UIQuitGameControl.RunState);
+
+			// The back key's box leaves the game: its client torn down, the seat freed, the hall again.
+			LeaveByTheBackKey(server);
+		}
+
+		/// <summary>The carousel's first game (a room-type window's normal room), its room, the first desk's first seat, until the game's scene.</summary>
+		void SitFromTheHall(uint nameID)
+		{
 			Click(Items + "/item0");
 			if (hall.Rooms.Exists(r => r.NameID == nameID && r.IsBuyRoom))
 			{
@@ -576,11 +588,10 @@ namespace Game.Tests
 			Pass(0.2f);
 			Click(Desks + "/item 00/Seat1/CollisionZone");
 			Wait(() => Scene == nameID.ToString());
-			Wait(() => watched.StationSent);
-			Pass(1f);
-			Assert.Equal(GameRunState.InGame, UIQuitGameControl.RunState);
+		}
 
-			// The back key's box leaves the game: its client torn down, the seat freed, the hall again.
+		void LeaveByTheBackKey(RoomServer server)
+		{
 			Player.Command("key Escape");
 			Pass(1.1f);
 			Click("GloblePropWindow/QuitGameControl/Content/GameQuitContent/ReturnHall");
@@ -610,22 +621,12 @@ namespace Game.Tests
 			LogIn();
 			void Sit()
 			{
-				Click(Items + "/item0");
-				Wait(() => Shown(Enter));
-				Pass(0.2f);
-				Click(Enter);
-				Wait(() => UIQuitGameControl.RunState == GameRunState.InDeskList && Shown(Desks + "/item 00/Seat1/CollisionZone"));
-				Pass(0.2f);
-				Click(Desks + "/item 00/Seat1/CollisionZone");
-				Wait(() => Scene == nameID.ToString() && Shown("FishGameUI/platform0"));
+				SitFromTheHall(nameID);
+				Wait(() => Shown("FishGameUI/platform0"));
 			}
-			void LeaveByTheBackKey()
+			void Leave()
 			{
-				Player.Command("key Escape");
-				Pass(1.1f);
-				Click("GloblePropWindow/QuitGameControl/Content/GameQuitContent/ReturnHall");
-				Click("GloblePropWindow/ShowBox/SureButton");
-				Wait(() => Scene == "Hall" && HallUIControl.Instance != null && server.Desks[0].Seats[0] == null);
+				LeaveByTheBackKey(server);
 				// The quit closes its room connection two seconds after the leave.
 				Pass(2.5f);
 			}
@@ -638,7 +639,7 @@ namespace Game.Tests
 			Wait(() => long.TryParse(TextAt("FishGameUI/platform0/moneyLabel"), out long money) && money > 10000);
 			// No new fish for the second visit.
 			fish.TraceSeconds = 30f;
-			LeaveByTheBackKey();
+			Leave();
 
 			Sit();
 			Player.Command("tap 960 500");
@@ -646,7 +647,7 @@ namespace Game.Tests
 			Assert.Equal("鱼儿还没出来，别着急！", TextAt(Tip));
 			Click("FishGameUI/ReturnHallButton");
 			Assert.All(Player.Target("FishGameUI/CalcPanel/FishList").GetComponentsInChildren<Text>(), t => Assert.Equal("x0", t.text));
-			LeaveByTheBackKey();
+			Leave();
 		}
 
 		[Fact]
