@@ -456,12 +456,18 @@ namespace Game.Tests
 			Click(Bar + "PersionInfo/Award");
 			Wait(() => Shows(HallServer.FirstRegMoney.ToString()) && Shows(HallServer.BindPhoneMoney.ToString()) && Shows(HallServer.ShareMoney.ToString()));
 			Assert.Equal(HallServer.FirstRegMoney.ToString(), Text(awards + "FirstReg/Amount"));
-			Click(awards + "FirstReg/Hook");
-			Wait(() => Shows("领取奖励完成"));
-			Click(awards + "BindPhone/Hook");
-			Wait(() => me.Money == 10000 + HallServer.FirstRegMoney + HallServer.BindPhoneMoney);
-			Click(awards + "Shared/Hook");
-			Wait(() => me.Money == 10000 + HallServer.FirstRegMoney + HallServer.BindPhoneMoney + HallServer.ShareMoney);
+			// One flag guards every claim until its answer, whose tip shows after the last one's has gone.
+			void Claim(string award)
+			{
+				Wait(() => !Shows("领取奖励完成"));
+				Click(awards + award + "/Hook");
+				Wait(() => Shows("领取奖励完成"));
+			}
+			Claim("FirstReg");
+			Claim("BindPhone");
+			Assert.Equal(10000 + HallServer.FirstRegMoney + HallServer.BindPhoneMoney, me.Money);
+			Claim("Shared");
+			Assert.Equal(10000 + HallServer.FirstRegMoney + HallServer.BindPhoneMoney + HallServer.ShareMoney, me.Money);
 			// A reward already taken is refused.
 			Click(awards + "FirstReg/Hook");
 			Wait(() => Shows("领取奖励失败"));
