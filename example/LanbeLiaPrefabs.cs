@@ -23,7 +23,8 @@ public static class LanbeLiaPrefabs
 	public static void VipDeskInfo(GameObject vip)
 	{
 		vip.AddComponent<HNVipDeskInfoView>();
-		vip.transform.Find("dissolveButton/Text");
+		// The owner's button before the first round: the prefab's label, as the view sets it between rounds.
+		vip.transform.Find("dissolveButton/Text").GetComponent<Text>().text = "解散桌子";
 		vip.transform.Find("dissolvePanel/AgreePanel/item0");
 		vip.transform.Find("dissolvePanel/AgreePanel/item1");
 	}
