@@ -281,11 +281,14 @@ namespace AssetsManager
             string writePath = AssetManager.Instance.GetWritePath(AssetBundleName);
             string serverPath = AssetManager.Instance.GetAssetPath(AssetBundleName, false);
 
-            DownloadThread down = new DownloadThread(writePath, serverPath,true,callback, AssetBundleName);
-
             // Registered before the notice, so AssetAutoDown already sees this bundle as in
-            // flight; a second Add for the same name throws.
-            AssetDowning.Add(AssetBundleName, down);
+            // flight; a second Add for the same name throws. The thread starts in the constructor:
+            // the lock keeps its completion's Remove (on that thread) after this Add.
+            lock (AssetDowning)
+            {
+                DownloadThread down = new DownloadThread(writePath, serverPath,true,callback, AssetBundleName);
+                AssetDowning.Add(AssetBundleName, down);
+            }
 
             // Every direct download start pre-empts the background worker unless it is the
             // worker's own bundle.
@@ -323,7 +326,7 @@ namespace AssetsManager
             }
             // Removed last, so until this point Waiting and AssetIsDowning still count the bundle
             // as active.
-            AssetDowning.Remove(down.AssetBundleName);
+            lock (AssetDowning) AssetDowning.Remove(down.AssetBundleName);
         }
 
         private void AssetBundleIsUsable(string AssetBundleName)
