@@ -325,8 +325,10 @@ namespace AssetsManager
                 AssetManager.Instance.DeleteLocalBundle(down.AssetBundleName);
             }
             // Removed last, so until this point Waiting and AssetIsDowning still count the bundle
-            // as active.
-            lock (AssetDowning) AssetDowning.Remove(down.AssetBundleName);
+            // as active. A thread destroyed meanwhile (the program going) has lost its name, and
+            // DestroySelf has cleared the slots.
+            string name = down.AssetBundleName;
+            if (name != null) lock (AssetDowning) AssetDowning.Remove(name);
         }
 
         private void AssetBundleIsUsable(string AssetBundleName)

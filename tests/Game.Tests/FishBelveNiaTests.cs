@@ -99,7 +99,8 @@ namespace Game.Tests
 			RunUntil(() => mine.moneyLabel.text == "9990");
 			Bullect bullet = FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Single();
 			Assert.Same(mine.connon, bullet.myConnon);
-			Assert.Equal(9990, hall.Accounts.Find(a => a.UserID == Me).Money);
+			// The server takes the shot's cost as it answers, the label may show it first.
+			RunUntil(() => hall.Accounts.Find(a => a.UserID == Me).Money == 9990);
 
 			ShootPlatform his = FishGameUI.instance.platforms[1];
 			CMD_C_UserFire fire = new CMD_C_UserFire { bullet_kind = 1, bullet_mulriple = 30, bullet_id = 7, angle = 0.2f };
