@@ -403,6 +403,8 @@ namespace Game.Tests
 			Player.Pause(2.1f);
 			RoomTests.RawUser other = new RoomTests.RawUser(room.Port, Other);
 			raws.Add(other);
+			// The server has ended the slept connection, which freed the seat.
+			Wait(() => room.Desks[2].Seats[3] == null);
 			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_SIT, new MSG_GR_S_UserSit { bDeskIndex = 2, bDeskStation = 3, szPassword = new sbyte[new MSG_GR_S_UserSit().szPassword.Length] });
 			Wait(() => Shows("重新坐下失败,将自动返回大厅"));
 			Wait(() => SceneManager.GetActiveScene().name == "Transitional");
