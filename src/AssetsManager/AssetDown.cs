@@ -357,6 +357,7 @@ namespace AssetsManager
     {
         CallBack OnFinished;
         public CallBackArg<string> OnError;
+        private bool isBatchAdding = false;
         public AssetMultiDown()
         {
             AddListen();
@@ -413,7 +414,8 @@ namespace AssetsManager
         }
         /// <summary>
         /// Unlike the base method, it queues even current bundles, since DownAsset answers them
-        /// with an immediate success event. Each add also tries to start the head item.
+        /// with an immediate success event. Each add also tries to start the head item; a list
+        /// starts it once, after all its items are queued.
         /// </summary>
         public override void AddToDownList(string BundleName)
         {
@@ -421,6 +423,16 @@ namespace AssetsManager
             {
                 CheckDownList.Add(BundleName);
             }
+            if (!isBatchAdding)
+            {
+                BeginCheckDown();
+            }
+        }
+        public override void AddToDownList(string[] BundleName)
+        {
+            isBatchAdding = true;
+            base.AddToDownList(BundleName);
+            isBatchAdding = false;
             BeginCheckDown();
         }
         private void Init()
