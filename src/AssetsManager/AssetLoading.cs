@@ -102,6 +102,8 @@ namespace AssetsManager
                             {
                                 HNLogger.ErrorInfo("load AssetBundleManifestObject fail:", "AssetLoading", "LoadAssetBundle");
                                 isFinished = true;
+                                HaveError = true;
+                                ReadyFinished();
                                 yield break;
                             }
                         }
