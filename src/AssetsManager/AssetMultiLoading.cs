@@ -104,14 +104,17 @@ namespace AssetsManager
             LoadedAssetIndex++;
             if (LoadedAssetIndex >= BundleNames.Count)
             {
-                if (OnFinish != null)
+                CallBack finish = OnFinish;
+                Init();//上一个动作执行完后主动调Init
+                if (finish != null)
                 {
-                    OnFinish();
-                    Init();//上一个动作执行完后主动调Init
+                    finish();
                 }
             }
             else
             {
+                // A skip after a failed bundle (the error boxes' other choice) goes on loading.
+                IsLoading = true;
                 string Current = BundleNames[LoadedAssetIndex];
                 LoadAsset(Current);
             }
@@ -154,6 +157,7 @@ namespace AssetsManager
             }
             else
             {
+                IsLoading = false;
                 if (OnError != null)
                 {
                     OnError(e.LoadedBundel);
