@@ -418,7 +418,7 @@ namespace BelveNia
                     int num1 = (int)GameConfig.BulletType.BT_LOW;
                     // Switching gun tier keeps the super-power state. For example, the HIGH_SPARAE
                     // kind becomes LOW_SPARAE.
-                    if (bullectKind == (int)GameConfig.BulletType.BT_HIGH_SPARAE)
+                    if (bullectKind == (int)GameConfig.BulletType.BT_HIGH_SPARAE || bullectKind == (int)GameConfig.BulletType.BT_LOW_SPARAE)
                     {
                         num1 = (int)GameConfig.BulletType.BT_LOW_SPARAE;
                     }
@@ -426,7 +426,7 @@ namespace BelveNia
                     break;
                 case (int)GameConfig.GunType.GT_HIGH:
                     int num = (int)GameConfig.BulletType.BT_HIGH;
-                    if (bullectKind == (int)GameConfig.BulletType.BT_LOW_SPARAE)
+                    if (bullectKind == (int)GameConfig.BulletType.BT_LOW_SPARAE || bullectKind == (int)GameConfig.BulletType.BT_HIGH_SPARAE)
                     {
                         num = (int)GameConfig.BulletType.BT_HIGH_SPARAE;
                     }
