@@ -292,9 +292,11 @@ namespace BelveNia
 
 		public void BeginMove ()
 		{
-			// Cancels any freeze in progress and restores normal speed. Assumes a path tween
-			// already exists.
-			tweener.timeScale = 1f;
+			// Cancels any freeze in progress and restores normal speed; a fish with no path tween
+			// yet has no speed to restore.
+			if (tweener != null) {
+				tweener.timeScale = 1f;
+			}
 			StopCoroutine ("DoStopMove");
 		}
 
@@ -308,9 +310,13 @@ namespace BelveNia
 		private IEnumerator DoStopMove ()
 		{
 			// Freezes the path tween for 15 seconds, then resumes it.
-			tweener.timeScale = 0;
+			if (tweener != null) {
+				tweener.timeScale = 0;
+			}
 			yield return new WaitForSeconds (15);
-			tweener.timeScale = 1;
+			if (tweener != null) {
+				tweener.timeScale = 1;
+			}
 		}
 
 		public void AddSpeed ()
