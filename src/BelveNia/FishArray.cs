@@ -252,10 +252,15 @@ namespace BelveNia
             {
                 int id = sceneData.fish_id[tempIndex];
                 int type = sceneData.fish_kind[tempIndex];
-                // Unlike the small fish, a null result here is not checked and would throw.
+                // As with the small fish, a null result is skipped and the index still advances.
                 Fish f = Fish.GetInstance(data.fish_id[tempIndex],
                     data.fish_kind[tempIndex],
                     bigfish[i].position, 0, null);
+                if (f == null)
+                {
+                    tempIndex++;
+                    continue;
+                }
                 f.transform.parent = bigfish[i];
                 f.fishId = id;
                 f.transform.localEulerAngles = new Vector3(0, 90, 0);
