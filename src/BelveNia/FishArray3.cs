@@ -98,8 +98,11 @@ namespace BelveNia
             // Slot 120 is the centre fish of the first circle; fishIndex is bumped by hand so the
             // second circle starts reading at 121.
             Fish f = Fish.GetInstance(data.fish_id[120], data.fish_kind[120], cricle1.position, 0);
-            f.transform.parent = cricle1;
-            f.transform.localEulerAngles = new Vector3(0, 270, 0);
+            if (f != null)
+            {
+                f.transform.parent = cricle1;
+                f.transform.localEulerAngles = new Vector3(0, 270, 0);
+            }
             fishIndex++;
 
             // The second circle reads slots 121-240 and its centre fish sits in slot 241, so the
@@ -108,10 +111,14 @@ namespace BelveNia
             Add2(40, cricle2, 2.90f, GetFishType(171));
             Add2(30, cricle2, 2.10f, GetFishType(211));
             Fish f1 = Fish.GetInstance(data.fish_id[241], data.fish_kind[241], cricle2.position, 0);
-            f1.transform.parent = cricle2;
-            f1.transform.localEulerAngles = new Vector3(0, 90, 0);
-            FishManager.instance.AddFish(f1);
-            FishManager.instance.AddFish(f);
+            if (f1 != null)
+            {
+                f1.transform.parent = cricle2;
+                f1.transform.localEulerAngles = new Vector3(0, 90, 0);
+                FishManager.instance.AddFish(f1);
+            }
+            if (f != null)
+                FishManager.instance.AddFish(f);
         }
         /// <summary>
         /// 中间的特殊处
