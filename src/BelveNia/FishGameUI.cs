@@ -72,8 +72,7 @@ namespace BelveNia
 		
 		private void AddListener()
 		{
-			// SuperConfig is added here but RemoveListener only removes SweepFishEx, so each
-			// enable after the first may register SuperBtnShow again.
+			// Both listeners are added here and removed again in RemoveListener.
 			HNBehaviourSingleton<EventCenter>.Instance.AddEventListener(DataEventID.SuperConfig,SuperBtnShow,false);
 			HNBehaviourSingleton<EventCenter>.Instance.AddEventListener(DataEventID.SweepFishEx,SweepFishEx,false);
 		}
@@ -84,6 +83,7 @@ namespace BelveNia
 			// skipped then instead of recreating it.
 			if(HNBehaviourSingleton<EventCenter>.Instance==null)
 				return;
+			HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.SuperConfig,SuperBtnShow);
 			HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.SweepFishEx,SweepFishEx);
 		}
 
