@@ -104,11 +104,14 @@ namespace BelveNia
         }
 
         /// <summary>
-        /// Unsubscribes only four of the seven events added in AddListener.
+        /// Unsubscribes all seven events added in AddListener.
         /// </summary>
         void RemoveListener()
         {
             EventCenter.Instance.RemoveEventListener(DataEventID.UpdateOnLineUserInfo, UpdateOnLineUser);
+            EventCenter.Instance.RemoveEventListener(DataEventID.S_C_FISH_NAME_EVENT, UpdateFishName);
+            EventCenter.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_CONTROL_INFO_EVENT, UpdateWinControl);
+            EventCenter.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_SPECIAL_INFO_SIG_EVENT, UpdateSpecialInfo);
             EventCenter.Instance.RemoveEventListener(DataEventID.S_C_SWITCH_INFO_EVENT, UpdateSwitchInfo);
             EventCenter.Instance.RemoveEventListener(DataEventID.UpdateStock, UpdateStockShow);
             EventCenter.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_SPECIAL_INFO_SIG_END, UpdateSpecialInfoEnd);
@@ -451,6 +454,11 @@ namespace BelveNia
                 GameLogicTable.Instance.SwitchSpecial(0);
             // Requests fresh data so UpdateSwitchInfo sets the controls to match the new switch
             // state.
+            ClearWinControlData();
+            ClearSpecialUser();
+            ClearFish();
+            specialUser.Clear();
+            iSuserIDdel = true;
             GameLogicTable.Instance.UpdateSuperInfo();
         }
 
@@ -542,6 +550,11 @@ namespace BelveNia
             }
             else
                 GameLogicTable.Instance.SwitchControl(0);
+            ClearWinControlData();
+            ClearSpecialUser();
+            ClearFish();
+            specialUser.Clear();
+            iSuserIDdel = true;
             GameLogicTable.Instance.UpdateSuperInfo();
         }
 
@@ -657,8 +670,12 @@ namespace BelveNia
 
                 Destroy(item.gameObject);
             }
-            // Special-user and fish rows and the specialUser map are not cleared here.
+            // Special-user and fish rows and the specialUser map are cleared here as well.
             this.ClearWinControlData();
+            ClearSpecialUser();
+            ClearFish();
+            specialUser.Clear();
+            iSuserIDdel = true;
             userID_List.Clear();
         }
 
