@@ -260,8 +260,8 @@ namespace ClientPlat
                 {
                     string nickName = HNNetToolKit.Instance.SbyteArrayToString(transferStruct.szDestNickName);
                     tip = string.Format("到账通知,您已经给用户{0}({1})转账{2}金币.@扣除手续费实际到帐:{3}金币", nickName, transferStruct.destUserID, transferStruct.i64Money, transferStruct.i64ActualTransfer);
+                    HNSingleton<PersonalData>.Instance.UserInfo.BankMoney -= transferStruct.i64Money;
                 }
-                HNSingleton<PersonalData>.Instance.UserInfo.BankMoney -= transferStruct.i64Money;
             }
             else
             {
@@ -319,7 +319,7 @@ namespace ClientPlat
 
             if (HandleCode == (uint)RecvBankType.Fail)
             {
-                OnOpenBankMessage(IsOpen, "打开银行失败,请稍后再试!");
+                OnOpenBankMessage(false, "打开银行失败,请稍后再试!");
                 return;
             }
             var bankInfo = new TMSG_GP_BankInfo();
