@@ -127,6 +127,8 @@ namespace ClientPlat
         public void ShowRecord(MSG_GP_S_GetRecordSheetResult result)
         {
 
+            AllName.Clear();
+            AllScore.Clear();
             // szNickName holds 4 fixed 50-byte name slots, so it must be at least 200 entries long
             // or Array.Copy throws.
             for (int i = 0; i < 4; i++)
@@ -135,8 +137,8 @@ namespace ClientPlat
 
                 System.Array.Copy(result.szNickName, i * 50, tname, 0, 50);
                 string strName = HNNetToolKit.Instance.SbyteArrayToString(tname);
-                // Names and scores are appended on every result and never cleared, so index 0
-                // always comes from the first result received.
+                // Names and scores are cleared before each result, so index 0 always comes from
+                // the latest result received.
                 AllName.Add(strName);
 
             }
@@ -173,8 +175,8 @@ namespace ClientPlat
         /// <param name="playTime">游玩时间</param>
         private void CreatRecordItem(string name, string deskNo, int score, int nameID, string playTime)
         {
-            // Only one item is ever built. Later calls just re-activate the existing items and do
-            // not pass the new values to them.
+            // Only one item is ever built. Later calls re-activate the existing items and pass the
+            // new values to them.
             if (recordList.Count == 0)
             {
                 GameObject tempGo = Resources.Load<GameObject>("UI/RecordItem");
@@ -193,6 +195,7 @@ namespace ClientPlat
                 foreach (var item in recordList)
                 {
                     item.gameObject.SetActive(true);
+                    item.InitInfo(name, score, deskNo, nameID, playTime);
                 }
             }
         }
