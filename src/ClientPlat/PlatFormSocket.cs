@@ -145,6 +145,8 @@ namespace ClientPlat
         /// </summary>
         public void StartConnectCenterSever()
         {
+            this.loginCenter.ClearFinishedMission();
+            this.loginCenter.AddFinishedMission(this.LoginCenterSeverState);
             this.loginCenter.ConnectSever();
         }
 
