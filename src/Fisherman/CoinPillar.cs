@@ -46,8 +46,8 @@ namespace Fisherman
             CoinPillar p = obj.GetComponent<CoinPillar>();
             p.CoinText.text = coin.ToString();
 
-            // OnUpdate calls Fishish on every tween frame, not only once at the end.
-            Tweener d = obj.transform.DOLocalMoveY(obj.transform.localPosition.y + y, .5f).OnUpdate(p.Fishish);
+            // OnComplete calls Fishish once when the tween ends.
+            Tweener d = obj.transform.DOLocalMoveY(obj.transform.localPosition.y + y, .5f).OnComplete(p.Fishish);
             // Counts live pillars; DestroyGameObject decrements without going below zero.
             GameConfig.Instance.pillarNumber++;
             return p;
@@ -55,8 +55,7 @@ namespace Fisherman
 
         private void Fishish()
         {
-            // Because this runs on every tween update, the destroy and move timers are scheduled
-            // repeatedly.
+            // Runs once when the rise tween completes, scheduling the destroy and move timers.
             Invoke("DestroyGameObject",4f);
             InvokeRepeating("ItemMove",0.8f,1f);
         }
