@@ -392,8 +392,8 @@ namespace Fisherman
                 case 0:
                     int btype = 1;
 
-                    // Only the powered kind 7 carries over to 5; a normal 3 becomes 1.
-                    if (bullectKind == 7)
+                    // A powered kind 5 or 7 stays powered as 5; a normal kind becomes 1.
+                    if (bullectKind == 7 || bullectKind == 5)
                     {
                         btype = 5;
                     }
@@ -403,7 +403,7 @@ namespace Fisherman
                 case 1:
 
                     btype = 3;
-                    if (bullectKind == 5)
+                    if (bullectKind == 5 || bullectKind == 7)
                     {
                         btype = 7;
                     }
