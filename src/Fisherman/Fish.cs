@@ -166,8 +166,8 @@ namespace Fisherman
 
         public static Fish GetInstance(int id, int type, Vector3 start,Vector3 forward, int exType = 0,int sp=15, Transform parent = null)
         {
-            // parent is not forwarded, so this overload always places the fish under fishList.
-            Fish fish = GetInstance(id, type, start, exType);
+            // parent is forwarded; a null parent falls back to fishList.
+            Fish fish = GetInstance(id, type, start, exType, parent);
             if (fish)
             {
                 // Swims at 15, then sp overwrites speed; the path duration was already fixed at 15
