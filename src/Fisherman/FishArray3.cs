@@ -49,7 +49,10 @@ namespace Fisherman
 			fishIndex++;
 			Fish fish = Fish.GetInstance(fid, tid, point, ftype, null);
 			if (fish == null)
+			{
+				parent.localEulerAngles = Vector3.zero;
 				return;
+			}
 			if (tid == 30)
 			{
 				fish.transform.FindChild("obj").GetComponent<SpriteRenderer>().color =Color.red;
@@ -80,7 +83,10 @@ namespace Fisherman
 			fishIndex++;
 			Fish fish = Fish.GetInstance(fid, tid, point, ftype, null);
 			if (fish == null)
+			{
+				parent.localEulerAngles = Vector3.zero;
 				return;
+			}
 			if (tid == 30)
 			{
 				fish.transform.FindChild("obj").GetComponent<SpriteRenderer>().color =Color.red;
@@ -118,17 +124,24 @@ namespace Fisherman
 			Add1(40,cricle1,2.9f,GetFishType(50));
 			Add1(30,cricle1,2.1f,GetFishType(90));
 			Fish fish = Fish.GetInstance(data.fish_id[120], data.fish_kind[120], cricle1.position, 0, null);
-			fish.transform.parent = cricle1;
-			fish.transform.localEulerAngles = new Vector3(0,270f,0);
+			if (fish != null)
+			{
+				fish.transform.parent = cricle1;
+				fish.transform.localEulerAngles = new Vector3(0,270f,0);
+			}
 			fishIndex++;
 			Add2(50,cricle2,3.7f,GetFishType(121));
 			Add2(40,cricle2,2.9f,GetFishType(171));
 			Add2(30,cricle2,2.1f,GetFishType(211));
 			Fish fish2 = Fish.GetInstance(data.fish_id[241], data.fish_kind[241], cricle2.position, 0, null);
-			fish2.transform.parent = cricle2;
-			fish2.transform.localEulerAngles = new Vector3(0,90f,0);
-			FishManager.instance.AddFish(fish2);
-			FishManager.instance.AddFish(fish);
+			if (fish2 != null)
+			{
+				fish2.transform.parent = cricle2;
+				fish2.transform.localEulerAngles = new Vector3(0,90f,0);
+				FishManager.instance.AddFish(fish2);
+			}
+			if (fish != null)
+				FishManager.instance.AddFish(fish);
 		}
 		/// <summary>
 		/// Takes the ring's type from its first entry, skipping one entry of kind 30.
