@@ -85,6 +85,7 @@ namespace  Fisherman
 				return;
 			}
 			
+			EventCenter.Instance.RemoveEventListener (DataEventID.SuperConfig, SuperBtnShow);
 			EventCenter.Instance.RemoveEventListener (DataEventID.SweepFishEx, SweepFishEx);
 		}
 		
