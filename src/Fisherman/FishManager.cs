@@ -124,7 +124,7 @@ namespace Fisherman
 				if (f.head != null) {
 					screenTransation = f.head;
 				}
-				if (checkFishInScreen (screenTransation)) {
+				if (!f.isDead && f.fishId != fishId && checkFishInScreen (screenTransation)) {
 					if (kind == f.kind) {
 						swapFishs.Add (f.fishId );
 					} else if (kind == -1) {
