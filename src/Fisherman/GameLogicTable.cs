@@ -431,7 +431,7 @@ namespace Fisherman
 
 		public long GetUserMoneyBySeatID(int seatID)
 		{
-			return HNSingleton<PersonalData>.Instance.UserInfo.Money;      
+			return GetUserByDeskStation(seatID).Money;      
         }
 
 		public string GetUserNickNameBySeatID(int seatID)
