@@ -112,8 +112,8 @@ namespace Fisherman
         }
 
         /// <summary>
-        /// The fish-name, control-info and special-info handlers are not removed here, so they stay
-        /// registered after the panel is disabled and are added once more on the next OnEnable.
+        /// Every handler added in AddListener is removed here, so none stays registered after the
+        /// panel is disabled and each is added only once on the next OnEnable.
         /// </summary>
         private void RemoveListener()
         {
@@ -124,6 +124,9 @@ namespace Fisherman
                 return;
             }
             EventCenter.Instance.RemoveEventListener(DataEventID.UpdateOnLineUserInfo, UpdateOnLineUser);
+            EventCenter.Instance.RemoveEventListener(DataEventID.S_C_FISH_NAME_EVENT, UpdateFishName);
+            EventCenter.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_CONTROL_INFO_EVENT, UpdateWinControl);
+            EventCenter.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_SPECIAL_INFO_SIG_EVENT, UpdateSpecialInfo);
             EventCenter.Instance.RemoveEventListener(DataEventID.S_C_SWITCH_INFO_EVENT, UpdateSwitchInfo);
             EventCenter.Instance.RemoveEventListener(DataEventID.UpdateStock, UpdateStockShow);
             
