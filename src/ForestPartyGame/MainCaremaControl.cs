@@ -36,12 +36,12 @@ namespace ForestPartyGame
         public void RotateToLookAtAnimal(int position, float time)
         {
             int anglte = GetRotateAngle(position);
-            if (anglte == 0)
+            if (anglte == 0 && Parent.localEulerAngles.y == 0)
             {               
                 return;
             }
             // The rig turns by the negative angle with OutQuart easing, after a 0.1 s delay. A
-            // zero angle leaves the rig as it is.
+            // zero angle turns the rig back to zero unless it is already there.
             Parent.DOLocalRotate(new Vector3(0, -anglte, 0), time).SetEase(Ease.OutQuart).SetDelay(0.1f);
         }
         public void RotateToLookAtAnimalImmediately(int Position)
@@ -55,7 +55,7 @@ namespace ForestPartyGame
         }
         /// <summary>
         /// 24 board positions at 15° each, taking the shorter way round. Opposite position 4 gives
-        /// 60, 14 gives 150, and 20 gives step 4 then -60. Opposite position 0 gives 0.
+        /// 60, 14 gives step 10 then -150, and 20 gives step 4 then -60. Opposite position 0 gives 0.
         /// </summary>
         public int GetRotateAngle(int position)
         {
@@ -72,7 +72,7 @@ namespace ForestPartyGame
             }
             int angel = step * 15;
 
-            if (OppositiPosition >= 18)
+            if (OppositiPosition > 10)
             {
                 angel *= (-1);
             }
