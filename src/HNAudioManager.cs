@@ -212,9 +212,9 @@ public class HNAudioManager : HNBehaviourSingleton<HNAudioManager>
         {
             return;
         }
-        // StopMusic despawns each item through RecoveryAhead. Indexing forward while that happens
-        // may skip entries if the pool removes them from spawned.
-        for (int i = 0; i < MP.spawned.Count; i++)
+        // StopMusic despawns each item through RecoveryAhead. Indexing backward keeps entries
+        // from being skipped if the pool removes them from spawned.
+        for (int i = MP.spawned.Count - 1; i >= 0; i--)
         {
             Transform obj = MP.spawned[i];
             var hn = obj.gameObject.GetComponent<HNMusicPlayLifeTime>();
@@ -233,11 +233,11 @@ public class HNAudioManager : HNBehaviourSingleton<HNAudioManager>
         {
             return;
         }
-        // Hm.name is the GameObject name, not the AudioName field set by HNMusicPlayLifeTime.Play.
+        // Matches the AudioName field (the clip's name) set by HNMusicPlayLifeTime.Play.
         List<Transform> findresult = MP.spawned.FindAll((obj) =>
             {
                 HNMusicPlayLifeTime Hm = obj.gameObject.GetComponent<HNMusicPlayLifeTime>();
-                if (musicname == Hm.name)
+                if (musicname == Hm.AudioName)
                 {
                     return true;
                 }
