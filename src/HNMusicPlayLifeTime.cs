@@ -26,6 +26,15 @@ public class HNMusicPlayLifeTime : MonoBehaviour
         while (IsPause)
         {
             yield return null;
+            if (!IsPause)
+            {
+                // Resumed: skip a frame after Play, then wait for the clip to end or pause again.
+                yield return null;
+                while (Audio.isPlaying)
+                {
+                    yield return null;
+                }
+            }
         }
         IsPlaying = false;
         if (Tools.HNBehaviourSingleton<HNGamePoolManager>.Instance == null || Tools.HNBehaviourSingleton<HNGamePoolManager>.Instance.GetPool() == null)
