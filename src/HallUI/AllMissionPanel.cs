@@ -77,10 +77,10 @@ namespace HallUI
         }
 
         /// <summary>
-        /// Listeners are registered in Awake but removed here, so they are dropped every time the
-        /// panel is hidden.
+        /// Listeners are registered in Awake and removed here, when the panel is destroyed, so
+        /// they stay in place while the panel is hidden.
         /// </summary>
-        void OnDisable ()
+        void OnDestroy ()
 	    {
 		    RemoveListener();
         }
