@@ -143,7 +143,7 @@ namespace HallUI
             }
 
             string str = HNEnctryptTools.MD5Encrypt(code);
-            if (!str.Equals(VerifyCode)&&!string.IsNullOrEmpty(VerifyCode))
+            if (string.IsNullOrEmpty(VerifyCode) || !str.Equals(VerifyCode))
             {
                 TextTip.Instance.ShowTip("验证码输入错误，请重新输入!", false);
                     return false;
