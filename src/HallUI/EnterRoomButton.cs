@@ -455,6 +455,7 @@ namespace HallUI
                 }
                 else
                 {
+                    overdueTime = false;
                     TimingMatchBeginTime = data.BeginTime;
                 }
             }
