@@ -83,8 +83,8 @@ namespace HallUI
 
             yield return loadPic;
 
-            // Waits until the download reports both full progress and completion.
-            while (loadPic.progress < 1 || !loadPic.isDone)//进度是否完成
+            // Waits until the download reports completion.
+            while (!loadPic.isDone)//进度是否完成
             {
                 yield return new WaitForEndOfFrame();
             }
