@@ -130,7 +130,9 @@ namespace HallUI
 
             Transform trans = HNBehaviourSingleton<HNGamePoolManager>.Instance.GetPool().Spawn(prefab, Content);
             UtilsTool.ResetTransform(trans.transform);
-            GameItemUI gameItem = trans.gameObject.AddComponent<GameItemUI>();
+            GameItemUI gameItem = trans.gameObject.GetComponent<GameItemUI>();
+            if (gameItem == null)
+                gameItem = trans.gameObject.AddComponent<GameItemUI>();
             gameItem.SetGame(game, this);
             GameList.Add(gameItem);
         }
