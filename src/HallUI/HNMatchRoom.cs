@@ -252,6 +252,7 @@ namespace HallUI
             // player signed up for.
             string str = string.Format("{0}_{1}_{2}", UserId, NameId, RoomID);
             string BeginTimeStr = HNDataSave.Instance.GetString(str);
+            IsJoined = false;
 
             if (!string.IsNullOrEmpty(BeginTimeStr))
             {
