@@ -337,8 +337,7 @@ namespace HallUI
             DonateButton.interactable = true;
             ExchangeBtn.interactable = true;
 
-            // Only the input texts are cleared. The cached storeNm, drawNum and drawpsd keep their
-            // old values until the matching field fires end-edit again.
+            // The input texts are cleared together with the cached storeNm, drawNum and drawpsd.
             ClearInput();
         }
 
@@ -880,6 +879,9 @@ namespace HallUI
             DrawNumInput.text = string.Empty;
             DrawPsdInput.text = string.Empty;
             StoreNumInput.text = string.Empty;
+            drawNum = 0;
+            drawpsd = string.Empty;
+            storeNm = 0;
         }
 
         /// <summary>
