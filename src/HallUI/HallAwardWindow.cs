@@ -94,9 +94,10 @@ namespace HallUI
             GetPanel.gameObject.SetActive(false);
             TipText.gameObject.SetActive(false);
             AwardPanel.gameObject.SetActive(false);
-            GetPanel.gameObject.SetActive(false);
+            AwardDetail.gameObject.SetActive(false);
             GetButton.gameObject.SetActive(false);
             IsRequesting = true;
+            isGeting = false;
             // This hall-wide flag marks a prop window as open; OnDisable clears it, so the two
             // must stay paired.
             HallUIControl.Instance.OnPropWindow = true;
@@ -169,7 +170,7 @@ namespace HallUI
             {
                 HNSingleton<MissionLogic>.Instance.GetAward(missionType, OtherType.FIRST_REGISTER);
             }
-            // The flag is set after the request, so a second click is ignored from then on.
+            // The flag is set after the request, so a second click is ignored until the claim fails or the window reopens.
             isGeting = true;
         }
         /// <summary>
@@ -207,6 +208,7 @@ namespace HallUI
             }
             else
             {
+                isGeting = false;
                 TextTip.Instance.ShowTip("领取奖励失败", 3f);
             }
             
@@ -224,6 +226,7 @@ namespace HallUI
                 TextTip.Instance.ShowTip("领取奖励完成", 3f);
             }
             else {
+                isGeting = false;
                 TextTip.Instance.ShowTip("领取奖励失败", 3f);
              }
            
