@@ -416,9 +416,9 @@ namespace HallUI
         void OnBtnLeft()
         {
             HNLogger.Log("点击左边", "UIDesk", "OnBtnRight");
-            // The boundary check comes before the _isPlaying check, so a swipe at page 1 shows the
-            // tip even during a tween.
-            if (_nowPage == 1)
+            // The boundary check applies only when no tween is running; during a tween the
+            // _isPlaying check below ignores the swipe.
+            if (_nowPage == 1 && !_isPlaying)
             {
                 _isPlaying = false;
                 TextTip.Instance.ShowTip("已经是第一页了，没有上一页");
@@ -434,7 +434,7 @@ namespace HallUI
             _isPlaying = true;
             // Builds the page ending before the current page's first desk. This must run before
             // the loops below, because it moves the old items into DicDeskItem.
-            ShowDeskList(CurrentScreenMaxDeskIndex - DeskNumInScreen, false);
+            ShowDeskList(_nowPage * DeskNumInScreen, false);
             delayCount = 0;
             for (int i = DicDeskItem.Count - 1; i >= 0; i--)
             {
@@ -466,7 +466,7 @@ namespace HallUI
             HNLogger.Log("点击右边", "UIDesk", "OnBtnRight");
             // _maxPage is set by ShowInfo; for example, with 3 pages the right button stops at
             // page 3.
-            if (_nowPage == _maxPage)
+            if (_nowPage == _maxPage && !_isPlaying)
             {
                 _isPlaying = false;
                 TextTip.Instance.ShowTip("已经是最后一页了，没有下一页");
