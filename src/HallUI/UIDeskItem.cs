@@ -103,6 +103,7 @@ namespace HallUI
                     string assetName = string.Format("Table_{0}_Me", NameId);
                     Sprite spprite = HNSingleton<ResourceCacheManager>.Instance.GetSprite(assetName, AssetBundleStr.GetDeskBundle(NameId));
                     UITexture_Me.sprite = spprite;
+                    UITexture_Me.enabled = true;
                     UITexture_Me.SetNativeSize();
                 }
             }
@@ -128,6 +129,7 @@ namespace HallUI
                 if (UITexture_Me != null)
                 {
                     UITexture_Me.sprite = null;
+                    UITexture_Me.enabled = false;
                 }
             }
             // The same station range rule as for sitting; a station out of range leaves the seat
