@@ -301,6 +301,10 @@ namespace HallUI
         {
             // Ordering: last item first, then first item before it, then the middle item on top,
             // so the centre draws above its neighbours.
+            if (UIGameItem_GameList.Length == 0)
+            {
+                return;
+            }
             UIGameItem FirstElement = UIGameItem_GameList[UIGameItem_GameList.Length - 1];
 
             FirstElement.transform.SetAsFirstSibling();
