@@ -51,6 +51,9 @@ namespace HallUI
         [SerializeField]
         Transform GameIcon;
 
+        //每个图标自己的材质实例
+        List<Material> iconMaterials = new List<Material>();
+
 
         /// <summary>
         /// Created in Start and released in OnDestroy; the download and room-asset calls below
@@ -95,6 +98,11 @@ namespace HallUI
                 multiLoading.DestroySelf();
                 multiLoading = null;
             }
+            foreach (Material mat in iconMaterials)
+            {
+                Destroy(mat);
+            }
+            iconMaterials.Clear();
         }
         /// <summary>
         /// Runs only once per object, because each call would instantiate another download slider
@@ -110,6 +118,13 @@ namespace HallUI
             Tween = transform.FindChild("Tween");
 
             GameIcon = transform.FindChild("GameIcon");
+
+            foreach (Transform pic in GameIcon)
+            {
+                Image image = pic.GetComponent<Image>();
+                image.material = new Material(image.material);
+                iconMaterials.Add(image.material);
+            }
 
             // The slider is cloned from the cached "downSlider" prefab in "hall/gameiconbase" and
             // sits at the item's origin with unit scale.
@@ -159,8 +174,7 @@ namespace HallUI
             foreach (Transform pic in GameIcon)
             {
                 Image image = pic.GetComponent<Image>();
-                // This writes the shared material's _IsGrey value, so any other Image using the
-                // same material greys or lights up along with it.
+                // This writes _IsGrey on this icon's own material instance, created in FindChild.
                 image.material.SetFloat("_IsGrey", 0);
             }
         }
