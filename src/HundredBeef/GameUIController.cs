@@ -379,9 +379,9 @@ namespace HundredBeef
             Singleton<CountDownUIMgr>.GetInstance.SetCountDownUIData(Singleton<GameConfig>.GetInstance.iXiaZhuTime);
             SingletonMono<CameraMove_3D>.GetInstance.CameraMoveByPath(0);
 
-            // iNTdata holds seat, rounds, winnings and count in slots 0, 1, 2 and 3. Slot 2 is
-            // passed as the winnings, and slots 3 and 1 go to the last two parameters. The array
-            // needs at least 4 entries.
+            // iNTdata holds seat, banker money, winnings and banker rounds in slots 0, 1, 2 and 3.
+            // Slot 2 is passed as the winnings, slot 3 as the rounds and slot 1 as the money. The
+            // array needs at least 4 entries.
             Singleton<BankerInfoUIMgr>.GetInstance.SetBankerInfoUIData((int)tagBeginData_Event.data.iNTdata[0], tagBeginData_Event.data.iNTdata[2], (int)tagBeginData_Event.data.iNTdata[3], (int)tagBeginData_Event.data.iNTdata[1]);
             Singleton<BankerListUIMgr>.GetInstance.SetBankerListUIData(tagBeginData_Event.data.iNTlist);
             Singleton<GamesNumUIMgr>.GetInstance.SetGamesNumUIData(tagBeginData_Event.data.iGameCount, tagBeginData_Event.data.iGameBeen);
@@ -410,12 +410,12 @@ namespace HundredBeef
         private void BankCheckOutInFun(IEvent e)
         {
             BankCheckOutIn_Event tagBankCheckOutIn_Event = e as BankCheckOutIn_Event;
-            // Room and bank balances are stored for every user's transfer. The notice and the
-            // screen update below only happen for the player's own ID.
-            Singleton<GameConfig>.GetInstance.currentMoneyRoom = tagBankCheckOutIn_Event.data.moneyInRoom;
-            Singleton<GameConfig>.GetInstance.currentMoneyBank = tagBankCheckOutIn_Event.data.moneyInBank;
+            // Room and bank balances are stored only for the player's own transfer. The notice and
+            // the screen update below also only happen for the player's own ID.
             if (tagBankCheckOutIn_Event.data.dwUserID == PersonalData.Instance.UserInfo.UserID)
             {
+                Singleton<GameConfig>.GetInstance.currentMoneyRoom = tagBankCheckOutIn_Event.data.moneyInRoom;
+                Singleton<GameConfig>.GetInstance.currentMoneyBank = tagBankCheckOutIn_Event.data.moneyInBank;
                 SingletonMono<NoteUI>.GetInstance.Note("操作成功！");
                 Singleton<UserInfoUIMgr>.GetInstance.SetUserInfoData(tagBankCheckOutIn_Event.data.moneyInRoom);
                 SingletonMono<BankUI>.GetInstance.UpdateBankUI(tagBankCheckOutIn_Event.data.moneyInRoom, tagBankCheckOutIn_Event.data.moneyInBank);
