@@ -30,7 +30,7 @@ namespace HundredBeef
             {
                 instance = this as T;
             }
-            else
+            else if (instance != this)
             {
                 // A duplicate destroys its whole GameObject, not just this component, so any other
                 // components on it go too.
