@@ -523,8 +523,11 @@ namespace LanbeLia
 
         void OnHandleChatMsg(HallEvent.HNRoomChatEvent evt)
         {
-            // Clears the input on any incoming chat, including other players' messages.
-            inputField.text = string.Empty;
+            // Clears the input only when the local player's own chat comes back.
+            if (evt.SendUid == HNGameLogicTable.Instance.myInfo.UserID)
+            {
+                inputField.text = string.Empty;
+            }
             IUserInfo userInfo = HNGameLogicTable.Instance.GetUserByUserID(evt.SendUid);
 
             // Messages from users who are not found at the table are not shown.
