@@ -128,6 +128,7 @@ public class HNCountDownExView : HNView
         Show();
 		SeatIndex = seIndex;
         // Started by name with a string so that StopCoroutine("DisPlayCount") could end it.
+        base.StopCoroutine("DisPlayCount");
         base.StartCoroutine("DisPlayCount", countTime);
 
     }
@@ -314,6 +315,7 @@ public class HNCountDownView : HNView
 
         Show();
 
+        base.StopCoroutine("DisPlayCount");
         base.StartCoroutine("DisPlayCount", countTime);
 
     }
