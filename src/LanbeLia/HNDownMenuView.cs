@@ -306,7 +306,7 @@ namespace LanbeLia
             int shi = (beishuN % 100) / 10;
             int ge = (beishuN % 100) % 10;
             imgBai.gameObject.SetActive(bai != 0);
-            imgShi.gameObject.SetActive(shi != 0);
+            imgShi.gameObject.SetActive(shi != 0 || bai != 0);
             imgGe.gameObject.SetActive(true);
             if (bai > 0)
                 imgBai.sprite = ResourceCacheManager.Instance.GetSprite("beishu_" + bai);
