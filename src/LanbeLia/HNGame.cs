@@ -1221,7 +1221,7 @@ namespace LanbeLia
                         // between slide right by i positions to make space.
                         if (k != j)
                         {
-                            while (k >= j)
+                            while (k > j)
                             {
                                 iCardList[k + i - 1] = iCardList[k - 1];
                                 iBulkBuf[k + i - 1] = iBulkBuf[k - 1];
