@@ -42,8 +42,13 @@ namespace LanbeLia
 			int peopleCount = HNGameLogicTable.Instance.myInfo.MatchRemainpeople;
 			ShowCurrentRank(selfRank, peopleCount);
 			// Listeners are added in Start, after the texts are found in Awake, so no handler runs
-			// before its fields exist. They are never removed here.
+			// before its fields exist. They are removed in OnDestroy.
 			AddListen();
+		}
+
+		void OnDestroy()
+		{
+			RemoveListen();
 		}
 
 		#region Private Function
@@ -148,6 +153,21 @@ namespace LanbeLia
 			EventCenter.Instance.AddEventListener(HNHallEventID.Room_MatchOver_Event, HandlerMatchOver);
 			EventCenter.Instance.AddEventListener(HNHallEventID.Game_End_Event, HandlerGameEndEvent);
 			EventCenter.Instance.AddEventListener(HNHallEventID.Game_Start_Event, HandlerGameStartEvent);
+		}
+
+		private void RemoveListen()
+		{
+			// The event center is gone once the game is quitting.
+			if (EventCenter.Instance == null)
+				return;
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Room_User_Up_Event, HandlerUserUpEvent);
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Room_User_Agree_Event, HandlerUserAggree);
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Room_MatchUserInfo_Event, HandlerMatchUserInfoEvent);
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Room_MatchWaitOver_Event, HandlerMatchWaitOverEvent);
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Room_MatchKick_Event, HandlerMatchKickEvent);
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Room_MatchOver_Event, HandlerMatchOver);
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Game_End_Event, HandlerGameEndEvent);
+			EventCenter.Instance.RemoveEventListener(HNHallEventID.Game_Start_Event, HandlerGameStartEvent);
 		}
 
 		private void HandlerUserUpEvent(IEvent evt)
