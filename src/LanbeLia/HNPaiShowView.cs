@@ -166,6 +166,7 @@ namespace LanbeLia
                         {
                             if (HNSingletonMono<HNGame>.GetInstance.m_MutipleGather.sAddGameMutiple[deskStation] != 0 || HNSingletonMono<HNGame>.GetInstance.isSuperUser)
                             {
+                                DeleteMingPai(deskStation);
                                 // Loops over the whole array length, not the seat's card count.
                                 // This relies on InitMingPai skipping entries that are 0.
                                 for (int j = 0; j < HNSingletonMono<HNGame>.GetInstance.m_byHandCardList[deskStation].Length; j++)
@@ -250,6 +251,7 @@ namespace LanbeLia
                         HNSingletonMono<HNGame>.GetInstance.m_byHandCardCount[showCardStruct.bDeskStation] = showCardStruct.iCardCount;
                         HNSingletonMono<HNGame>.GetInstance.m_MutipleGather.sMingPaiMutiple[showCardStruct.bDeskStation] = (byte)showCardStruct.iValue;
                         HNSingletonMono<HNGame>.GetInstance.SortCard(HNSingletonMono<HNGame>.GetInstance.m_byHandCardList[showCardStruct.bDeskStation], null, showCardStruct.iCardCount, false);
+                        DeleteMingPai(showCardStruct.bDeskStation);
                         for (int j = 0; j < showCardStruct.iCardCount; j++)
                         {
                             InitMingPai(showCardStruct.bDeskStation, HNSingletonMono<HNGame>.GetInstance.m_byHandCardList[showCardStruct.bDeskStation][j]);
