@@ -592,6 +592,10 @@ namespace LanbeLia
 		{
 			//找到消息的发送方
 			ShareData.IUserInfo info = HNGameLogicTable.Instance.GetUserByUserID(data.SendUid);
+			if (info == null)
+			{
+				return;
+			}
 			bool isFace = false;
 			string faceSpriteName = string.Empty;
 			//判断是否为表情
@@ -608,8 +612,8 @@ namespace LanbeLia
 				ShareData.IUserInfo playInfo = HNGameLogicTable.Instance.GetUserByDeskStation(i);
 				if (playInfo != null)//查找玩家
 				{
-					// info is the sender looked up by user ID. If the sender has left and cannot
-					// be found, this line throws.
+					// info is the sender looked up by user ID. A sender that cannot be found
+					// was skipped above.
 					if (playInfo.UserID == info.UserID)
 					{
 						//找的，就显示
