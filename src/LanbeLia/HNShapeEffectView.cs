@@ -514,7 +514,7 @@ namespace LanbeLia
                         }
                         else
                         {
-                            PlayEffect(tfFeiji2Self);
+                            PlayEffect(tfFeijiSelf);
                         }
 
                         AudioClip cliplld1 = HNResoucesLoader.GetInstance.LoadAudio(HNGame.GetInstance.GetAudioStr(pOutCardResult.bDeskStation) + "feiji");
