@@ -52,11 +52,14 @@ namespace LanbeLia
 
 
         /// <summary>
-        /// Callers are expected to stop any running countdown first; the previous coroutine handle
-        /// is overwritten here, and StopCountDown can then only halt the newest one.
+        /// A countdown still running is stopped first, so only the newest one can fire.
         /// </summary>
         private void StartCountDown(int nSecond, EndFun function = null)
         {
+            if (mCountDownTimer != null)
+            {
+                StopCoroutine(mCountDownTimer);
+            }
             countDownView.gameObject.SetActive(true);
             countDownView.ShowCountNumber(nSecond);
             mCountDownTimer = StartCoroutine(RepeatCountDown(nSecond, function));
@@ -171,7 +174,7 @@ namespace LanbeLia
 
                     // Once this player is ready, the start buttons go and the lobby countdown
                     // stops so it cannot kick a ready player out.
-                    if (HNGameLogicTable.Instance.myInfo.LogicSeat == agreeEvent.LogicSeat)
+                    if (HNGameLogicTable.Instance.myInfo.DeskNo == agreeEvent.DeskNo && HNGameLogicTable.Instance.myInfo.LogicSeat == agreeEvent.LogicSeat)
                     {
                         btnMingStart.gameObject.SetActive(false);
                         btnStart.gameObject.SetActive(false);
