@@ -623,6 +623,7 @@ public class ResourceCacheManager : HNSingleton<ResourceCacheManager>
         DestroyHallAudio();
         DestroyHallObject();
         DestroyHallSprite();
+        MaterialCache.Clear();
         AssetsManager.AssetManager.Instance.UnLoadAllAssetBundle(reserved);
         // This must run after the bundle unload, so assets that are no longer referenced can be
         // released. GC.Collect then reclaims managed memory.
@@ -654,6 +655,7 @@ public class ResourceCacheManager : HNSingleton<ResourceCacheManager>
         DestroyHallAudio();
         DestroyHallObject();
         DestroyHallSprite();
+        MaterialCache.Clear();
         AssetsManager.AssetManager.Instance.UnLoadAllAssetBundle(null);
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
