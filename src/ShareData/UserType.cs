@@ -191,14 +191,14 @@ namespace ShareData
         }
 
         /// <summary>
-        /// Keeps only the users whose IDs are in the set, for example IDs {5} over users 3, 5, 7
-        /// gives [5].
+        /// Keeps only the users whose IDs are not in the set, for example IDs {5} over users 3, 5, 7
+        /// gives [3, 7].
         /// </summary>
         public List<IUserInfo> FindUsersIgnore(HashSet<int> userIDs)
         {
             List<IUserInfo> list = _onlineUsers.FindAll(user =>
             {
-                if (userIDs.Contains(user.UserID))
+                if (!userIDs.Contains(user.UserID))
                     return true;
                 else
                     return false;
