@@ -10,7 +10,7 @@ public class UICopyText : MonoBehaviour
     public void OnClickCopy()
     {
         // Every occurrence of filterStr is stripped before the text is copied.
-        string _str = text.text.Replace(filterStr, string.Empty);
+        string _str = string.IsNullOrEmpty(filterStr) ? text.text : text.text.Replace(filterStr, string.Empty);
         AndroidPlatformUtil.instance.Call("SetTextToClipboard", _str);
         // The callback runs after the clipboard call and before the success message.
         if (copyFinish != null) copyFinish();
