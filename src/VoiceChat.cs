@@ -56,9 +56,9 @@ public class VoiceChat : HNBehaviourSingleton<VoiceChat>
         // A null device name means the default microphone; the clip holds at most Recode_Time
         // seconds, so 10 s at 44100 Hz is 441000 samples.
         Audio.clip = Microphone.Start(null, false, Recode_Time, sFrequency);
-        // Spins on the main thread until the microphone reports a position above zero; the frame
-        // freezes until it does.
-        while (Microphone.GetPosition(null) <= 0)
+        // Spins on the main thread until the microphone reports a position above zero or is no
+        // longer recording; the frame freezes until it does.
+        while (Microphone.IsRecording(null) && Microphone.GetPosition(null) <= 0)
         {
             //这里必须得等到开始录音
         }
