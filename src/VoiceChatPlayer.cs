@@ -125,7 +125,10 @@ public class VoiceChatPlayer : HNBehaviourSingleton<VoiceChatPlayer>
 			AudioClip clip = Base64ToClip(nwe1, "playRecordClip" + voiceID);
             AddVoiceClip(voiceID, clip);
             Debug.LogError("下载完成，开始播放语音");
-            PlayVoice(clip);
+            if (voiceID == currentID)
+            {
+                PlayVoice(clip);
+            }
         }
         catch (Exception ex)
         {
