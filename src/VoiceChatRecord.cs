@@ -151,8 +151,14 @@ public class VoiceChatRecord :  HNBehaviourSingleton<VoiceChatRecord>
 
         Microphone.End(null);
         recording = false;
-        // A null clip gives a null buffer, and the compress call then fails on buf.Length.
+        // A null clip gives a null buffer, so nothing is compressed or uploaded.
         byte[] buf = ClipToByteArr(pos);
+        if (buf == null)
+        {
+            HNAudioManager.Instance.ContinueMusic();
+            HNAudioManager.Instance.Continuebgm();
+            return null;
+        }
         //压缩
         byte[] zipbuf = VoiceUtils.ZlibCompress(buf,buf.Length);
         HNAudioManager.Instance.ContinueMusic();
