@@ -375,14 +375,14 @@ namespace WuKongWithSeaEx
 			switch (type) {
 			case 0:
 				int kind = 1;
-				if (bullectKind == 7) {
+				if (bullectKind == 7 || bullectKind == 5) {
 					kind = 5;
 				}
 				SetBulType (kind);
 				break;
 			case 1:
 				kind = 3;
-				if (bullectKind == 5) {
+				if (bullectKind == 5 || bullectKind == 7) {
 					kind = 7;
 				}
 				SetBulType (kind);
