@@ -97,9 +97,12 @@ namespace WuKongWithSeaEx
 			
 			CMD_C_CatchSweepFish req = new CMD_C_CatchSweepFish();
 			req.Init();
-			// GetFishById returns null for an unknown id, and boomFish is dereferenced without a
-			// check.
+			// GetFishById returns null for an unknown id, and such an event is ignored.
 			Fish boomFish = GetFishById(evt.data.fish_id);
+			if (boomFish == null)
+			{
+				return;
+			}
 			req.fish_id = boomFish.fishId;
 			req.chair_id = evt.data.chair_id;
 			fishGroupPoint = boomFish.transform.position;
@@ -127,15 +130,15 @@ namespace WuKongWithSeaEx
 					int[] targetFishs = null;
 					if (f.kind == 23)//火药鱼
 					{
-						targetFishs = findFishsByKind(f.ex_kind);
+						targetFishs = findFishsByKind(f.ex_kind, f.fishId);
 					}
 					else if (f.kind == 22)//局部炸弹
 					{
-						targetFishs = findFishsByKind(f.kind);
+						targetFishs = findFishsByKind(f.kind, f.fishId);
 					}
 					else if (f.kind == 24)
 					{
-						targetFishs = findFishsByKind(f.ex_kind);
+						targetFishs = findFishsByKind(f.ex_kind, f.fishId);
 					}
 					HNNetToolKit.Instance.memcpy<int>(req.catch_fish_id, targetFishs);
 					req.catch_fish_count = targetFishs.Length;
@@ -143,16 +146,16 @@ namespace WuKongWithSeaEx
 				}
 			}
         }
-        int[] findFishsByKind(int fishKind)
+        int[] findFishsByKind(int fishKind, int bombId)
         {
             List<int> fishs = new List<int>();
             foreach (Fish f in fishList)
             {
-                if (checkFishInScreen(f.transform))
+                if (!f.isDead && f.fishId != bombId && checkFishInScreen(f.transform))
                 {
-                    // Passing kind 22 collects every fish on screen, whatever its kind. Any other
-                    // value collects only the fish of that kind. The candidate set is limited to
-                    // fish within 50 px of the screen.
+                    // Passing kind 22 collects every live fish on screen but the bomb, whatever
+                    // its kind. Any other value collects only the live fish of that kind. The
+                    // candidate set is limited to fish within 50 px of the screen.
                     if (fishKind == 22)
                     {
                         fishs.Add(f.fishId);
