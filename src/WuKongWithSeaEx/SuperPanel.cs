@@ -130,9 +130,11 @@ namespace WuKongWithSeaEx
         /// </summary>
         void RemoveListener()
         {
-            // Only four of the seven listeners are removed here; the name, control-info and
-            // special-info handlers stay registered after the panel is disabled.
+            // All seven listeners added in AddListener are removed here.
             HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.UpdateOnLineUserInfo, UpdateOnLineUser);// 玩家用户信息
+            HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.S_C_FISH_NAME_EVENT, UpdateFishName);
+            HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_CONTROL_INFO_EVENT, UpdateWinControl);
+            HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_SPECIAL_INFO_SIG_EVENT, UpdateSpecialInfo);
             HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.S_C_SWITCH_INFO_EVENT, UpdateSwitchInfo);
             HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.UpdateStock, UpdateStockShow);
             HNBehaviourSingleton<EventCenter>.Instance.RemoveEventListener(DataEventID.S_C_UPDATE_SPECIAL_INFO_SIG_END, UpdateSpecialInfoEnd);
