@@ -443,6 +443,10 @@ namespace Zalnevel
                 chip.SetLableCost(OwnerCost);
                 CurrentOwner = chip;
             }
+            else
+            {
+                CurrentOwner = null;
+            }
         }
 
         /// <summary>
@@ -470,14 +474,17 @@ namespace Zalnevel
                     Debug.LogError("ResetGeneralVisiablePosition error:" + this.name);
                 }
             }
-            // When the list is empty, CurrentGeneral keeps its old value here. The remove methods
-            // clear it separately.
+            // When the list is empty, CurrentGeneral is cleared here.
             if (n > 0)
             {
                 Chip chip = GeneralVisiable[n - 1];
                 chip.LabelDisabled = false;
                 chip.SetLableCost(GeneralCost);
                 CurrentGeneral = chip;
+            }
+            else
+            {
+                CurrentGeneral = null;
             }
         }
 
