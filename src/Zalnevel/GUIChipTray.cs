@@ -145,12 +145,14 @@ namespace Zalnevel
 				float _Delta = (float)_Sum / GameLogicTable.Instance.MaxChipNumInTray;
 				foreach (ChipType _Key in new Dictionary<ChipType, long> (_ChangeAmount).Keys) {
 					_ChangeAmount [_Key] = Mathf.CeilToInt (_ChangeAmount [_Key] / _Delta);
-					long _Remove = _ChangeAmount [_Key] - ChipNum (_Key);
-					if (_Remove < 0) {
-						_Remove = 0;
-					}
-					_ChangeAmount [_Key] = _Remove;
 				}
+			}
+			foreach (ChipType _Key in new Dictionary<ChipType, long> (_ChangeAmount).Keys) {
+				long _Remove = _ChangeAmount [_Key] - ChipNum (_Key);
+				if (_Remove < 0) {
+					_Remove = 0;
+				}
+				_ChangeAmount [_Key] = _Remove;
 			}
 			foreach (ChipType _ChipType in _ChangeAmount.Keys) {
 				long _Num = _ChangeAmount [_ChipType];
