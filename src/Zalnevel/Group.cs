@@ -16,7 +16,7 @@ namespace Zalnevel
 	{
 		public PlayerRoulette Owner;
 		public bool LoseChips = false;
-		public Dictionary<long, Stack> Stacks;
+		public Dictionary<long, Stack> Stacks = new Dictionary<long, Stack>();
 		public long Wins = 0;
 		public bool PlayerLeave
 		{
