@@ -294,18 +294,26 @@ namespace Zalnevel
             if(SelChip != ChipType.Unknown)
             {
                 long cAmount = Roulette.Instance.GetChipCostByType(SelChip);
+                long cAdded = 0;
+                Dictionary<CellType, long> cellAdded = new Dictionary<CellType, long>();
                 foreach(CellType it in _Cells)
                 {
                     // Each repeated cell adds one chip of the selected value; TotalBet is not
-                    // raised inside this loop, so the table limit is checked against the total
-                    // from before the call.
-                    if(TotalBet + cAmount > GameLogicTable.Instance.Total_Bet_Limit)
+                    // raised inside this loop, so the amounts sent so far are counted locally.
+                    long cPrev = cellAdded.ContainsKey(it) ? cellAdded[it] : 0;
+                    if(TotalBet + cAdded + cAmount > GameLogicTable.Instance.Total_Bet_Limit)
                         HNLogger.Log("You have reached the limit of the maximum bet on the table for this anonce");
-                    else if(Money >= cAmount)
+                    else if(GetCellBets(it) + cPrev + cAmount > GameLogicTable.Instance.MaxBet)
+                        HNLogger.Log("You have reached the limit of the maximum bet on the cell");
+                    else if(Money - cAdded >= cAmount)
                     {
                         Cell cCell = Roulette.Instance.FindCellWithType(it);
                         if(cCell != null)
+                        {
                             OnBetCreated(new BetInfo(cAmount, cCell.Type));
+                            cAdded += cAmount;
+                            cellAdded[it] = cPrev + cAmount;
+                        }
                     }
                     else
                         HNLogger.Log("You cant have money for repeat this bet");
