@@ -417,6 +417,7 @@ namespace Zalnevel
                 string Message = string.Format("没有找到路径:BallType:{0},_Direction:{1},_MinSpinTime:{2},_MaxSpinTime:{3},_Magic:{4}",
                    _Ball, _Direction, _MinSpinTime, _MaxSpinTime, _Magic);
                 HNLogger.Log(Message, "Roulette", "PrepareForStartOtherSpin");
+                return;
             }
             TrackBallType = CurrentTrackDesc.BallType;
         }
@@ -429,7 +430,7 @@ namespace Zalnevel
         {
             SelectTrack(WinResult);
             TrackReverse = false;
-            HNLogger.Log("选择开奖路径:" + CurrentTrackDesc.ToString());
+            HNLogger.Log("选择开奖路径:" + CurrentTrackDesc);
         }
         #endregion
 
@@ -1242,6 +1243,10 @@ namespace Zalnevel
         public void ChangeSpinState()
         {
             PrepareForStartOtherSpin(Result);
+            if (CurrentTrackDesc == null)
+            {
+                return;
+            }
             float animDuration = CurrentTrackDesc.FreeSpinDuration;
             if (animDuration > 0.0f)
             {
