@@ -84,9 +84,9 @@ namespace Zalnevel
         {
             get
             {
-                // The larger of the two key counts minus one; it is used as the edit index range
+                // The smaller of the two key counts minus one; it is used as the edit index range
                 // even though the lists may differ in length.
-                return Mathf.Max(BallKeys.Count - 1, WheelKeys.Count - 1);
+                return Mathf.Min(BallKeys.Count - 1, WheelKeys.Count - 1);
             }
         }
 
@@ -207,9 +207,11 @@ namespace Zalnevel
 
                 // Resamples at 1/60 s, starting at zero, so later lookups can index keys directly
                 // with floor(time * FPS).
+                float ballStartTime = BallKeys[TrackEdit.StartKey].Time;
                 for (float testTime = 0.0f; testTime <= BallKeys[BallKeys.Count - 1].Time; testTime += optFrameDuration)
                 {
-                    optKeys.Add(new BallAnimKey(testTime, ApproximateBallPosition(testTime), GetBallSound(testTime), ApproximateBallVolume(testTime)));
+                    float relTime = testTime - ballStartTime;
+                    optKeys.Add(new BallAnimKey(testTime, ApproximateBallPosition(relTime), GetBallSound(relTime), ApproximateBallVolume(relTime)));
                 }
                 BallKeys = optKeys;
             }
@@ -219,9 +221,10 @@ namespace Zalnevel
                 List<WheelAnimKey> optKeys = new List<WheelAnimKey>();
                 float optFrameDuration = 1.0f / FPS;
 
+                float wheelStartTime = WheelKeys[TrackEdit.StartKey].Time;
                 for (float testTime = 0.0f; testTime <= WheelKeys[WheelKeys.Count - 1].Time; testTime += optFrameDuration)
                 {
-                    optKeys.Add(new WheelAnimKey(testTime, ApproximateWhellAngle(testTime)));
+                    optKeys.Add(new WheelAnimKey(testTime, ApproximateWhellAngle(testTime - wheelStartTime)));
                 }
                 WheelKeys = optKeys;
             }
