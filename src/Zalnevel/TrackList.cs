@@ -95,8 +95,8 @@ namespace Zalnevel
             {
                 try
                 {
-                    // A failed track is skipped but the stream is not realigned, so the tracks
-                    // after it read from a shifted position. The logged count is the header value,
+                    // A failed track ends the read, since the tracks after it cannot be located
+                    // in the stream. The logged count is the header value,
                     // not the number loaded.
                     Track track = new Track(reader);
                     this.Tracks.Add(track);
@@ -104,6 +104,7 @@ namespace Zalnevel
                 catch (Exception _e)
                 {
                     Debug.LogException(_e);
+                    throw;
                 }
             }
 
