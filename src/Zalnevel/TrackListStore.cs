@@ -18,6 +18,7 @@ namespace Zalnevel
             //初始化两种球的轨道数据
             Init(BallType.B18);
             Init(BallType.B21);
+            m_Tracks.Sort((a, b) => a.Track.AnimationDuration.CompareTo(b.Track.AnimationDuration));
         }
 
         /// <summary>
@@ -84,7 +85,7 @@ namespace Zalnevel
             // reaching _Max. The range is the first fitting track up to the last one below _Max.
             foreach (TrackDesc track in m_Tracks)
             {
-                if (firstResultIndex == -1 && track.Track.AnimationDuration >= _Min && track.Track.AnimationDuration <= _Max)
+                if (firstResultIndex == -1 && track.Track.AnimationDuration >= _Min && track.Track.AnimationDuration < _Max)
                 {
                     firstResultIndex = trackIndex;
                 }
