@@ -131,17 +131,24 @@ namespace WuKongWithSeaEx
 			this.Add1(40f, this.cricle1, 2.9f, this.GetFishType(50));
 			this.Add1(30f, this.cricle1, 2.1f, this.GetFishType(90));
 			Fish instance = Fish.GetInstance(data.fish_id[120], data.fish_kind[120], this.cricle1.position, 0, null);
-			instance.transform.parent = this.cricle1;
-			instance.transform.localEulerAngles = new Vector3(0f, 270f, 0f);
+			if (instance != null)
+			{
+				instance.transform.parent = this.cricle1;
+				instance.transform.localEulerAngles = new Vector3(0f, 270f, 0f);
+			}
 			this.fishIndex++;
 			this.Add2(50f, this.cricle2, 3.7f, this.GetFishType(0x79));
 			this.Add2(40f, this.cricle2, 2.9f, this.GetFishType(0xab));
 			this.Add2(30f, this.cricle2, 2.1f, this.GetFishType(0xd3));
 			Fish fish = Fish.GetInstance(data.fish_id[0xf1], data.fish_kind[0xf1], this.cricle2.position, 0, null);
-			fish.transform.parent = this.cricle2;
-			fish.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
-			FishManager.instance.AddFish(fish);
-			FishManager.instance.AddFish(instance);
+			if (fish != null)
+			{
+				fish.transform.parent = this.cricle2;
+				fish.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
+				FishManager.instance.AddFish(fish);
+			}
+			if (instance != null)
+				FishManager.instance.AddFish(instance);
 		}
 
 		private int GetFishType(int i)
