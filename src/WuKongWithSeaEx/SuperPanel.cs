@@ -571,6 +571,8 @@ namespace WuKongWithSeaEx
             ClearSpecialUser();
             ClearWinControlData();
             ClearFish();
+            specialUser.Clear();
+            iSuserIDdel = true;
         }
 
         public void FishControl()
