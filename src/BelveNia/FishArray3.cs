@@ -34,6 +34,7 @@ namespace BelveNia
             Fish f = Fish.GetInstance(fishId, fishKind, point, ftype);
             if (f == null)
             {
+                parent.localEulerAngles = Vector3.zero;
                 return;
             }
             if (fishKind == 30)
@@ -58,6 +59,7 @@ namespace BelveNia
             Fish f = Fish.GetInstance(fishId, fishKind, point, ftype);
             if (f == null)
             {
+                parent.localEulerAngles = Vector3.zero;
                 return;
             }
             if (fishKind == 30)
