@@ -56,6 +56,7 @@ namespace WuKongWithSeaEx
 			Fish instance = Fish.GetInstance(item, num2, position, ftype, null);
 			if (instance == null)
 			{
+				parent.localEulerAngles = Vector3.zero;
 				return;
 			}
 			if (num2 == 0x18)
@@ -85,6 +86,7 @@ namespace WuKongWithSeaEx
 			Fish instance = Fish.GetInstance(item, num2, position, ftype, null);
 			if (instance == null)
 			{
+				parent.localEulerAngles = Vector3.zero;
 				return;
 			}
 			if (num2 == 0x18)
