@@ -38,11 +38,11 @@ namespace WuKongWithSeaEx
 			parent.Rotate(Vector3.forward, angle);
 			Vector3 position = parent.up * rid + parent.position;
 			Fish instance = Fish.GetInstance(fId, fKind, position, fishType, null);
+			parent.localEulerAngles = Vector3.zero;
 			if (null == instance)
 			{
 				return;
 			}
-			parent.localEulerAngles = Vector3.zero;
 			if (fKind == 24)
 			{
 				// Kind 24 fish are tinted red.
@@ -80,27 +80,25 @@ namespace WuKongWithSeaEx
 			this.Add(this.c4, 13f, this.cricle2, 1.7f, this.GetFishType(221));
 			// The centre fish use the fixed entries 235 and 234, after the rings have used 0..233.
 			Fish instance = Fish.GetInstance(data.fish_id[235], data.fish_kind[235], this.cricle2.position, 0, null);
-			// A null here returns before the second centre fish is added and before any ring is
-			// released.
-			if (null == instance)
+			// A null here skips only that centre fish; the other centre fish and the rings are
+			// still released.
+			if (null != instance)
 			{
-				return;
+				instance.transform.parent = this.cricle2;
+				instance.transform.localPosition = new Vector3(instance.transform.localPosition.x, instance.transform.localPosition.y, -1f);
+				instance.transform.localEulerAngles = new Vector3(270f, 90f, 0f);
+				this.c5.Add(instance);
+				FishManager.instance.AddFish(instance);
 			}
-			instance.transform.parent = this.cricle2;
-			instance.transform.localPosition = new Vector3(instance.transform.localPosition.x, instance.transform.localPosition.y, -1f);
-			instance.transform.localEulerAngles = new Vector3(270f, 90f, 0f);
-			this.c5.Add(instance);
-			FishManager.instance.AddFish(instance);
 			Fish instance2 = Fish.GetInstance(data.fish_id[234], data.fish_kind[234], this.cricle1.position, 0, null);
-			if (null == instance2)
+			if (null != instance2)
 			{
-				return;
+				instance2.transform.parent = this.cricle1;
+				instance2.transform.localPosition = new Vector3(instance2.transform.localPosition.x, instance2.transform.localPosition.y, -1f);
+				instance2.transform.localEulerAngles = new Vector3(270f, 90f, 0f);
+				FishManager.instance.AddFish(instance2);
+				this.c5.Add(instance2);
 			}
-			instance2.transform.parent = this.cricle1;
-			instance2.transform.localPosition = new Vector3(instance2.transform.localPosition.x, instance2.transform.localPosition.y, -1f);
-			instance2.transform.localEulerAngles = new Vector3(270f, 90f, 0f);
-			FishManager.instance.AddFish(instance2);
-			this.c5.Add(instance2);
 			// Outer rings leave first, 2 s apart. The centre fish leave last, at 26 s.
 			base.StartCoroutine(this.SwimForward(this.c1, 18f));
 			base.StartCoroutine(this.SwimForward(this.c2, 20f));
