@@ -175,9 +175,9 @@ namespace HallUI
             var loadPic = new WWW(url);
             yield return loadPic;
 
-            // After the initial yield, polling continues until both progress and isDone report
-            // completion before the texture is read.
-            while (loadPic.progress < 1 || !loadPic.isDone)
+            // After the initial yield, polling continues until isDone reports completion before
+            // the texture is read.
+            while (!loadPic.isDone)
             {
                 yield return new WaitForEndOfFrame();
             }
@@ -216,7 +216,7 @@ namespace HallUI
             var loadPic = new WWW(url);
             yield return loadPic;
 
-            while (loadPic.progress < 1 || !loadPic.isDone)
+            while (!loadPic.isDone)
             {
                 yield return new WaitForEndOfFrame();
             }
