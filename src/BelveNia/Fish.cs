@@ -170,7 +170,7 @@ namespace BelveNia
 		{
 			// Builds the fish, then starts it swimming along forward; speed is set after the
 			// coroutine starts, which is still before its first path is built.
-			Fish fishData = GetInstance (id, type, start); 
+			Fish fishData = GetInstance (id, type, start, 0, parent); 
 			if (fishData) {
 				fishData.SwimForward (start, forward);
 				fishData.speed = sp;
