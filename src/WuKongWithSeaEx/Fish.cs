@@ -183,7 +183,7 @@ namespace WuKongWithSeaEx
 		/// </summary>
 		public static Fish GetInstance(int id, int type, Vector3 start, Vector3 forward, int ext_type, int sp = 15, Transform parent = null)
 		{
-			Fish fh = Fish.GetInstance(id, type, start, ext_type);
+			Fish fh = Fish.GetInstance(id, type, start, ext_type, parent);
 			if (fh)
 			{
 				fh.SwimForward(start, forward, 15);
