@@ -146,9 +146,9 @@ namespace BelveNia
         void SweepFish(int fishId, int kind = -1) {
             List<int> list = new List<int>();
             foreach (Fish fish in fishList) {
-                // Only fish visible to the scene camera are included, and kind -1 selects every
-                // visible fish.
-                if (fish != null && checkFishInScreen(fish.transform)) {
+                // Only live fish visible to the scene camera, the bomb aside, are included, and
+                // kind -1 selects every such fish.
+                if (fish != null && !fish.isDead && fish.fishId != fishId && checkFishInScreen(fish.transform)) {
                     if (kind == fish.kind) {
                         list.Add(fish.fishId);
                     }else if (kind == -1) {
