@@ -259,6 +259,10 @@ namespace WuKongWithSeaEx
             Add(15, cricle2, 1f);
 
             Fish fish =  Fish.GetInstance(data.fish_id[209], data.fish_kind[209], cricle2.position, 0, cricle2.parent);
+            if (fish == null)
+            {
+                return;
+            }
             fish.transform.parent = cricle2;
             fish.transform.localEulerAngles = new Vector3(90, 90, 0);
             // A small negative z puts the centre fish just in front of the ring fish.
