@@ -179,6 +179,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALookupThatFailedIsTriedAgainWhenTheCenterIsBack()
+		{
+			int port = center.Port;
+			center.Dispose();
+			Assert.False(Expect<HNHallLoginCenterResultEvent>(HNHallEventID.Hall_LoginCenterSeverResult_Event, Plat.StartConnectCenterSever).Result);
+			using CenterServer back = new CenterServer(port, hall.Port, 0);
+			Connect();
+			Assert.Equal(hall.Port, Plat.SeverPort);
+		}
+
+		[Fact]
 		public void PermanentListenersSurviveClearAndEventsFromThreadsArriveOnTheMainThread()
 		{
 			int mainThread = Thread.CurrentThread.ManagedThreadId, seenOn = 0, normal = 0;
