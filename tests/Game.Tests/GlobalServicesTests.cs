@@ -434,6 +434,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASoundPausedForARecordingPlaysOnToItsEndWhenTheRecordingIsCancelled()
+		{
+			HNMusicPlayLifeTime coin = HNAudioManager.Instance.Play(AudioClip.Create("coin", 44100 * 2, 1, 44100, false), 1f, 1f);
+			Player.RunFor(0.5f);
+			Assert.True(VoiceChatRecord.Instance.StartRecord());
+			Player.RunFor(1f);
+			VoiceChatRecord.Instance.CancelRecord();
+			Player.RunFor(1f);
+			Assert.True(coin.IsPlaying && coin.Audio.isPlaying);
+			Player.RunFor(1.5f);
+			Assert.False(coin.IsPlaying);
+		}
+
+		[Fact]
 		public void HoldToTalkRecordsUploadsAndSendsTheVoiceAndAReceivedVoiceDownloadsAndPlaysWithTheMusicPaused()
 		{
 			hall.AddAccount("player2", Pass);
