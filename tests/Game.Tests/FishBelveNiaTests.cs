@@ -286,6 +286,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStepOfTheMultipleKeepsThePoweredCannonPowered()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			game.IonChance = 1;
+			game.IonSeconds = 30f;
+			ShootPlatform mine = Join();
+			ShootAt(5, mine);
+			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
+			Assert.True(mine.superPower.gameObject.activeSelf);
+			Click("platform0/mulripleBut/PlusButton");
+			Bullect[] before = FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>();
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			Bullect shot = null;
+			RunUntil(() => (shot = FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().FirstOrDefault(b => !before.Contains(b))) != null);
+			Assert.Equal("bullet_5", shot.name);
+		}
+
+		[Fact]
 		public void PlayersWhoSitDownGetACannonAndLoseItWhenTheyLeave()
 		{
 			Join();
@@ -406,6 +425,36 @@ namespace Game.Tests
 			panel.AddFishControlItem();
 			RunUntil(() => Rows(panel.specialUserDemo, "id").Length == 1);
 			Assert.Equal((HallServer.SuperUserID, (byte)20, 3), (game.Specials[0].UserID, game.Specials[0].Kind, game.Specials[0].Left));
+		}
+
+		[Fact]
+		public void TheSuperUsersPanelListsEachRowOnceAfterASwitchAndAfterReopening()
+		{
+			LoginAsSuperUser();
+			Join();
+			Transform superBtn = FishGameUI.instance.transform.Find("superBtn");
+			RunUntil(() => superBtn.gameObject.activeSelf);
+			FishGameUI.instance.SuperAccount();
+			SuperPanel panel = FishGameUI.instance.superPanel.GetComponent<SuperPanel>();
+			panel.SpecalFishActive.isOn = true;
+			panel.EnablefishControl();
+			RunUntil(() => panel.fishControlAddBtn.interactable);
+			panel.fishID.text = "1000";
+			panel.fishNumber.text = "3";
+			panel.fishRate.text = "100";
+			panel.AddFishControlItem();
+			RunUntil(() => Rows(panel.specialUserDemo, "id").Length == 1);
+
+			panel.active.isOn = true;
+			panel.EnableWinControl();
+			RunUntil(() => panel.winControlAddBtn.interactable);
+			RunFor(0.3f);
+			Assert.Equal(new[] { "1000" }, Rows(panel.specialUserDemo, "id"));
+
+			panel.Close();
+			FishGameUI.instance.SuperAccount();
+			RunFor(0.5f);
+			Assert.Equal(new[] { "1000" }, Rows(panel.specialUserDemo, "id"));
 		}
 
 		[Fact]
