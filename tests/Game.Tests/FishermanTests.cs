@@ -283,6 +283,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APoweredCannonStaysPoweredWhenTheMultipleChanges()
+		{
+			game.OnlyKind = 5;
+			game.CatchChance = 1;
+			game.IonChance = 1;
+			game.IonSeconds = 30f;
+			ShootPlatform mine = Join();
+			ShootAt(5, mine);
+			RunUntil(() => FishManager.instance.killedFishList[5] == 1 && !FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any());
+			Click("platform0/mulripleBut/PlusButton");
+			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
+			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any());
+			Assert.Equal("bullet_5", FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Single().name);
+		}
+
+		[Fact]
+		public void ACoinPillarRisesThenSlidesOneStepASecond()
+		{
+			game.OnlyKind = 10;
+			game.CatchChance = 1;
+			ShootPlatform mine = Join();
+			RunFor(3.1f);
+			ShootAt(10, mine);
+			Transform pillar = null;
+			RunUntil(() => (pillar = mine.moneyLabel.transform.Cast<Transform>().FirstOrDefault(t => t.name == "CoinPillar_1")) != null);
+			// It rises for half a second, slides 26 left 0.8 s later, then once a second.
+			RunFor(1.6f);
+			Assert.Equal(45f - 26f, pillar.localPosition.x, 1);
+		}
+
+		[Fact]
 		public void PlayersWhoSitDownGetACannonAndLoseItWhenTheyLeave()
 		{
 			Join();
