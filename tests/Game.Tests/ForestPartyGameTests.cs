@@ -356,8 +356,9 @@ namespace Game.Tests
 			Assert.Equal("超端设置失败!错误信息:当前不在下注状态", Tip());
 			// The bets of one player (by nickname) or all; the refresh brings the stock after its decay.
 			Dropdown users = UI("ChaoDuan/OtherBetPanel/title/SelectUser").GetComponent<Dropdown>();
-			Wait(() => users.options.Count == 2);
-			users.value = 1;
+			Wait(() => users.options.Count == 4);
+			Assert.Equal(new[] { "全部用户", "真实用户", "虚拟用户" }, users.options.GetRange(0, 3).ConvertAll(o => o.text).ToArray());
+			users.value = 3;
 			Wait(() => ReceiveData.Instance.OtherBet[7] == 10);
 			Wait(() => Text("ChaoDuan/OtherBetPanel/BetRecord/Item08/value/Text") == "10");
 			Click("ChaoDuan/TopPanel/RefreshButton");
