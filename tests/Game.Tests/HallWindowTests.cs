@@ -348,7 +348,28 @@ namespace Game.Tests
 			const string bind = Windows + "BindPhoneWindow(Clone)/bg/";
 			Type(bind + "InputPanel/PhoneInputField", "13912345678");
 			Click(bind + "InputPanel/GetCodeButton");
-			Wait(() => hall.SmsCodes.ContainsKey("13912345678"));
+			Wait(() => hall.SmsCodes.ContainsKey("13912345678") && !Shows("正在获取验证码，请稍后..."));
+			Type(bind + "InputPanel/VerifyCodeInputField", hall.SmsCodes["13912345678"]);
+			Click(bind + "SureButton");
+			Wait(() => Shows("绑定成功"));
+			Assert.Equal("13912345678", me.Phone);
+		}
+
+		[Fact]
+		public void TheForcedBindBoxBindsOnlyWithTheRequestedCode()
+		{
+			me.Phone = null;
+			EnterHall();
+			const string bind = Windows + "BindPhoneWindow(Clone)/bg/";
+			Wait(() => Shows("获取校验码"));
+			Type(bind + "InputPanel/PhoneInputField", "13912345678");
+			Type(bind + "InputPanel/VerifyCodeInputField", "123456");
+			Click(bind + "SureButton");
+			Wait(() => Shows("验证码输入错误，请重新输入!"));
+			Assert.Null(me.Phone);
+
+			Click(bind + "InputPanel/GetCodeButton");
+			Wait(() => hall.SmsCodes.ContainsKey("13912345678") && !Shows("正在获取验证码，请稍后..."));
 			Type(bind + "InputPanel/VerifyCodeInputField", hall.SmsCodes["13912345678"]);
 			Click(bind + "SureButton");
 			Wait(() => Shows("绑定成功"));
