@@ -279,6 +279,8 @@ namespace Game.Tests
 
 			// The banker cannot bet; the other player's bet is the banker's win or loss.
 			WaitState(GameState.GS_BET);
+			// The begin message's banker data gives the rounds banked so far, the first one here.
+			Wait(() => Text("BankerInfo/JuNumber") == "1");
 			Click("Scene/EastRect");
 			Assert.Equal("庄家是自己，不能下注！", Text("Note/NoteText"));
 			other.Send(MainId.MDM_GM_GAME_NOTIFY, (uint)GameCommonDefine.GAMEMESSAGE.SUB_C_PLACE_JETTON, new TagXiaZhu { iBetArea = 0, iChouMaType = 2 });
