@@ -149,6 +149,10 @@ namespace Game.Tests
 			Wait(() => Shows("取款成功"));
 			Assert.Equal("9500", Text(Bar + "PersionInfo/Gold/GoldNum"));
 			Click(Box + "SureButton");
+			// Back on the draw panel, a confirm with the fields left empty withdraws nothing.
+			Click(bank + "ButtonTab/BankButton");
+			Click(tab + "BankPanel/DrawPanel/Button/sure");
+			Wait(() => Shows("请输入取出金额!"));
 
 			Click(bank + "ButtonTab/DonateButton");
 			Type(tab + "DonatePanel/Target/InputField", other.UserID.ToString());
@@ -265,6 +269,16 @@ namespace Game.Tests
 				new[] { Text(item + "bg/NickName"), Text(item + "bg/Score"), Text(item + "bg/NameID"), Text(item + "bg/Time") });
 			Click(item.TrimEnd('/'));
 			Assert.Equal(new[] { "player2", "-30" }, new[] { Text(item + "RecordDetailPanel/DetailItem1/Name"), Text(item + "RecordDetailPanel/DetailItem1/Score") });
+
+			// A later round shows when the window is opened again.
+			Click(Windows + "Record(Clone)/bg/returnBtn");
+			Wait(() => !Player.Target(Windows + "Record(Clone)").activeSelf);
+			hall.Records.Add(new PlayRecord { NameID = (uint)GameList.百人牛牛, Password = "112233", Users = new[] { other.UserID, me.UserID }, Scores = new[] { 50, -50 }, Time = start });
+			Click(Bar + "SwitchPanel/RecordBtn");
+			Wait(() => Text(item + "bg/DeskNo") == "112233");
+			Assert.Equal(new[] { "player2", "50" }, new[] { Text(item + "bg/NickName"), Text(item + "bg/Score") });
+			Click(item.TrimEnd('/'));
+			Assert.Equal(new[] { "player1", "-50" }, new[] { Text(item + "RecordDetailPanel/DetailItem1/Name"), Text(item + "RecordDetailPanel/DetailItem1/Score") });
 
 			// The login scene's end asked the web server for the service numbers.
 			Wait(() => FeatureConfig.Instance.CustomTel != "400000000");
