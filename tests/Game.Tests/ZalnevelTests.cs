@@ -514,6 +514,101 @@ namespace Game.Tests
 			Assert.Equal(0, CellOf(CellType.Number1).ChipCount);
 		}
 
+		[Fact]
+		public void RepeatOnCellsNearTheTableLimitAsksOnlyTheBetThatFits()
+		{
+			game.SumLimit = 300;
+			BetsAsked asked = new BetsAsked(game);
+			room.Game = asked;
+			Join();
+			BetOn(ChipType.Blue, CellType.Number7);
+			Click("Roulette/Desk/Tablo/Cells/Number8");
+			Until(() => Me0.TotalBet == 200);
+			Click("ZalnevelUI/Canvas/GUIControlBar/RepeatCells");
+			Until(() => Me0.TotalBet == 300);
+			// The undo comes to the server after every bet the repeat sent.
+			Click("ZalnevelUI/Canvas/GUIControlBar/Undo");
+			Until(() => Me0.TotalBet == 200);
+			Assert.Equal(3, asked.Count);
+		}
+
+		[Fact]
+		public void RepeatOnCellsAsksNoBetOnACellAtItsMaximum()
+		{
+			game.AreaLimit = 150;
+			BetsAsked asked = new BetsAsked(game);
+			room.Game = asked;
+			Join();
+			BetOn(ChipType.Blue, CellType.Number7);
+			Click("ZalnevelUI/Canvas/GUIControlBar/Chips/Green");
+			Click("Roulette/Desk/Tablo/Cells/Number8");
+			Until(() => Me0.TotalBet == 150);
+			Click("ZalnevelUI/Canvas/GUIControlBar/Chips/Blue");
+			Click("ZalnevelUI/Canvas/GUIControlBar/RepeatCells");
+			Until(() => CellOf(CellType.Number8).GetChipsCostByOwner(Me0) == 150);
+			Click("ZalnevelUI/Canvas/GUIControlBar/Undo");
+			Until(() => Me0.TotalBet == 150);
+			Assert.Equal(3, asked.Count);
+		}
+
+		[Fact]
+		public void RepeatOnCellsWithMoneyForOneChipAsksOneBet()
+		{
+			hall.Accounts.Find(a => a.UserID == HallServer.SuperUserID).Money = 300;
+			BetsAsked asked = new BetsAsked(game);
+			room.Game = asked;
+			LoginAsSuperUser();
+			Join();
+			BetOn(ChipType.Blue, CellType.Number7);
+			Click("Roulette/Desk/Tablo/Cells/Number8");
+			Until(() => Me0.TotalBet == 200 && Me0.Money == 100);
+			Click("ZalnevelUI/Canvas/GUIControlBar/RepeatCells");
+			Until(() => Me0.TotalBet == 300 && Me0.Money == 0);
+			Click("ZalnevelUI/Canvas/GUIControlBar/Undo");
+			Until(() => Me0.TotalBet == 200);
+			Assert.Equal(3, asked.Count);
+		}
+
+		[Fact]
+		public void ATrayOfFewChipsGetsNoSecondSetWhenTheRoundPays()
+		{
+			hall.Accounts.Find(a => a.UserID == Other).Money = 100;
+			Join();
+			Until(() => Table.CurrentState == GameStateEnum.FreeeState || Table.CurrentState == GameStateEnum.PayChipToPlayers);
+			Seat(Other, 2);
+			Until(() => !Table.GetPlayer(2).Leave);
+			ChipStack tray = Table.GetPlayer(2).GUIChipTray.GetTrayStack();
+			// 100 splits over the 10 and the 50 chip: five red and one green.
+			Assert.Equal(6, tray.Count);
+			WaitFor(GameStateEnum.PayChipToPlayers);
+			WaitFor(GameStateEnum.FreeeState);
+			Assert.Equal(6, tray.Count);
+		}
+
+		/// <summary>The room's roulette hook, counting the bets the player asks for before the game takes or refuses them.</summary>
+		class BetsAsked : IRoomGame, IRoomOpenDesk
+		{
+			readonly ZalnevelGame game;
+			int count;
+			public int Count { get { return System.Threading.Volatile.Read(ref count); } }
+
+			public BetsAsked(ZalnevelGame game)
+			{
+				this.game = game;
+			}
+
+			public byte Station(RoomServer room, RoomServer.Desk desk) { return game.Station(room, desk); }
+			public byte[] StationData(RoomServer room, RoomServer.Desk desk, RoomServer.Session user) { return game.StationData(room, desk, user); }
+			public void OnGameBegin(RoomServer room, RoomServer.Desk desk) { game.OnGameBegin(room, desk); }
+
+			public void OnGameMessage(RoomServer room, RoomServer.Session user, uint assID, byte[] body)
+			{
+				if (assID == ProtocolID.ASS_USER_BET && ((C_S_UserBetMsg)HNNetToolKit.Instance.BytesToStruct(body, typeof(C_S_UserBetMsg))).i64Money > 0)
+					System.Threading.Interlocked.Increment(ref count);
+				game.OnGameMessage(room, user, assID, body);
+			}
+		}
+
 		/// <summary>Another player at the table, through its own connection.</summary>
 		public class RawUser
 		{
