@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host's scene list: each scene the client loads, with the root objects and start components
-/// it holds (Unity's scene files are not here). Later issues add their scenes.
+/// it holds (Unity's scene files are not here).
 /// </summary>
 public static class Scenes
 {
