@@ -29,7 +29,7 @@ namespace Game.Tests
 		public BaccaratTests()
 		{
 			ComRoomInfo room = new ComRoomInfo();
-			room.uNameID = 11100200;
+			room.uNameID = (uint)GameList.百家乐;
 			room.uRoomID = 9;
 			room.uDeskCount = 1;
 			room.uDeskPeople = 180;
@@ -70,9 +70,9 @@ namespace Game.Tests
 			Wait(() => events.OfType<HNRoomUserSitEvent>().Any());
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(RoomSocket.Instance);
 			// The game's bundle as the Transitional scene leaves it loaded (its art is placeholders).
-			string bundle = AssetBundleStr.GetGameResourceBundle(11100200);
+			string bundle = AssetBundleStr.GetGameResourceBundle((int)GameList.百家乐);
 			AssetsManager.AssetManager.Instance.AddLoadedAsset(new AssetsManager.AssetInfo(bundle) { Bundle = AssetBundle.LoadFromMemory(new byte[0]) });
-			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName(11100200);
+			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName((int)GameList.百家乐);
 			UnityEngine.SceneManagement.SceneManager.LoadScene("11100200");
 			Wait(() => UserInfoUI.Instance != null && Text("GameUI/UserInfo/UserName_Text") == hall.Accounts.Find(a => a.UserID == PersonalData.Instance.UserInfo.UserID).Name);
 		}

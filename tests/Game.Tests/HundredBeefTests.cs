@@ -37,7 +37,7 @@ namespace Game.Tests
 			hall.AddAccount("player2", Pass).Money = 1000000;
 			hall.AddAccount("player3", Pass).Money = 1000000;
 			ComRoomInfo room = new ComRoomInfo();
-			room.uNameID = 11100500;
+			room.uNameID = (uint)GameList.百人牛牛;
 			room.uRoomID = 5;
 			room.uDeskCount = 1;
 			room.uDeskPeople = 180;
@@ -52,8 +52,8 @@ namespace Game.Tests
 			PersonalData.Instance.UserInfo.NickName = "player1";
 			PersonalData.Instance.UserInfo.Money = hall.Accounts[0].Money;
 			// The game's bundle, as the hall loads it before the scene: blank prefabs for the chips and cards.
-			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName(11100500);
-			AssetInfo bundle = new AssetInfo(AssetBundleStr.GetGameResourceBundle(11100500));
+			HNSingleton<ResourceCacheManager>.Instance.SetGameResourceBundleName((int)GameList.百人牛牛);
+			AssetInfo bundle = new AssetInfo(AssetBundleStr.GetGameResourceBundle((int)GameList.百人牛牛));
 			bundle.Bundle = AssetBundle.LoadFromMemory(new byte[0]);
 			AssetManager.Instance.AddLoadedAsset(bundle);
 		}
@@ -445,7 +445,7 @@ namespace Game.Tests
 				checkCode = (uint)((((MSG_S_ConnectSuccess)HNNetToolKit.Instance.BytesToStruct(body, typeof(MSG_S_ConnectSuccess))).i64CheckCode - PlatFormConfig.Instance.SecretKey) / 23);
 				new System.Threading.Thread(Read) { IsBackground = true }.Start();
 				MSG_GR_S_RoomLogon logon = new MSG_GR_S_RoomLogon();
-				logon.uNameID = 11100500;
+				logon.uNameID = (uint)GameList.百人牛牛;
 				logon.dwUserID = id;
 				sbyte[] pass = HNNetToolKit.Instance.StringToSbyteArray(Pass);
 				Array.Copy(pass, logon.szMD5Pass, pass.Length);

@@ -62,7 +62,7 @@ namespace Game.Tests
 		static ComRoomInfo Room(uint rule, uint deskPeople)
 		{
 			ComRoomInfo room = new ComRoomInfo();
-			room.uNameID = 11100200;
+			room.uNameID = (uint)GameList.百家乐;
 			room.uRoomID = 7;
 			room.uDeskCount = 3;
 			room.uDeskPeople = deskPeople;
@@ -346,7 +346,7 @@ namespace Game.Tests
 			readonly List<HNPackage> received = new List<HNPackage>();
 			readonly uint checkCode;
 
-			public RawUser(int port, int id, uint nameID = 11100200)
+			public RawUser(int port, int id, uint nameID = (uint)GameList.百家乐)
 			{
 				Tcp = new TcpClient("127.0.0.1", port);
 				// The handshake's check code goes back in every package, as the client's socket does.

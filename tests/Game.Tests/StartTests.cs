@@ -189,7 +189,7 @@ namespace Game.Tests
 		[Fact]
 		public void LoadLevelLoadsAGamesBundlesThenItsSceneAndGoesBackToTheHall()
 		{
-			const int baccarat = 11100200;
+			const int baccarat = (int)GameList.百家乐;
 			Player.Scenes[baccarat.ToString()] = () => Player.Root("GameRoot");
 			StartToLogin();
 			bool downloaded = false;
