@@ -77,9 +77,9 @@ namespace Server
                 {
                     switch (form.GetValueOrDefault("action"))
                     {
-                        case "GetConfigByKey": reply = Json(Features.Select(f => (object)new { AttrKey = f.Key, AdrOpen = f.Value })); break;
-                        case "GetServiceInfo": reply = Json(ServiceInfo.Select(p => (object)new { ParaName = p.Key, ParaValue = p.Value })); break;
-                        case "GetShareInfo": reply = Json(ShareInfo.Select(p => (object)new { ParaName = p.Key, ParaValue = p.Value })); break;
+                        case "GetConfigByKey": reply = Json(Features.Select(f => new { AttrKey = f.Key, AdrOpen = f.Value })); break;
+                        case "GetServiceInfo": reply = Json(ServiceInfo.Select(p => new { ParaName = p.Key, ParaValue = p.Value })); break;
+                        case "GetShareInfo": reply = Json(ShareInfo.Select(p => new { ParaName = p.Key, ParaValue = p.Value })); break;
                     }
                 }
             }

@@ -108,12 +108,12 @@ namespace Server
                     switch (type)
                     {
                         case "GetSystemMsg":
-                            return List(Notices.Select(n => (object)new { n.ID, MTitle = n.Title, MContent = n.Content, n.AddTime, n.SortID }));
+                            return List(Notices.Select(n => new { n.ID, MTitle = n.Title, MContent = n.Content, n.AddTime, n.SortID }));
                         case "GetFamilyList":
                             if (Family.Count == 0) AddFamily("家族公告", "本周家族赛周六晚八点开始。");
-                            return List(Family.Select(f => (object)new { ID = f.ID.ToString(), f.Title, CONTENT = f.Content, f.ImgAddress }));
+                            return List(Family.Select(f => new { ID = f.ID.ToString(), f.Title, CONTENT = f.Content, f.ImgAddress }));
                         case "GetMobilePayConfig":
-                            return List(Goods.Select(g => (object)new { ID = g.ID.ToString(), PayRMB = g.PayRMB.ToString(), PayChip = g.PayChip.ToString(), g.Remark, GameType = q.GetValueOrDefault("GameType"), stype = g.stype.ToString() }));
+                            return List(Goods.Select(g => new { ID = g.ID.ToString(), PayRMB = g.PayRMB.ToString(), PayChip = g.PayChip.ToString(), g.Remark, GameType = q.GetValueOrDefault("GameType"), stype = g.stype.ToString() }));
                         case "AddOrder":
                             ShopGood good = Goods.Find(g => g.ID.ToString() == q.GetValueOrDefault("serialNumber") && g.PayRMB.ToString() == q.GetValueOrDefault("payMoney"));
                             if (good == null || Hall?.Accounts.Find(a => a.Name == q.GetValueOrDefault("userName")) == null)
@@ -137,7 +137,7 @@ namespace Server
                     switch (action)
                     {
                         case "PrizeList":
-                            return Content(Prizes.Select(p => (object)new { Award_ID = p.ID, Award_Name = p.Name, Award_Pic = p.Pic, Award_Num = p.Num, Award_MoneyCost = p.Cost, Award_Type = p.Type }));
+                            return Content(Prizes.Select(p => new { Award_ID = p.ID, Award_Name = p.Name, Award_Pic = p.Pic, Award_Num = p.Num, Award_MoneyCost = p.Cost, Award_Type = p.Type }));
                         case "Exchange":
                             Prize prize = Prizes.Find(p => p.ID.ToString() == q.GetValueOrDefault("prizeid"));
                             string refused = user == null || prize == null ? "奖品不存在" : prize.Num <= 0 ? "奖品已兑完" : user.Tickets < prize.Cost ? "奖券不足" : null;
@@ -147,7 +147,7 @@ namespace Server
                             Exchanges.Add((user.UserID, prize.Name, Hall.Now()));
                             return JsonSerializer.Serialize(new { rs = 1, msg = "兑换成功" });
                         case "ExchangeHistory":
-                            return Content(Exchanges.Where(e => e.UserID == user?.UserID).Select(e => (object)new { Award_Name = e.Prize, AddTime = e.Time.ToString("yyyy-MM-dd HH:mm") }));
+                            return Content(Exchanges.Where(e => e.UserID == user?.UserID).Select(e => new { Award_Name = e.Prize, AddTime = e.Time.ToString("yyyy-MM-dd HH:mm") }));
                     }
                 }
                 if (path == "api/tuiguang/tuigung.ashx")
