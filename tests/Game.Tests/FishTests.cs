@@ -31,7 +31,7 @@ namespace Game.Tests
 		protected readonly RoomServer server;
 		protected readonly FishGame game;
 		protected readonly uint nameID;
-		readonly List<Player2> others = new List<Player2>();
+		readonly List<RawUser> others = new List<RawUser>();
 		bool loggedIn;
 
 		protected FishTest(uint nameID, FishGame game)
@@ -95,7 +95,7 @@ namespace Game.Tests
 		{
 			RoomSocket.Free();
 			HNSingleton<GameListAdapter>.Instance.SetSocketSevice(null);
-			foreach (Player2 p in others) p.Tcp.Close();
+			foreach (RawUser p in others) p.Tcp.Close();
 			server.Dispose();
 			hall.Dispose();
 			GameListAdapter.isWithHall = false;
@@ -136,9 +136,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Another player at the desk, on a plain socket: logs in, sits and sends game messages.</summary>
-		protected Player2 Sit(int seat)
+		protected RawUser Sit(int seat)
 		{
-			Player2 p = new Player2(server.Port, Other, nameID);
+			RawUser p = new RawUser(server.Port, Other, nameID);
 			others.Add(p);
 			RunUntil(() => p.Has(RoomSocket.MDM_GR_LOGON, RoomSocket.ASS_GR_SEND_FINISH));
 			MSG_GR_S_UserSit sit = new MSG_GR_S_UserSit();
@@ -149,13 +149,13 @@ namespace Game.Tests
 			return p;
 		}
 
-		public class Player2
+		public class RawUser
 		{
 			public readonly TcpClient Tcp;
 			readonly List<HNPackage> received = new List<HNPackage>();
 			readonly uint checkCode;
 
-			public Player2(int port, int id, uint nameID)
+			public RawUser(int port, int id, uint nameID)
 			{
 				Tcp = new TcpClient("127.0.0.1", port);
 				byte[] head = new byte[HNPackage.HeadSize];

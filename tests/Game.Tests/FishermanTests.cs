@@ -92,7 +92,7 @@ namespace Game.Tests
 		[Fact]
 		public void ATapFiresFromTheOwnCannonAndCostsTheMultipleAnOtherPlayersShotShows()
 		{
-			Player2 other = Sit(1);
+			RawUser other = Sit(1);
 			ShootPlatform mine = Join();
 			AFish();
 			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
@@ -319,7 +319,7 @@ namespace Game.Tests
 			Join();
 			ShootPlatform his = FishGameUI.instance.platforms[3];
 			Assert.False(his.gameObject.activeSelf);
-			Player2 other = Sit(3);
+			RawUser other = Sit(3);
 			RunUntil(() => his.gameObject.activeSelf && his.connon != null);
 			Assert.Equal("player2", his.UserNameLabel.text);
 			// Seats 3-5 face down the table.
