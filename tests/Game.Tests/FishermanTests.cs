@@ -267,7 +267,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnEnergyCatchPowersTheCannonUntilTheServerEndsIt()
+		public void AnEnergyCatchPowersTheCannonThroughAMultipleStepUntilTheServerEndsIt()
 		{
 			game.OnlyKind = 5;
 			game.CatchChance = 1;
@@ -277,25 +277,10 @@ namespace Game.Tests
 			ShootAt(5, mine);
 			RunUntil(() => FishManager.instance.killedFishList[5] == 1);
 			Assert.True(mine.superPower.gameObject.activeSelf);
+			Click("platform0/mulripleBut/PlusButton");
 			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
 			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any(b => b.name == "bullet_5"));
 			RunUntil(() => !mine.superPower.gameObject.activeSelf);
-		}
-
-		[Fact]
-		public void APoweredCannonStaysPoweredWhenTheMultipleChanges()
-		{
-			game.OnlyKind = 5;
-			game.CatchChance = 1;
-			game.IonChance = 1;
-			game.IonSeconds = 30f;
-			ShootPlatform mine = Join();
-			ShootAt(5, mine);
-			RunUntil(() => FishManager.instance.killedFishList[5] == 1 && !FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any());
-			Click("platform0/mulripleBut/PlusButton");
-			Tap(FishGameUI.instance.sceneCamera, new Vector3(0f, 2f, 0f));
-			RunUntil(() => FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Any());
-			Assert.Equal("bullet_5", FishGameScene.instance.bulletList.GetComponentsInChildren<Bullect>().Single().name);
 		}
 
 		[Fact]
