@@ -454,11 +454,7 @@ namespace BelveNia
                 GameLogicTable.Instance.SwitchSpecial(0);
             // Requests fresh data so UpdateSwitchInfo sets the controls to match the new switch
             // state.
-            ClearWinControlData();
-            ClearSpecialUser();
-            ClearFish();
-            specialUser.Clear();
-            iSuserIDdel = true;
+            UpdateClearItme();
             GameLogicTable.Instance.UpdateSuperInfo();
         }
 
@@ -550,11 +546,7 @@ namespace BelveNia
             }
             else
                 GameLogicTable.Instance.SwitchControl(0);
-            ClearWinControlData();
-            ClearSpecialUser();
-            ClearFish();
-            specialUser.Clear();
-            iSuserIDdel = true;
+            UpdateClearItme();
             GameLogicTable.Instance.UpdateSuperInfo();
         }
 
@@ -602,6 +594,18 @@ namespace BelveNia
                 stockText.gameObject.SetActive(false);
             }
 
+        }
+
+        /// <summary>
+        /// 更新数据前先清理其他控制的信息
+        /// </summary>
+        void UpdateClearItme()
+        {
+            ClearWinControlData();
+            ClearSpecialUser();
+            ClearFish();
+            specialUser.Clear();
+            iSuserIDdel = true;
         }
 
         /// <summary>
@@ -671,11 +675,7 @@ namespace BelveNia
                 Destroy(item.gameObject);
             }
             // Special-user and fish rows and the specialUser map are cleared here as well.
-            this.ClearWinControlData();
-            ClearSpecialUser();
-            ClearFish();
-            specialUser.Clear();
-            iSuserIDdel = true;
+            UpdateClearItme();
             userID_List.Clear();
         }
 
