@@ -102,9 +102,7 @@ namespace  HallUI
             resultHttp.AddPostParam("type", "cardPay");
             resultHttp.AddPostParam("userName", userName);
             resultHttp.AddPostParam("cardNo", cardNo);
-            // The parameter name includes a trailing colon; the receiving service must expect
-            // exactly this key.
-            resultHttp.AddPostParam("cardPwd:", cardPwd);
+            resultHttp.AddPostParam("cardPwd", cardPwd);
             resultHttp.StartDown();
         }
 

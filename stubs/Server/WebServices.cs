@@ -125,9 +125,8 @@ namespace Server
                         case "PaySucceedByIOS":
                             return QueryOrder(Orders.Find(o => o.OrderID == q.GetValueOrDefault("OrderID")));
                         case "cardPay":
-                            // The client posts the card's password under "cardPwd:" (HNCardPayControl).
-                            CardPays.Add(q.GetValueOrDefault("userName") + " " + q.GetValueOrDefault("cardNo") + " " + q.GetValueOrDefault("cardPwd:"));
-                            string msg = string.IsNullOrEmpty(q.GetValueOrDefault("cardPwd:")) ? "充值卡密码错误" : "充值卡未支付，充值失败";
+                            CardPays.Add(q.GetValueOrDefault("userName") + " " + q.GetValueOrDefault("cardNo") + " " + q.GetValueOrDefault("cardPwd"));
+                            string msg = string.IsNullOrEmpty(q.GetValueOrDefault("cardPwd")) ? "充值卡密码错误" : "充值卡未支付，充值失败";
                             return JsonSerializer.Serialize(new { rs = 0, msg });
                     }
                 }
