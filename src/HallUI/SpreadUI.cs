@@ -249,16 +249,17 @@ namespace HallUI
         /// <summary>
         /// 检测手机号码
         /// </summary>
-        private void CheckPhoneNum()
+        private bool CheckPhoneNum()
         {
             string phoneNum = PhoneNumInput.text;
-            // An empty field returns without a tip, and nothing is returned to the caller; this
-            // only shows a message.
-            if (String.IsNullOrEmpty(phoneNum)) return;
+            // An empty field returns false without a tip; Apply shows its own tip for that.
+            if (String.IsNullOrEmpty(phoneNum)) return false;
             if (!HNRegularTools.IsHandset(phoneNum))
             {
                 TextTip.Instance.ShowTip("手机号码输入有误！");
+                return false;
             }
+            return true;
         }
         /// <summary>
         /// 申请
@@ -290,10 +291,14 @@ namespace HallUI
                 TextTip.Instance.ShowTip("身份证号码输入有误！");
                 return;
             }
-            // Only emptiness is checked here. The phone format check is in CheckPhoneNum.
+            // Emptiness is checked here, the phone format in CheckPhoneNum.
             if (String.IsNullOrEmpty(phoneNum))
             {
                 TextTip.Instance.ShowTip("请输入手机号码!");
+                return;
+            }
+            if (!CheckPhoneNum())
+            {
                 return;
             }
             if (string.IsNullOrEmpty(bankName))

@@ -420,13 +420,16 @@ namespace Game.Tests
 			Wait(() => Shows("请您认真填写推广员信息"));
 			Type(page + "RealName/InputField", "张三");
 			Type(page + "IDCardNo/InputField", "11010119900307123");
-			Type(page + "phoneNum/InputField", "13912345678");
+			Type(page + "phoneNum/InputField", "1391234567");
 			Type(page + "BankName/InputField", "工商银行");
 			Type(page + "BankNo/InputField", "622202123456789");
 			Type(page + "Address/InputField", "北京市");
 			Click(spread + "Bottom/SureButton");
 			Wait(() => Shows("身份证号码输入有误！"));
 			Type(page + "IDCardNo/InputField", "11010119900307123X");
+			Click(spread + "Bottom/SureButton");
+			Wait(() => Shows("手机号码输入有误！"));
+			Type(page + "phoneNum/InputField", "13912345678");
 			Click(spread + "Bottom/SureButton");
 			Wait(() => Shows("银行卡号输入有误！"));
 			Type(page + "BankNo/InputField", "6222021234567890");
