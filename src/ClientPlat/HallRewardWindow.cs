@@ -174,8 +174,8 @@ namespace ClientPlat
         }
 
         /// <summary>
-        /// isGeting stays set until the claim's answer (or an online handler or timeout) clears it,
-        /// so until then no other claim can start.
+        /// isGeting stays set until the claim's answer (or an online handler, timeout or closing)
+        /// clears it, so until then no other claim can start.
         /// </summary>
         void DoGetSAward()
         {
@@ -190,7 +190,7 @@ namespace ClientPlat
 
         /// <summary>
         /// As with the share claim, no timeout is started here, so isGeting stays set until the
-        /// claim's answer or an online reward event or timeout clears it.
+        /// claim's answer, an online reward event, a timeout or closing the window clears it.
         /// </summary>
         void DoGetFRAward()
         {
@@ -457,12 +457,14 @@ namespace ClientPlat
 
         /// <summary>
         /// The closing scale tween finishes before Hide deactivates the object, so listeners stay
-        /// registered until the window is really hidden.
+        /// registered until the window is really hidden. A claim still pending then gets no answer
+        /// or timeout here, so it is freed and claims work again when the window reopens.
         /// </summary>
         void OnDisable()
         {
             HallUI.HallUIControl.Instance.OnPropWindow = false;
             RemoveListener();
+            isGeting = false;
         }
         void CloseWindow()
         {

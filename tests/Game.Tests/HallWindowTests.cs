@@ -512,6 +512,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnOnlineClaimStillPendingWhenTheAwardsWindowClosesLeavesClaimsOpenOnReopening()
+		{
+			EnterHall();
+			const string window = Windows + "AllAwardWindow(Clone)/WindowPanel/";
+			Func<int> answered = Count(HallEvent.HNHallEventID.Hall_OnLineAwardDoResult_Event);
+			Click(Bar + "PersionInfo/Award");
+			Wait(() => Shows(HallServer.FirstRegMoney.ToString()));
+			// The server answers the claim only after the window has closed.
+			Func<DateTime> now = hall.Now;
+			using (ManualResetEventSlim answer = new ManualResetEventSlim())
+			{
+				hall.Now = () => { answer.Wait(); return now(); };
+				Click(window + "Content/AwardPanel/Online/Hook");
+				Click(window + "CloseButton");
+				Player.RunFor(1f);
+				hall.Now = now;
+				answer.Set();
+				Wait(() => answered() == 1);
+			}
+			Click(Bar + "PersionInfo/Award");
+			Click(window + "Content/AwardPanel/Online/Hook");
+			Wait(() => answered() == 2);
+		}
+
+		[Fact]
 		public void NoticesTickTheListShowsOneFamilyNoticesOpenAndAPushedNoticeJoinsTheTicker()
 		{
 			web.AddFamily("家族公告", "本周家族赛周六晚八点开始。");
