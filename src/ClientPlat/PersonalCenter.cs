@@ -174,7 +174,7 @@ namespace ClientPlat
 					return;
 				}
 				mSG_GP_R_BindMobile = (MSG_GP_R_BindMobile)HNNetToolKit.Instance.BytesToStruct(tempBytes, mSG_GP_R_BindMobile.GetType());
-				this.BindResult(true);
+				this.BindResult(mSG_GP_R_BindMobile.dwCommanResult == 1u);
 				return;
 			}
 			else

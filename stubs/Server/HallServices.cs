@@ -462,10 +462,11 @@ namespace Server
                     c.Send(p.MainID, p.AssID, 0, q);
                     break;
                 case 11201:
-                    // The client sends 1 to bind and 0 to unbind.
+                    // The client sends 1 to bind and 0 to unbind; a phone another account has bound is refused (result 0).
                     MSG_GP_S_BindMobile bind = Read<MSG_GP_S_BindMobile>(p);
-                    me.Phone = bind.dwCommanType == 1 ? Text(bind.szMobileNo) : null;
-                    c.Send(p.MainID, p.AssID, 0, new MSG_GP_R_BindMobile { dwUserID = (uint)me.UserID, dwCommanType = bind.dwCommanType, dwCommanResult = 1 });
+                    bool taken = bind.dwCommanType == 1 && Accounts.Exists(a => a != me && a.Phone == Text(bind.szMobileNo));
+                    if (!taken) me.Phone = bind.dwCommanType == 1 ? Text(bind.szMobileNo) : null;
+                    c.Send(p.MainID, p.AssID, 0, new MSG_GP_R_BindMobile { dwUserID = (uint)me.UserID, dwCommanType = bind.dwCommanType, dwCommanResult = taken ? 0u : 1u });
                     break;
                 case 11701:
                     MSG_GP_SmsVCode sms = Read<MSG_GP_SmsVCode>(p);

@@ -391,6 +391,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheBindBoxSaysSoWhenTheServerRefusesAPhoneAnotherAccountHasBound()
+		{
+			me.Phone = null;
+			other.Phone = "13912345678";
+			EnterHall();
+			const string bind = Windows + "BindPhoneWindow(Clone)/bg/";
+			Wait(() => Shows("获取校验码"));
+			Type(bind + "InputPanel/PhoneInputField", "13912345678");
+			Click(bind + "InputPanel/GetCodeButton");
+			Wait(() => hall.SmsCodes.ContainsKey("13912345678") && !Shows("正在获取验证码，请稍后..."));
+			Type(bind + "InputPanel/VerifyCodeInputField", hall.SmsCodes["13912345678"]);
+			Click(bind + "SureButton");
+			Wait(() => Shows("绑定失败"));
+			Assert.Null(me.Phone);
+			Assert.False(ShareData.PersonalData.Instance.HallInfo.IsBindMobile);
+		}
+
+		[Fact]
 		public void PrizesAreListedOneIsExchangedForTicketsAndTheHistoryShowsIt()
 		{
 			EnterHall();
