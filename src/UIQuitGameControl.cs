@@ -956,10 +956,10 @@ public class UIQuitGameControl : MonoBehaviour
         }
         else if (!sevice.isConnected)
         {
-            StopAllPorcess();
-
             TextTip.Instance.ShowTip("重连房间服务器失败,将自动返回登录界面");
             yield return new WaitForSeconds(1.0f);
+            StopAllPorcess();
+
             gameReturnHall();
         }
 
