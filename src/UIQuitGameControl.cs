@@ -1323,6 +1323,7 @@ public class UIQuitGameControl : MonoBehaviour
                     findEmpty = true;
 
                     LaunchGame();
+                    break;
                 }
                 else
                 {

@@ -330,6 +330,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EnteringAVipDeskWhereThePlayerAlreadySitsLaunchesTheGameWithoutASecondSit()
+		{
+			RoomEntry vip = VipRoom("135790");
+			StartToHall();
+			bool downloaded = false, entered = false;
+			new AssetsManager.AssetMultiDown().BeginDownGame((int)vip.NameID, () => downloaded = true);
+			EventCenter.Instance.AddEventListener(HNHallEventID.Room_Login_Event, e => entered |= ((HNRoomLoginEvent)e).IsFinished);
+			PlatFormSocket.Instance.RequestRoomListInfo(HallServer.KindID, vip.NameID);
+			Live(() => downloaded && RoomInfoModule.Instance.FindRoomByRoomID(vip.RoomID) != null);
+			// Seated at seat 0 of the desk before entering it; seat 1 is empty.
+			RoomSocket.Instance.OpenRoom(RoomInfoModule.Instance.FindRoomByRoomID(vip.RoomID));
+			Live(() => entered);
+			RoomSocket.Instance.RequestSit(0, 0, "135790");
+			Live(() => UserInfoModule.Instance.FindUser(0, 0) != null);
+
+			UIQuitGameControl.Instance.StartEnterVipDesk(vip.RoomID, 0, "135790");
+			Live(() => SceneManager.GetActiveScene().name == vip.NameID.ToString());
+			Assert.Equal(Me, room.Desks[0].Seats[0].UserID);
+			Assert.Null(room.Desks[0].Seats[1]);
+		}
+
+		[Fact]
 		public void AnInvitationOnThePhoneJoinsItsVipDeskAfterLogin()
 		{
 			Application.platform = RuntimePlatform.Android;
