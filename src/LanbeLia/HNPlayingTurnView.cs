@@ -258,11 +258,14 @@ namespace LanbeLia
                 case "R_Auto_PlayingTurnView":
                     {
                         AutoStruct pAutoStruct = (AutoStruct)data;
-                        // Only autoplay switching on for the local seat triggers an automatic
-                        // play; switching off needs no action here.
+                        // Only autoplay switching on for the local seat while its turn is shown
+                        // and not yet played (a timeout's play clears m_byOutCardPeople) triggers
+                        // an automatic play; a later turn plays from its own message. Switching
+                        // off needs no action here.
                         if (pAutoStruct.bDeskStation == HNGameLogicTable.Instance.myInfo.LogicSeat)
                         {
-                            if (pAutoStruct.bAuto != 0)
+                            if (pAutoStruct.bAuto != 0 && tfSelfPlaying.gameObject.activeSelf
+                                && HNGame.GetInstance.m_byOutCardPeople == pAutoStruct.bDeskStation)
                             {
                                 HandleNotifyTuoGuanUserOutCard(HNGame.GetInstance.m_byOutCardPeople);
                             }
@@ -330,6 +333,7 @@ namespace LanbeLia
                 case "R_NewTurn_PlayingTurnView":
                     {
                         NewTurnStruct pNewTurn = (NewTurnStruct)data;
+                        HNGame.GetInstance.m_byOutCardPeople = pNewTurn.bDeskStation;
                         HandleBeginPlayMsg(pNewTurn.bDeskStation);
                         // A new round clears the table before the rules check, so the leader's
                         // selection is tested as a free lead.
