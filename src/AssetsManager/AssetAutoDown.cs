@@ -208,44 +208,49 @@ namespace AssetsManager
             {
                 return false;//如果线程停止，则不再进行任何操作
             }
-            int Count = AutoDownList.Count;
-            if (Count == 0)
+            // The main thread adds and re-sorts under the same lock, so the index picked here still
+            // names the same item when it is removed.
+            lock (AutoDownList)
             {
-                return false;
-            }
-            int index = Count - 1;
-            AutoDownItem CurrentItem = AutoDownList[index];
-
-            // Discards items that are already on disk or downloading, going on until a usable item
-            // is found or the list is empty.
-            while (AssetIsTimeout(CurrentItem.BundleName))
-            {
-                lock (AutoDownList) { AutoDownList.RemoveAt(index); }
-                Count = AutoDownList.Count;
-                index = Count - 1;
-                if (index < 0)
+                int Count = AutoDownList.Count;
+                if (Count == 0)
                 {
-                    CurrentItem = null;
                     return false;
                 }
-                CurrentItem = AutoDownList[index];
-            }
+                int index = Count - 1;
+                AutoDownItem CurrentItem = AutoDownList[index];
 
-            // Checked again because StopAutoDown may run on another thread while the loop above is
-            // discarding items.
-            if (!AutoDownFlag)
-            {
-                return false;
-            }
+                // Discards items that are already on disk or downloading, going on until a usable
+                // item is found or the list is empty.
+                while (AssetIsTimeout(CurrentItem.BundleName))
+                {
+                    AutoDownList.RemoveAt(index);
+                    Count = AutoDownList.Count;
+                    index = Count - 1;
+                    if (index < 0)
+                    {
+                        CurrentItem = null;
+                        return false;
+                    }
+                    CurrentItem = AutoDownList[index];
+                }
 
-            if (CurrentItem != null)
-            {
-                HNLogger.Log("自动下载资源:" + CurrentItem.ToString(), "AssetAutoDown", "AutoDown");
-                this.CurrentAutoDowningBundle = CurrentItem.BundleName;
-                // Started before removal; if DownAsset finds the file current it only raises the
-                // completion event.
-                DownAsset(CurrentAutoDowningBundle);
-                lock (AutoDownList) { AutoDownList.RemoveAt(index); }
+                // Checked again because StopAutoDown may run on another thread while the loop above
+                // is discarding items.
+                if (!AutoDownFlag)
+                {
+                    return false;
+                }
+
+                if (CurrentItem != null)
+                {
+                    HNLogger.Log("自动下载资源:" + CurrentItem.ToString(), "AssetAutoDown", "AutoDown");
+                    this.CurrentAutoDowningBundle = CurrentItem.BundleName;
+                    // Started before removal; if DownAsset finds the file current it only raises
+                    // the completion event.
+                    DownAsset(CurrentAutoDowningBundle);
+                    AutoDownList.RemoveAt(index);
+                }
             }
 
             isAutoDonwing = true;
