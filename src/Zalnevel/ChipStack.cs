@@ -409,9 +409,10 @@ namespace Zalnevel
             this.m_chips.Add(chip);
             int index = Count - 1;
             // Index is Count - 1 after the add. With MaxCount 10, the 12th chip has index 11 and
-            // goes hidden.
+            // goes hidden: it leaves m_chips and is kept in InvisibleChip only.
             if (index > MaxCount)
             {
+                m_chips.RemoveAt(index);
                 DoMoveHide(chip, duration, delay);
             }
             else
