@@ -91,7 +91,7 @@ namespace Zalnevel
 
         /// <summary>
         /// With recover false, visible chips are only dropped from the list and stay where they
-        /// are. Hidden chips are always removed.
+        /// are. Hidden chips are always removed, and Cost starts again from 0.
         /// </summary>
         public void Release(bool recover = false)
         {
@@ -111,6 +111,7 @@ namespace Zalnevel
             }
             m_chips.Clear();
             InvisibleChip.Clear();
+            Cost = 0;
         }
 
         /// <summary>
