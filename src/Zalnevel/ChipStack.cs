@@ -509,8 +509,8 @@ namespace Zalnevel
 
         void OnTweenFinished()
         {
-            CheckLableCost();
             CheckMaxCount();
+            CheckLableCost();
         }
 
         void ResetPositionInner()
@@ -612,11 +612,12 @@ namespace Zalnevel
         /// </summary>
         void CheckMaxCount()
         {
-            // RemoveTopChip pulls from the hidden list first when caching is on. That path leaves
-            // m_chips unchanged, so in that case this loop can keep re-adding the same chip.
+            // The visible top chip is taken, not RemoveTopChip's hidden one, so m_chips shrinks.
+            // A chip moved to the hidden list keeps its Cost.
             while (m_chips.Count > MaxCount)
             {
-                Chip c = RemoveTopChip();
+                Chip c = TopChip;
+                m_chips.Remove(c);
                 if (CacheInvisibleChip)
                 {
                     c.Invisible = true;
@@ -625,8 +626,9 @@ namespace Zalnevel
                 }
                 else
                 {
-                    // Without caching, overflow chips are removed and their Cost has already been
-                    // subtracted, so the total reflects only the kept chips.
+                    // Without caching, overflow chips are removed and their Cost subtracted, so the
+                    // total reflects only the kept chips.
+                    Cost -= c.Cost;
                     c.Remove();
                 }
             }
