@@ -156,8 +156,7 @@ namespace Zalnevel
         }
 
         /// <summary>
-        /// Takes the newest hidden chip of the given type. When none matches, it returns the last
-        /// chip it looked at, which is the oldest hidden chip, without removing it.
+        /// Takes the newest hidden chip of the given type. When none matches, it returns null.
         /// </summary>
         Chip RemoveFromCacheWithType(ChipType _type)
         {
@@ -182,7 +181,7 @@ namespace Zalnevel
                     }
                 }
             }
-            return c;
+            return null;
         }
 
         /// <summary>
