@@ -141,10 +141,13 @@ namespace Zalnevel
                 InvisibleChip.Remove(c);
 
                 // The revealed chip takes the top chip's transform so it appears where the stack
-                // ends. TopChip must not be null here, so this needs at least one visible chip.
-                c.transform.localPosition = TopChip.transform.localPosition;
-                c.transform.localScale = TopChip.transform.localScale;
-                c.transform.localEulerAngles = TopChip.transform.localEulerAngles;
+                // ends. With no visible chip left it keeps its own.
+                if (TopChip != null)
+                {
+                    c.transform.localPosition = TopChip.transform.localPosition;
+                    c.transform.localScale = TopChip.transform.localScale;
+                    c.transform.localEulerAngles = TopChip.transform.localEulerAngles;
+                }
                 c.Invisible = false;
                 c.Enable(true);
                 c.LabelDisabled = true;
@@ -170,9 +173,12 @@ namespace Zalnevel
                     {
                         InvisibleChip.Remove(c);
 
-                        c.transform.localPosition = TopChip.transform.localPosition;
-                        c.transform.localScale = TopChip.transform.localScale;
-                        c.transform.localEulerAngles = TopChip.transform.localEulerAngles;
+                        if (TopChip != null)
+                        {
+                            c.transform.localPosition = TopChip.transform.localPosition;
+                            c.transform.localScale = TopChip.transform.localScale;
+                            c.transform.localEulerAngles = TopChip.transform.localEulerAngles;
+                        }
                         c.Invisible = false;
                         c.Enable(true);
                         c.LabelDisabled = true;
