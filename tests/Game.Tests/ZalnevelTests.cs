@@ -585,6 +585,45 @@ namespace Game.Tests
 			Assert.Equal(6, tray.Count);
 		}
 
+		[Fact]
+		public void ASeatTakenAgainShowsOnlyTheNewPlayersTrayTotal()
+		{
+			hall.Accounts.Find(a => a.UserID == Other).Money = 100;
+			Join();
+			RawUser other = Seat(Other, 2);
+			Until(() => !Table.GetPlayer(2).Leave);
+			ChipStack tray = Table.GetPlayer(2).GUIChipTray.GetTrayStack();
+			Until(() => tray.Count == 6 && tray.TopChipLabel.text == "100");
+			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_UP, null);
+			Until(() => Table.GetPlayer(2).Leave);
+			other.Send(MainId.ASS_GR_USER_ACTION, Cmd.ASS_GR_USER_SIT, new MSG_GR_S_UserSit { bDeskIndex = 0, bDeskStation = 2 });
+			Until(() => !Table.GetPlayer(2).Leave && tray.Count == 6);
+			float landed = Time.time + 1f;
+			Until(() => Time.time > landed);
+			Assert.Equal("100", tray.TopChipLabel.text);
+		}
+
+		[Fact]
+		public void LosingMoreChipsOfATypeThanTheBankShowsKeepsTheHiddenOnesCounted()
+		{
+			LoginAsSuperUser();
+			Join();
+			SetNextNumber("17");
+			BetOn(ChipType.Red, CellType.Number0);
+			// One red chip on each of 23 losing numbers, so each stays a chip of its own.
+			for (int i = 1; i < 23; i++)
+			{
+				Until(() => Me0.TotalBet == 10 * i);
+				Click("Roulette/Desk/Tablo/Cells/Number" + (i < 17 ? i : i + 1));
+			}
+			Until(() => Me0.TotalBet == 230);
+			WaitFor(GameStateEnum.MoveLoseChipToLoseBankState);
+			ChipStack bank = Table.ChipAnimator.GetLoseChipStack(ChipType.Red);
+			Until(() => bank.Count == 20);
+			// Twenty chips are drawn, the 21st is trimmed off, the last two stay hidden and counted.
+			Assert.Equal("220", bank.TopChipLabel.text);
+		}
+
 		/// <summary>The room's roulette hook, counting the bets the player asks for before the game takes or refuses them.</summary>
 		class BetsAsked : IRoomGame, IRoomOpenDesk
 		{
