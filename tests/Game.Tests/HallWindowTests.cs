@@ -370,7 +370,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheForcedBindBoxBindsOnlyWithTheRequestedCode()
+		public void TheForcedBindBoxBindsOnlyWithTheRequestedCodeAndSaysSoWhenTheServerRefuses()
 		{
 			me.Phone = null;
 			EnterHall();
@@ -385,27 +385,16 @@ namespace Game.Tests
 			Click(bind + "InputPanel/GetCodeButton");
 			Wait(() => hall.SmsCodes.ContainsKey("13912345678") && !Shows("正在获取验证码，请稍后..."));
 			Type(bind + "InputPanel/VerifyCodeInputField", hall.SmsCodes["13912345678"]);
-			Click(bind + "SureButton");
-			Wait(() => Shows("绑定成功"));
-			Assert.Equal("13912345678", me.Phone);
-		}
-
-		[Fact]
-		public void TheBindBoxSaysSoWhenTheServerRefusesAPhoneAnotherAccountHasBound()
-		{
-			me.Phone = null;
+			// The server refuses a phone another account has bound, and the box says so.
 			other.Phone = "13912345678";
-			EnterHall();
-			const string bind = Windows + "BindPhoneWindow(Clone)/bg/";
-			Wait(() => Shows("获取校验码"));
-			Type(bind + "InputPanel/PhoneInputField", "13912345678");
-			Click(bind + "InputPanel/GetCodeButton");
-			Wait(() => hall.SmsCodes.ContainsKey("13912345678") && !Shows("正在获取验证码，请稍后..."));
-			Type(bind + "InputPanel/VerifyCodeInputField", hall.SmsCodes["13912345678"]);
 			Click(bind + "SureButton");
 			Wait(() => Shows("绑定失败"));
 			Assert.Null(me.Phone);
 			Assert.False(ShareData.PersonalData.Instance.HallInfo.IsBindMobile);
+			other.Phone = null;
+			Click(bind + "SureButton");
+			Wait(() => Shows("绑定成功"));
+			Assert.Equal("13912345678", me.Phone);
 		}
 
 		[Fact]
